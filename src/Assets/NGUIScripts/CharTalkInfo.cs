@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CharTalkInfo {
+
+	public string strMsg;
+	public float timeCreated;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharButtonBhv : MonoBehaviour
+{
+	public int charId;
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class PromoteView : MonoBehaviour
+{
+	private void Awake()
+	{
+	}
+
+	private void OnEnable()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CharacterTest : MonoBehaviour 
+{
+	public void OnSubmit()
+	{
+		Debug.LogWarning ("blabla");
+	}
+}

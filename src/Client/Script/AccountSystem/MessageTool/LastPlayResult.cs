@@ -1,0 +1,17 @@
+using System.Xml.Serialization;
+using System.Xml.Schema;
+
+using P31RestKit;
+using com.google.zxing;
+using com.google.zxing.common;
+using com.google.zxing.qrcode;
+using SimpleJSON;
+public class LastPlayResult
+{
+	public bool win = false;
+	public int score = 0;
+	public int gamemoney = 0;
+	public int royalseal = 0;
+
+	public LastPlayResult(){}
+}

@@ -1,0 +1,43 @@
+using System.Collections;
+using UnityEngine;
+using AssetBundles;
+
+public class ChangeMetaTextUIAtlas : MonoBehaviour
+{
+	static public UIAtlas textUIAtlas = null;
+
+	void Start ()
+	{
+		StartCoroutine(ChangeAtlas());
+	}
+	
+	IEnumerator ChangeAtlas()
+	{
+		if(textUIAtlas == null)
+		{
+			AssetBundleLoadAssetOperation request = AssetBundleManager.LoadAssetAsync("textui", "metaTextUI", typeof(GameObject));
+			if (request == null)
+				yield break;
+			
+			yield return StartCoroutine(request);
+			
+			textUIAtlas = request.GetAsset<GameObject>().GetComponent<UIAtlas>();
+
+			UISprite[] sprites = gameObject.GetComponentsInChildren<UISprite>(); 
+			foreach(UISprite tmp in sprites)
+			{
+				tmp.atlas = textUIAtlas;
+				tmp.MakePixelPerfect();
+			}
+		}
+		else
+		{
+			UISprite[] sprites = gameObject.GetComponentsInChildren<UISprite>(); 
+			foreach(UISprite tmp in sprites)
+			{
+				tmp.atlas = textUIAtlas;
+				tmp.MakePixelPerfect();
+			}
+		}
+	}
+}

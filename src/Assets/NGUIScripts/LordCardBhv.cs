@@ -99,7 +99,7 @@ public class LordCardBhv : MonoBehaviour {
 				objLevel.SetActive(false);
 
 			//ss급장군의 경우에는 효과를 표시한다
-			if(lordInfo.Grade >= enCardGradeType.SS )
+			if(lordInfo.Grade >= enCardGrade.SS )
 				ssEff.SetActive(true);
 			else
 				ssEff.SetActive(false);

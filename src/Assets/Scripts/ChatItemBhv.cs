@@ -15,7 +15,7 @@ public class ChatItemBhv : MonoBehaviour
 		ChatInfo chatInfo = ChatTable.Get(this.id);
 		if (chatInfo != null)
 		{
-			if (chatInfo.type == ChatInfo.ChatType.EMOTICON)
+			if (chatInfo.type == enChatType.Emoticon)
 			{
 				this.emoticonSpr.spriteName = chatInfo.spr;
 				this.emoticonSpr.gameObject.SetActive(true);

@@ -171,7 +171,7 @@ public class OptionController : MonoBehaviour, ILobbyControl {
 	public void ReloadAccountButtons(){
 		objKakaoRelated.SetActive (false);
 
-		if (AccountSystem.User.AccountType == AccountSystem.UserType.GUEST) {
+		if (AccountSystem.User.AccountType == AccountSystem.LOGIN_GUEST) {
 			objConnAccount.SetActive (true);
 			objLogout.SetActive (false);
 			objWithrawBtn.SetActive (false);
@@ -369,7 +369,7 @@ public class OptionController : MonoBehaviour, ILobbyControl {
     /// </summary>	
 	public void OnFBLoginPress(){
         Debug.Log("OnFBLoginPress");
-		ClientAuthSystem.Instance.Login (AccountSystem.UserType.FACEBOOK, delegate(bool result){
+		ClientAuthSystem.Instance.Login (AccountSystem.LOGIN_NEWFACEBOOK, delegate(bool result){
 			if(result){
 				CG_UpdateSocialReq sender = new CG_UpdateSocialReq();
 				sender.accountName = ClientAuthSystem.Instance.AccountName;
@@ -385,7 +385,7 @@ public class OptionController : MonoBehaviour, ILobbyControl {
     /// </summary>	
 	public void OnGoogleLoginPress(){
         Debug.Log("OnGoogleLoginPress");
-		ClientAuthSystem.Instance.Login (AccountSystem.UserType.GOOGLE, delegate(bool result){
+		ClientAuthSystem.Instance.Login (AccountSystem.LOGIN_GOOGLE, delegate(bool result){
 			if(result){
 				CG_UpdateSocialReq sender = new CG_UpdateSocialReq();
 				sender.accountName = ClientAuthSystem.Instance.AccountName;
@@ -401,7 +401,7 @@ public class OptionController : MonoBehaviour, ILobbyControl {
     /// </summary>	
     public void OnAppleLoginPressed()
     {
-        ClientAuthSystem.Instance.Login(AccountSystem.UserType.APPLE_CENTER, delegate (bool result) {
+        ClientAuthSystem.Instance.Login(AccountSystem.LOGIN_APPLE, delegate (bool result) {
             if (result)
             {
                 CG_UpdateSocialReq sender = new CG_UpdateSocialReq();

@@ -297,10 +297,10 @@ public class LoginStage : MonoBehaviour
             UnityEngine.Debug.Log("Invalid Name");
         }
 
-        AppSingleton<ClientAuthSystem>.Instance.AccountType = (int)enAccountType.Pc;
+        AppSingleton<ClientAuthSystem>.Instance.AccountType = AccountSystem.LOGIN_PC;
         AppSingleton<ClientAuthSystem>.Instance.AccountName = textName;
 
-        AccountSystem.User.AccountType = (int)enAccountType.Pc;
+        AccountSystem.User.AccountType = AccountSystem.LOGIN_PC;
         AccountSystem.User.AccountName = textName;
         AccountSystem.User.NickName = textName;
         titleLoading.SetTryLogin();

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using AssemblyCSharp;
 
 // 구 버전 튜토리얼
 // 현재도 유저가 겪어야할 컨텐츠 중 튜토리얼을 겪어야하는 상황도 있습니다.

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
 using UnityEngine;
 
 public class ShopController : MonoBehaviour, ILobbyControl

@@ -129,7 +129,7 @@ public class Card
         mSocketCard = socketCard;
 
         // 군주 카드의 카드 승급 및 종족 보너스.
-        mLordCardInfo = AccountSystem.User.GetCurrentLordCard((DeckController.Instance == null) ? 0 : 
+        mLordCardInfo = AccountSystem.User.GetCurrentLordCard((DeckController.Instance == null) ? (ushort)0 : 
             DeckController.Instance.currentDeckNumber).lordInfo;
 
         ReloadStatWithWeight();

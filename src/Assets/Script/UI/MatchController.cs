@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Network;
-using Protocol;
 
 public class MatchController : MonoBehaviour, ILobbyControl {
 	public const int MATCH_GENERAL = 0;

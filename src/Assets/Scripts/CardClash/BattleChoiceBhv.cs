@@ -1,5 +1,3 @@
-using Dev.Modules.Core;
-using SharedLib;
 using System;
 using TapjoyUnity;
 using UnityEngine;
@@ -121,7 +119,7 @@ public class BattleChoiceBhv : UISeqControl, ITutorialHelp
 		{
 			buy = false
 		}.SendPacket();
-		Tapjoy.TrackEvent("Play", "점령", TapJoyInfo.GetZoneOccupy(bBattle: false), mZoneName, 0L);
+		Tapjoy.TrackEvent("Play", "점령", TapJoyInfo.GetZoneOccupy(false), mZoneName, 0L);
 		Hide();
 	}
 
@@ -131,7 +129,7 @@ public class BattleChoiceBhv : UISeqControl, ITutorialHelp
 		{
 			buy = true
 		}.SendPacket();
-		Tapjoy.TrackEvent("Play", "점령", TapJoyInfo.GetZoneOccupy(bBattle: true), mZoneName, 0L);
+		Tapjoy.TrackEvent("Play", "점령", TapJoyInfo.GetZoneOccupy(true), mZoneName, 0L);
 		Hide();
 	}
 

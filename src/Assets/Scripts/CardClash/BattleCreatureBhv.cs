@@ -1,5 +1,4 @@
 using AssetBundles;
-using SharedLib;
 using System.Collections;
 using UnityEngine;
 

@@ -135,7 +135,7 @@ public class CardBattleFinalBhv : UISeqControl
 	{
 		if (null != SceneSingleton<AudioController>.Instance)
 		{
-			SceneSingleton<AudioController>.Instance.BattleCrowd(bPlay: true);
+			SceneSingleton<AudioController>.Instance.BattleCrowd(true);
 		}
 		attCardBhv.SetCard(attackCard);
 		attCardBhv.SetResistance(GameContext.gameStage.GetZoneResistance(zoneInfo.Race, attackCard.Race));
@@ -253,7 +253,7 @@ public class CardBattleFinalBhv : UISeqControl
 		}
 		if (null != SceneSingleton<AudioController>.Instance)
 		{
-			SceneSingleton<AudioController>.Instance.BattleCrowd(bPlay: false);
+			SceneSingleton<AudioController>.Instance.BattleCrowd(false);
 		}
 		GameUIContext.RemoveUISequence(mUISeq);
 		GameUIContext.DoModal = false;

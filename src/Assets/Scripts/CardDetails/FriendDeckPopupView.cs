@@ -103,7 +103,7 @@ public class FriendDeckPopupView : MonoBehaviour, ILobbyModal
 
     void Update()
     {
-        if (AppSingleton<AccountSystem>.Instance.CurrentScene != (int)GameDefine.SceneType.LOBBY)
+        if (AppSingleton<AccountSystem>.Instance.CurrentScene != GameDefine.LOBBY_SCENE)
         {
             return;
         }
@@ -205,7 +205,7 @@ public class FriendDeckPopupView : MonoBehaviour, ILobbyModal
         LordCardInfo card = null;
         foreach (InventoryItem item in result)
         {
-            if (item.nSlotId == (int)GameDefine.eInventorySlot.CARD_LORD)
+            if (item.nSlotId == ItemInfo.SLOT_LORD)
             {
                 card = LordCardTable.Get(item.nItemId, item.nItemLev);
                 lordCard.SetLordCard(card);
@@ -260,7 +260,7 @@ public class FriendDeckPopupView : MonoBehaviour, ILobbyModal
 
     void ConfirmFightApply()
     {
-        LobbyStage.Instance.OnOneMatchPressed((int)GameLogicUtil.eBATTLE_TYPE.ONEVSONE, (int)GameLogicUtil.eMATCH_TYPE.FRIEND, 0L);
+        LobbyStage.Instance.OnOneMatchPressed(MatchController.MATCH_DIEDIE, MatchController.MATCH_DEFAULT_MAPID, 0L);
         AppSingleton<AccountSystem>.Instance.TrackUserFunnel("PlayOneToOne");
     }
 

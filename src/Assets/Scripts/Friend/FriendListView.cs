@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using P31RestKit;
 using UnityEngine;
 
 public class FriendListView : MonoBehaviour

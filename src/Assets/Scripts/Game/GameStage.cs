@@ -4982,7 +4982,7 @@ public class GameStage : MonoBehaviour
             GameUIContext.diceAniBlack = null;
         }
 
-        if ( chr.LordCard.Grade >= enLordGrade.L_GRADE_MASTER )
+        if ( chr.LordCard.Grade >= enCardGrade.SSS )
 		{
 			GameUIContext.diceAniRed = Instantiate(Resources.Load("dice/LavaDiceAnimation") as GameObject) as GameObject;
 			GameUIContext.diceAniRed.transform.localPosition = new Vector3 ( -30f , 0f , -30f );

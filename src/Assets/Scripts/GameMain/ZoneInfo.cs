@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.UI;
 using System.Collections.Generic;
 
 // Logic Data
@@ -1441,7 +1440,7 @@ public class ZoneInfo
 		mTile.Add2DEffect( strPath, soundType, type, duration );
 	}
 	
-	public void Add2DLabelEffect( string strPath, string strLabel, enZoneHitSound soundType, enZoneEffectPos type, float duration = 2.2f)
+	public void Add2DLabelEffect( string strPath, string strLabel, enZoneHitSound soundType, enZoneEffectPos type = enZoneEffectPos.Zone, float duration = 2.2f)
 	{
 	    if ( strPath == string.Empty )
 	    {

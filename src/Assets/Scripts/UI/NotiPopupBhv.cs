@@ -46,7 +46,7 @@ public class NotiPopupBhv : MonoBehaviour, ILobbyModal {
 		gameObject.SetActive(false);
 	}
 
-	public void SetDesc(string desc, string btnname, float duration)
+	public void SetDesc(string desc, string btnname, float duration = 2.0f)
 	{
 		lbMsg.text = desc;
 		lbButton.text = btnname;

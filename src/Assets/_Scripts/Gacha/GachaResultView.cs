@@ -263,7 +263,7 @@ public class GachaResultView : MonoBehaviour, ILobbyModal {
         var state = cardSlots[index].GetHighState();
         if (state == ResultCardSlot.HighState.HighLord)
             return highGradeDur;
-        else if (state == ResultCardSlot.HighState.HighMyth || state == ResultCardSlot.HighState.NormalLord)
+        else if (state == ResultCardSlot.HighState.HighGen || state == ResultCardSlot.HighState.NormalLord)
             return midGradeDur;
         else
             return lowGradeDur;

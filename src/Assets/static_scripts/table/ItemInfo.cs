@@ -10,6 +10,16 @@ public class ItemInfo {
     public const int TYPE_GAMETICKET = 600;
     public const int TYPE_REALCASH = 700;
 	public const int TYPE_ETC		= 800;
+	public const int itemTypeCoin = TYPE_GAMEMONEY;
+	public const int itemTypeCash = TYPE_CASH;
+	public const int itemTypeFriendship = TYPE_FRIENDSHIP;
+	public const int itemTypeRoyalSeal = TYPE_ROYALSEAL;
+	public const int itemTypePeach = TYPE_GAMETICKET;
+	public const int PType_Coin = TYPE_GAMEMONEY;
+	public const int PType_Gold = TYPE_CASH;
+	public const int PType_FriendShip = TYPE_FRIENDSHIP;
+	public const int PType_Real = TYPE_REALCASH;
+	public const int PType_FriendName = TYPE_ETC;
 
 	//ItemID
 	public const int INVALID_ID	        = 0;
@@ -27,6 +37,11 @@ public class ItemInfo {
 	public const int SLOT_TRAIN2 		= 1001;
 
 	public const int SLOT_LORD			= 10000;
+	public const int itemSlotIdInven = SLOT_NONE;
+	public const int itemSlotIdDeckStart = SLOT_DECK1_STARTING;
+	public const int itemSlotIdCardEquip = SLOT_SOCKETED;
+	public const int itemSlotIdSocketInven = SLOT_NONE;
+	public const int itemSlotIdCurrentLord = SLOT_LORD;
 
 	//Train Type
 	public const int TRAIN_DEFAULT  = 0;
@@ -96,6 +111,11 @@ public class ItemInfo {
 	public const int GenCompositeFrgmtID			= 70000003;
 	public const int TeamEventCoinID				= 70000004;
 	public const int TeamEventGoldCoinID			= 70000005;
+	public const int itemIdEventCoin = EventCoinID;
+	public const int itemIdGradeUpFragment = GenGradeUpFrgmtID;
+	public const int itemIdCompositeFragment = GenCompositeFrgmtID;
+	public const int itemIdTeamEventCoin = TeamEventCoinID;
+	public const int itemIdTeamEventGoldCoin = TeamEventGoldCoinID;
 
 	public ItemInfo () {
         

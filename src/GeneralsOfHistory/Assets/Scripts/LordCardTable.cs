@@ -38,7 +38,7 @@ public class LordCardTable
             info.desc2 = Localization.GetCard(string.Format("lordoption_desc_{0}", info.id));
         }
     }
-    public static LordCardInfo Get(int id, int nLv)
+    public static LordCardInfo Get(int id, int nLv = 0)
     {
         if (!mCards.ContainsKey(id + nLv))
             return null;

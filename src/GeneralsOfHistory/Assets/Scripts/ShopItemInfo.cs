@@ -12,6 +12,11 @@ public class ShopItemInfo
     public const int Event_SGradeGuarantee = 4;
     public const int Event_OverPurchase = 5;        // 과소비 유도
     public const int Event_SSGradeGuarantee = 6;
+    public const int EventState_New = 7;
+    public const int EventState_Best = 8;
+    public const int EventState_New_Best = 9;
+    public const int EventState_Hot = 10;
+    public const int EventState_Sale = 11;
 
     public int shopItemIdx;
     public string name;

@@ -217,7 +217,7 @@ public class NetworkSystem : AppSingleton<NetworkSystem>
 		if (mState == enNetworkState.SocketError)
 			return;
 
-		if (AppSingleton<AccountSystem>.Instance.CurrentScene == (int)global::eSceneState.Battle)
+		if (AppSingleton<AccountSystem>.Instance.CurrentScene == (int)EAppScene.GameScene)
 		{
 			if(GameContext.gameStage != null && 
 				GameContext.gameStage.GameState == enGameState.State_End)
@@ -1715,7 +1715,7 @@ public class NetworkSystem : AppSingleton<NetworkSystem>
 
                     Debug.LogWarning("Network timeout..");
 
-                    if (AppSingleton<AccountSystem>.Instance.CurrentScene == (int)global::eSceneState.Battle && GameContext.gameStage.GameState == default(enGameState) && GameContext.pvp == true)
+                    if (AppSingleton<AccountSystem>.Instance.CurrentScene == (int)EAppScene.GameScene && GameContext.gameStage.GameState == default(enGameState) && GameContext.pvp == true)
                     {
                         OnLocalDisconnected();
                     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EntExtensions;
 
 public class ChatController : MonoBehaviour, ILobbyModal
 {

@@ -491,7 +491,7 @@ public class CardListPopup : MonoBehaviour
             upgradeController = NGUITools.FindInParents<UpgradeController>(this.gameObject);
         }
 
-        if (upgradeController.GetReinforceType() == ReinforceType.Composite || upgradeController.GetReinforceType() == ReinforceType.LevelUp_Lord || upgradeController.GetReinforceType() == ReinforceType.LevelUp_Socket)
+        if (upgradeController.GetReinforceType() == ReinforceType.LevelUp_General || upgradeController.GetReinforceType() == ReinforceType.LevelUp_Lord || upgradeController.GetReinforceType() == ReinforceType.LevelUp_Socket)
 		{
 			UpgradeView upgradeView = upgradeController.upgradeView;	
 			if (upgradeView.GetReinforceState() == UpgradeView.ReinforceState.General)

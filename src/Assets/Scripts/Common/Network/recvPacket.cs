@@ -114,7 +114,7 @@ public class GC_UseCouponRes : SCPacket
         pkt.Read(ref strMsg);
         this.szMsg = strMsg;
 
-        if (nGReturnCode == (int)enReturnCode.R_SUCCESS)
+        if (nGReturnCode == GReturnCode.SUCCESS)
 	    {
 			pkt.Read(ref item.nUid);
 			pkt.Read(ref item.nSlotId);

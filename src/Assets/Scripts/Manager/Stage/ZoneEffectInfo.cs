@@ -11,5 +11,5 @@ public class ZoneEffectInfo {
 
     public bool uieffect = false;
 
-    public enZoneHitSound soundType = enZoneHitSound.NONE;
+    public enZoneHitSound soundType = enZoneHitSound.SoundNone;
 }

@@ -87,7 +87,7 @@ public class SellCardSlot : MonoBehaviour
 	public void SetSlotType(SellCardType type)
 	{
 		this.sellCardType = type;
-		if (type == SellCardType.Card)
+		if (type == SellCardType.GenCard)
 		{
 			this.sprEmpty.spriteName = "slot_general_sell";
 		}
@@ -115,7 +115,7 @@ public class SellCardSlot : MonoBehaviour
 			return;
 		}
 		this.selectEff.SetActive(true);
-		if (this.sellCardType == SellCardType.Card)
+		if (this.sellCardType == SellCardType.GenCard)
 		{
 			this.genCard.ShowEmpty(false);
 			this.genCard.SetInventoryItem(item, null);

@@ -31,7 +31,7 @@ public class MyInfoBhv : MonoBehaviour
 
     public void OnEnable()
     {
-        if (AccountSystem.User.AccountType != (int)g_AccountType.kAccountType_GameCenter)
+        if (AccountSystem.User.AccountType != AccountSystem.LOGIN_GOOGLE)
             objGameCenter.SetActive(false);
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 			objGameCenter.SetActive(false);

@@ -318,27 +318,27 @@ public class User
     }
     public void SetMissions(int nMissionType, List<MissionInfo> missions)
     {
-        if (nMissionType == (int)enMissionType.Daily)
+        if (nMissionType == MissionInfo.MISSION_DAILY)
         {
             mDailyMission.Clear();
             mDailyMission = missions;
         }
-        else if (nMissionType == (int)enMissionType.Weekly)
+        else if (nMissionType == MissionInfo.MISSION_WEEKLY)
         {
             mWeeklyMission.Clear();
             mWeeklyMission = missions;
         }
-        else if (nMissionType == (int)enMissionType.Monthly)
+        else if (nMissionType == MissionInfo.MISSION_MONTHLY)
         {
             mMonthlyMission.Clear();
             mMonthlyMission = missions;
         }
-        else if (nMissionType == (int)enMissionType.Event)
+        else if (nMissionType == MissionInfo.MISSION_TEAMEVENT)
         {
             mTeamEventMissions.Clear();
             mTeamEventMissions = missions;
         }
-        else if (nMissionType == (int)enMissionType.Event2)
+        else if (nMissionType == MissionInfo.MISSION_EVENT2)
         {
             mEvent2Missions.Clear();
             mEvent2Missions = missions;
@@ -737,7 +737,7 @@ public class User
         List<InventoryItem> list = new List<InventoryItem>();
         foreach (InventoryItem item in invGenCardMaps.Values)
         {
-            if (item.nItemLev == GameDefine.maxCardLevel) continue;
+            if (item.nItemLev == CardInfo.MAX_LEVEL) continue;
             
             if (item.nSlotId == ItemInfo.itemSlotIdInven)
                 list.Add(item);

@@ -42,6 +42,8 @@ public class GameDefine
 	public const ushort LOGINTYPE_NORMAL = 0;
 	public const ushort LOGINTYPE_RECONNECT = 10;
 	public const ushort LOGINTYPE_INVITE = 20;
+	public enum enUxFunction { TrainingComplete = (int)UxBitFlag.TrainingBtn }
+	public enum eDAILY_EVENT { NF = 21 }
 	
 	// Peach 관련
 	public const int PEACH_MAX = 5;

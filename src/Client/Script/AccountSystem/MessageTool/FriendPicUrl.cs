@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
-using P31RestKit;
 
 using SimpleJSON;
 public class FriendPicUrl{

@@ -1,10 +1,6 @@
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
-using P31RestKit;
-using com.google.zxing;
-using com.google.zxing.common;
-using com.google.zxing.qrcode;
 using SimpleJSON;
 public class LastPlayResult
 {

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Prime31;
 using TapjoyUnity;
 using SimpleJSON;
 
@@ -28,6 +27,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
     public const string Notification_Key = "NotificationYN";
     public const string GenUpgrade_Key = "GenUpgradeNotiYN";
     public const int INITIAL_KAKAO_PIC = 10;
+    public const int DailyEvent_Index_FreeCardPack = 18;
 
     public static User User { get { return AppSingleton<AccountSystem>.Instance.user; } }
     public static List<string> downloadPatches = new List<string>() { "bgm", "cardframe", "event", 
@@ -704,7 +704,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
                     wwwAuth.Dispose();
 
                     string url = GetStoreURL();
-                    LoginStage.Instance.ShowMsgPopup2(Localization.Get("oui_title_incorrect_version"), null, () => { Application.OpenURL(url); }, "oui_noti_popup_default_ok");
+                    LoginStage.Instance.ShowMsgPopup2(Localization.Get("oui_title_incorrect_version"), () => { Application.OpenURL(url); }, "oui_noti_popup_default_ok");
                     bValidAuthServer = false;
                 }
                 else
@@ -757,7 +757,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
                     else
                     {
                         wwwAuth.Dispose();
-                        LoginStage.Instance.ShowMsgPopup2(Util.GetFormattedLocalization(notice).Replace("\\n", "\n"), null, () => { Application.Quit(); }, "oui_noti_popup_default_ok");
+                        LoginStage.Instance.ShowMsgPopup2(Util.GetFormattedLocalization(notice).Replace("\\n", "\n"), () => { Application.Quit(); }, "oui_noti_popup_default_ok");
                         bValidAuthServer = false;
                     }
                 }
@@ -1687,7 +1687,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
             }
             else
             {
-                if (packet.logintype == (int)LoginType.InviteAccept)
+                if (packet.logintype == GameDefine.LOGINTYPE_INVITE)
                 {
                     invitedRoom = true;
                 }
@@ -2206,7 +2206,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
         GC_UpdateEventStateNoti packet = pkt as GC_UpdateEventStateNoti;
 
         if (mCurrentScene == (int)EAppScene.LobbyScene)
-            user.CheckTeamEventMission();
+            user.CheckTeamEventMission(true);
 
         user.SetEventState(packet.eventState);
 
@@ -2254,7 +2254,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
         user.SetDailyState(packet.dailyState);
 
         if (mCurrentScene == (int)EAppScene.LobbyScene)
-            user.CheckDailyMission();
+            user.CheckDailyMission(true);
 
         if (user.HasMissionReward && LobbyStage.Instance != null)
         {
@@ -2279,7 +2279,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
         user.SetWeeklyState(packet.weeklyState);
 
         if (mCurrentScene == (int)EAppScene.LobbyScene)
-            user.CheckWeeklyMission();
+            user.CheckWeeklyMission(true);
 
         if (user.HasMissionReward && LobbyStage.Instance != null)
         {
@@ -2304,7 +2304,7 @@ public class AccountSystem : AppSingleton<AccountSystem>
         user.SetMonthlyState(packet.monthlyState);
 
         if (mCurrentScene == (int)EAppScene.LobbyScene)
-            user.CheckMonthlyMission();
+            user.CheckMonthlyMission(true);
 
         if (user.HasMissionReward && LobbyStage.Instance != null)
         {

@@ -626,7 +626,7 @@ public class DeckController : MonoBehaviour, ILobbyControl
     public void OnSellCardsButtonPressed()
     {
         SetDeckState(DeckState.SellCards);
-        cardListView.SetCardList(AccountSystem.User.GetInventoryCards(false, 0));
+        cardListView.SetCardList(AccountSystem.User.GetInventoryCards(false, (ushort) 0));
 
         AccountSystem.User.invUpdatedGenCards.Clear();
     }
@@ -739,7 +739,7 @@ public class DeckController : MonoBehaviour, ILobbyControl
         if (deckState == DeckState.General)
         {
             InitThumbnails();
-            cardListView.SetCardList(AccountSystem.User.GetInventoryCards(false, 0));
+            cardListView.SetCardList(AccountSystem.User.GetInventoryCards(false, (ushort) 0));
 
             TapjoyUnity.Tapjoy.TrackEvent("Action", "Deck", "Rollback", "General", 0L);
         }

@@ -687,7 +687,7 @@ public class LocalPlayer : MonoBehaviour
         return null;
     }
     
-    public void SetCardDeckActType(enCardDeckActType type, int nZoneId, bool passbtn)
+    public void SetCardDeckActType(enCardDeckActType type, int nZoneId, bool passbtn = false)
     {
         if (CardDecksBhv.Instance != null)
         {

@@ -419,7 +419,7 @@ public class CardBehaviour : MonoBehaviour
         lbAtt.text = Mathf.RoundToInt(card.GetST() * fRate).ToString();
     }
 
-    public void SetCardId(int id, int nLevel)
+    public void SetCardId(int id, int nLevel = 0)
     {
         if (id == -1) // 빈덱
         {

@@ -120,7 +120,7 @@ public class SpellOpenBhv : MonoBehaviour {
 	}
 
 	public void OnClickedPass() {
-		if (!GameContext.IsObserver && GameContext.gameStage.GameState == GameState.INTRO) {
+		if (!GameContext.IsObserver && GameContext.gameStage.GameState == enGameState.State_Start) {
 			CG_ChangeSpellReq send = new CG_ChangeSpellReq();
 			send.spellid = spellId;
 			send.change = false;
@@ -131,7 +131,7 @@ public class SpellOpenBhv : MonoBehaviour {
 	}
 
 	public void OnClickedGet() {
-		if (!GameContext.IsObserver && GameContext.gameStage.GameState == GameState.INTRO) {
+		if (!GameContext.IsObserver && GameContext.gameStage.GameState == enGameState.State_Start) {
 			CG_ChangeSpellReq send = new CG_ChangeSpellReq();
 				send.spellid = spellId;
 				send.change = true;

@@ -185,7 +185,7 @@ public class CardThumbnail : cUIScrollListBase
 
 	}
 
-	public void SetInventoryItem(InventoryItem item, LordCardInfo lord)
+	public void SetInventoryItem(InventoryItem item, LordCardInfo lord = null)
 	{
 		if (item == null)
 		{

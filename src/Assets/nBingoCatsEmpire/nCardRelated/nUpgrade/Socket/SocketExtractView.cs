@@ -144,7 +144,7 @@ public class SocketExtractView : MonoBehaviour
 		List<InventoryItem> list = new List<InventoryItem>();
 		if (this.subState == SocketExtractView.SubState.Source)
 		{
-			list = this.GetAvailableSourceCards(AccountSystem.User.GetInventoryCards(false, 0));
+			list = this.GetAvailableSourceCards(AccountSystem.User.GetInventoryCards(false, (ushort) 0));
 			if (list.Count == 0)
 			{
 				LobbyStage.Instance.ShowNotiPopup("oui_noti_popup_socket_extract_nocard");
@@ -289,7 +289,7 @@ public class SocketExtractView : MonoBehaviour
 		foreach (InventoryItem current in sortedList)
 		{
 			CardInfo cardInfo = CardTable.Get(current.nItemId);
-			if (ItemInfo.IsGenCardItem(current.nItemId) && cardInfo.grade > CardGrade.GREY)
+			if (ItemInfo.IsGenCardItem(current.nItemId) && cardInfo.grade > enCardGrade.C)
 			{
 				list.Add(current);
 			}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Message;
 
 public class ShopItemEntity : cUIScrollListBase {
 
@@ -244,7 +243,7 @@ public class ShopItemEntity : cUIScrollListBase {
 		}
 
 		if (item.productType == ItemInfo.PType_FriendName &&
-			item.itemId == ItemInfo.CardShop_FriendName_ItemID) {
+			item.itemId == ItemInfo.NickNameChangeID) {
 			LobbyStage.Instance.shopController.OnChangeNickName ();
 		} else if (item.productType != ItemInfo.PType_Gold) {
 			LobbyStage.Instance.shopController.popup.gameObject.SetActive(true);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Message;
 using TapjoyUnity;
 
 public class ShopPopupBhv : MonoBehaviour {
@@ -230,10 +229,10 @@ public class ShopPopupBhv : MonoBehaviour {
 
 	public void OnLackBtnPressed() {
 		if (item.paymentType == ItemInfo.PType_Coin) {
-			LobbyStage.Instance.MoveToShop (ItemInfo.CategoryType_Coin);			
+			LobbyStage.Instance.MoveToShop (ShopTabState.Gold);			
 		}
 		else if (item.paymentType == ItemInfo.PType_Gold) {
-			LobbyStage.Instance.MoveToShop (ItemInfo.CategoryType_Gold);
+			LobbyStage.Instance.MoveToShop (ShopTabState.Cash);
 		}
 		gameObject.SetActive(false);
 	}

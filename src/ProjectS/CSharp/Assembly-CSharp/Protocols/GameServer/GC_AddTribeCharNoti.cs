@@ -9,7 +9,7 @@ public class GC_AddTribeCharNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.charId);
 		pkt.Read<int>(ref this.lordModel);
 		string name = string.Empty;

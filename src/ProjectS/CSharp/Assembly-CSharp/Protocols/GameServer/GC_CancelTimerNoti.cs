@@ -7,7 +7,7 @@ public class GC_CancelTimerNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		int obj = 0;
 		pkt.Read<int>(ref obj);
 		this.type = (enGameTimer)obj;

@@ -13,21 +13,21 @@ public class GC_EndCharInfoNoti : SCPacket
 		for (int i = 0; i < (int)obj; i++)
 		{
 			ResultCharInfo resultCharInfo = new ResultCharInfo();
-			pkt.Read<long>(ref resultCharInfo.charId);
+			pkt.Read<ushort>(ref resultCharInfo.charId);
 			pkt.Read(ref resultCharInfo.charName);
 			pkt.Read(ref resultCharInfo.country);
-			pkt.Read<ushort>(ref resultCharInfo.characterIdx);
+			pkt.Read<long>(ref resultCharInfo.characterIdx);
 			pkt.Read<ushort>(ref resultCharInfo.league);
 			pkt.Read<int>(ref resultCharInfo.lordCardId);
-			pkt.Read<int>(ref resultCharInfo.lordCardLv);
+			pkt.Read<ushort>(ref resultCharInfo.lordCardLv);
 			resultCharInfo.invens = new List<InventoryItem>();
 			for (int j = 0; j < 20; j++)
 			{
 				InventoryItem inventoryItem = new InventoryItem();
 				pkt.Read<int>(ref inventoryItem.nItemId);
-				pkt.Read<int>(ref inventoryItem.nItemLev);
+				pkt.Read<ushort>(ref inventoryItem.nItemLev);
 				pkt.Read<int>(ref inventoryItem.nSocketCard);
-				pkt.Read<int>(ref inventoryItem.nSocketLv);
+				pkt.Read<ushort>(ref inventoryItem.nSocketLv);
 				if (ItemInfo.IsSocketItem(inventoryItem.nSocketCard))
 				{
 					inventoryItem.socketCard = new SocketCard(inventoryItem.nSocketCard, inventoryItem.nSocketLv);

@@ -15,7 +15,7 @@ public class GC_ExtraRewardNoti : SCPacket
 		{
 			GameRewardItem gameRewardItem = new GameRewardItem();
 			pkt.Read<ushort>(ref gameRewardItem.nType);
-			pkt.Read<int>(ref gameRewardItem.nValue);
+			pkt.Read<ushort>(ref gameRewardItem.nValue);
 			this.rewardItems.Add(gameRewardItem);
 		}
 	}

@@ -9,7 +9,7 @@ public class GC_GoStopGameNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.type);
 		pkt.Read<int>(ref this.gocount);
 		ushort obj = (ushort)0;

@@ -10,7 +10,7 @@ public class GC_LevUpZoneNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.zId);
 		pkt.Read<int>(ref this.currentLv);
 		pkt.Read<int>(ref this.canStep);

@@ -13,9 +13,9 @@ public class GC_RewardBankruptNoti : SCPacket
 		ushort num = 0;
 		pkt.Read<ushort>(ref num);
 		this.result.rank = (int)num;
-		pkt.Read<byte>(ref this.result.charIdx);
-		pkt.Read<long>(ref this.result.charId);
-		pkt.Read<byte>(ref this.result.teamId);
+		pkt.Read<long>(ref this.result.charIdx);
+		pkt.Read<int>(ref this.result.charId);
+		pkt.Read<int>(ref this.result.teamId);
 		pkt.Read<ushort>(ref num);
 		this.result.seq = (int)num;
 		pkt.Read<int>(ref this.result.lordCardId);
@@ -23,10 +23,10 @@ public class GC_RewardBankruptNoti : SCPacket
 		pkt.Read(ref this.result.country);
 		pkt.Read<ushort>(ref num);
 		this.result.win = (num == 1);
-		pkt.Read<long>(ref this.result.gameMoney);
-		pkt.Read<long>(ref this.result.coinMapMoney);
-		pkt.Read<long>(ref this.result.gameScore);
-		pkt.Read<int>(ref this.result.clearZones);
+		pkt.Read<int>(ref this.result.gameMoney);
+		pkt.Read<int>(ref this.result.coinMapMoney);
+		pkt.Read<int>(ref this.result.gameScore);
+		pkt.Read<ushort>(ref this.result.clearZones);
 		pkt.Read<bool>(ref this.result.bankrupt);
 		pkt.Read<ushort>(ref this.result.missionAddRate);
 		pkt.Read<ushort>(ref this.result.eventAddRate);

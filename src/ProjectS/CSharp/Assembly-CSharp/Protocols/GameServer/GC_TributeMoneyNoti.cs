@@ -8,7 +8,7 @@ public class GC_TributeMoneyNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.cId);
 		pkt.Read<int>(ref this.zId);
 	}

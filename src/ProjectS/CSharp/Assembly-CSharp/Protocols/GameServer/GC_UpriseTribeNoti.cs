@@ -7,7 +7,7 @@ public class GC_UpriseTribeNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.zId);
 	}
 }

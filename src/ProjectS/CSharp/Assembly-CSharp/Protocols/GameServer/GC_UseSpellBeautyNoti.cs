@@ -14,7 +14,7 @@ public class GC_UseSpellBeautyNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.sId);
 		pkt.Read<int>(ref this.zId);
 		pkt.Read<int>(ref this.toId);

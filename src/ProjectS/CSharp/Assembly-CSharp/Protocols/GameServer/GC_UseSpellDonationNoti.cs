@@ -13,7 +13,7 @@ public class GC_UseSpellDonationNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.sId);
 		pkt.Read<int>(ref this.zId);
 		pkt.Read<int>(ref this.asset);

@@ -12,7 +12,7 @@ public class GC_UseSpellThunderNoti : SCPacket
 	}
 	public override void FromStream(NxPacket pkt)
 	{
-		pkt.Read<uint>(ref this.sender);
+		pkt.Read<int>(ref this.sender);
 		pkt.Read<int>(ref this.sId);
 		pkt.Read<int>(ref this.zId);
 		pkt.Read<int>(ref this.tChr);

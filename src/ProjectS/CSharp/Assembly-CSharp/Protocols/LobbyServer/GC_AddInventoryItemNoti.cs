@@ -9,14 +9,14 @@ public class GC_AddInventoryItemNoti : SCPacket
 	public override void FromStream(NxPacket pkt)
 	{
 		pkt.Read<long>(ref this.addInvenItem.nUid);
-		pkt.Read<int>(ref this.addInvenItem.nSlotId);
+		pkt.Read<ushort>(ref this.addInvenItem.nSlotId);
 		pkt.Read<int>(ref this.addInvenItem.nItemId);
-		pkt.Read<int>(ref this.addInvenItem.nItemLev);
+		pkt.Read<ushort>(ref this.addInvenItem.nItemLev);
 		pkt.Read<int>(ref this.addInvenItem.nItemExp);
-		pkt.Read<int>(ref this.addInvenItem.nQuantity);
+		pkt.Read<ushort>(ref this.addInvenItem.nQuantity);
 		pkt.Read<double>(ref this.addInvenItem.ExpiredTimeVal);
 		pkt.Read<int>(ref this.addInvenItem.nSocketCard);
-		pkt.Read<int>(ref this.addInvenItem.nSocketLv);
+		pkt.Read<ushort>(ref this.addInvenItem.nSocketLv);
 		pkt.Read<long>(ref this.addInvenItem.nSocketUid);
 		this.addInvenItem.ExpiredTime = DateTime.FromOADate(this.addInvenItem.ExpiredTimeVal);
 	}

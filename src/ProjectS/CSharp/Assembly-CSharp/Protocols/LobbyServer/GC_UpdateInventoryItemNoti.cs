@@ -9,16 +9,16 @@ public class GC_UpdateInventoryItemNoti : SCPacket
 	public override void FromStream(NxPacket pkt)
 	{
 		pkt.Read<long>(ref this.updateInvenItem.nUid);
-		pkt.Read<int>(ref this.updateInvenItem.nSlotId);
+		pkt.Read<ushort>(ref this.updateInvenItem.nSlotId);
 		pkt.Read<int>(ref this.updateInvenItem.nItemId);
-		pkt.Read<int>(ref this.updateInvenItem.nItemLev);
+		pkt.Read<ushort>(ref this.updateInvenItem.nItemLev);
 		pkt.Read<int>(ref this.updateInvenItem.nItemExp);
-		pkt.Read<int>(ref this.updateInvenItem.nQuantity);
+		pkt.Read<ushort>(ref this.updateInvenItem.nQuantity);
 		pkt.Read<double>(ref this.updateInvenItem.ExpiredTimeVal);
 		pkt.Read<int>(ref this.updateInvenItem.nSocketCard);
-		pkt.Read<int>(ref this.updateInvenItem.nSocketLv);
+		pkt.Read<ushort>(ref this.updateInvenItem.nSocketLv);
 		pkt.Read<long>(ref this.updateInvenItem.nSocketUid);
-		pkt.Read<int>(ref this.updateInvenItem.nDeckNums);
+		pkt.Read<ushort>(ref this.updateInvenItem.nDeckNums);
 		this.updateInvenItem.ExpiredTime = DateTime.FromOADate(this.updateInvenItem.ExpiredTimeVal);
 	}
 }

@@ -19,16 +19,16 @@ public class GC_UpdateInventoryNoti : SCPacket
 		{
 			InventoryItem inventoryItem = new InventoryItem();
 			pkt.Read<long>(ref inventoryItem.nUid);
-			pkt.Read<int>(ref inventoryItem.nSlotId);
+			pkt.Read<ushort>(ref inventoryItem.nSlotId);
 			pkt.Read<int>(ref inventoryItem.nItemId);
-			pkt.Read<int>(ref inventoryItem.nItemLev);
+			pkt.Read<ushort>(ref inventoryItem.nItemLev);
 			pkt.Read<int>(ref inventoryItem.nItemExp);
-			pkt.Read<int>(ref inventoryItem.nQuantity);
+			pkt.Read<ushort>(ref inventoryItem.nQuantity);
 			pkt.Read<double>(ref inventoryItem.ExpiredTimeVal);
 			pkt.Read<int>(ref inventoryItem.nSocketCard);
-			pkt.Read<int>(ref inventoryItem.nSocketLv);
+			pkt.Read<ushort>(ref inventoryItem.nSocketLv);
 			pkt.Read<long>(ref inventoryItem.nSocketUid);
-			pkt.Read<int>(ref inventoryItem.nDeckNums);
+			pkt.Read<ushort>(ref inventoryItem.nDeckNums);
 			inventoryItem.ExpiredTime = System.DateTime.FromOADate(inventoryItem.ExpiredTimeVal);
 			this.invenItems.Add(inventoryItem);
 		}

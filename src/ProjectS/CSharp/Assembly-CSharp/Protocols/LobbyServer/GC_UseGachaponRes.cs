@@ -14,14 +14,14 @@ public class GC_UseGachaponRes : SCPacket
 		if (this.nGReturnCode == 1)
 		{
 			pkt.Read<long>(ref this.item.nUid);
-			pkt.Read<int>(ref this.item.nSlotId);
+			pkt.Read<ushort>(ref this.item.nSlotId);
 			pkt.Read<int>(ref this.item.nItemId);
-			pkt.Read<int>(ref this.item.nItemLev);
+			pkt.Read<ushort>(ref this.item.nItemLev);
 			pkt.Read<int>(ref this.item.nItemExp);
-			pkt.Read<int>(ref this.item.nQuantity);
+			pkt.Read<ushort>(ref this.item.nQuantity);
 			pkt.Read<double>(ref this.item.ExpiredTimeVal);
 			pkt.Read<int>(ref this.item.nSocketCard);
-			pkt.Read<int>(ref this.item.nSocketLv);
+			pkt.Read<ushort>(ref this.item.nSocketLv);
 			pkt.Read<long>(ref this.item.nSocketUid);
 			this.item.ExpiredTime = System.DateTime.FromOADate(this.item.ExpiredTimeVal);
 			int num = 0;

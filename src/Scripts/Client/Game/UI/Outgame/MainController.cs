@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using InGameCommon;
 using TapjoyUnity;
 
 public class MainController : SceneSingleton<MainController>

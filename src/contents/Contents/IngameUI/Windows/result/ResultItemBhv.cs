@@ -107,12 +107,12 @@ public class ResultItemBhv : MonoBehaviour {
             }
         }
 
-		if(result.teamId == Team.PVP_ID_AI_WEI)
+		if(result.teamId == (int)Team.PVP_ID_AI_WEI)
 		{
 			sprBg.enabled = false;
 			rankBhv.colorseq = ( result.seq == 1 ? result.seq : 5 );
 		}
-		else if(result.teamId == Team.PVP_ID_AI_OH)
+		else if(result.teamId == (int)Team.PVP_ID_AI_OH)
 		{
 			sprBg.enabled = false;
 			rankBhv.colorseq = ( result.seq == 2 ? result.seq : 6 );
@@ -231,31 +231,31 @@ public class ResultItemBhv : MonoBehaviour {
     {
         if(extraBonus != null)
         {
-            if(extraBonus.nType == GameRewardItem.REWARD_COIN)
+            if(extraBonus.nType == GameRewardItem.MONEY)
             {
                 sprExtraBonus.spriteName = "letter_coin";
                 Tapjoy.TrackEvent("Economy-Get", "GetCoin", "GameExtraResult", "Normal");
                 lbExtraBonus.text = string.Format("{0:#,###}", extraBonus.nValue);
             }
-            else if(extraBonus.nType == GameRewardItem.REWARD_ROYALSEAL)
+            else if(extraBonus.nType == GameRewardItem.ROYALSEAL)
             {
                 sprExtraBonus.spriteName = "letter_royalseal";
                 Tapjoy.TrackEvent("Economy-Get", "GetRoyalSeal", "GameExtraResult", "Normal");
                 lbExtraBonus.text = string.Format("{0}", extraBonus.nValue);
             }
-            else if (extraBonus.nType == GameRewardItem.REWARD_GRADEUP)
+            else if (extraBonus.nType == GameRewardItem.GRADEUP)
             {
                 sprExtraBonus.spriteName = "letter_upgrade_g";
                 Tapjoy.TrackEvent("Economy-Get", "GetGradeUpFragment", "GameExtraResult", "Normal");
                 lbExtraBonus.text = string.Format("{0}", extraBonus.nValue);
             }
-            else if (extraBonus.nType == GameRewardItem.REWARD_COMPOSITE)
+            else if (extraBonus.nType == GameRewardItem.COMPOSITE)
             {
                 sprExtraBonus.spriteName = "letter_upgrade_l";
                 Tapjoy.TrackEvent("Economy-Get", "GetCompositeFragment", "GameExtraResult", "Normal");
                 lbExtraBonus.text = string.Format("{0}", extraBonus.nValue);
             }
-            else if (extraBonus.nType == GameRewardItem.REWARD_PACK)
+            else if (extraBonus.nType == GameRewardItem.CARDPACK)
             {
                 sprExtraBonus.spriteName = "letter_rarecard";
                 Tapjoy.TrackEvent("Economy-Get", "GetCardPack", "GameExtraResult", "Normal");

@@ -55,16 +55,18 @@ public class ChatSystem : AppSingleton<ChatSystem>, UIPacketControl, ILobbyContr
         CloseChatWindow();
     }
 
-    public void OnBackButtonPressed()
+    public bool OnBackButtonPressed()
     {
         if (mChnlWindow != null && mChnlWindow.gameObject.activeInHierarchy)
         {
             CloseChannelWindow();
+            return true;
         }
         else if (mChatWindow != null && mChatWindow.gameObject.activeInHierarchy)
         {
-            mChatWindow.OnBackButtonPressed();
+            return mChatWindow.OnBackButtonPressed();
         }
+        return false;
     }
 
     void Update()

@@ -44,6 +44,8 @@ public class CanvasViewPopup : Singleton<CanvasViewPopup>
 	public Image overlay;
 
 	#region Static Interface
+	public static CanvasViewPopup Instance { get { return _instance; } }
+
 	public static void LoadNotice(bool bForce = false)
 	{
 		if (_instance != null)

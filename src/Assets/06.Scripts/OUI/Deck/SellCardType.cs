@@ -1,0 +1,7 @@
+public enum SellCardType
+{
+	GenCard,
+	LordCard,
+	Socket,
+	All
+}

@@ -1,0 +1,6 @@
+public enum enSpellScope
+{
+    Other,
+    OneInAll,
+    OwnPlusOther
+}

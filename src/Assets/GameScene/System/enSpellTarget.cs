@@ -1,0 +1,6 @@
+public enum enSpellTarget
+{
+    Zone,
+    Char,
+    CardNZone
+}

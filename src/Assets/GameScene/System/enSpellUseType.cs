@@ -1,0 +1,4 @@
+public enum enSpellUseType
+{
+    Infinite = 1
+}

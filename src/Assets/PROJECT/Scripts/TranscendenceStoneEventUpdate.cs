@@ -1,0 +1,7 @@
+public static class TranscendenceStoneEventUpdate
+{
+    public enum Step
+    {
+        LevelUpList = 1
+    }
+}

@@ -1,0 +1,14 @@
+public enum enZoneMainType
+{
+    Normal,
+    StartNormal,
+    Rest,
+    Spell,
+    Gamble,
+    Portal,
+    Arena,
+    Arena2,
+    Altar,
+    Tribe,
+    PortressSupport
+}

@@ -1,0 +1,5 @@
+public enum enBattleChoiceType
+{
+	Occupy,
+	Cancel
+}

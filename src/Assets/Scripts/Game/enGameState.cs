@@ -1,0 +1,6 @@
+public enum enGameState
+{
+    State_Start,
+    State_End,
+    State_Bankrupt
+}

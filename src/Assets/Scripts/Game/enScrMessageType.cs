@@ -1,0 +1,5 @@
+public enum enScrMessageType
+{
+    ScrMessage_Notice,
+    ScrMessage_Warn
+}

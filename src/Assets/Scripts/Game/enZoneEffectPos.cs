@@ -1,0 +1,8 @@
+public enum enZoneEffectPos
+{
+    Zone,
+    Creature,
+    Troops,
+    SelectPos,
+    LeftEdge
+}

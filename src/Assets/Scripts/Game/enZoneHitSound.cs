@@ -1,0 +1,17 @@
+public enum enZoneHitSound
+{
+    SoundNone,
+    SoundTollUp,
+    SoundTollDown,
+    SoundTollInit,
+    SoundDefUp,
+    SoundDefDown,
+    SoundAttUp,
+    SoundAttDown,
+    SoundOccupy,
+    SoundLevUp,
+    SoundWithdraw,
+    SoundBattleOccupy,
+    SoundBattleThrough,
+    SoundRandomEff
+}

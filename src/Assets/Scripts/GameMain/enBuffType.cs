@@ -1,0 +1,5 @@
+public enum enBuffType
+{
+    CharIncRateToll = 1,
+    CharRestZone
+}

@@ -1,0 +1,5 @@
+public enum enCaptureChoiceType
+{
+    Kill,
+    Free
+}

@@ -1,0 +1,9 @@
+public enum enAuthStep
+{
+    None,
+    Initial = None,
+    NoAuth = None,
+    NeedToLogout,
+    SocialAuthed,
+    DataPatched
+}

@@ -1,0 +1,9 @@
+public enum enUpdateMyInfo
+{
+	UpdateMyInfo_All,
+	UpdateMyInfo_LordCard,
+	UpdateMyInfo_NickName,
+	UpdateMyInfo_Level,
+	UpdateMyInfo_Ranking,
+	UpdateMyInfo_EventCoin
+}

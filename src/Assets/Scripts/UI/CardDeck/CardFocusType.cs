@@ -1,0 +1,6 @@
+public enum CardFocusType
+{
+	None,
+	Attack,
+	Defense
+}

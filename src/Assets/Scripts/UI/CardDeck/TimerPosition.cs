@@ -1,0 +1,5 @@
+public enum TimerPosition
+{
+	Default,
+	CardDeck
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+// Singleton kept across scenes: the object registers itself in Awake and forgets itself when destroyed.
+public class Singleton<T> : MonoBehaviour
+	where T : MonoBehaviour
+{
+	protected static T _instance;
+
+	public static T Instance {
+		get {
+			return _instance;
+		}
+	}
+
+	protected void Awake()
+	{
+		_instance = this as T;
+		DontDestroyOnLoad(gameObject);
+		OnInit();
+	}
+
+	protected virtual void OnInit()
+	{
+	}
+
+	protected virtual void OnClose()
+	{
+	}
+
+	protected void OnDestroy()
+	{
+		OnClose();
+		if (_instance == this) {
+			_instance = null;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public enum RollBundle
+{
+	HD,
+	SD
+}

@@ -1,0 +1,5 @@
+public enum enGoStopChoiceType
+{
+	Go,
+	Stop
+}

@@ -1,0 +1,12 @@
+// A product of the store as it answers the product query: its id and its price in the store's currency.
+public class IAPItemInfo
+{
+    public string productId;
+    public int cost;
+    public string currencyCode;
+
+    public string price
+    {
+        get { return string.Format("{0} {1:#,##0}", currencyCode, cost); }
+    }
+}

@@ -1,0 +1,10 @@
+public enum enSocketOptionType
+{
+	ADD_ST = 1,
+	ADD_HP,
+	ADD_HP_DEC_ST,
+	ADD_ST_DEC_HP,
+	ADD_STHP,
+	IMMUNE_AMBUSH_ADD_ST,
+	FORTRESS_OCCUPY_ADD_HP
+}

@@ -1,0 +1,4 @@
+public enum enCardOptionType
+{
+    INVALID_OPTION
+}

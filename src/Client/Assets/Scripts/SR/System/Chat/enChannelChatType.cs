@@ -1,0 +1,7 @@
+public enum enChannelChatType
+{
+    Normal,
+    Formatted,
+    Notice,
+    NoticeNoFomatted
+}

@@ -1,0 +1,5 @@
+public enum enChatType
+{
+    Text,
+    Emoticon
+}

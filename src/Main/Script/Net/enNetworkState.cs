@@ -1,0 +1,9 @@
+public enum enNetworkState
+{
+	NoConnect,
+	TryingConnect,
+	Connected,
+	Stopped,
+	DisConnected,
+	SocketError
+}

@@ -1,0 +1,24 @@
+public enum LobbyState
+{
+	InValid,
+	Lobby_Main,
+	Lobby_Shop,
+	Lobby_Friend,
+	Lobby_Match,
+	Lobby_Reinforce,
+	Lobby_Leaderboard,
+	Lobby_Collection,
+	Lobby_Jeaya,
+	Lobby_Training,
+	Lobby_WeeklyDungeon,
+	Lobby_Coupon,
+	Lobby_Deck,
+	Lobby_Event,
+	Lobby_Mail,
+	Lobby_Option,
+	Lobby_ExchangeCard,
+	Lobby_LevelUp,
+	Lobby_CurrLevelUp,
+	Lobby_Mission,
+	Lobby_RoyalSeal
+}

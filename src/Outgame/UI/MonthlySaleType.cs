@@ -1,0 +1,5 @@
+public enum MonthlySaleType
+{
+	Type1,
+	Type2
+}

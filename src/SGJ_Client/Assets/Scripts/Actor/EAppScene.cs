@@ -1,0 +1,5 @@
+public enum EAppScene
+{
+    LobbyScene = GameDefine.LOBBY_SCENE,
+    GameScene = GameDefine.GAME_SCENE
+}

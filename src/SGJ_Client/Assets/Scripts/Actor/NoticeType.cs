@@ -1,0 +1,6 @@
+public enum NoticeType
+{
+    Notice,
+    Event,
+    Mission
+}

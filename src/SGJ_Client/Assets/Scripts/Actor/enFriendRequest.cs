@@ -1,0 +1,8 @@
+public enum enFriendRequest
+{
+    None,
+    NoRequest,
+    NeedUpdate,
+    Requesing,
+    Responsed
+}

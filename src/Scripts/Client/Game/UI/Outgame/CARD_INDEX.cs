@@ -1,0 +1,5 @@
+public enum CARD_INDEX
+{
+    GRADEUP_FRAGMENT = ItemInfo.GenGradeUpFrgmtID,
+    COMPOSITE_FRAGMENT = ItemInfo.GenCompositeFrgmtID
+}

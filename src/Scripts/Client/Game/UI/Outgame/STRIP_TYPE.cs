@@ -1,0 +1,4 @@
+public enum STRIP_TYPE
+{
+    MAX = 100
+}

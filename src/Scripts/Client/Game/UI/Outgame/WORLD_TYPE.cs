@@ -1,0 +1,5 @@
+public enum WORLD_TYPE
+{
+	RED_WALL = 1,
+	UNIFICATION
+}

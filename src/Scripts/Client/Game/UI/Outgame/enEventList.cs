@@ -1,0 +1,4 @@
+public enum enEventList
+{
+    EventList_Discount_CardLevelUp = 12
+}

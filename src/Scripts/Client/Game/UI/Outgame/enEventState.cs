@@ -1,0 +1,4 @@
+public enum enEventState
+{
+    EventState_Finish = 2
+}

@@ -1,0 +1,7 @@
+public enum enLeagueInfo
+{
+	Lord = 1,
+	King,
+	Emperor,
+	Dynast
+}

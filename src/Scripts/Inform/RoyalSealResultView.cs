@@ -1,0 +1,26 @@
+// Royal-seal box opening: asks the server to open the chosen box and shows what came out.
+using UnityEngine;
+
+public class RoyalSealResultView : MonoBehaviour {
+
+	public UISprite sprBox;
+	public UILabel lbResult;
+	public GameObject objResult;
+
+	public void SetReady(RSItemInfo box)
+	{
+		sprBox.spriteName = box.boxSpr;
+		lbResult.text = string.Empty;
+		NGUITools.SetActive(objResult, false);
+
+		CG_PurchaseBoxGachaponReq req = new CG_PurchaseBoxGachaponReq();
+		req.nShopItemIndex = box.index;
+		req.SendPacket();
+	}
+
+	public void SetRoyalSealInfo(GC_PurchaseBoxGachaponRes pkt)
+	{
+		NGUITools.SetActive(objResult, true);
+		lbResult.text = pkt.szName;
+	}
+}

@@ -1,0 +1,5 @@
+// Follows the camera: CameraController calls UpdateCamera on each frame the camera moves.
+public interface ICameraUpdatable
+{
+	void UpdateCamera();
+}

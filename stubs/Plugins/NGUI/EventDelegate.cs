@@ -1,0 +1,48 @@
+// Stand-in for NGUI's EventDelegate (Tasharen NGUI 3.x): a callback given as a delegate or as a script and the name of its parameterless method.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	MonoBehaviour mTarget;
+	string mMethodName;
+	Callback mCachedCallback;
+
+	public EventDelegate() { }
+	public EventDelegate(Callback call) { mCachedCallback = call; }
+
+	public void Set(MonoBehaviour target, string methodName)
+	{
+		mTarget = target;
+		mMethodName = methodName;
+		mCachedCallback = null;
+	}
+
+	public bool Execute()
+	{
+		if (mCachedCallback == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
+		{
+			for (System.Type t = mTarget.GetType(); t != null && mCachedCallback == null; t = t.BaseType)
+			{
+				MethodInfo method = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+				if (method != null) mCachedCallback = (Callback)method.CreateDelegate(typeof(Callback), mTarget);
+			}
+		}
+		if (mCachedCallback == null) return false;
+		mCachedCallback();
+		return true;
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		for (int i = 0; i < list.Count; ++i)
+		{
+			EventDelegate del = list[i];
+			if (del != null) del.Execute();
+		}
+	}
+}

@@ -1,0 +1,29 @@
+// Stand-in for the Unity engine's scene management: SceneManager, Scene, LoadSceneMode (scenes are registered and built by the host through PlayerLoopHost).
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single, Additive }
+
+	public struct Scene
+	{
+		readonly int index;
+		readonly string sceneName;
+		internal Scene(int index, string name) { this.index = index; sceneName = name; }
+		public int buildIndex => index;
+		public string name => sceneName;
+		public bool IsValid() => sceneName != null;
+	}
+
+	public static class SceneManager
+	{
+		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+		internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
+
+		public static Scene GetActiveScene() => PlayerLoopHost.activeScene;
+		public static void LoadScene(int sceneBuildIndex) => PlayerLoopHost.RequestLoad(sceneBuildIndex);
+		public static void LoadScene(string sceneName) => PlayerLoopHost.RequestLoad(PlayerLoopHost.SceneIndex(sceneName));
+		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => PlayerLoopHost.RequestLoad(sceneBuildIndex);
+		public static AsyncOperation LoadSceneAsync(string sceneName) => PlayerLoopHost.RequestLoad(PlayerLoopHost.SceneIndex(sceneName));
+	}
+}

@@ -1,0 +1,179 @@
+// Stands for the Unity player on a phone: sets the phone up from src/Resources/settings.txt, loads scene 0 and runs ~30 frames a second, taking a person's taps and typing as lines on standard input.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+
+namespace UnityPlayer
+{
+	static class Program
+	{
+		const float FrameSeconds = 1f / 30f;
+
+		static int Main()
+		{
+			string root = FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
+			if (root == null)
+			{
+				Console.Error.WriteLine("UnityPlayer: no src/Resources above " + Directory.GetCurrentDirectory());
+				return 1;
+			}
+			string resources = Path.Combine(root, "src", "Resources");
+			Resources.Root = resources;
+			if (Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") == null)
+				Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(root, "player.playerprefs"));
+
+			var settings = ReadSettings(Path.Combine(resources, "settings.txt"), resources);
+			foreach (var s in settings.Where(s => s.Key.StartsWith("Application.")))
+			{
+				var p = typeof(Application).GetProperty(s.Key.Substring("Application.".Length));
+				if (p == null) Console.WriteLine("UnityPlayer: no setting " + s.Key);
+				else p.SetValue(null, Scenes.Convert(s.Value, p.PropertyType));
+			}
+			Scenes.Register(settings);
+
+			var input = new BlockingCollection<string>();
+			new Thread(() =>
+			{
+				string line;
+				while ((line = Console.In.ReadLine()) != null) input.Add(line);
+				input.CompleteAdding();
+			}) { IsBackground = true }.Start();
+
+			PlayerLoopHost.Start(0);
+			var clock = Stopwatch.StartNew();
+			double last = 0, waitUntil = 0;
+			while (true)
+			{
+				double now = clock.Elapsed.TotalSeconds;
+				PlayerLoopHost.Frame((float)(now - last));
+				last = now;
+				if (PlayerLoopHost.QuitRequested)
+				{
+					Console.WriteLine("UnityPlayer: the game called Application.Quit; the player ends");
+					PlayerLoopHost.ApplicationQuit();
+					return 0;
+				}
+				if (now >= waitUntil)
+				{
+					if (input.IsCompleted)
+					{
+						PlayerLoopHost.ApplicationQuit();
+						return 0;
+					}
+					if (input.TryTake(out var line))
+					{
+						var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+						string command = words.Length > 0 ? words[0] : "", rest = words.Length > 1 ? words[1].Trim() : "";
+						try
+						{
+							switch (command)
+							{
+							case "": break;
+							case "click": Click(rest); break;
+							case "type": Type(rest); break;
+							case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
+							case "show": Show(); break;
+							case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
+							case "quit":
+								PlayerLoopHost.ApplicationQuit();
+								return 0;
+							default: Console.WriteLine("UnityPlayer: unknown command: " + line); break;
+							}
+						}
+						catch (Exception e) { Debug.LogException(e); }
+					}
+				}
+				double sleep = last + FrameSeconds - clock.Elapsed.TotalSeconds;
+				if (sleep > 0) Thread.Sleep(TimeSpan.FromSeconds(sleep));
+			}
+		}
+
+		static string FindRoot(string dir)
+		{
+			for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
+				if (Directory.Exists(Path.Combine(d.FullName, "src", "Resources"))) return d.FullName;
+			return null;
+		}
+
+		static List<KeyValuePair<string, string>> ReadSettings(string file, string resources)
+		{
+			var list = new List<KeyValuePair<string, string>>();
+			foreach (var raw in File.ReadAllLines(file))
+			{
+				string line = raw.Trim();
+				int eq = line.IndexOf('=');
+				if (line.StartsWith("#") || eq < 0) continue;
+				list.Add(new KeyValuePair<string, string>(line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim().Replace("$RESOURCES", resources)));
+			}
+			return list;
+		}
+
+		static GameObject Active(string name)
+		{
+			var go = GameObject.Find(name);
+			if (go == null) Console.WriteLine("UnityPlayer: nothing active is named " + name);
+			return go;
+		}
+
+		// A tap: NGUI's OnClick message, and the uGUI button's onClick
+		static void Click(string name)
+		{
+			var go = Active(name);
+			if (go == null) return;
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			var button = go.GetComponent<UnityEngine.UI.Button>();
+			if (button != null && button.interactable) button.onClick.Invoke();
+		}
+
+		static void Type(string rest)
+		{
+			var words = rest.Split(' ', 2);
+			var go = Active(words[0]);
+			if (go == null) return;
+			string text = words.Length > 1 ? words[1] : "";
+			var input = go.GetComponent<UIInput>();
+			if (input != null)
+			{
+				input.value = text;
+				input.Submit();
+			}
+			var field = go.GetComponent<UnityEngine.UI.InputField>();
+			if (field != null)
+			{
+				field.text = text;
+				field.onEndEdit.Invoke(text);
+			}
+			if (input == null && field == null) Console.WriteLine("UnityPlayer: " + words[0] + " is not an input field");
+		}
+
+		// The stand-in renderer: each active object by depth, with what it shows
+		static void Show()
+		{
+			foreach (var go in PlayerLoopHost.RootObjects) Show(go.transform, 0);
+		}
+
+		static void Show(Transform t, int depth)
+		{
+			var go = t.gameObject;
+			if (!go.activeInHierarchy) return;
+			string line = new string(' ', depth * 2) + go.name;
+			var label = go.GetComponent<UILabel>();
+			if (label != null) line += " label=\"" + label.text + "\"";
+			var sprite = go.GetComponent<UISprite>();
+			if (sprite != null) line += " sprite=" + sprite.spriteName;
+			var toggle = go.GetComponent<UIToggle>();
+			if (toggle != null) line += " toggle=" + toggle.value;
+			var text = go.GetComponent<UnityEngine.UI.Text>();
+			if (text != null) line += " text=\"" + text.text + "\"";
+			var uToggle = go.GetComponent<UnityEngine.UI.Toggle>();
+			if (uToggle != null) line += " toggle=" + uToggle.isOn;
+			Console.WriteLine(line);
+			for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1);
+		}
+	}
+}

@@ -155,11 +155,6 @@ public class CardList : MonoBehaviour {
 
             if (deckController.deckState == DeckController.DeckState.General)
             {
-                if (deckController.deckCards.Count >= deckController.thumbnails.Length)
-                {
-                    return;
-                }
-
                 if (deckController.CheckRepetition(item))
                 {
                     LobbyStage.Instance.ShowMsgPopup(Localization.Get("oui_noti_popup_deck_already", true), "oui_noti_popup_default_ok", 2.0f);

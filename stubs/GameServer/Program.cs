@@ -4,8 +4,6 @@
 //
 // The scenario is plain text, one statement a line; '#' starts a comment, blank lines are skipped:
 //
-//   auth PORT                the port of the auth server (the game's MainConfig authPort); --auth PORT overrides it
-//   game PORT                the port of the game server (the one the scenario's AC_VALIDATE_AUTH_RES tells the game)
 //   connect auth|game        starts the block sent to a client as soon as it connects to that server
 //   on PACKET                starts the block sent back when a client sends PACKET: a member of the game's protocol
 //                            enums (CA_CHECK_GUID_REQ, GAProtocol.CG_CHECK_AUTH_REQ), a client packet class of the game
@@ -20,6 +18,8 @@
 //                            int:ItemInfo.itemSlotIdCurrentLord) or $auth / $game, the ports above.
 //                            A list is its count (int:2) followed by its elements.
 //
+// The ports are those of src/Resources/settings.txt: MainConfig.authPort for the auth server and GameServer.port for the
+// game server (the one the scenario's AC_VALIDATE_AUTH_RES tells the game); --auth PORT and --game PORT override them.
 // Each packet received and sent is logged on standard output.
 using System;
 using System.Collections.Generic;
@@ -48,7 +48,7 @@ public static class GameServer
 			return 2;
 		}
 
-		Dictionary<string, ushort> ports = new Dictionary<string, ushort>();
+		Dictionary<string, ushort> ports = Settings();
 		for (int i = 1; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--auth" || args[i] == "--game")
@@ -71,6 +71,23 @@ public static class GameServer
 		foreach (Thread thread in listeners)
 			thread.Join();
 		return 0;
+	}
+
+	static Dictionary<string, ushort> Settings()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (dir != null && !File.Exists(Path.Combine(dir, "src", "Resources", "settings.txt")))
+			dir = Path.GetDirectoryName(dir);
+		Dictionary<string, ushort> ports = new Dictionary<string, ushort>();
+		foreach (string line in File.ReadAllLines(Path.Combine(dir, "src", "Resources", "settings.txt")))
+		{
+			string[] pair = line.Split('=', 2);
+			if (pair[0].Trim() == "MainConfig.authPort")
+				ports["auth"] = ushort.Parse(pair[1]);
+			else if (pair[0].Trim() == "GameServer.port")
+				ports["game"] = ushort.Parse(pair[1]);
+		}
+		return ports;
 	}
 
 	static void Accept(string server, TcpListener listener, Scenario scenario)

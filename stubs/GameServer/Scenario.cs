@@ -50,10 +50,6 @@ public class Scenario
 			{
 				switch (words[0])
 				{
-					case "auth":
-					case "game":
-						scenario.Ports[words[0]] = ushort.Parse(words[1]);
-						break;
 					case "connect":
 						block = new List<Send>();
 						scenario.mOnConnect[words[1]] = block;

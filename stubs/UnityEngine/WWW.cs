@@ -1,49 +1,30 @@
-// Stand-in for the Unity engine's WWW: reads a local file (file:// URL or plain path) at once, or fetches an http(s) URL; yielded in coroutines until done.
+// Stand-in for the Unity engine's WWW: reads a local file (file:// URL or plain path) at once; the player stands for a phone without a network, so any other URL fails.
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient http = new HttpClient();
-		readonly Task<byte[]> download;
 		byte[] data;
 		string failure;
 
 		public WWW(string url)
 		{
 			this.url = url;
-			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-			{
-				download = http.GetByteArrayAsync(url);
-				return;
-			}
 			string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
 			if (File.Exists(path)) data = File.ReadAllBytes(path);
 			else failure = "Couldn't open file " + path;
 		}
 
 		public string url { get; }
-		public bool isDone
-		{
-			get
-			{
-				if (download == null || data != null || failure != null) return true;
-				if (!download.IsCompleted) return false;
-				if (download.IsCompletedSuccessfully) data = download.Result;
-				else failure = download.Exception?.InnerException?.Message ?? "Cannot connect to destination host";
-				return true;
-			}
-		}
+		public bool isDone => true;
 		public override bool keepWaiting => !isDone;
 		public float progress => isDone ? 1f : 0f;
 		public string error => isDone ? failure : null;
-		public byte[] bytes => isDone && data != null ? data : new byte[0];
+		public byte[] bytes => data ?? new byte[0];
 		public string text
 		{
 			get

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -35,6 +34,7 @@ namespace UnityPlayer
 				else p.SetValue(null, Scenes.Convert(s.Value, p.PropertyType));
 			}
 			Scenes.Register(settings);
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("UnityPlayer: scene " + scene.buildIndex + " \"" + scene.name + "\" loaded");
 
 			var input = new BlockingCollection<string>();
 			new Thread(() =>
@@ -45,7 +45,7 @@ namespace UnityPlayer
 			}) { IsBackground = true }.Start();
 
 			PlayerLoopHost.Start(0);
-			var clock = Stopwatch.StartNew();
+			var clock = System.Diagnostics.Stopwatch.StartNew();
 			double last = 0, waitUntil = 0;
 			while (true)
 			{
@@ -73,16 +73,16 @@ namespace UnityPlayer
 						{
 							switch (command)
 							{
-							case "": break;
-							case "click": Click(rest); break;
-							case "type": Type(rest); break;
-							case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
-							case "show": Show(); break;
-							case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
-							case "quit":
-								PlayerLoopHost.ApplicationQuit();
-								return 0;
-							default: Console.WriteLine("UnityPlayer: unknown command: " + line); break;
+								case "": break;
+								case "click": Click(rest); break;
+								case "type": Type(rest); break;
+								case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
+								case "show": Show(); break;
+								case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
+								case "quit":
+									PlayerLoopHost.ApplicationQuit();
+									return 0;
+								default: Console.WriteLine("UnityPlayer: unknown command: " + line); break;
 							}
 						}
 						catch (Exception e) { Debug.LogException(e); }

@@ -10,8 +10,8 @@ namespace UnityPlayer
 	static class Scenes
 	{
 		// scene → objects: "path: Component, Component" (a path with '/' is a child of an object declared above it);
-		// "inactive" starts the object hidden, "#Tag" tags it, "-> Script.Method" wires its button to a script of the scene.
-		// An object named after a field of a script above it fills that field, as the scene's inspector would.
+		// "inactive" starts the object hidden, "#Tag" tags it, "-> Script.Method" wires its button to the nearest such script.
+		// An object named after fields of scripts above it fills those fields (or joins them, for arrays), as the inspector would.
 		static readonly (int index, string name, string[] objects)[] Table =
 		{
 			(0, "logo", new[]
@@ -27,20 +27,60 @@ namespace UnityPlayer
 			(1, "title", new[]
 			{
 				"LoginStage: LoginStage",
+				"LoginStage/titleLoading: TitleLoading",
+				"LoginStage/titleLoading/defaultTitleControllers: WidgetFadeInOutController, inactive",
+				"LoginStage/titleLoading/progressPanel: inactive",
+				"LoginStage/titleLoading/objLabels: inactive",
+				"LoginStage/titleLoading/npaLogin: inactive",
+				"LoginStage/titleLoading/npaLogin/btnStart: UIButton -> LoginStage.OnClickStartFromNPA",
+				"LoginStage/titleLoading/pcLogin: inactive",
+				"LoginStage/titleLoading/pcLogin/btnLogin: UIButton -> LoginStage.OnClickedPcLogin",
+				"LoginStage/normalNotiPopup: NotiPopupBhv, inactive",
+				"LoginStage/normalNotiPopup/btnOk: UIButton -> NotiPopupBhv.OnButtonPressed",
 				"HUD:",
 				"ConfirmPopup: ConfirmPopup",
+				"ConfirmPopup/msg: Text",
+				"ConfirmPopup/goConfirm:",
+				"ConfirmPopup/goConfirm/Confirm: Button -> ConfirmPopup.OnConfirmPressed",
+				"ConfirmPopup/goConfirm/Confirm/confirm: Text",
+				"ConfirmPopup/goConfirm/Cancel: Button -> ConfirmPopup.OnCancelPressed",
+				"ConfirmPopup/goConfirm/Cancel/cancel: Text",
+				"ConfirmPopup/goNoti:",
+				"ConfirmPopup/goNoti/OK: Button -> ConfirmPopup.OnConfirmPressed",
+				"ConfirmPopup/goNoti/OK/notiOk: Text",
 				"LoadingPopup: LoadingPopup",
 				"LoadScenePopup: LoadScenePopup",
 				"UseTermsPopup: UseTermsPopup",
 				"UseTermsPopup/goFrame: inactive",
+				"UseTermsPopup/goFrame/title: Text",
 				"UseTermsPopup/goFrame/Agree: Button -> UseTermsPopup.OnClosePressed",
 				"CanvasViewPopup: CanvasViewPopup",
+				"CanvasViewPopup/goFrame: inactive",
+				"CanvasViewPopup/goFrame/rtWebView: RectTransform",
+				"CanvasViewPopup/goFrame/title: Text",
+				"CanvasViewPopup/goFrame/Close: Button -> CanvasViewPopup.OnClosePressed",
+				"CanvasViewPopup/goFrame/goCheck:",
+				"CanvasViewPopup/goFrame/goCheck/toggleNotice: Toggle",
+				"CanvasViewPopup/goTransfer: inactive",
+				"CanvasViewPopup/goTransfer/inputTransferCode: InputField",
+				"CanvasViewPopup/goTransfer/inputTransferPwd: InputField",
+				"CanvasViewPopup/goTransfer/buttonStart: Button -> CanvasViewPopup.OnTransferOkPressed",
+				"CanvasViewPopup/goTransferConfirm: inactive",
+				"CanvasViewPopup/goTransferReg: inactive",
+				"CanvasViewPopup/goTransferReg/inputTransferRegPwd1: InputField",
+				"CanvasViewPopup/goTransferReg/inputTransferRegPwd2: InputField",
+				"CanvasViewPopup/goTransferReg/buttonTransferReg: Button -> CanvasViewPopup.OnTransferPwdRegPressed",
+				"CanvasViewPopup/goTransferRegFinal: inactive",
+				"CanvasViewPopup/goTransferRegFinal/inputTransferGetCode: InputField",
 				"CouponPopup: CouponPopup",
 				"NickPopup: NickPopup",
 			}),
 			(2, "main_lobby", new[]
 			{
 				"LobbyStage: LobbyStage",
+				"LobbyStage/quitPopup: QuitPopupBhv, inactive",
+				"LobbyStage/loadingPopup: inactive",
+				"LobbyStage/deactiveSpr: inactive",
 				"UxManager: UxManager",
 				"AudioPlayer: AudioPlayer",
 				"CameraResolution: CameraResolution",
@@ -49,12 +89,12 @@ namespace UnityPlayer
 			(3, "game_stage", new[]
 			{
 				"GameStage: GameStage",
+				"GameStage/objSimulator: SimulatorBhv, inactive",
 				"UIController: UIController",
 				"AudioPlayer: AudioPlayer",
-				"ZoneInfoSelector: ZoneInfoSelector",
-				"CameraController: CameraController",
-				"CameraController/Main Camera: Camera, #MainCamera",
-				"CameraResolution: CameraResolution",
+				"ZoneInfoSelector: ZoneInfoSelector, BoxCollider",
+				"CameraController: CameraController, CameraResolution",
+				"CameraController/mainCam: Camera, #MainCamera",
 				"2DCamera: Camera, UICamera",
 				"board:",
 				"board/Mainbottom:",
@@ -79,6 +119,9 @@ namespace UnityPlayer
 			foreach (var t in typeof(UILabel).Assembly.GetTypes().Where(t => t.Namespace == null)
 				.Concat(typeof(GameObject).Assembly.GetExportedTypes()))
 				types.TryAdd(t.Name, t);
+			// NGUI's widgets and controls in a script's field show with their screen; the game's own screens start closed
+			var closed = PlayerLoopHost.StartsClosed;
+			PlayerLoopHost.StartsClosed = t => closed(t) && !typeof(UIWidget).IsAssignableFrom(t) && t != typeof(UIButton) && t != typeof(UIInput) && t != typeof(UIToggle);
 			foreach (var scene in Table)
 				PlayerLoopHost.RegisterScene(scene.index, scene.name, () => Build(scene.objects, settings));
 		}
@@ -106,11 +149,11 @@ namespace UnityPlayer
 				if (parts.Length > 1) wires.Add((go, parts[1].Trim()));
 				FillField(go);
 			}
-			var components = built.Values.SelectMany(g => g.GetComponents<Component>()).ToList();
+			var scripts = built.Values.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 			foreach (var s in settings)
 			{
 				int dot = s.Key.IndexOf('.');
-				foreach (var c in components.Where(c => c.GetType().Name == s.Key.Substring(0, dot)))
+				foreach (var c in scripts.Where(c => c.GetType().Name == s.Key.Substring(0, dot)))
 				{
 					var f = c.GetType().GetField(s.Key.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f == null) Debug.LogError("UnityPlayer: no field " + s.Key);
@@ -120,26 +163,47 @@ namespace UnityPlayer
 			foreach (var (button, target) in wires)
 			{
 				string[] tm = target.Split('.');
-				var script = components.First(c => c.GetType().Name == tm[0]);
-				var method = script.GetType().GetMethod(tm[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => method.Invoke(script, null));
+				var script = Ancestors(button.transform).SelectMany(t => t.GetComponents<MonoBehaviour>()).Concat(scripts).First(c => c.GetType().Name == tm[0]);
+				var uiButton = button.GetComponent<UIButton>();
+				if (uiButton != null)
+				{
+					var call = new EventDelegate();
+					call.Set(script, tm[1]);
+					uiButton.onClick.Add(call);
+				}
+				else
+				{
+					var method = script.GetType().GetMethod(tm[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+					button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => method.Invoke(script, null));
+				}
 			}
 		}
 
-		// An object named after a null field of a script on an object above it fills that field
+		static IEnumerable<Transform> Ancestors(Transform t)
+		{
+			for (var up = t.parent; up != null; up = up.parent) yield return up;
+		}
+
 		static void FillField(GameObject go)
 		{
-			for (var up = go.transform.parent; up != null; up = up.parent)
-				foreach (var script in up.GetComponents<MonoBehaviour>())
-					for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (var script in Ancestors(go.transform).SelectMany(t => t.GetComponents<MonoBehaviour>()))
+				for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					var f = t.GetField(go.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					var old = f?.GetValue(script);
+					if (f == null || (old != null && !(old is Array))) continue;
+					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+					object v = type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (object)go.GetComponent(type);
+					if (v == null) continue;
+					if (f.FieldType.IsArray)
 					{
-						var f = t.GetField(go.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-						if (f == null || f.GetValue(script) != null) continue;
-						object v = f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(Transform) ? go.transform : (object)go.GetComponent(f.FieldType);
-						if (v == null) continue;
-						f.SetValue(script, v);
-						return;
+						var a = Array.CreateInstance(type, ((Array)old)?.Length + 1 ?? 1);
+						((Array)old)?.CopyTo(a, 0);
+						a.SetValue(v, a.Length - 1);
+						v = a;
 					}
+					f.SetValue(script, v);
+				}
 		}
 
 		public static object Convert(string value, Type type)

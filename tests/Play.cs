@@ -1,0 +1,64 @@
+// Runs the game as the README starts it: the server stand-in on a scenario, the player on a person's actions; gives back what they printed.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	public static string Root
+	{
+		get
+		{
+			string dir = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "src", "Resources", "settings.txt")))
+				dir = Path.GetDirectoryName(dir);
+			return dir;
+		}
+	}
+
+	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand. Returns the player's output, then the server's.</summary>
+	public static (string player, string server) Run(string scenario, string actions, string prefs = null)
+	{
+		string home = Directory.CreateTempSubdirectory("play").FullName;
+		File.WriteAllText(Path.Combine(home, "prefs"), prefs ?? "");
+		Process server = null;
+		Task<string> serverOut = null;
+		if (scenario != null)
+		{
+			server = Start("GameServer.dll", "\"" + Path.Combine(Root, "stubs", "GameServer", "scenarios", scenario) + "\"", home);
+			for (int listening = 0; listening < 2;)
+				if (server.StandardOutput.ReadLine().Contains("listening")) listening++;
+			serverOut = server.StandardOutput.ReadToEndAsync();
+		}
+		try
+		{
+			Process player = Start("UnityPlayer.dll", "", home);
+			player.StandardInput.Write(actions + "\nquit\n");
+			player.StandardInput.Close();
+			string output = player.StandardOutput.ReadToEnd();
+			player.WaitForExit();
+			server?.Kill();
+			return (output, serverOut?.Result ?? "");
+		}
+		finally
+		{
+			if (server != null && !server.HasExited) server.Kill();
+		}
+	}
+
+	static Process Start(string dll, string args, string home)
+	{
+		var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, dll)}\" {args}")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			WorkingDirectory = home,
+		};
+		info.Environment["UNITY_PLAYERPREFS"] = Path.Combine(home, "prefs");
+		info.Environment["UNITY_PERSISTENT_DATA"] = Path.Combine(home, "persistent");
+		return Process.Start(info);
+	}
+}

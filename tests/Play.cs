@@ -2,9 +2,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
-
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 static class Play
 {
@@ -24,11 +24,13 @@ static class Play
 	{
 		string home = Directory.CreateTempSubdirectory("play").FullName;
 		File.WriteAllText(Path.Combine(home, "prefs"), prefs ?? "");
+		int auth = FreePort(), game = FreePort();
+		File.WriteAllText(Path.Combine(home, "settings"), "MainConfig.authPort = " + auth);
 		Process server = null;
 		Task<string> serverOut = null;
 		if (scenario != null)
 		{
-			server = Start("GameServer.dll", "\"" + Path.Combine(Root, "stubs", "GameServer", "scenarios", scenario) + "\"", home);
+			server = Start("GameServer.dll", "\"" + Path.Combine(Root, "stubs", "GameServer", "scenarios", scenario) + "\" --auth " + auth + " --game " + game, home);
 			for (int listening = 0; listening < 2;)
 				if (server.StandardOutput.ReadLine().Contains("listening")) listening++;
 			serverOut = server.StandardOutput.ReadToEndAsync();
@@ -59,6 +61,16 @@ static class Play
 		};
 		info.Environment["UNITY_PLAYERPREFS"] = Path.Combine(home, "prefs");
 		info.Environment["UNITY_PERSISTENT_DATA"] = Path.Combine(home, "persistent");
+		info.Environment["UNITY_SETTINGS"] = Path.Combine(home, "settings");
 		return Process.Start(info);
+	}
+
+	static int FreePort()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
 	}
 }

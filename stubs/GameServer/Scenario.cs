@@ -38,6 +38,25 @@ public class Scenario
 	public static Scenario Load(string path, Dictionary<string, ushort> ports)
 	{
 		Scenario scenario = new Scenario();
+		scenario.Read(path);
+
+		foreach (KeyValuePair<string, ushort> port in ports)
+			scenario.Ports[port.Key] = port.Value;
+
+		// Every packet is built once here, so that a wrong value shows before a client connects
+		foreach (List<Send> sends in scenario.mOnConnect.Values)
+			foreach (Send send in sends)
+				send.Build();
+		foreach (List<List<Send>> blocks in scenario.mOnPacket.Values)
+			foreach (List<Send> sends in blocks)
+				foreach (Send send in sends)
+					send.Build();
+		return scenario;
+	}
+
+	void Read(string path)
+	{
+		Scenario scenario = this;
 		List<Send> block = null;
 		int lineNo = 0;
 		foreach (string line in File.ReadAllLines(path))
@@ -50,6 +69,9 @@ public class Scenario
 			{
 				switch (words[0])
 				{
+					case "include":
+						Read(Path.Combine(Path.GetDirectoryName(path), words[1]));
+						break;
 					case "connect":
 						block = new List<Send>();
 						scenario.mOnConnect[words[1]] = block;
@@ -84,19 +106,6 @@ public class Scenario
 				throw new FormatException(string.Format("{0}:{1}: {2}", path, lineNo, e.Message), e);
 			}
 		}
-
-		foreach (KeyValuePair<string, ushort> port in ports)
-			scenario.Ports[port.Key] = port.Value;
-
-		// Every packet is built once here, so that a wrong value shows before a client connects
-		foreach (List<Send> sends in scenario.mOnConnect.Values)
-			foreach (Send send in sends)
-				send.Build();
-		foreach (List<List<Send>> blocks in scenario.mOnPacket.Values)
-			foreach (List<Send> sends in blocks)
-				foreach (Send send in sends)
-					send.Build();
-		return scenario;
 	}
 
 	// Words split on blanks; double quotes keep blanks inside a word and are dropped; '#' outside quotes ends the line

@@ -1,4 +1,4 @@
-// Stands for the Unity player on a phone: sets the phone up from src/Resources/settings.txt, loads scene 0 and runs ~30 frames a second, taking a person's taps and typing as lines on standard input.
+// Stands for the Unity player on a phone: sets the phone up from src/Resources/settings.txt (then the file UNITY_SETTINGS names, if any), loads scene 0 and runs ~30 frames a second, taking a person's taps and typing as lines on standard input.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -27,6 +27,8 @@ namespace UnityPlayer
 				Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(root, "player.playerprefs"));
 
 			var settings = ReadSettings(Path.Combine(resources, "settings.txt"), resources);
+			if (Environment.GetEnvironmentVariable("UNITY_SETTINGS") is string more)
+				settings.AddRange(ReadSettings(more, resources));
 			foreach (var s in settings.Where(s => s.Key.StartsWith("Application.")))
 			{
 				var p = typeof(Application).GetProperty(s.Key.Substring("Application.".Length));

@@ -4,20 +4,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 static class Play
 {
-	public static string Root
-	{
-		get
-		{
-			string dir = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(dir, "src", "Resources", "settings.txt")))
-				dir = Path.GetDirectoryName(dir);
-			return dir;
-		}
-	}
+	public static readonly string Root = Path.GetFullPath(Path.Combine(Here(), "..", ".."));
+
+	static string Here([CallerFilePath] string path = "") => path;
 
 	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand. Returns the player's output, then the server's.</summary>
 	public static (string player, string server) Run(string scenario, string actions, string prefs = null)
@@ -57,7 +51,7 @@ static class Play
 		{
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
-			WorkingDirectory = home,
+			WorkingDirectory = Root,
 		};
 		info.Environment["UNITY_PLAYERPREFS"] = Path.Combine(home, "prefs");
 		info.Environment["UNITY_PERSISTENT_DATA"] = Path.Combine(home, "persistent");

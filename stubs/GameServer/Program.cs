@@ -76,9 +76,7 @@ public static class GameServer
 
 	static Dictionary<string, ushort> Settings()
 	{
-		string dir = AppContext.BaseDirectory;
-		while (dir != null && !File.Exists(Path.Combine(dir, "src", "Resources", "settings.txt")))
-			dir = Path.GetDirectoryName(dir);
+		string dir = Root(Directory.GetCurrentDirectory()) ?? Root(AppContext.BaseDirectory);
 		Dictionary<string, ushort> ports = new Dictionary<string, ushort>();
 		foreach (string line in File.ReadAllLines(Path.Combine(dir, "src", "Resources", "settings.txt")))
 		{
@@ -89,6 +87,13 @@ public static class GameServer
 				ports["game"] = ushort.Parse(pair[1]);
 		}
 		return ports;
+	}
+
+	static string Root(string dir)
+	{
+		while (dir != null && !File.Exists(Path.Combine(dir, "src", "Resources", "settings.txt")))
+			dir = Path.GetDirectoryName(dir);
+		return dir;
 	}
 
 	static void Accept(string server, TcpListener listener, Scenario scenario)

@@ -11,15 +11,21 @@ static class Play
 {
 	public static readonly string Root = Path.GetFullPath(Path.Combine(Here(), "..", ".."));
 
+	/// <summary>PlayerPrefs of a phone that has signed the guest of guest_to_lobby.txt in before (permission, terms and first download done).</summary>
+	public const string ReturningPhone = "AndroidPermission.Storage\ti\t1\nROLLDICE_AGREE_TERMS\ti\t1\nLastAccountType\ti\t98\nLastAccountName\ts\tguest-1001\nnewuserfunnels\ts\t01_play,04_add_data,\n";
+
+	/// <summary>A person's actions from the start to the lobby on a ReturningPhone (scenario including guest_to_lobby.txt).</summary>
+	public const string ToLobby = "wait 6\nclick btnStart\nwait 2";
+
 	static string Here([CallerFilePath] string path = "") => path;
 
-	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand. Returns the player's output, then the server's.</summary>
-	public static (string player, string server) Run(string scenario, string actions, string prefs = null)
+	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand; SETTINGS, more `Key = value` lines of the phone's settings. Returns the player's output, then the server's.</summary>
+	public static (string player, string server) Run(string scenario, string actions, string prefs = null, string settings = null)
 	{
 		string home = Directory.CreateTempSubdirectory("play").FullName;
 		File.WriteAllText(Path.Combine(home, "prefs"), prefs ?? "");
 		int auth = FreePort(), game = FreePort();
-		File.WriteAllText(Path.Combine(home, "settings"), "MainConfig.authPort = " + auth);
+		File.WriteAllText(Path.Combine(home, "settings"), "MainConfig.authPort = " + auth + "\n" + settings);
 		Process server = null;
 		Task<string> serverOut = null;
 		if (scenario != null)

@@ -10,10 +10,12 @@
 //                            enums (CA_CHECK_GUID_REQ, GAProtocol.CG_CHECK_AUTH_REQ), a client packet class of the game
 //                            (CG_GetUserInfoReq, for those with a literal id) or a number. Several blocks for the same
 //                            packet are played in turn, the last one again and again. A packet with no block gets nothing.
+//   close                    in a block: the server closes the connection there (a lost connection)
 //   send ID VALUE...         one packet of the block: ID is a member of the game's protocol enums (AC_HELLO_NOTI,
 //                            GC_CHECK_AUTH_RES, MAPS.AP_HELLO_NOTI), then its values in the order the game's FromStream
 //                            reads them, each TYPE:VALUE with TYPE one of int uint short ushort long byte bool float
-//                            double string, or date (written as the double OLE date the packets read).
+//                            double string, or date (written as the double OLE date the packets read; date:now is the
+//                            server's current UTC time when the packet is sent, date:now+30 or date:now-30 that many seconds later or earlier).
 //                            A string with spaces is quoted: string:"two words"; string: alone is the empty string.
 //                            A number may be a constant of the game (int:EN.GErrorCode.RETURN_SUCCESS,
 //                            int:ItemInfo.itemSlotIdCurrentLord) or $auth / $game, the ports above.
@@ -144,6 +146,12 @@ public static class GameServer
 			return;
 		foreach (Scenario.Send send in block)
 		{
+			if (send.Close)
+			{
+				Log(server, "closing the connection");
+				socket.Shutdown(SocketShutdown.Both);
+				return;
+			}
 			NxPacket packet = send.Build();
 			socket.Send(packet.ToArray());
 			Log(server, string.Format("send {0} ({1}), {2} bytes: {3}", send.Name, send.Id, packet.GetPacketSize(), send.Text));

@@ -15,6 +15,7 @@ public class Scenario
 		public ushort Id;
 		public List<string[]> Values = new List<string[]>();
 		public string Text;
+		public bool Close;
 
 		public NxPacket Build()
 		{
@@ -83,6 +84,9 @@ public class Scenario
 							scenario.mOnPacket[id] = new List<List<Send>>();
 						scenario.mOnPacket[id].Add(block);
 						scenario.mOnNames[id] = words[1];
+						break;
+					case "close":
+						block.Add(new Send { Owner = scenario, Name = "close", Close = true, Text = "" });
 						break;
 					case "send":
 						Send send = new Send();
@@ -219,7 +223,7 @@ public class Scenario
 			case "double": packet.Write((double)Number(text, typeof(double))); break;
 			case "bool": packet.Write(bool.Parse(text)); break;
 			case "string": packet.Write(text); break;
-			case "date": packet.Write(DateTime.Parse(text, CultureInfo.InvariantCulture).ToOADate()); break;
+			case "date": packet.Write((text.StartsWith("now") ? DateTime.UtcNow.AddSeconds(text.Length > 3 ? double.Parse(text.Substring(3), CultureInfo.InvariantCulture) : 0) : DateTime.Parse(text, CultureInfo.InvariantCulture)).ToOADate()); break;
 			default: throw new FormatException("unknown value type '" + type + "'");
 		}
 	}

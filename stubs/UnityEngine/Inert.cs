@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's audio, animation, particles, renderers, cameras, lights and physics: inert placeholders that keep their settings and play nothing (clips have no length).
+// Stand-in for the Unity engine's audio, animation, particles, renderers, cameras, lights and physics: inert placeholders that keep their settings and play nothing (clips have no length; an audio source logs what it is asked to play or stop).
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,10 +17,10 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool ignoreListenerVolume { get; set; }
 		public bool isPlaying => playing && !paused && (loop || Time.time < startTime + (clip != null ? clip.length : 0f));
-		public void Play() { playing = true; paused = false; startTime = Time.time; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-		public void Stop() { playing = false; paused = false; }
+		public void Play() { playing = true; paused = false; startTime = Time.time; Debug.Log("[AudioSource] " + name + " plays " + (clip != null ? clip.name : "nothing") + (loop ? " (loop)" : "") + " at volume " + volume); }
+		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+		public void PlayOneShot(AudioClip clip, float volumeScale) { Debug.Log("[AudioSource] " + name + " plays " + (clip != null ? clip.name : "nothing") + " once at volume " + volume * volumeScale); }
+		public void Stop() { if (playing) Debug.Log("[AudioSource] " + name + " stops " + (clip != null ? clip.name : "nothing")); playing = false; paused = false; }
 		public void Pause() => paused = true;
 		public void UnPause() => paused = false;
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop: the scene registry and frame loop the host (stubs/UnityPlayer) drives, the lifecycle calls (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), Instantiate and Destroy.
 // Placeholders: when a component is added, before its Awake, each null public or [SerializeField] field of type GameObject, Transform
 // or a concrete Component type gets a child object named after the field carrying that component (a game script's child starts
-// inactive, see StartsClosed); arrays and Lists of those get empty ones; UnityEngine asset types (AudioClip, Texture, Material, ...)
+// inactive, see StartsClosed); arrays (as Unity serializes them) and Lists of those get empty ones; UnityEngine asset types (AudioClip, Texture, Material, ...)
 // get an inert asset. Depth is limited to 3. Components added while the host builds a scene get theirs just before the scene wakes.
 using System;
 using System.Collections;
@@ -307,7 +307,7 @@ namespace UnityEngine
 
 		static object Placeholder(Type t, string name, GameObject owner)
 		{
-			if (t.IsArray && t.GetArrayRank() == 1 && IsSceneType(t.GetElementType()))
+			if (t.IsArray && t.GetArrayRank() == 1)
 				return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(t.GetGenericArguments()[0]))
 				return Activator.CreateInstance(t);
@@ -410,6 +410,16 @@ namespace UnityEngine
 				var nl = (IList)Activator.CreateInstance(v.GetType());
 				foreach (var e in l) nl.Add(Remap(e, map));
 				return nl;
+			}
+			// a [Serializable] class of the game or a plug-in (e.g. NGUI's EventDelegate) is copied by value, as Unity serializes it
+			var type = v?.GetType();
+			if (type != null && type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly)
+			{
+				var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) is ConstructorInfo ctor
+					? ctor.Invoke(null) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				for (var t = type; t != typeof(object); t = t.BaseType)
+					foreach (var f in t.GetFields(Fields)) if (!f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(v), map));
+				return copy;
 			}
 			return v;
 		}

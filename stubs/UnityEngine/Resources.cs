@@ -1,7 +1,11 @@
 // Stand-in for the Unity engine's assets: Resources, TextAsset, and inert AudioClip, Texture, Material, Shader, Sprite, Font, Mesh, AnimationClip, AssetBundle, Caching.
 // Resources root: the static Resources.Root, by default the UNITY_RESOURCES environment variable or else ./src/Resources.
 // A path maps (ignoring case, as Unity does) to <root>/<path>.<any extension> for a TextAsset; a GameObject (prefab) is a placeholder named after the last path
-// part, kept out of the scene, carrying the components whose type names <root>/<path>.prefab lists one a line (none without it).
+// part, kept out of the scene, carrying the components whose type names <root>/<path>.prefab lists one a line (none without it); a line
+// "child/path: Type, Type" adds a child (after its parent) carrying those, set into the fields named after it of the scripts above it;
+// "child/path: @other/path" makes no object but fills the fields named after its last part with the object at other/path;
+// "-> Script.Method" at the end of a line wires the object's button (see Wire).
+// "Type.field=value" after a component sets an inspector value of it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,13 +59,108 @@ namespace UnityEngine
 			var go = new GameObject(Path.GetFileName(path), false);
 			string description = Files(path).FirstOrDefault(f => f.EndsWith(".prefab"));
 			if (description == null) return go;
+			var built = new Dictionary<string, GameObject> { [""] = go };
+			var wires = new List<(GameObject obj, string target)>();
 			foreach (var line in File.ReadAllLines(description).Select(l => l.Trim()).Where(l => l.Length > 0))
 			{
-				var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(line)).FirstOrDefault(t => t != null);
-				if (type == null) Debug.LogError("Prefab " + path + ": no component type " + line);
-				else go.AddComponent(type);
+				int colon = line.IndexOf(':');
+				var target = go;
+				if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("@"))
+				{
+					string alias = line.Substring(0, colon).Trim();
+					int cut = alias.LastIndexOf('/');
+					Assign(built[line.Substring(colon + 1).Trim().Substring(1)], built[cut < 0 ? "" : alias.Substring(0, cut)].transform, alias.Substring(cut + 1));
+					continue;
+				}
+				if (colon >= 0)
+				{
+					string child = line.Substring(0, colon).Trim();
+					int slash = child.LastIndexOf('/');
+					target = new GameObject(child.Substring(slash + 1), false);
+					target.transform.SetParent(built[slash < 0 ? "" : child.Substring(0, slash)].transform, false);
+					built[child] = target;
+				}
+				string words = line.Substring(colon + 1);
+				int arrow = words.IndexOf("->");
+				if (arrow >= 0)
+				{
+					wires.Add((target, words.Substring(arrow + 2).Trim()));
+					words = words.Substring(0, arrow);
+				}
+				foreach (var word in words.Split(',').Select(w => w.Trim()).Where(w => w.Length > 0))
+				{
+					var type = word == "inactive" ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(word)).FirstOrDefault(t => t != null);
+					if (word == "inactive") target.SetActive(false);
+					else if (word.Contains('=')) SetField(target, word);
+					else if (type == null) Debug.LogError("Prefab " + path + ": no component type " + word);
+					else target.AddComponent(type);
+				}
+				if (colon >= 0) Assign(target);
 			}
+			foreach (var (obj, target) in wires) Wire(go, obj, target);
 			return go;
+		}
+
+		// "-> Script.Method" after a line: the object's button, input, toggle or tween (its NGUI list of delegates onClick, onSubmit,
+		// onChange or onFinished, as the inspector keeps it) calls Method of the nearest such script above it, else anywhere in the prefab
+		static void Wire(GameObject root, GameObject obj, string target)
+		{
+			string[] tm = target.Split('.');
+			var near = new List<Transform>();
+			for (var up = obj.transform; up != null; up = up.parent) near.Add(up);
+			var script = near.Concat(root.GetComponentsInChildren<Transform>(true)).SelectMany(t => t.GetComponents<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == tm[0]);
+			foreach (var c in obj.GetComponents<MonoBehaviour>())
+				foreach (var name in new[] { "onClick", "onSubmit", "onChange", "onFinished" })
+					if (c.GetType().GetField(name)?.GetValue(c) is System.Collections.IList list && list.GetType().IsGenericType)
+					{
+						var call = Activator.CreateInstance(list.GetType().GetGenericArguments()[0]);
+						call.GetType().GetMethod("Set", new[] { typeof(MonoBehaviour), typeof(string) }).Invoke(call, new object[] { script, tm[1] });
+						list.Add(call);
+						return;
+					}
+			Debug.LogError("Prefab " + root.name + ": nothing on " + obj.name + " to wire to " + target);
+		}
+
+		// "Type.field=value" after a component: an inspector value of the last such component added on that line's object
+		static void SetField(GameObject target, string word)
+		{
+			string[] kv = word.Split('='), tf = kv[0].Split('.');
+			var c = target.GetComponents<Component>().Last(c => c.GetType().Name == tf[0]);
+			var f = c.GetType().GetField(tf[1], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		// A child line fills the fields named after it on the scripts above it, in place of their placeholders (arrays and Lists: the first empty slot, else the next element)
+		static void Assign(GameObject child, Transform under = null, string name = null)
+		{
+			name = name ?? child.name;
+			for (var up = under ?? child.transform.parent; up != null; up = up.parent)
+				foreach (var script in up.GetComponents<MonoBehaviour>())
+					for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+					{
+						var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+						if (f == null) continue;
+						bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+						var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+						object v = type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : (object)child.GetComponent(type);
+						if (v == null) continue;
+						var old = f.GetValue(script);
+						if (list && old != null) { ((System.Collections.IList)old).Add(v); continue; }
+						if (old is Array e && Array.IndexOf(e, null) >= 0) { e.SetValue(v, Array.IndexOf(e, null)); continue; }
+						if (old is Array a)
+						{
+							var na = Array.CreateInstance(type, a.Length + 1);
+							a.CopyTo(na, 0);
+							na.SetValue(v, a.Length);
+							v = na;
+						}
+						else if (old is Object o && o)
+						{
+							var placeholder = o as GameObject ?? (o as Component).gameObject;
+							if (placeholder.transform.parent == up && placeholder.name == name) placeholder.transform.SetParent(null, false);
+						}
+						f.SetValue(script, v);
+					}
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

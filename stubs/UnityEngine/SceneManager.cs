@@ -18,7 +18,14 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
+		internal static void RaiseLoaded(Scene scene)
+		{
+			foreach (var handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
+			{
+				try { ((UnityAction<Scene, LoadSceneMode>)handler)(scene, LoadSceneMode.Single); }
+				catch (System.Exception e) { Debug.LogException(e); }
+			}
+		}
 
 		public static Scene GetActiveScene() => PlayerLoopHost.activeScene;
 		public static void LoadScene(int sceneBuildIndex) => PlayerLoopHost.RequestLoad(sceneBuildIndex);

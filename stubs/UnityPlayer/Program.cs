@@ -81,6 +81,9 @@ namespace UnityPlayer
 								case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
 								case "show": Show(); break;
 								case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
+								case "drag": Drag(rest); break;
+								case "press": Press(rest, true); break;
+								case "release": Press(rest, false); break;
 								case "quit":
 									PlayerLoopHost.ApplicationQuit();
 									return 0;
@@ -115,9 +118,17 @@ namespace UnityPlayer
 			return list;
 		}
 
+		// NAME, a path ending in NAME, or either with [n]: the n-th such active object (from 0, copies counting as their original) in the order show lists them
 		static GameObject Active(string name)
 		{
-			var go = GameObject.Find(name);
+			int n = 0, open = name.EndsWith("]") ? name.LastIndexOf('[') : -1;
+			if (open > 0)
+			{
+				n = int.Parse(name.Substring(open + 1, name.Length - open - 2));
+				name = name.Substring(0, open);
+			}
+			var go = open < 0 ? GameObject.Find(name) : PlayerLoopHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+				.Where(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + name)).Skip(n).FirstOrDefault();
 			if (go == null) Console.WriteLine("UnityPlayer: nothing active is named " + name);
 			return go;
 		}
@@ -130,6 +141,24 @@ namespace UnityPlayer
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			var button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && button.interactable) button.onClick.Invoke();
+		}
+
+		// A finger put down on NAME (press) or lifted from it (release): NGUI's OnPress message, for the controls that act on holding
+		static void Press(string name, bool pressed)
+		{
+			var go = Active(name);
+			if (go == null) return;
+			go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+		}
+
+		// A finger dragged over NAME by DX DY pixels: NGUI's OnDrag message with that delta
+		static void Drag(string rest)
+		{
+			var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			var go = Active(words[0]);
+			if (go == null) return;
+			var c = System.Globalization.CultureInfo.InvariantCulture;
+			go.SendMessage("OnDrag", new Vector2(float.Parse(words[1], c), float.Parse(words[2], c)), SendMessageOptions.DontRequireReceiver);
 		}
 
 		static void Type(string rest)
@@ -150,8 +179,12 @@ namespace UnityPlayer
 				field.text = text;
 				field.onEndEdit.Invoke(text);
 			}
-			if (input == null && field == null) Console.WriteLine("UnityPlayer: " + words[0] + " is not an input field");
+			var slider = go.GetComponent<UISlider>();
+			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+			if (input == null && field == null && slider == null) Console.WriteLine("UnityPlayer: " + words[0] + " is not an input field");
 		}
+
+		static string PathOf(Transform t) => (t.parent == null ? "" : PathOf(t.parent) + "/") + t.name.Replace("(Clone)", "");
 
 		// The stand-in renderer: each active object by depth, with what it shows
 		static void Show()
@@ -165,15 +198,22 @@ namespace UnityPlayer
 			if (!go.activeInHierarchy) return;
 			string line = new string(' ', depth * 2) + go.name;
 			var label = go.GetComponent<UILabel>();
-			if (label != null) line += " label=\"" + label.text + "\"";
+			if (label != null && label.enabled) line += " label=\"" + label.text + "\"";
 			var sprite = go.GetComponent<UISprite>();
-			if (sprite != null) line += " sprite=" + sprite.spriteName;
+			if (sprite != null && sprite.enabled) line += " sprite=" + sprite.spriteName;
+			if (sprite != null && sprite.enabled && sprite.fillAmount < 1f) line += " fill=" + sprite.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 			var toggle = go.GetComponent<UIToggle>();
 			if (toggle != null) line += " toggle=" + toggle.value;
 			var text = go.GetComponent<UnityEngine.UI.Text>();
 			if (text != null) line += " text=\"" + text.text + "\"";
 			var uToggle = go.GetComponent<UnityEngine.UI.Toggle>();
 			if (uToggle != null) line += " toggle=" + uToggle.isOn;
+			var slider = go.GetComponent<UISlider>();
+			if (slider != null) line += " slider=" + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+			var field = go.GetComponent<UnityEngine.UI.InputField>();
+			if (field != null) line += " input=\"" + field.text + "\"";
+			var audio = go.GetComponent<AudioSource>();
+			if (audio != null && audio.clip != null) line += " audio=" + audio.clip.name + (audio.isPlaying ? " playing" : " stopped") + " volume=" + audio.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 			Console.WriteLine(line);
 			for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1);
 		}

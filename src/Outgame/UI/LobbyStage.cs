@@ -339,7 +339,7 @@ public class LobbyStage : MonoBehaviour {
 	public void ClearModal()
 	{
 		if (mObjModals.Count > 0) {
-			foreach (ILobbyModal objModal in mObjModals) {
+			foreach (ILobbyModal objModal in mObjModals.ToArray()) {
 				if (objModal != null) {
 					objModal.OnHide ();
 				}

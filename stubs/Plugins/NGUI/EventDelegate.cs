@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	MonoBehaviour mTarget;
 	string mMethodName;
-	Callback mCachedCallback;
+	[System.NonSerialized] Callback mCachedCallback;
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCachedCallback = call; }
@@ -42,7 +43,9 @@ public class EventDelegate
 		for (int i = 0; i < list.Count; ++i)
 		{
 			EventDelegate del = list[i];
-			if (del != null) del.Execute();
+			// in a player build (not the editor) a failing callback is logged and the rest still run
+			try { if (del != null) del.Execute(); }
+			catch (System.Exception ex) { Debug.LogException(ex); }
 		}
 	}
 }

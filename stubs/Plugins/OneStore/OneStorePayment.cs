@@ -1,4 +1,4 @@
-// Stand-in for the ONE store in-app payment service that the game's Android activity hosts (PaymentRequest, CommandRequest; answers by UnitySendMessage to the "AndroidBridge" object): it sells the shop's real-money items and never takes a payment, every payment is answered as cancelled, unless a test sets Paid.
+// Stand-in for the ONE store in-app payment service that the game's Android activity hosts (PaymentRequest, CommandRequest on UnityPlayer.currentActivity; answers by UnitySendMessage to the "AndroidBridge" object): it sells the shop's real-money items and never takes a payment, every payment is answered as cancelled, unless a test sets Paid.
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -10,6 +10,14 @@ public static class OneStorePayment
 	public static bool Paid = false;
 
 	static int txCount = 0;
+
+	// The store's methods live on the game's Android activity (UnityPlayer.currentActivity), which is there from the start.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void RegisterOnActivity()
+	{
+		AndroidJavaObject.RegisterJavaMethod("com.unity3d.player.UnityPlayer", "currentActivity", "PaymentRequest", args => args.Length > 2 ? PaymentRequest((string)args[0], (string)args[1], (string)args[2]) : PaymentRequest((string)args[0], (string)args[1]));
+		AndroidJavaObject.RegisterJavaMethod("com.unity3d.player.UnityPlayer", "currentActivity", "CommandRequest", args => CommandRequest((string)args[0], (string)args[1], (string)args[2], (int)args[3]));
+	}
 
 	public static int PaymentRequest(string appId, string productId)
 	{
@@ -56,6 +64,7 @@ public static class OneStorePayment
 			}
 		}
 
+		Debug.Log("[OneStore] " + method + ": " + products.Count + " products, no purchases");
 		JsonObject result = new JsonObject();
 		result["product"] = products;
 		JsonObject answer = new JsonObject();

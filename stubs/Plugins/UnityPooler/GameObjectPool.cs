@@ -1,4 +1,4 @@
-// Stand-in for UnityPooler's GameObjectPool: a pool per prefab of inactive copies kept under a hidden object; Get hands one out (making one when the pool is empty), Release takes it back.
+// Stand-in for UnityPooler's GameObjectPool: a pool per prefab of inactive copies kept under a hidden object; Get hands one out (making one when the pool is empty; copies destroyed with their parent meanwhile are dropped), Release takes it back.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,7 +38,7 @@ namespace UnityPooler
 			}
 			obj.SetActive(false);
 			obj.transform.SetParent(root, false);
-			PoolOf(prefabOf[obj]).Push(obj);
+			PoolOf(prefabOf.TryGetValue(obj, out GameObject prefab) ? prefab : obj).Push(obj);
 		}
 
 		public static void PopulatePool(GameObject prefab, int count)
@@ -50,6 +50,7 @@ namespace UnityPooler
 		public static GameObject Get(GameObject prefab)
 		{
 			Stack<GameObject> pool = PoolOf(prefab);
+			while (pool.Count > 0 && !pool.Peek()) pool.Pop();
 			GameObject obj = pool.Count > 0 ? pool.Pop() : Make(prefab);
 			obj.transform.SetParent(null, false);
 			obj.SetActive(true);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // NGUI's Localization as this project extends it: general, card, notice and tip tables read from CSV
-// ("KEY,<language>,<language>,..." then one row a key); language picks the column, a missing key reads as itself.
+// ("KEY,<language>,<language>,..." then one row a key); language picks the column, a missing key reads as itself (in the card table, as empty: its callers fall back on other keys).
 public static class Localization
 {
     const string GeneralPath = "xml/Localization_general";
@@ -85,7 +85,7 @@ public static class Localization
     public static string GetCard(string key)
     {
         string value;
-        return Find(mCard, key, out value) ? value : key;
+        return Find(mCard, key, out value) ? value : string.Empty;
     }
 
     public static string GetNotice(string key)

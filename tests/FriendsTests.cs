@@ -1,0 +1,248 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class FriendsTests
+{
+	const string ToFriends = Play.ToLobby + "\nclick btnFriend\nwait 2";
+	const string ToRequests = ToFriends + "\nclick tabRequests/tabs\nwait 0.5";
+
+	static void InOrder(string output, params string[] parts)
+	{
+		int at = 0;
+		foreach (var part in parts)
+		{
+			int next = output.IndexOf(part, at, StringComparison.Ordinal);
+			Assert.True(next >= 0, "missing, in order: " + part);
+			at = next + part.Length;
+		}
+	}
+
+	// the server's log line of a packet the game sent, with its payload bytes
+	static void Received(string server, int id, string payload = null) =>
+		Assert.Matches(new Regex(@"recv [^\n]*\(" + id + @"\), \d+ bytes: " + Regex.Escape(payload ?? "")), server);
+
+	static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+	[Fact]
+	public void B11_TheFriendsTabListsFriendsAndSendsGiftsTakesRoyalSealsAndDeletes()
+	{
+		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nshow\nclick btnSortName\nclick btnSortName\nwait 0.2\nshow\nclick btnSortVisit\nwait 0.2\nshow\nclick giftBtn\nclick sendAllButton\nclick royalSealBtn\nwait 0.5\nshow" +
+			"\nclick deleteBtn[1]\nwait 0.2\nshow\nclick btnDeleteOk\nwait 0.5\nshow\nclick deleteBtn\nclick btnDeleteOk\nwait 0.5\nshow", Play.ReturningPhone);
+		InOrder(player, "tabFriends\n      tabs toggle=True", "rsCountLabel label=\"1\"", "nickname label=\"Alice\"", "leagueDesc label=\"King League\"",
+			"nickname label=\"Bob\"", "leagueDesc label=\"Lord League\"", "friendCount label=\"2\"", "fpLabel label=\"12\"",
+			// by name, twice: the other way round; by last visit: Alice was in last
+			"nickname label=\"Bob\"", "nickname label=\"Alice\"", "nameArrow sprite=", "nickname label=\"Alice\"", "nickname label=\"Bob\"", "visitArrow sprite=",
+			// after the gift, send-all and the royal seal exchange
+			"lbMsg label=\"Your friendship points became royal seals.\"", "giftHours label=\"23\nHours\"", "giftHours label=\"23\nHours\"",
+			// deleting Bob: the confirmation, then his row goes; the next deletion hits the day's limit
+			"popup\n", "nickname label=\"Bob\"", "msg label=\"Remove this friend?\"",
+			"lbMsg label=\"You cannot remove more friends today.\"");
+		Received(server, 1460, "D1-07-00-00-00-00-00-00");
+		Received(server, 1581);
+		Received(server, 1476);
+		Received(server, 1458, "D2-07-00-00-00-00-00-00");
+		string afterDelete = player.Substring(player.LastIndexOf("\nLobbyStage\n"));
+		Assert.Equal(1, Count(afterDelete, "friendRow(Clone)"));
+	}
+
+	[Fact]
+	public void B12_FindingPlayersAndSendingRequestsShowsEachAnswer()
+	{
+		string add = "\nwait 0.3\nshow";
+		var (player, server) = Play.Run("b11_friends.txt", ToRequests + "\nshow\ntype searchInput Frank\nclick btnSearch\nwait 0.3\nclick addFreidnBtn" + add +
+			"\ntype searchInput Nobody\nclick btnSearch" + add + "\nclick btnRefresh\nwait 0.3\nclick addFreidnBtn" + add + "\nclick addFreidnBtn[1]" + add,
+			Play.ReturningPhone);
+		InOrder(player, "recommand(Clone)", "nickname label=\"Erin\"", "recommand(Clone)", "nickname label=\"Hugo\"",
+			"lbMsg label=\"Your friend request has been sent.\"", "lbMsg label=\"No player has that nickname.\"",
+			"lbMsg label=\"You have the most friends you can have.\"", "lbMsg label=\"That player has the most friends they can have.\"");
+		Received(server, 1466, "05-00-46-72-61-6E-6B");
+		Received(server, 1454, "05-00-46-72-61-6E-6B");
+		Received(server, 1454, "04-00-45-72-69-6E");
+		Assert.Equal(2, Count(server, "(1462)"));
+		// a sent request refreshes the sent list: once on opening, once after Frank
+		Assert.Equal(2, Regex.Matches(server, @"recv [^\n]*\(1448\)").Count);
+	}
+
+	[Fact]
+	public void B13_ReceivedRequestsShowOnTheBadgeAndAreAcceptedOrRejected()
+	{
+		var (player, server) = Play.Run("b11_friends.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick btnFriend\nwait 1.5\nclick tabRequests/tabs\nwait 0.5" +
+			"\nclick btnAccept\nwait 0.3\nclick btnAccept\nwait 0.3\nshow\nclick btnReject[1]\nwait 0.3\nshow", Play.ReturningPhone);
+		InOrder(player, "goFriendBadge\n    acceptFriendCount label=\"3\"",
+			"lbMsg label=\"That player has the most friends they can have.\"", "nickname label=\"Dave\"", "nickname label=\"Gina\"",
+			"listCount label=\"[6d3113]2[-]\"", "listCount label=\"[6d3113]1[-]\"");
+		string last = player.Substring(player.LastIndexOf("\nLobbyStage\n"));
+		Assert.Contains("nickname label=\"Dave\"", last);
+		Assert.DoesNotContain("nickname label=\"Gina\"", last);
+		Assert.DoesNotContain("nickname label=\"Carol\"", last);
+		Received(server, 1456, "B9-0B-00-00-00-00-00-00-01");
+		Received(server, 1456, "BB-0B-00-00-00-00-00-00-00");
+	}
+
+	[Fact]
+	public void B14_AFriendsDeckShowsTheLordTwentyCardsLeagueAndCountry()
+	{
+		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nclick friendCardBtn\nwait 0.5\nshow\nclick addFriendBtn\nclick btnBattleFriend\nwait 0.3",
+			Play.ReturningPhone);
+		InOrder(player, "friendDeckPopup\n    countryLoader\n      sprFlag sprite=US", "creatureSprite sprite=10000101",
+			"userName label=\"Alice\"", "leagueLabel label=\"King League\"", "objLordDock\n      LordCard(Clone)", "sprCreature sprite=22000100",
+			"fightFriendLabel label=\"Fight (3 left today)\"");
+		string popup = player.Substring(player.IndexOf("friendDeckPopup"));
+		Assert.Equal(20, Count(popup.Substring(0, popup.IndexOf("userName")), "cardthumbnail(Clone)"));
+		Received(server, 1464, "D1-07-00-00-00-00-00-00");
+		// Alice is a friend already: the add button is off
+		Assert.Equal(0, Count(server, "(1454)"));
+		Received(server, 1535);
+		Assert.Contains("FriendCardBattle win True my3, enemy2", player);
+	}
+
+	[Fact]
+	public void B15_LeaderboardsByLeagueAndPageTheFriendsBoardRewardTiersAndTheClaim()
+	{
+		var (player, server) = Play.Run("b15_leaderboard.txt", Play.ToLobby + "\nclick btnLeaderBoard\nwait 2\nshow\nclick deckBtn\nwait 0.3\nclick btnDeckClose\nclick tabGetReward/tabs\nwait 0.2\nshow" +
+			"\nclick getRewardBtn\nwait 0.5\nclick tabFriend/tabs\nwait 0.8\nshow\nclick tabLord/tabs\nwait 0.8\nshow\nclick tabKing/tabs\nwait 0.8\nshow" +
+			"\nclick btnRankBack\nwait 1.5\nclick btnGameCenter\nwait 0.2\nshow\nclick btnLeaderboard\nwait 0.2\nshow", Play.ReturningPhone);
+		InOrder(player, "tabLord\n      tabs toggle=True", "nickname label=\"Kang\"", "nickname label=\"Moon\"",
+			"title label=\"1 place\"", "amount label=\"300\"", "title label=\"Top 50%\"", "amount label=\"20\"",
+			"rankLabel label=\"[201812]7[-]\"", "percentLabel label=\"28%\"", "amountLabel label=\"1860\"", "leagueLabel label=\"Lord League rewards\"", "countLabel label=\"1\"",
+			"ranks label=\"12등\"", "amounts label=\"100\"",
+			"lbMsg label=\"Your ranking reward has been sent to your mailbox.\"", "nickname label=\"Alice\"", "nickname label=\"Guest1001\"",
+			"nickname label=\"Heo\"", "nickname label=\"King1\"", "nickname label=\"King3\"", "leagueLabel label=\"King League rewards\"",
+			"gameCenterPopup");
+		var shows = player.Split("\nLobbyStage\n");
+		Assert.Equal(20, Count(shows[1], "rankRow(Clone)"));
+		Assert.Equal(2, Count(shows[3], "rankRow(Clone)"));
+		Assert.Equal(25, Count(shows[4], "rankRow(Clone)"));
+		Assert.Equal(3, Count(shows[5], "rankRow(Clone)"));
+		// the platform board: not signed in, so nothing opens and the popup closes
+		Assert.DoesNotContain("gameCenterPopup", shows[7]);
+		Received(server, 1468, "01-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
+		Received(server, 1468, "01-00-15-00-00-00-00-00-00-00-29-00-00-00-00-00-00-00");
+		Received(server, 1468, "02-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
+		Received(server, 1472);
+		Received(server, 1470);
+		// a ranked player's deck: Kang's
+		Received(server, 1464, "89-13-00-00-00-00-00-00");
+	}
+
+	[Fact]
+	public void B16_OptionSwitchesStartFromPlayerPrefsAndTheNotificationOneGoesToTheServer()
+	{
+		// a guest's phone where notifications were switched off before: the switch turns them back on; the guest's id is copied
+		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nshow\nclick btnNotification\nclick btnRecommend\nclick btnGameTip\nwait 0.2\nshow\nclick btnCopyId\nwait 0.3",
+			Play.ReturningPhone + "isGuest\ts\ttrue\nNotificationYN\ti\t0\n");
+		// the check marks: first as the phone kept them, then switched
+		InOrder(player, "notiCheck\n", "recommendCheck sprite=", "gameTipCheck sprite=", "notiCheck sprite=", "recommendCheck\n", "gameTipCheck\n");
+		Assert.Contains("userId label=\"guest-1001\"", player);
+		Assert.Contains("[Activity] CopyText guest-1001", player);
+		Received(server, 1507, "01");
+		Assert.Equal(1, Count(server, "(1507)"));
+	}
+
+	[Fact]
+	public void B17_ACouponShorterThan16IsRefusedAndAGoodOneShowsTheServersMessage()
+	{
+		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick couponObj\nwait 0.2" +
+			"\ntype code1/inputCoupon ABCD\ntype code2/inputCoupon EFGH\nclick btnUseCoupon\nwait 0.3\nshow\nclick OK" +
+			"\ntype code3/inputCoupon JKLM\ntype code4/inputCoupon NPQR\nclick btnUseCoupon\nwait 0.5\nshow\nclick OK\nclick btnUseCoupon\nwait 0.5\nshow",
+			Play.ReturningPhone);
+		InOrder(player, "msg text=\"Please enter the 16-character coupon code.\"", "inputCoupon input=\"EFGH\"",
+			"msg text=\"The coupon has been used. Check your mailbox.\"", "msg text=\"This coupon has already been used.\"");
+		Assert.Equal(2, Count(server, "(1622)"));
+		Received(server, 1622, "10-00-41-42-43-44-45-46-47-48-4A-4B-4C-4D-4E-50-51-52");
+	}
+
+	[Fact]
+	public void B18_ThePickedCountryIsSentAndTheFlagFollowsTheServer()
+	{
+		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick btnCountry\nwait 0.2\nshow" +
+			"\nclick countryRow[2]\nwait 0.2\nshow\nclick btnCountryOk\nwait 0.5\nclick btnOptionClose\nwait 0.3\nshow", Play.ReturningPhone);
+		InOrder(player, "lbCountry label=\"GU\"", "lbCountry label=\"KR\"", "lbCountry label=\"JP\"",
+			"countrySelectConfirm\n      btnCountryOk\n      btnCountryCancel\n      lbCountry label=\"JP\"",
+			"myInfo\n      countryLoader\n        sprFlag sprite=JP");
+		Received(server, 1569, "02-00-4A-50");
+	}
+
+	[Fact]
+	public void B11_DuringTheInviteEventTheInviteTabOpensFirstAndSharesTheInviteLink()
+	{
+		var (player, _) = Play.Run("b11_invite.txt", Play.ToLobby + "\nwait 1\nclick btnFriend\nwait 1.5\nshow\nclick btnInvite\nwait 0.2", Play.ReturningPhone);
+		InOrder(player, "tabInvite\n      tabs toggle=True", "inviteFriendView\n      btnInvite\n      inviteCount label=\"Friends invited: 0\"",
+			"[Activity] ShareText Guest1001 invites you to play! https://game.example/sns/invite.php?player_id=guest-1001");
+	}
+
+	[Fact]
+	public void AGiftWaits24HoursAndAFriendSignedInWithinTwoHoursIsOnline()
+	{
+		var friend = new FriendInfo { SendGiftDate = DateTime.UtcNow.AddHours(-23) };
+		Assert.False(friend.CanSendGift());
+		friend.SendGiftDate = DateTime.UtcNow.AddHours(-25);
+		Assert.True(friend.CanSendGift());
+		friend.SetSendGiftTime();
+		Assert.False(friend.CanSendGift());
+
+		friend.LastLogout = DateTime.UtcNow.AddDays(-1);
+		friend.LastLogin = DateTime.UtcNow.AddHours(-1);
+		Assert.Equal(TimeSpan.Zero, friend.GetLastVisit());
+		friend.LastLogin = DateTime.UtcNow.AddHours(-3);
+		Assert.InRange(friend.GetLastVisit().TotalHours, 23.9, 24.1);
+		friend.LastLogin = DateTime.UtcNow.AddDays(-2);
+		Assert.InRange(friend.GetLastVisit().TotalHours, 23.9, 24.1);
+	}
+
+	static NxPacket Received(ushort id, Action<NxPacket> write)
+	{
+		var packet = new NxPacket(id);
+		write(packet);
+		return new NxPacket(packet.ToArray());
+	}
+
+	static void WriteFriend(NxPacket p, long idx, string name)
+	{
+		p.Write(idx); p.Write(name); p.Write("KR"); p.Write(new DateTime(2026, 12, 1).ToOADate()); p.Write(new DateTime(2026, 12, 2).ToOADate());
+		p.Write(3); p.Write(22000100); p.Write(10000101); p.Write((ushort)2); p.Write(0); p.Write((ushort)0); p.Write(true);
+		p.Write(new DateTime(2026, 11, 30).ToOADate()); p.Write(new DateTime(2026, 1, 1).ToOADate());
+	}
+
+	[Fact]
+	public void AnAnswerToAFriendRequestOrACouponCarriesItsFriendOrItemOnlyWhenItSucceeds()
+	{
+		var accepted = new GC_AcceptGameFriendsRes();
+		accepted.FromStream(Received(1457, p => { p.Write(1); p.Write(1); WriteFriend(p, 3001, "Carol"); }));
+		var carol = Assert.Single(accepted.FriendsList);
+		Assert.Equal((3001L, "Carol", 3, 10000101, (ushort)2), (carol.nCharacterIdx, carol.szCharacterName, carol.nLeague, carol.rentCard.nItemId, carol.rentCard.nItemLev));
+		Assert.Equal(new DateTime(2026, 11, 30), carol.SendGiftDate);
+
+		var refused = new GC_AcceptGameFriendsRes();
+		refused.FromStream(Received(1457, p => { p.Write(17003); p.Write(1); WriteFriend(p, 3002, "Dave"); }));
+		Assert.Equal(17003, refused.nGReturnCode);
+		Assert.Empty(refused.FriendsList);
+
+		var found = new GC_FindGameFriendsRes();
+		found.FromStream(Received(1467, p => { p.Write(17001); p.Write(4003L); p.Write("Frank"); }));
+		Assert.Null(found.character.szCharacterName);
+
+		var used = new GC_UseCouponRes();
+		used.FromStream(Received(1623, p => { p.Write(1); p.Write("oui_coupon_result_ok"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); p.Write((ushort)1); p.Write(0.0); }));
+		Assert.Equal(("oui_coupon_result_ok", 10000101, (ushort)1), (used.szMsg, used.item.nItemId, used.item.nQuantity));
+		var usedBefore = new GC_UseCouponRes();
+		usedBefore.FromStream(Received(1623, p => { p.Write(2); p.Write("oui_coupon_result_used"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); }));
+		Assert.Equal(("oui_coupon_result_used", 0), (usedBefore.szMsg, usedBefore.item.nItemId));
+	}
+
+	[Fact]
+	public void TheShippedLeaderboardRewardsSplitIntoRankTiersAndPercentTiers()
+	{
+		UnityEngine.Resources.Root = Path.Combine(Play.Root, "src", "Resources");
+		LeaderboardReward.Init();
+		var byRank = LeaderboardReward.GetRewardsWithRank();
+		var byPercent = LeaderboardReward.GetRewardsWithPercent();
+		Assert.Equal(new[] { 1, 2, 3, 4 }, byRank.ConvertAll(r => r.rewardId));
+		Assert.Equal(new[] { 5, 6 }, byPercent.ConvertAll(r => r.rewardId));
+		// every rank up to 200 and every percent up to 50 has exactly one tier
+		for (int rank = 1; rank <= 200; rank++) Assert.Single(byRank, r => rank >= r.min && rank <= r.max);
+		for (int per = 0; per <= 50; per++) Assert.Single(byPercent, r => per >= r.min && per <= r.max);
+	}
+}

@@ -1,0 +1,157 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// E1-E11: a two-player game from the match (jobsD's d2_match_to_game.txt) through its first turns, and the rules they rest on.
+public class GameTests
+{
+	// from the lobby: a public 2-player match on Unification, which the server starts at once (D2)
+	const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
+	// the first-turn card tapped, the first-turn result played out: the dice button is up
+	const string ToFirstTurn = ToGame + "\nclick card1\nwait 5";
+	const string Roll = "\npress rollDiceButton\nwait 0.5\nrelease rollDiceButton";
+
+	static string[] Shows(string player) => player.Split("[DOTween]").Skip(1).ToArray();
+
+	[Fact]
+	public void TheMatchLoadsTheBoardWithPiecesPanelsAndLordCards()
+	{
+		var (player, server) = Play.Run("e1_board.txt", ToGame + "\nshow", Play.ReturningPhone);
+		Assert.Contains("recv CG_START_MAP_LOAD_RES", server);
+		Assert.Contains("scene 3 \"game_stage\" loaded", player);
+		string board = Shows(player).Last();
+		Assert.Contains("redwall(Clone)", board);
+		Assert.Contains("zone19", board);
+		Assert.Equal(2, board.Split("char0001(Clone)").Length - 1);
+		Assert.Contains("PlayerInfoRightBottom(Clone)\n    nameLabel label=\"Guest1001\"", board);
+		Assert.Contains("PlayerInfoLeftTop(Clone)\n    nameLabel label=\"Rival\"", board);
+		Assert.Contains("photo sprite=22000100_s", board);
+		Assert.Contains("photo sprite=22000200_s", board);
+		Assert.Contains("goldLabel label=\"200P\"", board);
+	}
+
+	[Fact]
+	public void TheFirstTurnCardDecidesWhoStartsAndLeavesAHandOfFour()
+	{
+		var (player, server) = Play.Run("e1_board.txt", ToGame + "\nshow\nclick card1\nwait 2\nshow\nwait 3\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("card1\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 1\"", shows[0]);
+		Assert.Contains("card5\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 5\"", shows[0]);
+		Assert.Contains("recv CG_GET_FIRST_TURN_REQ (1049), 10 bytes: 01-00-00-00", server);
+		Assert.Contains("names label=\"[D9BC67]Guest1001[-]\"", shows[1]);
+		Assert.Contains("names label=\"Rival\"", shows[1]);
+		Assert.Contains("lbTip label=\"You move first!\"", shows[1]);
+		Assert.DoesNotContain("firstTurn2", shows[2]);
+		for (int i = 1; i <= 4; i++)
+			Assert.Contains($"handCard{i}\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier {i + 1}\"", shows[2]);
+		Assert.Contains("send GC_SET_REMAINCARD_NOTI (1094), 17 bytes: int:1 bool:true int:1 ushort:3", server);
+		Assert.Contains("rollDiceButton", shows[2]);
+	}
+
+	[Fact]
+	public void HoldingTheDiceMovesDoublesPassesStartAndAutoPlays()
+	{
+		var (player, server) = Play.Run("e3_turn.txt", ToFirstTurn + Roll + "\nwait 1.3\nshow\nwait 3" + Roll + "\nwait 6\nshow\nclick objAuto\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("diceNum label=\"12\"", shows[0]);
+		Assert.Contains("doubleDlg", shows[0]);
+		Assert.Matches(@"recv CG_ROLL_DICE_REQ \(1083\), 23 bytes: (00-){9}FF-FF-FF-FF-[4-9A-F][0-9A-F]-00-00-00", server);
+		Assert.Contains("roundLabel label=\"2\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"210P\"", shows[1]);
+		Assert.Contains("recv CG_SetAutoPlayReq (1537)", server);
+		Assert.Contains("recv CG_ROLL_DICE_REQ (1083), 23 bytes: 00-00-00-00-00-00-00-00-00-FF-FF-FF-FF-00-00-00-00", server);
+		Assert.Contains("nameLabel label=\"Guest1001\"", shows[2]);
+		Assert.DoesNotContain("rollDiceButton", shows[2]);
+	}
+
+	[Fact]
+	public void AHandCardOccupiesTheEmptyZone()
+	{
+		var (player, server) = Play.Run("e4_occupy.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick handCard1\nwait 6\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
+		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
+		Assert.Contains("zone07\n      priceObj\n      new_troops_lt(Clone)", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", shows[1]);
+		Assert.Contains("handCard4\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier 6\"", shows[1]);
+	}
+
+	const string ToRound2 = ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 8";
+
+	[Fact]
+	public void LandingOnTheRivalsZonePaysItsToll()
+	{
+		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 4\nshow", Play.ReturningPhone);
+		string shown = Shows(player).Last();
+		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1058)", server);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  1970K\"\n    goldLabel label=\"191P\"", shown);
+		Assert.Contains("bgRank sprite=rank_r\n    frame sprite=\n    photo sprite=22000100_s\n    sprLordGrade sprite=lord_lv_a\n    rank sprite=rank_na_02", shown);
+		Assert.Contains("BattleChoice_popup(Clone)", shown);
+	}
+
+	[Fact]
+	public void FightingForTheZoneBattlesWithAHandCard()
+	{
+		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 4\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("descLabel label=\"Fight for this zone?\"", shows[0]);
+		Assert.Contains("recv CG_BUY_ZONEBATTLE_REQ (1150), 7 bytes: 01", server);
+		Assert.Contains("recv CG_START_BATTLE_REQ (1122), 14 bytes: 0B-00-00-00-04-00-00-00", server);
+		Assert.Contains("goBattle", shows[1]);
+		Assert.Contains("attName label=\"Guest1001\"", shows[1]);
+		Assert.Contains("defName label=\"Rival\"", shows[1]);
+		Assert.DoesNotContain("BattleChoice_popup", shows[1]);
+	}
+
+	// ---- rules
+
+	static ZoneInfo Zone(int zoneId, int infoId)
+	{
+		UnityEngine.Resources.Root = Path.Combine(Play.Root, "src", "Resources");
+		ZoneInfoTable.Init();
+		ZoneBasicInfo basic = ZoneInfoTable.Get(infoId);
+		var zone = new ZoneInfo(zoneId, (enZoneMainType)basic.type, (enRaceType)basic.racetype, basic.canLevelup);
+		zone.SetZoneValues(basic.valueInfos);
+		return zone;
+	}
+
+	[Fact]
+	public void TollIsTheZonesLevelValueByItsRateWaivedWhenTollFreeAndCapped()
+	{
+		ZoneInfo zone = Zone(11, 12);
+		Assert.Equal(60000, zone.ConstructMoney());
+		Assert.Equal(30000, zone.TollMoney(null));
+		Assert.Equal(30000, zone.TollWinMoney(null));
+		zone.mTollRate = 250;
+		Assert.Equal(75000, zone.TollMoney(null));
+		zone.mTollRate = 1000000;
+		Assert.Equal(99990000, zone.TollMoney(null));
+		zone.mTollFree = true;
+		Assert.Equal(0, zone.TollMoney(null));
+		Assert.Equal(0, zone.TollWinMoney(null));
+		Assert.Equal(0, Zone(0, 1).TollMoney(null));
+	}
+
+	[Fact]
+	public void PanelMoneyReadsInMillionsInEnglishAndInTenThousandsOtherwise()
+	{
+		UnityEngine.Resources.Root = Path.Combine(Play.Root, "src", "Resources");
+		string language = Localization.language;
+		try
+		{
+			Localization.language = "English";
+			Assert.Equal("2.1M", Util.DisplayMoneyPlayerInfo(2100000));
+			Assert.Equal("5K", Util.DisplayMoneyPlayerInfo(5000));
+			Assert.Equal("500", Util.DisplayMoneyPlayerInfo(500));
+			Localization.language = "Korean";
+			Assert.Equal("210만", Util.DisplayMoneyPlayerInfo(2100000));
+			Assert.Equal("5천", Util.DisplayMoneyPlayerInfo(5000));
+			Assert.Equal("500", Util.DisplayMoneyPlayerInfo(500));
+		}
+		finally
+		{
+			Localization.language = language;
+		}
+	}
+}

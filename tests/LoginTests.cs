@@ -1,0 +1,291 @@
+// Jobs A1–A8 (start, sign-in, login, lobby entry) and G3–G6, G8 (localisation, tables, heartbeat, connection loss, account state), played as a person would.
+using System;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+static class Login
+{
+	// A fresh phone's taps from the start to the title's start button: storage permission, terms, download notice
+	public const string FreshToStart = "wait 3\nclick Agree\nwait 1\nclick Agree\nwait 1\nclick btnOk\nwait 3";
+
+	public static string Hex(string text) => BitConverter.ToString(Encoding.UTF8.GetBytes(text));
+
+	public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+	public static void InOrder(string output, params string[] parts)
+	{
+		int at = 0;
+		foreach (var part in parts)
+		{
+			int next = output.IndexOf(part, at, StringComparison.Ordinal);
+			Assert.True(next >= 0, "missing, in order: " + part);
+			at = next + part.Length;
+		}
+	}
+}
+
+public class LoginTests
+{
+	[Fact]
+	public void A1_TheSplashAsksForStorageThenOpensTheTitleAndSchedulesComebackReminders()
+	{
+		// the patch number comes from the bundle_no.txt beside the server list
+		string remote = Directory.CreateTempSubdirectory("remote").FullName;
+		File.WriteAllText(Path.Combine(remote, "bundle_no.txt"), "7");
+		var (player, _) = Play.Run(null, "wait 3\nshow\nclick Agree\nwait 1\nshow\nclick Agree\nwait 1\nclick btnOk\nwait 1", null, "MainConfig.urlPrefix = file://" + remote + "/");
+		Login.InOrder(player, "scene 0 \"logo\" loaded",
+			"[AndroidLocalNotification] scheduled 1", "Your generals are waiting for you!",
+			"[AndroidLocalNotification] scheduled 2", "It's been two days, my lord.",
+			"permissionStorageTitle text=\"Storage permission\"", "scene 1 \"title\" loaded", "UseTermsPopup\n  goFrame",
+			"Start Download", "remote/bundles/7/voice served");
+	}
+
+	[Fact]
+	public void A2_TheTitleTurnsAwayAPhoneOutsideJapanOrTaiwanAndWaitsForANetwork()
+	{
+		var (player, _) = Play.Run(null, "wait 3\nshow\nclick OK\nwait 1", "AndroidPermission.Storage\ti\t1\n", "Application.systemLanguage = English");
+		Login.InOrder(player, "scene 1 \"title\" loaded", "msg text=\"This game is not available in your region.\"", "Application.Quit");
+		Assert.DoesNotContain("UseTermsPopup\n  goFrame", player);
+		Assert.DoesNotContain("[SocialManager] Init", player);
+
+		(player, _) = Play.Run(null, "wait 3.5\nshow", "AndroidPermission.Storage\ti\t1\nROLLDICE_AGREE_TERMS\ti\t1\n", "Application.internetReachability = NotReachable");
+		Assert.Contains("lbMsg label=\"No network connection. Please check your network and try again.\"", player);
+		Assert.DoesNotContain("[SocialManager] Init", player);
+	}
+
+	[Fact]
+	public void A3_WithoutPlatformSignInAFreshPhoneSignsInAsAGuest()
+	{
+		var (player, server) = Play.Run("guest_to_lobby.txt", Login.FreshToStart + "\nclick btnStart\nwait 1.5");
+		Login.InOrder(player, "[SocialManager] Init, signed in : False", "AccountName created", "SendServerAuth AccountType 98");
+		// CA_ValidateAuthReq: the guest's account name (device id + time), then the guest account type 98
+		Assert.Matches(@"recv CA_VALIDATE_AUTH_REQ \(107\), \d+ bytes: (..-)+62-00\n", server);
+		Assert.Contains("scene 2 \"main_lobby\" loaded", player);
+	}
+
+	[Fact]
+	public void A4_TheFirstStartDownloadsTheDataWithProgressThenOffersTheStartButton()
+	{
+		var (player, _) = Play.Run(null, "wait 3\nclick Agree\nwait 1\nclick Agree\nwait 1\nshow\nclick btnOk\nwait 0.1\nshow\nwait 3\nshow");
+		Login.InOrder(player, "lbMsg label=\"Game data will now be downloaded.\"", "Start Download",
+			"progressLabel label=\"Downloading game data (", "/16)\"",
+			"remote/bundles/1/voice served", "End Download",
+			"npaLogin\n      btnStart");
+	}
+}
+
+public class LoginServerTests
+{
+	[Fact]
+	public void A5_ATransferCodeSignsTheAccountInThroughTheAuthServer()
+	{
+		var (player, server) = Play.Run("a5_transfer.txt",
+			"wait 6\nclick btnTransfer\nwait 0.3\nshow\ntype inputTransferCode ab12cd\ntype inputTransferPwd secret\nclick buttonStart\nwait 2\nshow", Play.ReturningPhone);
+		Assert.Contains("goTransfer\n    inputTransferCode", player);
+		// CA_TransferAuthReq: account name, the code (upper case), the password, the account type
+		Login.InOrder(server, "recv CA_CHECK_GUID_REQ", "recv CA_TRANSFER_AUTH_REQ",
+			Login.Hex("guest-1001") + "-06-00-" + Login.Hex("AB12CD") + "-06-00-" + Login.Hex("secret") + "-62-00",
+			"send AC_VALIDATE_AUTH_RES", "[game] recv CG_CHECK_AUTH_REQ", Login.Hex("passport-transfer-1001"));
+		Assert.DoesNotContain("recv CA_VALIDATE_AUTH_REQ", server);
+		Assert.Contains("lbNickName label=\"Guest1001\"", player);
+	}
+
+	[Fact]
+	public void A5_TheServerListSendsAnOldVersionToTheStoreAndClosesAServiceWithNoServerOn()
+	{
+		string remote = Directory.CreateTempSubdirectory("remote").FullName;
+		string settings = "MainConfig.urlPrefix = file://" + remote + "/";
+		File.WriteAllText(Path.Combine(remote, "auth_server_list.xml"),
+			"<list version=\"1.2.0\" notice=\"oui_title_server_check\"><white_list/><auth_servers><server ip=\"127.0.0.1\" port=\"1\" state=\"on\" whitelist=\"off\"/></auth_servers></list>");
+		var (player, server) = Play.Run("guest_to_lobby.txt", "wait 6\nclick btnStart\nwait 0.5\nshow\nclick btnOk\nwait 0.3", Play.ReturningPhone, settings);
+		Assert.Contains("lbMsg label=\"A new version is available. Please update the game.\"", player);
+		Assert.Contains("Application.OpenURL https://game.example/sns/googleplay.php", player);
+		Assert.DoesNotContain("client connected", server);
+
+		File.WriteAllText(Path.Combine(remote, "auth_server_list.xml"),
+			"<list version=\"1.0.0\" notice=\"oui_title_server_check\"><white_list><account name=\"tester\"/></white_list><auth_servers><server ip=\"127.0.0.1\" port=\"1\" state=\"off\" whitelist=\"off\"/><server ip=\"127.0.0.1\" port=\"1\" state=\"on\" whitelist=\"on\"/></auth_servers></list>");
+		(player, server) = Play.Run("guest_to_lobby.txt", "wait 6\nclick btnStart\nwait 0.5\nshow\nclick btnOk\nwait 0.3", Play.ReturningPhone, settings);
+		Login.InOrder(player, "lbMsg label=\"The server is under maintenance. Please try again later.\"", "Application.Quit");
+		Assert.DoesNotContain("client connected", server);
+	}
+
+	[Fact]
+	public void A6_TheGameServerHandshakeLoadsTheAccount()
+	{
+		var (player, server) = Play.Run("guest_to_lobby.txt", "wait 6\nclick btnStart\nwait 1", Play.ReturningPhone);
+		Login.InOrder(server, "[auth] recv CA_CHECK_GUID_REQ", Login.Hex("rolldice-packet"), "[auth] send AC_VALIDATE_AUTH_RES",
+			"[game] client connected", "[game] recv CG_CHECK_AUTH_REQ", Login.Hex("rolldice-packet") + "-13-00-" + Login.Hex("passport-guest-1001"),
+			"[game] send GC_CHECK_AUTH_RES", "[game] recv CG_GetUserInfoReq (1416), 7 bytes: 01",
+			"send GC_GET_USER_INFO_RES", "send GC_UPDATE_INVENTORY_NOTI", "send GC_MOVE_LOGIN_USER_NOTI");
+		Login.InOrder(player, "OnConnect AuthServer", "Game localhost, ip=127.0.0.1", "OnConnected", "[Tapjoy] SetUserID 1001",
+			"[AppsFlyer] trackRichEvent Login uid=1001&nickname=Guest1001", "GC_MoveLoginUserNoti");
+	}
+
+	[Fact]
+	public void A6_ADroppedAccountIsToldSoAndIsNotLoaded()
+	{
+		var (player, server) = Play.Run("a6_account_drop.txt", "wait 6\nclick btnStart\nwait 1\nshow", Play.ReturningPhone);
+		Assert.Contains("lbMsg label=\"Your account has been deleted.\"", player);
+		Assert.Contains("int:EN.GErrorCode.E_DUPLICATE_ACCOUNT", server);
+		Assert.DoesNotContain("recv CG_GetUserInfoReq", server);
+		Assert.DoesNotContain("main_lobby", player);
+	}
+
+	[Fact]
+	public void A7_ANewAccountChoosesALordAndANicknameAndStartsItsFirstMatch()
+	{
+		var (player, server) = Play.Run("new_account.txt",
+			"wait 6\nclick btnStart\nwait 2\nclick btnOh\nwait 0.5\nshow\nclick btnSelectLord\nwait 0.3\n" +
+			"type inputName A.\nclick btnNickOk\nwait 0.2\nshow\nclick btnNickBack\n" +
+			"type inputName 가나다라마바사아\nclick btnNickOk\nwait 0.2\nshow\nclick btnNickBack\n" +
+			"type inputName NewGuest\nclick btnNickOk\nwait 1", Play.ReturningPhone);
+		Login.InOrder(player, "lordSelectController\n    btnWei\n    btnChoc\n    btnOh",
+			"lbName label=\"Sun Quan\"", "lbStory label=\"The lord of Wu holds the great river and its fleets.\"",
+			"errTitle text=\"Nickname too short\"", "errTitle text=\"Nickname too long\"",
+			"[AppsFlyer] trackRichEvent Register uid=", "nickname=NewGuest");
+		// CG_CreateCharacterReq: nickname, country, lord 23000100; then the tutorial match (CG_JOIN_GAME_REQ)
+		Login.InOrder(server, "send GC_CHECK_AUTH_RES", "int:EN.GErrorCode.RETURN_CHARINFO_NOT_FOUND",
+			"recv CG_CreateCharacterReq", "08-00-" + Login.Hex("NewGuest") + "-02-00-" + Login.Hex("JP") + "-24-F4-5E-01",
+			"send GC_CREATE_CHARACTER_RES", "recv CG_GetUserInfoReq", "recv CG_JOIN_GAME_REQ");
+		Assert.Equal(1, Login.Count(server, "recv CG_CreateCharacterReq"));
+	}
+
+	[Fact]
+	public void A8_TheLobbyShowsTheAccountsNicknameLevelLordAndCurrencies()
+	{
+		var (player, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\nshow", Play.ReturningPhone);
+		Login.InOrder(player, "scene 2 \"main_lobby\" loaded", "LobbyStage\n  mainController",
+			"lbLordName label=\"Cao Cao\"", "lbNickName label=\"Guest1001\"", "lbLevel label=\"Lv 3\"",
+			"moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"");
+		Login.InOrder(server, "send GC_MOVE_LOGIN_USER_NOTI", "recv CG_GetRankingReq", "recv CG_IAPNewProductsReq");
+		Assert.DoesNotContain("Exception", player);
+	}
+}
+
+public class ConnectionTests
+{
+	[Fact]
+	public void G5_TheHeartbeatGoesOnWhicheverConnectionIsOpen()
+	{
+		var (_, server) = Play.Run("g5_auth_heartbeat.txt", "wait 6\nclick btnStart\nwait 2.5", Play.ReturningPhone);
+		Assert.True(Login.Count(server, "[auth] recv CA_HEARTBEAT_REQ") >= 2, server);
+		Assert.DoesNotContain("[game]", server.Replace("[game] listening", ""));
+
+		(_, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\nwait 1", Play.ReturningPhone);
+		Assert.True(Login.Count(server, "[game] recv CG_HEARTBEAT_REQ") >= 2, server);
+		Assert.Equal(0, Login.Count(server.Substring(server.IndexOf("[game] client connected")), "[auth] recv CA_HEARTBEAT_REQ"));
+	}
+
+	[Fact]
+	public void G6_WhenTheGameServerDropsTheGameSignsInAgain()
+	{
+		var (player, server) = Play.Run("g6_connection_loss.txt", Play.ToLobby + "\nwait 2\nshow\nwait 10", Play.ReturningPhone);
+		Login.InOrder(server, "[game] closing the connection", "[auth] client connected", "[auth] recv CA_VALIDATE_AUTH_REQ",
+			"[game] recv CG_CHECK_AUTH_REQ", "send GC_MOVE_LOGIN_USER_NOTI");
+		Assert.Equal(2, Login.Count(server, "[game] recv CG_CHECK_AUTH_REQ"));
+		Login.InOrder(player, "NetworkSystem state Connected OnSocketError (RemoteDisconnected)", "LoadingPopup\n  background",
+			"OnConnect AuthServer", "OnConnected");
+	}
+
+	[Fact]
+	public void G6_AForcedLogoutSendsThePlayerBackToTheTitleToSignInAgain()
+	{
+		var (player, server) = Play.Run("g6_forced_logout.txt", "wait 6\nclick btnStart\nwait 3\nshow\nclick btnStart\nwait 1.5", Play.ReturningPhone);
+		Login.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "npaLogin\n      btnStart", "OnConnect AuthServer");
+		Login.InOrder(server, "send GC_FORCE_LOGOUT_NOTI", "[game] client closed the connection", "[auth] client connected", "[game] recv CG_CHECK_AUTH_REQ");
+		Assert.Equal(2, Login.Count(server, "send GC_MOVE_LOGIN_USER_NOTI"));
+	}
+
+	[Fact]
+	public void G8_TheLobbyFollowsTheAccountStateTheServerSends()
+	{
+		var (player, _) = Play.Run("g8_state_sync.txt", "wait 6\nclick btnStart\nwait 1\nshow\nwait 2\nshow", Play.ReturningPhone);
+		Login.InOrder(player, "moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"",
+			"moneyAmount label=\"7,500\"", "cashAmount label=\"35\"", "friendshipAmount label=\"12\"");
+	}
+}
+
+public class UnreachableServerTests
+{
+	[Fact]
+	public void G6_AnAuthServerThatCannotBeReachedSendsThePlayerBackToTheTitleAfterThreeRetries()
+	{
+		var (player, _) = Play.Run(null, "wait 6\nclick btnStart\nwait 29\nshow", Play.ReturningPhone);
+		Login.InOrder(player, "OnConnectFailed", "Auth ReConnect 1", "Auth ReConnect 2", "Auth ReConnect 3", "Auth ReConnect 4",
+			"AuthSystem Reconnect Fail 3 time over..", "lbMsg label=\"Could not connect to the server.\"");
+		Assert.Equal(4, Login.Count(player, "OnConnectFailed"));
+	}
+}
+
+public class LoginDataTests
+{
+	static LoginDataTests()
+	{
+		Resources.Root = Path.Combine(Play.Root, "src", "Resources");
+	}
+
+	[Fact]
+	public void G3_LocalisationReadsTheLanguageColumnTheDownloadedCardNamesAndTheMoneyFormat()
+	{
+		Localization.LoadCSV(Resources.Load("xml/Localization_general", typeof(TextAsset)) as TextAsset, false);
+		Localization.LoadCardCSV(Resources.Load("xml/Localization_card", typeof(TextAsset)) as TextAsset);
+		Localization.ReLoadCardCSV(File.ReadAllBytes(Path.Combine(Play.Root, "src", "Resources", "remote", "Localization_updatecard.csv")));
+		string language = Localization.language;
+		try
+		{
+			Localization.language = "Korean";
+			Assert.Equal("서버에 접속할 수 없습니다.", Localization.Get("oui_title_connect_fail"));
+			Assert.Equal("조조", Localization.GetCard("22000100"));
+			Assert.Equal("2만5천", Util.DisplayMoney(25000));      // money in ten-thousands and thousands
+			Localization.language = "English";
+			Assert.Equal("25K", Util.DisplayMoney(25000));          // in thousands
+			Assert.Equal("1.5M", Util.DisplayMoney(1500000));
+			Localization.language = "Japanese";     // no such column: the first (English)
+			Assert.Equal("Could not connect to the server.", Localization.Get("oui_title_connect_fail"));
+			Assert.Equal("Cao Cao", Localization.GetCard("22000100"));
+			Assert.Equal("Card Pack", Localization.GetCard("30000301"));
+			Assert.Equal("no_such_key", Localization.Get("no_such_key"));
+			Assert.Equal("", Localization.GetCard("no_such_card"));
+			Assert.Contains("JP", Localization.Countries);
+		}
+		finally
+		{
+			Localization.language = language;
+		}
+	}
+
+	[Fact]
+	public void G4_TheShippedTablesLoadInTheOrderTheLoginLoadsThem()
+	{
+		ChatTable.Init();
+		CardTable.Init();
+		LordCardTable.Init();
+		SocketTable.Init();
+		SpellTable.Init();
+		BuffTable.Init();
+		ZoneInfoTable.Init();
+		ZonePosTable.Init();
+		UxTable.Init();
+		TrainingTable.Init();
+		TutorialActionTable.Init();
+		StoryModeTable.Init();
+		WeeklyDungeonTable.Init();
+		SpecialCardExchangeTable.Init();
+		CharLevUpTable.Init();
+		AttendRewardTable.Init();
+		ForbiddenTable.Init();
+
+		Assert.NotNull(ChatTable.Get(1));
+		Assert.Equal(enRaceType.Oh, CardTable.Get(23000100).race);
+		// the lords a new account chooses from
+		Assert.All(new[] { 22000100, 21000100, 23000100 }, id => Assert.Equal(id, LordCardTable.Get(id, 0).OriginCard.cardId));
+		Assert.Equal(100, CharLevUpTable.mCharLevUps.Count);
+		Assert.Equal(3, CharLevUpTable.GetCharLevUpInfo(3).lev);
+		Assert.NotNull(ZoneInfoTable.Get(1));
+		Assert.NotNull(ZonePosTable.Get(1, 0));
+		Assert.NotEmpty(WeeklyDungeonTable.mDungeons);
+	}
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	const string ToShop = Play.ToLobby + "\nclick btnShop\nwait 1.5";
+
+	static void InOrder(string output, params string[] parts)
+	{
+		int at = 0;
+		foreach (var part in parts)
+		{
+			int next = output.IndexOf(part, at, StringComparison.Ordinal);
+			Assert.True(next >= 0, "missing, in order: " + part);
+			at = next + part.Length;
+		}
+	}
+
+	static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+	[Fact]
+	public void B6_TheShopShowsItsTabsFromTheTableWithTheStorePrices()
+	{
+		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick tabCash/tabs\nshow", Play.ReturningPhone);
+		InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
+			"titleLabel label=\"10-Card Pack\"", "titleLabel label=\"Daily Free Pack\"", "priceLabel label=\"Free\"",
+			"titleLabel label=\"100 Gold\"", "priceLabel label=\"KRW 1,100\"", "priceLabel label=\"KRW 5,500\"");
+		Assert.Contains("event_buy(Clone)", player);
+		Assert.Contains("msg text=\"Guest data is lost if the game is deleted, or the device is changed.\"", player);
+		Assert.Contains("recv CG_IAPNewProductsReq", server);
+	}
+
+	[Fact]
+	public void B7_BuyingWithGameCurrencyChecksTheBalanceAndShowsEachAnswer()
+	{
+		string buyFirst = "\nclick shopItem\nclick btnBuy\nwait 0.3\nshow";
+		var (player, server) = Play.Run("b6_shop.txt",
+			ToShop + "\nclick tabGold/tabs" + buyFirst + buyFirst + buyFirst + "\nclick shopItem(Clone)\nclick btnBuy\nwait 0.3\nshow",
+			Play.ReturningPhone);
+		InOrder(player, "lbMsg label=\"Purchase complete.\"", "lbMsg label=\"This item is not on sale.\"",
+			"lbMsg label=\"You have reached the purchase limit for this item.\"",
+			"popupTitleLabel label=\"Notice\"", "warnTitle label=\"Not enough gold\"", "warnBtn label=\"Go to shop\"");
+		// the 50-gold item is refused before asking the server: 20 gold
+		Assert.Equal(3, Count(server, "recv CG_PURCHASE_SHOP_ITEM_REQ"));
+	}
+
+	[Fact]
+	public void B8_ARealMoneyItemAndRestoreGoThroughTheStoreWhichLeavesThemUnpaid()
+	{
+		var (player, server) = Play.Run("b6_shop.txt",
+			ToShop + "\nclick tabCash/tabs\nclick shopItem\nwait 0.2\nshow\nclick btnBuy\nwait 0.5\nclick btnRestore\nwait 0.5\nshow",
+			Play.ReturningPhone);
+		InOrder(player, "confirmView\n        titleLabel label=\"100 Gold\"\n        priceLabel label=\"KRW 1,100\"",
+			"[OneStore] payment for 1301 not paid", "[OneStore] request_purchase_history", "cashAmount label=\"20\"");
+		Assert.Contains("recv CG_IAPPurchaseKeyReq", server);
+		Assert.DoesNotContain("CG_IAPReceiptSubmitReq", server);
+	}
+
+	[Fact]
+	public void B9_ANewCardPackOpensByDragAndShowsItsCardsByGradeThenTheNextPack_AndOneMoreBuysItAgain()
+	{
+		var (player, server) = Play.Run("b9_cardpack.txt",
+			ToShop + "\nclick shopItem\nclick btnBuy\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nshow\nclick oneMoreTimeBtn\nwait 0.5\ndrag box 0 30\nwait 2.5\nshow\nclick nextBtn\nwait 2.5\nshow\nclick closeBtn\nwait 0.5\nshow",
+			Play.ReturningPhone);
+		InOrder(player, "descLabel label=\"Card Pack\"",
+			"lbNames label=\"General Ma\"\n            sprFrame sprite=lv_a_frame", "gradeAEff", "oneMoreTimePrice label=\"900\"",
+			"lbNames label=\"Soldier 1\"\n            sprFrame sprite=lv_c_frame", "lbNames label=\"Captain Li\"\n            sprFrame sprite=lv_b_frame", "nextBtn",
+			"lbNames label=\"Soldier 4\"", "lbNames label=\"Soldier 7\"", "closeBtn", "descLabel label=\"Card Pack\"");
+		InOrder(server, "recv CG_PURCHASE_SHOP_ITEM_REQ", "recv CG_OpenCardPackReq (1474), 14 bytes: F5-01", "recv CG_PURCHASE_SHOP_ITEM_REQ (1624), 10 bytes: E9-03",
+			"recv CG_OpenCardPackReq (1474), 14 bytes: F6-01");
+	}
+
+	[Fact]
+	public void B10_ANicknameChangeIsCheckedPricedSentAndShownOnTheProfile()
+	{
+		var (player, server) = Play.Run("b10_nickname.txt",
+			ToShop + "\nclick tabEtc/tabs\nclick shopItem\nwait 0.3\nclick btnNickOk\nshow\nclick btnNickBack" +
+			"\ntype inputName AVeryLongNickname1\nclick btnNickOk\nshow\nclick btnNickBack" +
+			"\ntype inputName Hero77\nclick btnNickOk\nshow\nclick btnNickConfirm\nwait 0.4\nshow\nclick btnNickBack\nclick btnNickOk\nclick btnNickConfirm\nwait 0.4\nclick btnShopBack\nwait 1\nshow",
+			Play.ReturningPhone);
+		InOrder(player, "errTitle text=\"No nickname\"", "errTitle text=\"Nickname too long\"",
+			"confirmName text=\"Hero77\"\n    price text=\"100\"", "errTitle text=\"Not enough gold\"", "lbNickName label=\"Hero77\"");
+		Assert.Equal(2, Count(server, "recv CG_ChangeNicknameReq"));
+	}
+
+	[Fact]
+	public void G7_PlacementsAreRequestedAndHaveNoContent()
+	{
+		var (player, server) = Play.Run("g7_offers.txt", ToShop + "\nclick tabGold/tabs\nclick shopItem\nclick btnBuy\nwait 0.5", Play.ReturningPhone);
+		InOrder(player, "[Tapjoy] RequestContent EnterLobby", "HandleOnPlacementRequestFailure(EnterLobby",
+			"[Tapjoy] RequestContent EnterShop", "[Tapjoy] RequestContent AfterPurchaseOffer", "HandleOnPlacementRequestFailure(AfterPurchaseOffer");
+		Assert.DoesNotContain("ShowContent", player);
+		Assert.Contains("send GC_SEND_PLACEMENT_RES", server);
+	}
+
+	static void LoadShopTable()
+	{
+		Resources.Root = Path.Combine(Play.Root, "src", "Resources");
+		Localization.LoadCardCSV(Resources.Load("xml/Localization_card", typeof(TextAsset)) as TextAsset);
+		ShopItemTable.Init();
+	}
+
+	static List<int> Indexes(List<ShopItemInfo> items)
+	{
+		items.Sort(new ComparerByIndex());
+		return items.Select(i => i.shopItemIdx).ToList();
+	}
+
+	[Fact]
+	public void TheShopTableReadsEveryColumnAndSplitsTheTabsByProductType()
+	{
+		LoadShopTable();
+		Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, Indexes(ShopItemTable.GetCardPacks()));
+		Assert.Equal(new[] { 1101, 1102 }, Indexes(ShopItemTable.GetCoinItems()));
+		Assert.Equal(new[] { 1201 }, Indexes(ShopItemTable.GetPeachItems()));
+		Assert.Equal(new[] { 1301, 1302, 1303 }, Indexes(ShopItemTable.GetCashItems(ShopItemInfo.Event_FirstPurchase)));
+		Assert.Equal(new[] { 1401, 1402 }, Indexes(ShopItemTable.GetEtcItems()));
+
+		ShopItemInfo pack = ShopItemTable.Get(1001);
+		Assert.Equal((ItemInfo.PType_Coin, 1000, 900, 10), (pack.paymentType, pack.price, pack.reprice, pack.GetReSaleRate()));
+		Assert.Equal(("cardbox_gold_1", "oui_gacha_title_1", "", ""), (pack.boxSpr, pack.gachaTitle, pack.addSpr, pack.cutSpr));
+		Assert.Equal("Card Pack", pack.name);
+		ShopItemInfo coins = ShopItemTable.Get(1102);
+		Assert.Equal(("5000 Coins", "5500 Coins"), (coins.name, coins.nameconfirm));
+		ShopItemInfo gold = ShopItemTable.Get(1301);
+		Assert.Equal((ItemInfo.PType_Real, 0.99), (gold.paymentType, gold.iosPrice));
+		Assert.Equal(1401, ShopItemTable.GetItem(ItemInfo.NickNameChangeID).shopItemIdx);
+	}
+
+	[Fact]
+	public void AStorePurchaseIsKeptUntilTheServerTakesItsReceiptAndIsSubmittedAgainOnRestore()
+	{
+		LoadShopTable();
+		IAPManager iap = AppSingleton<IAPManager>.Instance;
+		List<PurchaseDataEntry> kept = AppSingleton<AccountSystem>.Instance.GetPurchases();
+		int before = kept.Count;
+		var key = new GC_IAPPurchaseKeyRes { nGReturnCode = (int)EN.GErrorCode.RETURN_SUCCESS, nShopIdx = 1302, szPayload = "payload-1302" };
+
+		iap.OnPacket(key);
+		Assert.Equal(before, kept.Count);
+
+		OneStorePayment.Paid = true;
+		try
+		{
+			iap.OnPacket(key);
+		}
+		finally
+		{
+			OneStorePayment.Paid = false;
+		}
+		PurchaseDataEntry entry = kept.Last();
+		Assert.Equal(before + 1, kept.Count);
+		Assert.Equal(("1302", "payload-1302"), (entry.productId, entry.payload));
+		Assert.StartsWith("TX", entry.purchaseData);
+		Assert.Contains("payload-1302", PlayerPrefs.GetString("Purchases"));
+
+		iap.OnPacket(new GC_IAPReceiptSubmitRes { nGReturnCode = 11000 });
+		Assert.Contains(entry, kept);
+
+		iap.LastEntry = null;
+		iap.RestorePurchase();
+		Assert.Same(kept[0], iap.LastEntry);
+
+		iap.LastEntry = entry;
+		iap.OnPacket(new GC_IAPReceiptSubmitRes { nGReturnCode = (int)EN.GErrorCode.RETURN_SUCCESS });
+		Assert.DoesNotContain(entry, kept);
+		Assert.DoesNotContain("payload-1302", PlayerPrefs.GetString("Purchases"));
+	}
+}

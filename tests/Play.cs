@@ -15,7 +15,7 @@ static class Play
 	public const string ReturningPhone = "AndroidPermission.Storage\ti\t1\nROLLDICE_AGREE_TERMS\ti\t1\nLastAccountType\ti\t98\nLastAccountName\ts\tguest-1001\nnewuserfunnels\ts\t01_play,04_add_data,\n";
 
 	/// <summary>A person's actions from the start to the lobby on a ReturningPhone (scenario including guest_to_lobby.txt).</summary>
-	public const string ToLobby = "wait 6\nclick btnStart\nwait 2";
+	public const string ToLobby = "waitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2";
 
 	static string Here([CallerFilePath] string path = "") => path;
 
@@ -62,6 +62,7 @@ static class Play
 		info.Environment["UNITY_PLAYERPREFS"] = Path.Combine(home, "prefs");
 		info.Environment["UNITY_PERSISTENT_DATA"] = Path.Combine(home, "persistent");
 		info.Environment["UNITY_SETTINGS"] = Path.Combine(home, "settings");
+		info.Environment["UNITY_RANDOM_SEED"] = "1";
 		return Process.Start(info);
 	}
 

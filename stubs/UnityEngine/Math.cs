@@ -197,7 +197,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		// Seeded by the time, as Unity's is, unless UNITY_RANDOM_SEED fixes the sequence (the tests do, so that a run repeats)
+		static readonly System.Random rng = int.TryParse(System.Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 		public static float value => (float)rng.NextDouble();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);

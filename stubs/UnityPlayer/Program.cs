@@ -49,6 +49,7 @@ namespace UnityPlayer
 			PlayerLoopHost.Start(0);
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			double last = 0, waitUntil = 0;
+			string waitFor = null;
 			while (true)
 			{
 				double now = clock.Elapsed.TotalSeconds;
@@ -59,6 +60,12 @@ namespace UnityPlayer
 					Console.WriteLine("UnityPlayer: the game called Application.Quit; the player ends");
 					PlayerLoopHost.ApplicationQuit();
 					return 0;
+				}
+				if (waitFor != null && (Active(waitFor) != null || now >= waitUntil))
+				{
+					if (now >= waitUntil) Console.WriteLine("UnityPlayer: waited in vain for " + waitFor);
+					waitFor = null;
+					waitUntil = now;
 				}
 				if (now >= waitUntil)
 				{
@@ -79,6 +86,7 @@ namespace UnityPlayer
 								case "click": Click(rest); break;
 								case "type": Type(rest); break;
 								case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
+								case "waitfor": waitFor = rest; waitUntil = now + 30; break;
 								case "show": Show(); break;
 								case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
 								case "drag": Drag(rest); break;

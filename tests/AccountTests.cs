@@ -108,11 +108,13 @@ public class AccountTests
 	public void B22_LobbyChatShowsTheTickerSendsChecksMovesChannelFiltersByCountryAndFollowsLinks()
 	{
 		var (player, server) = Play.Run("b22_chat.txt", Play.ToLobby +
-			"\nwait 1\nshow\nclick btnChat\nwait 0.3\nshow\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
+			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
 			"\nclick countryToggle\nwait 0.3\nshow\nclick item index:1/lbMsg[0]\nclick btnMoveChannel\ntype inputMoveChannel 1000\nshow\ntype inputMoveChannel 77\nwait 0.5\nshow",
 			Play.ReturningPhone);
-		// the ticker has the last message of the player's country; the window opens in channel 12 with it only
-		Assert.Contains("chatLobbyController\n    lbMsg label=\"[201812]Lee : hi all\"", player);
+		// the ticker has the last message of the player's country, whose revenge link asks to confirm a revenge match
+		Assert.Contains("chatLobbyController\n    lbMsg label=\"[201812]Park : beat me again\"", player);
+		Assert.Contains("descLabel label=\"Take your revenge in a 1:1 match?\"", Shows(player)[0]);
+		// the window opens in channel 12 with the messages of the player's country only
 		string window = After(player, "chat_window(Clone)\n");
 		Assert.Contains("lbChnlNo label=\"12\"", window);
 		Assert.Contains("countryToggle toggle=True", window);

@@ -123,14 +123,14 @@ public class CardTests
 		// three materials for an S general cost 3 x 2,000 of the 5,000 coin
 		Assert.Contains("expectedGold label=\"6,000\"", shows[0]);
 		Assert.Contains("titleLabel label=\"Not enough coin. Go to the shop?\"", shows[0]);
-		Assert.Contains("\n  shopController\n", shows[1]);
+		Assert.Matches("(^|\n)  shopController\n", shows[1]);
 	}
 
 	[Fact]
 	public void C5_ALordAndASocketLevelUp()
 	{
 		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick subTabs[1]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[2]\nwait 0.3\nshow" +
-			"\nclick upgradeView/applyBtn\nwait 6\nclick subTabs[2]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick upgradeView/applyBtn\nwait 1\nshow");
+			"\nclick upgradeView/applyBtn\nwait 9\nclick subTabs[2]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick upgradeView/applyBtn\nwait 2\nshow");
 		string[] shows = Shows(player);
 		// a lord reaches its max level 1 with one lord material (500 coin)
 		Assert.Contains("expectedLev label=\"Max\"", shows[0]);
@@ -140,7 +140,7 @@ public class CardTests
 		// a Lv0 B socket (shown as Lv1) with one C socket material: 10 of 80 EXP, 400 coin
 		Assert.Contains("expectedLev label=\"1\"", shows[1]);
 		Assert.Contains("expectedGold label=\"400\"", shows[1]);
-		Assert.Contains("expectedExpGauge sprite= fill=0.12", shows[1]);
+		Assert.Contains("expectedExpGauge sprite= fill=0.13", shows[1]);
 		byte[] socket = Received(server, "CG_SocketLevupReq").Single();
 		Assert.Equal(302, BitConverter.ToInt64(socket, 0));
 		Assert.Equal(1, BitConverter.ToInt32(socket, 8));
@@ -194,7 +194,7 @@ public class CardTests
 	[Fact]
 	public void C9_ATrainingRunsIsCollectedAndAnotherStarts()
 	{
-		var (player, server) = Run("c9_training.txt", "\nclick btnTraining\nwait 1\nshow\nwait 7\nclick slot1/slotObj/btnSlot\nwait 5\nshow" +
+		var (player, server) = Run("c9_training.txt", "\nclick btnTraining\nwait 1\nshow\nwait 7\nclick slot1/slotObj/btnSlot\nwait 7\nshow" +
 			"\nclick slot1/slotObj/btnSlot\nwait 0.3\nclick row[6]\nwait 0.5\nclick slot1/slotObj/btnTrain\nwait 0.3\nshow\nclick trainingTypes[1]\nwait 0.3\nshow\nclick btnConfirm\nwait 1\nshow");
 		string[] shows = Shows(player);
 		// slot 1 trains general 125 for a few more seconds; slot 2 waits for 6 more days of attendance

@@ -72,7 +72,7 @@ public class GameTests
 		var shows = Shows(player);
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
-		Assert.Contains("zone07\n      priceObj\n      new_troops_lt(Clone)", shows[1]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", shows[1]);
 		Assert.Contains("handCard4\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier 6\"", shows[1]);
 	}
@@ -84,7 +84,7 @@ public class GameTests
 	{
 		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 4\nshow", Play.ReturningPhone);
 		string shown = Shows(player).Last();
-		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1058)", server);
+		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1048), 19 bytes: int:1 int:1910000 int:60000 bool:true", server);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  1970K\"\n    goldLabel label=\"191P\"", shown);
 		Assert.Contains("bgRank sprite=rank_r\n    frame sprite=\n    photo sprite=22000100_s\n    sprLordGrade sprite=lord_lv_a\n    rank sprite=rank_na_02", shown);
 		Assert.Contains("BattleChoice_popup(Clone)", shown);
@@ -102,6 +102,68 @@ public class GameTests
 		Assert.Contains("attName label=\"Guest1001\"", shows[1]);
 		Assert.Contains("defName label=\"Rival\"", shows[1]);
 		Assert.DoesNotContain("BattleChoice_popup", shows[1]);
+	}
+
+	[Fact]
+	public void AnOwnedZoneIsBuiltUpByTheChosenSteps()
+	{
+		var (player, server) = Play.Run("e5_levelup.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("cityName label=\"Chenliu\"", shows[0]);
+		Assert.Contains("necessaryAmt label=\"350K\"", shows[0]);
+		Assert.Contains("necessaryAmt label=\"140K\"", shows[1]);
+		Assert.Contains("recv CG_LEVUP_ZONE_REQ (1147), 15 bytes: 00-07-00-00-00-01-00-00-00", server);
+		Assert.DoesNotContain("Upgrade_popup", shows[2]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"190P\"", shows[2]);
+	}
+
+	[Fact]
+	public void TheRestZoneOffersOnlyTheChoicesThePlayerCanTake()
+	{
+		var (player, server) = Play.Run("e10_rest.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick btnSelect3\nwait 0.5\nclick btnSelect1\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("RestZoneChoice_popup(Clone)\n    btnSelect1\n    btnSelect2\n    btnSelect3", shows[0]);
+		Assert.DoesNotContain("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 02-00-00-00", server);
+		Assert.Contains("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 00-00-00-00", server);
+		Assert.DoesNotContain("RestZoneChoice_popup", shows[1]);
+		Assert.Contains("RestZoneEffects(Clone)\n        bumperyear", shows[1]);
+	}
+
+	[Fact]
+	public void TheTollFreeEquipmentSpellIsUsedOnYes()
+	{
+		var (player, server) = Play.Run("e9_equip.txt", ToRound2 + Roll + "\nwait 4\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("titleLabel label=\"Toll-free\"", shows[0]);
+		Assert.Contains("equipSpellName label=\"Toll-free Pass\"", shows[0]);
+		Assert.Contains("recv CG_USE_EQUIP_TOLLFREE_REQ (1100), 7 bytes: 01", server);
+		Assert.DoesNotContain("equipSpellBhv", shows[1]);
+		Assert.DoesNotContain("Toll-free Pass", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", shows[1]);
+	}
+
+	[Fact]
+	public void ThePortalTakesThePlayerToTheZoneHeTaps()
+	{
+		var (player, server) = Play.Run("e11_portal.txt", ToFirstTurn + Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose the zone the portal leads to\"\n    titleLabel label=\"Portal\"", shows[0]);
+		Assert.DoesNotContain("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 0E-00-00-00", server);
+		Assert.Contains("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 10-00-00-00", server);
+		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
+	}
+
+	[Fact]
+	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
+	{
+		var (player, server) = Play.Run("e8_spell.txt", ToRound2 + Roll + "\nwait 7\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
+		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to strike\"\n    titleLabel label=\"Plague\"", shows[0]);
+		// sender, spellid 310, targetchar 2 (the zone's owner), targetzone 11, targetzone2 -1, targetcard 999
+		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 36-01-00-00-02-00-00-00-0B-00-00-00-FF-FF-FF-FF-E7-03-00-00", server);
+		Assert.Contains("eff_plague_buff(Clone)", shows[1]);
+		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
 	}
 
 	// ---- rules
@@ -153,5 +215,17 @@ public class GameTests
 		{
 			Localization.language = language;
 		}
+	}
+
+	[Fact]
+	public void AZoneBuffReadsAsARateGoodFromAHundredPercent()
+	{
+		UnityEngine.Resources.Root = Path.Combine(Play.Root, "src", "Resources");
+		BuffTable.Init();
+		BuffStr halved = ZoneAddBuff.BuffDesc(enBuffType.CharIncRateToll, 50);
+		Assert.Equal(0, halved.accumType);
+		Assert.Equal(0.5f, halved.fval);
+		Assert.False(halved.good);
+		Assert.True(ZoneAddBuff.BuffDesc(enBuffType.CharIncRateToll, 150).good);
 	}
 }

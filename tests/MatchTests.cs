@@ -5,13 +5,13 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class MatchTests
+public abstract class MatchPlay
 {
 	// the lobby's match button, then the league and map choice of a Lord-league guest
-	const string ToMatch = Play.ToLobby + "\nclick btnMatch\nwait 4";
-	const string ToStartDock = ToMatch + "\nclick btnLeagueLord\nclick btnUnification\nwait 0.2";
+	protected const string ToMatch = Play.ToLobby + "\nclick btnMatch\nwait 4";
+	protected const string ToStartDock = ToMatch + "\nclick btnLeagueLord\nclick btnUnification\nwait 0.2";
 
-	static void InOrder(string output, params string[] parts)
+	protected static void InOrder(string output, params string[] parts)
 	{
 		int at = 0;
 		foreach (var part in parts)
@@ -23,14 +23,18 @@ public class MatchTests
 	}
 
 	// the server's log line of a packet the game sent, with its payload bytes
-	static void Received(string server, int id, string payload = "") =>
+	protected static void Received(string server, int id, string payload = "") =>
 		Assert.Matches(new Regex(@"recv [^\n]*\(" + id + @"\), \d+ bytes: " + Regex.Escape(payload) + "\n"), server);
 
-	static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+	protected static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
 	// what each `show` printed, in turn
-	static List<string> Shows(string player) => player.Split("[DOTween]\n").Skip(1).ToList();
+	protected static List<string> Shows(string player) => player.Split("[DOTween]\n").Skip(1).ToList();
+}
 
+// D1, D2: the match window and a public match; the rules under them
+public class MatchTests : MatchPlay
+{
 	[Fact]
 	public void D1_TheMatchWindowGatesLeaguesByLevelAndLeagueAndSendsTheChosenMapAndMode()
 	{
@@ -49,6 +53,21 @@ public class MatchTests
 		Assert.DoesNotContain("  mapSelect\n", shows[3]);
 		// public, not team, 2 players, map 102 (league 1, mode 0, Unification)
 		Received(server, 1040, "00-00-02-00-66-00");
+	}
+
+	[Fact]
+	public void D1_AKingLeaguePlayerIsKeptToTheirLeagueAndMayPlayTheRedWall()
+	{
+		var (player, server) = Play.Run("d1_king_league.txt", ToMatch + "\nclick btnLeagueLord\nshow\nclick btnWarnClose2\nclick btnLeagueEmperor\nshow" +
+			"\nclick btnWarnClose1\nclick btnLeagueKing\nwait 0.2\nshow\nclick btnRedWall\nclick mode3P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("objLeagueWarn2\n      lbLeagueWarn2 label=\"You can only play in your own league.\"", shows[0]);
+		// Lv 10 is below the Emperor league's level 14
+		Assert.Contains("objLeagueWarn1\n      lbLeagueWarn1 label=\"Your level is too low for this league.\"", shows[1]);
+		Assert.Contains("btnRedWall\n        objRedWall\n", shows[2]);
+		Assert.Contains("objRedWallNew", shows[2]);
+		// public, not team, 3 players, map 211 (league 2, mode 1, Red Wall)
+		Received(server, 1040, "00-00-03-00-D3-00");
 	}
 
 	[Fact]
@@ -108,6 +127,43 @@ public class MatchTests
 			"recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-01-04-00-84-00", "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19003");
 	}
 
+	[Fact]
+	public void MapIdsJoinLeagueModeAndMap()
+	{
+		Assert.Equal(102, GameDefine.GetMapId(1, 0, (int)WORLD_TYPE.UNIFICATION));
+		Assert.Equal(431, GameDefine.GetMapId(4, 3, (int)WORLD_TYPE.RED_WALL));
+		Assert.Equal(531, GameDefine.GetWithFriendMapId(true, 1));
+		Assert.Equal(502, GameDefine.GetWithFriendMapId(false, 2));
+		Assert.Equal((ushort)241, GameDefine.GetVsFriendMapId(2, (int)WORLD_TYPE.RED_WALL));
+	}
+
+	[Fact]
+	public void TheTeamCoinInForceIsTheGoldOneThenMineAndIsKeptInPlayerPrefs()
+	{
+		var user = new User();
+		user.SetUserAuth(1001, "guest-1001", "Guest1001");
+		user.ReloadMatchRoomList(new List<RoomUserInfo>
+		{
+			new RoomUserInfo { nCharacterIdx = 3003, szCharacterName = "Other" },
+			new RoomUserInfo { nCharacterIdx = 1001, szCharacterName = "Guest1001" },
+			new RoomUserInfo { nCharacterIdx = 2002, szCharacterName = "Partner" },
+		});
+		// seat 1's partner is seat 0; seat 2 is the other team
+		user.UseTeamCoin(new Dictionary<long, int> { { 1001, ItemInfo.itemIdTeamEventCoin }, { 3003, ItemInfo.itemIdTeamEventGoldCoin } });
+		Assert.Equal(new KeyValuePair<long, int>(3003, ItemInfo.itemIdTeamEventGoldCoin), user.GetTeamCoinInfo());
+		user.UseTeamCoin(new Dictionary<long, int> { { 1001, ItemInfo.itemIdTeamEventCoin }, { 3003, ItemInfo.itemIdTeamEventCoin } });
+		Assert.Equal(new KeyValuePair<long, int>(1001, ItemInfo.itemIdTeamEventCoin), user.GetTeamCoinInfo());
+		Assert.Equal("1001,70000004", PlayerPrefs.GetString(User.TeamCoinPrefKey));
+		user.UseTeamCoin(new Dictionary<long, int> { { 2002, ItemInfo.itemIdTeamEventGoldCoin } });
+		Assert.Equal(new KeyValuePair<long, int>(0, 0), user.GetTeamCoinInfo());
+		user.ClearTeamCoin();
+		Assert.False(PlayerPrefs.HasKey(User.TeamCoinPrefKey));
+	}
+}
+
+// D3-D7: playing with friends, invitations, challenges, the loadout and team coins
+public class MatchFriendTests : MatchPlay
+{
 	[Fact]
 	public void D3_AFriendRoomInvitesSwitchesModeStartsAndGoesBackToSolo()
 	{
@@ -219,38 +275,5 @@ public class MatchTests
 		Assert.Contains("lbMsg label=\"Friend2002 has already used a team coin.\"", shows[3]);
 		InOrder(server, "(1044), 10 bytes: 84-1D-2C-04", "(1044), 10 bytes: 00-00-00-00");
 		Assert.Equal(2, Count(server, "recv CG_USE_TEAMCOIN"));
-	}
-
-	[Fact]
-	public void MapIdsJoinLeagueModeAndMap()
-	{
-		Assert.Equal(102, GameDefine.GetMapId(1, 0, (int)WORLD_TYPE.UNIFICATION));
-		Assert.Equal(431, GameDefine.GetMapId(4, 3, (int)WORLD_TYPE.RED_WALL));
-		Assert.Equal(531, GameDefine.GetWithFriendMapId(true, 1));
-		Assert.Equal(502, GameDefine.GetWithFriendMapId(false, 2));
-		Assert.Equal((ushort)241, GameDefine.GetVsFriendMapId(2, (int)WORLD_TYPE.RED_WALL));
-	}
-
-	[Fact]
-	public void TheTeamCoinInForceIsTheGoldOneThenMineAndIsKeptInPlayerPrefs()
-	{
-		var user = new User();
-		user.SetUserAuth(1001, "guest-1001", "Guest1001");
-		user.ReloadMatchRoomList(new List<RoomUserInfo>
-		{
-			new RoomUserInfo { nCharacterIdx = 3003, szCharacterName = "Other" },
-			new RoomUserInfo { nCharacterIdx = 1001, szCharacterName = "Guest1001" },
-			new RoomUserInfo { nCharacterIdx = 2002, szCharacterName = "Partner" },
-		});
-		// seat 1's partner is seat 0; seat 2 is the other team
-		user.UseTeamCoin(new Dictionary<long, int> { { 1001, ItemInfo.itemIdTeamEventCoin }, { 3003, ItemInfo.itemIdTeamEventGoldCoin } });
-		Assert.Equal(new KeyValuePair<long, int>(3003, ItemInfo.itemIdTeamEventGoldCoin), user.GetTeamCoinInfo());
-		user.UseTeamCoin(new Dictionary<long, int> { { 1001, ItemInfo.itemIdTeamEventCoin }, { 3003, ItemInfo.itemIdTeamEventCoin } });
-		Assert.Equal(new KeyValuePair<long, int>(1001, ItemInfo.itemIdTeamEventCoin), user.GetTeamCoinInfo());
-		Assert.Equal("1001,70000004", PlayerPrefs.GetString(User.TeamCoinPrefKey));
-		user.UseTeamCoin(new Dictionary<long, int> { { 2002, ItemInfo.itemIdTeamEventGoldCoin } });
-		Assert.Equal(new KeyValuePair<long, int>(0, 0), user.GetTeamCoinInfo());
-		user.ClearTeamCoin();
-		Assert.False(PlayerPrefs.HasKey(User.TeamCoinPrefKey));
 	}
 }

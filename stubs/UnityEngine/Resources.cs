@@ -5,7 +5,7 @@
 // "child/path: Type, Type" adds a child (after its parent) carrying those, set into the fields named after it of the scripts above it;
 // "child/path: @other/path" makes no object but fills the fields named after its last part with the object at other/path;
 // "-> Script.Method" at the end of a line wires the object's button (see Wire).
-// "Type.field=value" after a component sets an inspector value of it.
+// "Type.field=value" after a component sets an inspector value of it (a string array: its items split by ";"); "layer=N" the object's layer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -125,9 +125,10 @@ namespace UnityEngine
 		static void SetField(GameObject target, string word)
 		{
 			string[] kv = word.Split('='), tf = kv[0].Split('.');
+			if (tf[0] == "layer") { target.layer = int.Parse(kv[1]); return; }
 			var c = target.GetComponents<Component>().Last(c => c.GetType().Name == tf[0]);
 			var f = c.GetType().GetField(tf[1], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : f.FieldType == typeof(string[]) ? kv[1].Split(';') : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		// A child line fills the fields named after it on the scripts above it, in place of their placeholders (arrays and Lists: the first empty slot, else the next element)

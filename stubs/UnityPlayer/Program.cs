@@ -90,6 +90,7 @@ namespace UnityPlayer
 								case "show": Show(); break;
 								case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
 								case "drag": Drag(rest); break;
+								case "tap": Tap(rest); break;
 								case "press": Press(rest, true); break;
 								case "release": Press(rest, false); break;
 								case "quit":
@@ -149,6 +150,17 @@ namespace UnityPlayer
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			var button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && button.interactable) button.onClick.Invoke();
+		}
+
+		// A finger on the board object NAME (its collider) through the main camera: the mouse there and its button down for a frame, as the game's raycasts read it
+		static void Tap(string name)
+		{
+			var go = Active(name);
+			if (go == null) return;
+			var collider = go.GetComponentInChildren<Collider>();
+			var v = Camera.main.WorldToViewportPoint(collider != null ? collider.bounds.center : go.transform.position);
+			Input.mousePosition = new Vector3(v.x * Screen.width, v.y * Screen.height, 0f);
+			PlayerLoopHost.PressKey(KeyCode.Mouse0);
 		}
 
 		// A finger put down on NAME (press) or lifted from it (release): NGUI's OnPress message, for the controls that act on holding

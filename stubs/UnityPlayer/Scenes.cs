@@ -1183,6 +1183,8 @@ namespace UnityPlayer
 				"LobbyStage/upgradeController/upgradeView/expGauge: UISprite",
 				"LobbyStage/upgradeController/upgradeView/expectedExpGauge: UISprite",
 				"LobbyStage/upgradeController/upgradeView/applyBtn: UIButton -> UpgradeView.OnApplyButtonPressed",
+				"LobbyStage/upgradeController/upgradeView/attUpAmount: UISprite, TweenAlpha, TweenPosition",
+				"LobbyStage/upgradeController/upgradeView/defUpAmount: UISprite, TweenAlpha, TweenPosition",
 				"LobbyStage/upgradeController/genCompositeView: GenCompositeView, inactive",
 				"LobbyStage/upgradeController/genCompositeView/cardListPopup: @LobbyStage/upgradeController/cardList",
 				"LobbyStage/upgradeController/genCompositeView/targetCardSlot: CardSlot, UIButton",
@@ -1392,6 +1394,10 @@ namespace UnityPlayer
 			{
 				"GameStage: GameStage",
 				"GameStage/objSimulator: SimulatorBhv, inactive",
+				// the forgiven lord's choice (E15): take the forgiveness, or go bankrupt all the same
+				"ForgiveDenyPopup: ForgiveDenyPopup",
+				"ForgiveDenyPopup/btnDeny: Button -> ForgiveDenyPopup.OnDenyPressed",
+				"ForgiveDenyPopup/btnBankrupt: Button -> ForgiveDenyPopup.OnCancelPressed",
 				"UIController: UIController",
 				// the first-turn card choice (E2): five cards to tap, and the two-player first-turn result
 				"UIController/cardPoolablePrefab: CardBehaviour, inactive",

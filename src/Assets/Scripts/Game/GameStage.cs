@@ -3720,6 +3720,7 @@ public class GameStage : MonoBehaviour
             else if (attacker.LocalCharacter)
             {
                 GameUIContext.tipController.ShowGameTip("forgive_local_take");
+                BasePopup<ForgiveDenyPopup>.Open();
             }
             else
             {

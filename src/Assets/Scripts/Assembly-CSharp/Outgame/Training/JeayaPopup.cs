@@ -35,6 +35,10 @@ public class JeayaPopup : MonoBehaviour {
 
 	public void OnStartPressed()
 	{
+		LobbyStage.Instance.matchController.maxuser = 1;
+		LobbyStage.Instance.matchController.selectedMapId = storyModeInfo.mapId;
+		LobbyStage.Instance.matchController.teamPlay = false;
+
 		CG_JoinGameReq req = new CG_JoinGameReq();
 		req.bPrivate = false;
 		req.bTeam = false;

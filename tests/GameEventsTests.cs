@@ -110,4 +110,115 @@ public class GameEventsTests
 		Assert.Contains("recv CG_FORGIVE_DENY_REQ (1155), 7 bytes: 00", server);
 		Assert.DoesNotContain("ForgiveDenyPopup", shows[1]);
 	}
+
+	[Fact]
+	public void F1_TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
+	{
+		var (player, server) = Play.Run("f1_result.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nshow\nclick box2\nwait 1\nshow"
+			+ "\nclick btnClose\nwait 3\nshow\nclick rankitem(Clone)/btnFriendInfo\nwait 0.3\nshow\nclick addFriendBtn\nwait 0.3\nclick btnLobby\nwait 2", Play.ReturningPhone);
+		var shows = Shows(player);
+		Login.InOrder(shows[0], "result_window(Clone)", "resultWin sprite=result_win", "result_bonus_window(Clone)", "lbTitle label=\"Pick a box\"");
+		Login.InOrder(shows[1], "box2\n      reward2 sprite=gold_2\n      eff2", "sprSelectReward sprite=gold_2", "lbGetReward label=\"You got 500 coins!\"");
+		Login.InOrder(shows[2], "objPlayEnd\n      objRankDock\n        myrankitem(Clone)", "sprRank sprite=result_no1", "lbName label=\"Guest1001\"", "lbRp label=\"35\"",
+			"lbMoney label=\"1,200\"", "lbMonopolyBonus label=\"X2\"", "lbExtraBonus label=\"500\"", "exclusiveWei\n            sprBg sprite=result_minibg_a",
+			"rankitem(Clone)", "sprRank sprite=result_no2", "lbName label=\"Rival\"", "lbRp label=\"5\"", "btnLobby");
+		Assert.DoesNotContain("result_bonus_window", shows[2]);
+		Login.InOrder(shows[3], "frienddeck_popup(Clone)", "userName label=\"Rival\"", "sprFlag sprite=KR");
+		Login.InOrder(server, "send GC_END_GAME_NOTI", "recv CG_AddGameFriendsReq (1454), 13 bytes: 05-00-" + Login.Hex("Rival"), "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI");
+		Login.InOrder(player, "scene 3 \"game_stage\" loaded", "scene 2 \"main_lobby\" loaded");
+	}
+
+	[Fact]
+	public void F2_ABankruptLordLeavesWithHisOwnResult()
+	{
+		var (player, server) = Play.Run("f2_bankrupt_result.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 2\nshow\nclick btn_lobby\nwait 0.5\nshow\nclick btnLobby\nwait 2", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("btn_lobby\n      lbLobby label=\"Lobby\"", shows[0]);
+		Login.InOrder(shows[1], "result_bankrupt_window(Clone)\n    objRankDock\n      myrankitem(Clone)", "sprRank sprite=result_no2", "lbName label=\"Guest1001\"",
+			"lbRp label=\"150\"", "lbMoney label=\"80\"");
+		Login.InOrder(server, "recv CG_BANKRUPT_REQ", "send GC_REWARD_BANKRUPT_NOTI", "recv CG_LEAVE_GAMEROOM_REQ");
+		Assert.Equal(2, Login.Count(player, "scene 2 \"main_lobby\" loaded"));
+	}
+
+	[Fact]
+	public void E22_TheServerClosingTheRoomSendsTheGameBackToTheLobby()
+	{
+		var (player, server) = Play.Run("e22_forced_leave.txt", FirstRoll + "\nwait 1.5\nshow", Play.ReturningPhone);
+		Login.InOrder(server, "send GC_LEAVEFORCE_GAMEROOM_NOTI", "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI", "recv CG_GetRankingReq");
+		Login.InOrder(player, "scene 3 \"game_stage\" loaded", "scene 2 \"main_lobby\" loaded");
+		Assert.Contains("LobbyStage\n  mainController", Shows(player).Last());
+	}
+
+	[Fact]
+	public void E19_AChatLinkWatchesTheGameWithItsHandsAndTheObserversChat()
+	{
+		var (player, server) = Play.Run("e19_observe.txt", Play.ToLobby + "\nwait 1\nclick chatLobbyController\nwait 0.5\nshow\nclick btnOk\nclick chatLobbyController\nwait 5\nshow"
+			+ "\ntype inputChat go Lee go\nwait 0.5\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("lbMsg label=\"The game you wanted to watch is over.\"", shows[0]);
+		Assert.Equal(2, Login.Count(server, "recv CG_ObserveRoomReq (1031), 11 bytes: 03-00-" + Login.Hex("Lee")));
+		Login.InOrder(server, "send GC_OBSERVE_ROOM_RES (1055), 7 bytes: bool:true", "recv CG_ObserveGameReq");
+		Assert.Contains("game_chat_controller(Clone)\n    lbChat label=\"Choi : Lee will win this\"", shows[1]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Login.InOrder(shows[1], "nameLabel label=\"Park\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 13\"",
+			"nameLabel label=\"Lee\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 3\"");
+		Assert.Contains("recv CG_SendChatObserverNoti (1314), 17 bytes: 09-00-" + Login.Hex("go Lee go"), server);
+		Assert.Contains("lbChat label=\"Choi : Lee will win this\nGuest1001 : go Lee go\"", shows[2]);
+	}
+
+	[Fact]
+	public void E20_SigningInDuringARunningGameRejoinsItAsItStands()
+	{
+		var (player, server) = Play.Run("e20_rejoin.txt", "wait 6\nclick btnStart\nwait 8\nshow", Play.ReturningPhone);
+		Login.InOrder(server, "send GC_INTRUDE_GAME_NOTI", "recv CG_IntrudeGameReq", "send GC_SYNC_GAME_NOTI");
+		Assert.DoesNotContain("main_lobby", player);
+		string board = Shows(player).Last();
+		Assert.Contains("roundLabel label=\"2\"", board);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", board);
+		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_2", board);
+		for (int i = 1; i <= 4; i++)
+			Assert.Contains($"handCard{i}\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier {i + 2}\"", board);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", board);
+		Assert.Contains("rollDiceButton", board);
+	}
+
+	[Fact]
+	public void E17_APhraseAndAnEmoteShowInThePlayersBubbles()
+	{
+		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 0.5\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Login.InOrder(shows[0], "chatSelect", "chatHello\n      textLabel label=\"Greetings!\"", "chatLuck\n      textLabel label=\"Good luck!\"", "chatSmile\n      emoticonSpr sprite=emo_smile");
+		Assert.Contains("recv CG_SEND_CHAT_GAME_NOTI (1185), 10 bytes: 01-00-00-00", server);
+		Assert.DoesNotContain("chatSelect", shows[1]);
+		Assert.Contains("nameLabel label=\"Rival\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"\"\n    chatSpr sprite=emo_smile", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"Greetings!\nThe river favours the bold.\"", shows[1]);
+	}
+
+	[Fact]
+	public void E18_AZoneIsInspectedAndRecommendedAndALordCardPeeked()
+	{
+		var (player, server) = Play.Run("e18_zone_info.txt", FirstRoll + "\nwait 3\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow\nclick btnRecommend\nwait 0.3"
+			+ "\nclick PlayerInfoLeftTop(Clone)/btnPlayerInfo\nwait 0.3\nshow\nwait 1.5\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Login.InOrder(shows[0], "zoneInfoWindow\n    info\n      lbZoneName label=\"Hanzhong\"", "sprNation sprite=nation_oh", "lbPlayerName label=\"None\"", "lbPriceBuy label=\"70K\"", "btnRecommend");
+		Assert.Contains("recv CG_RECOMM_ZONE_REQ (1179), 10 bytes: 0C-00-00-00", server);
+		Assert.DoesNotContain("zoneInfoWindow", shows[1]);
+		Assert.Contains("zone12\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_0\n      sprRace sprite=nation_oh\n      objRecommend", shows[1]);
+		Assert.Contains("chatLabel label=\"Let us take Hanzhong!\"", shows[1]);
+		Assert.Contains("LordCard(Clone)", shows[1]);
+		Assert.Contains("lbNames label=\"Lord of Wu\"", shows[1]);
+		Assert.DoesNotContain("LordCard(Clone)", shows[2]);
+	}
+
+	[Fact]
+	public void E23_TheBoardsNewsShowMissionsAbilityHonourCoinMapAndTakeTheQuest()
+	{
+		var (player, server) = Play.Run("e23_board_notices.txt", FirstRoll + "\nwait 1\nshow\nwait 2.5", Play.ReturningPhone);
+		string shown = Shows(player)[0];
+		Login.InOrder(player, "[Notice] Mission: hold a zone of Wu before round 5!", "BGMPlayer(s) plays bgm_coinmap", "[Notice] Mission cleared!");
+		Assert.Contains("Ability_DiceControl_R(Clone)", shown);
+		Assert.Contains("nameLabel label=\"Guest1001\"", shown);
+		Assert.Matches("honorBhv\n(      .*\n)*      guage sprite=guage_honor_bar02 fill=0.02\n      lvLabel label=\"110K\"", shown);
+		Login.InOrder(server, "send GC_START_EVENTQUEST_NOTI", "recv CG_USE_EVENTQUEST_REQ (1132), 7 bytes: 01", "send GC_END_MISSION_NOTI");
+	}
 }

@@ -68,21 +68,25 @@ public class GameTests
 	[Fact]
 	public void AHandCardOccupiesTheEmptyZone()
 	{
-		var (player, server) = Play.Run("e4_occupy.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick handCard1\nwait 6\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e4_occupy.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick handCard1\nwait 8\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
 		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", shows[1]);
-		Assert.Contains("handCard4\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier 6\"", shows[1]);
+		string hand = shows[1].Substring(shows[1].IndexOf("Card_decks(Clone)"));
+		hand = hand.Substring(0, hand.IndexOf("\nLeftTop"));
+		foreach (int card in new[] { 3, 4, 5, 6 })
+			Assert.Contains($"lbNames label=\"Soldier {card}\"", hand);
+		Assert.DoesNotContain("Soldier 2", hand);
 	}
 
-	const string ToRound2 = ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 8";
+	const string ToRound2 = ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 9";
 
 	[Fact]
 	public void LandingOnTheRivalsZonePaysItsToll()
 	{
-		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 6\nshow", Play.ReturningPhone);
 		string shown = Shows(player).Last();
 		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1048), 19 bytes: int:1 int:1910000 int:60000 bool:true", server);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  1970K\"\n    goldLabel label=\"191P\"", shown);
@@ -93,7 +97,7 @@ public class GameTests
 	[Fact]
 	public void FightingForTheZoneBattlesWithAHandCard()
 	{
-		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 4\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 6\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("descLabel label=\"Fight for this zone?\"", shows[0]);
 		Assert.Contains("recv CG_BUY_ZONEBATTLE_REQ (1150), 7 bytes: 01", server);

@@ -22,8 +22,6 @@ namespace UnityEngine
 			registered[methodName] = body;
 		}
 
-		public T Get<T>(string fieldName) => default;
-
 		public T GetStatic<T>(string fieldName)
 		{
 			if (typeof(T) == typeof(AndroidJavaObject) && javaStatics.TryGetValue(className + "." + fieldName, out var registered))

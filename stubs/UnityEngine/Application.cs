@@ -10,11 +10,11 @@ namespace UnityEngine
 	public enum SystemLanguage
 	{
 		English = 10, French = 14, German = 15, Indonesian = 20, Japanese = 22, Korean = 23, Russian = 30, Spanish = 34,
-		Thai = 36, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+		Thai = 36, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41
 	}
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum KeyCode { None = 0, Escape = 27, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Mouse0 = 323 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum KeyCode { Escape = 27, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Mouse0 = 323 }
+	public enum TouchPhase { Began, Ended, Canceled }
 
 	public static class SleepTimeout
 	{
@@ -40,7 +40,6 @@ namespace UnityEngine
 			PlayerLoopHost.QuitRequested = true;
 		}
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
-		public static AsyncOperation LoadLevelAsync(int index) => SceneManagement.SceneManager.LoadSceneAsync(index);
 		public static AsyncOperation LoadLevelAsync(string levelName) => SceneManagement.SceneManager.LoadSceneAsync(levelName);
 	}
 
@@ -69,7 +68,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public TouchPhase phase { get; set; }
-		public Vector2 position { get; set; }
 	}
 
 	public static class Input
@@ -111,13 +109,9 @@ namespace UnityEngine
 	{
 		static void Write(string kind, object message) => Console.Out.WriteLine(kind + (message == null ? "Null" : message.ToString()));
 		public static void Log(object message) => Write("", message);
-		public static void Log(object message, Object context) => Write("", message);
 		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
 		public static void LogWarning(object message) => Write("Warning: ", message);
-		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogError(object message, Object context) => Write("Error: ", message);
 		public static void LogException(Exception exception) => Write("Exception: ", exception);
-		public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
 	}
 }

@@ -26,6 +26,5 @@ namespace UnityEngine
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-		public AddComponentMenu(string menuName, int order) { }
 	}
 }

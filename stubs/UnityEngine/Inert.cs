@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 
 	public class AudioSource : Behaviour
 	{
@@ -31,7 +31,6 @@ namespace UnityEngine
 		public string name { get; internal set; }
 		public float speed { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
-		public float time { get; set; }
 		public float length => clip != null ? clip.length : 0f;
 	}
 
@@ -89,14 +88,11 @@ namespace UnityEngine
 		public MainModule main => new MainModule { system = this };
 		public float duration { get; set; } = 5f;
 		public float startDelay { get; set; }
-		public void Play() { }
-		public void Stop() { }
 	}
 
 	public class Renderer : Component
 	{
 		Material mat;
-		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get; set; } = new Material();
 		public Material material { get => mat ?? (mat = new Material(sharedMaterial)); set => mat = value; }
 		public Material[] materials { get => new[] { material }; set => mat = value.FirstOrDefault(); }
@@ -109,7 +105,6 @@ namespace UnityEngine
 
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 	}
 
@@ -174,15 +169,11 @@ namespace UnityEngine
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get; set; }
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public float distance { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public static class Physics
@@ -198,7 +189,7 @@ namespace UnityEngine
 				if (Hit(ray, b.min, b.max, out float d) && d <= best)
 				{
 					best = d;
-					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+					hitInfo = new RaycastHit { collider = c };
 				}
 			}
 			return hitInfo.collider != null;

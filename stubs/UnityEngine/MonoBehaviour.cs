@@ -23,7 +23,6 @@ namespace UnityEngine
 			}
 			return Coroutines.Start(this, routine, null);
 		}
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var m = Messages.FindMethod(GetType(), methodName, value != null);
@@ -41,7 +40,6 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.methodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.routine == routine);
 		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
 		public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
@@ -49,8 +47,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Invokes.Cancel(this, null);
 		public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-		public bool IsInvoking() => Invokes.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
 	}
 
 	public class YieldInstruction { }
@@ -185,7 +181,6 @@ namespace UnityEngine
 			calls.Add(new Call { owner = owner, method = method, time = Time.time + time, repeat = repeat });
 		}
 		internal static void Cancel(MonoBehaviour owner, string method) => calls.RemoveAll(c => c.owner == (object)owner && (method == null || c.method == method));
-		internal static bool IsInvoking(MonoBehaviour owner, string method) => calls.Any(c => c.owner == (object)owner && (method == null || c.method == method));
 
 		internal static void Run()
 		{

@@ -47,14 +47,11 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, (position, rotation));
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, (position, rotation));
 
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
@@ -80,10 +77,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -124,7 +117,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 		public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
@@ -151,12 +143,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => Messages.Send(new[] { this }, methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => Messages.Send(new[] { this }, methodName, null, false, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Messages.Send(new[] { this }, methodName, value, true, options);
-		public void BroadcastMessage(string methodName) => Messages.Send(SelfAndDescendants(false).ToArray(), methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => Messages.Send(SelfAndDescendants(false).ToArray(), methodName, parameter, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName) => Messages.Send(SelfAndAncestors().ToArray(), methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => Messages.Send(SelfAndAncestors().ToArray(), methodName, value, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => Messages.Send(SelfAndAncestors().ToArray(), methodName, null, false, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Messages.Send(SelfAndAncestors().ToArray(), methodName, value, true, options);
 
 
 		public static GameObject Find(string name)
@@ -188,9 +174,7 @@ namespace UnityEngine
 		public Transform transform => owner?.transform;
 		public string tag { get => owner.tag; set => owner.tag = value; }
 
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
@@ -200,14 +184,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) => owner.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => owner.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => owner.BroadcastMessage(methodName, parameter);
-		public void SendMessageUpwards(string methodName) => owner.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => owner.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => owner.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => owner.SendMessageUpwards(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -243,7 +219,6 @@ namespace UnityEngine
 			get => parentT == null ? localRot : parentT.rotation * localRot;
 			set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 position
 		{
 			get => parentT == null ? localPos : parentT.TransformPoint(localPos);
@@ -256,10 +231,8 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 		}
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 		public Vector3 forward => rotation * Vector3.forward;
 		public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 		public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }

@@ -25,6 +25,8 @@ namespace UnityEngine
 		/// <summary>Whether a placeholder for a field of this component type starts inactive (a closed popup of the game); by default the types outside the UnityEngine assembly.</summary>
 		public static Func<Type, bool> StartsClosed = t => t.Assembly != typeof(Object).Assembly;
 		public static bool QuitRequested { get; internal set; }
+		/// <summary>Fields a scene leaves None in the inspector (component, field name): they get no placeholder.</summary>
+		public static readonly HashSet<(Component, string)> LeftNone = new HashSet<(Component, string)>();
 
 		public static void RegisterScene(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
 		public static IReadOnlyList<GameObject> RootObjects => roots.Where(g => g).ToList();
@@ -294,7 +296,7 @@ namespace UnityEngine
 				for (var t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 					foreach (var f in t.GetFields(Fields))
 					{
-						if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+						if (!IsSerialized(f) || f.GetValue(c) != null || LeftNone.Contains((c, f.Name))) continue;
 						var v = Placeholder(f.FieldType, f.Name, c.gameObject);
 						if (v != null) f.SetValue(c, v);
 					}

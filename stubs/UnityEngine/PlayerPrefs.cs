@@ -54,13 +54,10 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => Prefs.Remove(key);
-		public static void DeleteAll() => Prefs.Clear();
 		public static void SetInt(string key, int value) => Prefs[key] = value;
 		public static void SetFloat(string key, float value) => Prefs[key] = value;
 		public static void SetString(string key, string value) => Prefs[key] = value;
-		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;

@@ -291,7 +291,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; color = source.color; mainTexture = source.mainTexture; }
 		internal Material() { }
 		public Shader shader { get; set; }

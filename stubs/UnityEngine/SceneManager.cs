@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int index, string name) { this.index = index; sceneName = name; }
 		public int buildIndex => index;
 		public string name => sceneName;
-		public bool IsValid() => sceneName != null;
 	}
 
 	public static class SceneManager
@@ -30,7 +29,6 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetActiveScene() => PlayerLoopHost.activeScene;
 		public static void LoadScene(int sceneBuildIndex) => PlayerLoopHost.RequestLoad(sceneBuildIndex);
 		public static void LoadScene(string sceneName) => PlayerLoopHost.RequestLoad(PlayerLoopHost.SceneIndex(sceneName));
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => PlayerLoopHost.RequestLoad(sceneBuildIndex);
 		public static AsyncOperation LoadSceneAsync(string sceneName) => PlayerLoopHost.RequestLoad(PlayerLoopHost.SceneIndex(sceneName));
 	}
 }

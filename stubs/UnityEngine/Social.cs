@@ -9,7 +9,6 @@ namespace UnityEngine.SocialPlatforms
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
 		string id { get; }
-		string userName { get; }
 	}
 
 	class LocalUser : ILocalUser
@@ -17,7 +16,6 @@ namespace UnityEngine.SocialPlatforms
 		public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
 		public bool authenticated => false;
 		public string id => "";
-		public string userName => "";
 	}
 }
 

@@ -54,7 +54,6 @@ namespace UnityEngine.UI
 		public string text { get; set; } = "";
 		public bool isFocused { get; private set; }
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-		public void ActivateInputField() => isFocused = true;
 		public void DeactivateInputField() => isFocused = false;
 	}
 

@@ -13,16 +13,13 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
 			if (File.Exists(path)) data = File.ReadAllBytes(path);
 			else failure = "Couldn't open file " + path;
 		}
 
-		public string url { get; }
 		public bool isDone => true;
 		public override bool keepWaiting => !isDone;
-		public float progress => isDone ? 1f : 0f;
 		public string error => isDone ? failure : null;
 		public byte[] bytes => data ?? new byte[0];
 		public string text

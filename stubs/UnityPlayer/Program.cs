@@ -89,6 +89,8 @@ namespace UnityPlayer
 								case "waitfor": waitFor = rest; waitUntil = now + 30; break;
 								case "show": Show(); break;
 								case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
+								case "pause": PlayerLoopHost.ApplicationPause(true); break;
+								case "resume": PlayerLoopHost.ApplicationPause(false); break;
 								case "drag": Drag(rest); break;
 								case "tap": Tap(rest); break;
 								case "press": Press(rest, true); break;

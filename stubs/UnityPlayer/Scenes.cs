@@ -11,7 +11,7 @@ namespace UnityPlayer
 	{
 		// scene → objects: "path: Component, Component" (a path with '/' is a child of an object declared above it);
 		// "inactive" starts the object hidden, "#Tag" tags it, "-> Script.Method" wires its button (or its tween's end, its NGUI toggle's or slider's change, its NGUI input's submit, its input field's end of editing) to the nearest such script (several, comma-separated, are called in turn);
-		// "Script.field=value" after a component sets one of its inspector values (of the last such component; a vector is "x y z");
+		// "Script.field=value" after a component sets one of its inspector values (of the last such component; a vector is "x y z"; None leaves an object field empty);
 		// "path: @other/path" makes no object but fills the fields named after the path's last part with the object declared at other/path.
 		// An object named after fields of scripts above it fills those fields (or joins them, for arrays: the first empty slot, else a new one), as the inspector would;
 		// for a field of an asset type (Sprite, Texture, ...) it stands for an inert asset of that name.
@@ -979,13 +979,10 @@ namespace UnityPlayer
 				"LobbyStage/levelupController/objReward:",
 				"LobbyStage/levelupController/rewardNotice:",
 				"LobbyStage/levelupController/lvEnd: inactive",
-				"LobbyStage/mainController/btnDeck: UIButton, UserExperience, UserExperience.uxId=103 -> MainController.OnDeckBtnPressed",
+				"LobbyStage/mainController/btnDeck: UIButton, UserExperience, UserExperience.uxId=103, UserExperience.cardListItem=None, UserExperience.cardSlotItem=None, UserExperience.cardThumbnail=None -> MainController.OnDeckBtnPressed",
 				"LobbyStage/mainController/btnDeck/objGlow: inactive",
 				"LobbyStage/mainController/btnDeck/objTutorialSelect: inactive",
 				"LobbyStage/mainController/btnDeck/objGlowLock: inactive",
-				"LobbyStage/mainController/btnDeck/cardListItem: inactive, CardListItem, CardListItem.userExperience=True",
-				"LobbyStage/mainController/btnDeck/cardSlotItem: inactive, CardSlot, CardSlot.userExperience=True",
-				"LobbyStage/mainController/btnDeck/cardThumbnail: inactive, CardThumbnail, CardThumbnail.userExperience=True",
 				"LobbyStage/mainController/btnUpgrade: UIButton -> MainController.OnUpgradeBtnPressed",
 				"LobbyStage/mainController/btnTraining: UIButton -> MainController.OnTrainingBtnPressed",
 				"LobbyStage/mainController/btnJeaya: UIButton -> MainController.OnJeayaBtnPressed",
@@ -1392,7 +1389,7 @@ namespace UnityPlayer
 			}),
 			(3, "game_stage", new[]
 			{
-				"GameStage: GameStage",
+				"GameStage: GameStage, GameStage.mapInfo=None",
 				"GameStage/objSimulator: SimulatorBhv, inactive",
 				// the forgiven lord's choice (E15): take the forgiveness, or go bankrupt all the same
 				"ForgiveDenyPopup: ForgiveDenyPopup",
@@ -1501,6 +1498,36 @@ namespace UnityPlayer
 				"AudioPlayer: AudioPlayer",
 				"AudioPlayer/channelPrefab: AudioSource, ReplicaTransform",
 				"ZoneInfoSelector: ZoneInfoSelector, BoxCollider",
+				// a zone looked at (E18): its window, with the card on it and the button recommending it to the team
+				"ZoneInfoSelector/zoneInfoWindow: ZoneInfoWindowBhv, inactive",
+				"ZoneInfoSelector/zoneInfoWindow/info:",
+				"ZoneInfoSelector/zoneInfoWindow/info/lbZoneName: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/info/sprNation: UISprite",
+				"ZoneInfoSelector/zoneInfoWindow/info/lbPlayerTitle: UILabel, UILocalize, UILocalize.key=ui_zoneinfo_owner",
+				"ZoneInfoSelector/zoneInfoWindow/info/lbPlayerName: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/info/lbPriceTitle: UILabel, UILocalize, UILocalize.key=ui_zoneinfo_toll",
+				"ZoneInfoSelector/zoneInfoWindow/info/lbPriceValue: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/info/objPriceBuy:",
+				"ZoneInfoSelector/zoneInfoWindow/info/objPriceBuy/lbPriceBuy: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/info/lbBuff: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/lbDesc: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objRestZone: inactive",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock:",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv: CardBehaviour, inactive",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbNames: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbNames: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbNames: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbNames: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbNames: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbNames: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbAtt: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/lbDef: UILabel",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/objLevels: inactive",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/objLevels: inactive",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/objLevels: inactive",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/objLevels: inactive",
+				"ZoneInfoSelector/zoneInfoWindow/objCardDock/cardBhv/twSelect: TweenScale",
+				"ZoneInfoSelector/zoneInfoWindow/btnRecommend: UIButton -> ZoneInfoWindowBhv.OnBtnRecommendClicked",
 				"CameraController: CameraController, CameraResolution",
 				"CameraController/mainCam: Camera, #MainCamera",
 				"2DCamera: Camera, UICamera",
@@ -1518,6 +1545,22 @@ namespace UnityPlayer
 				"LeftBottom:",
 				"RightTop:",
 				"RightBottom:",
+				// in-game chat (E17): the phrase and emote selector and its button
+				"Bottom/btnChatSelect: UIButton -> ChatSelectBhv.OnChatClicked",
+				"Bottom/chatSelect: ChatSelectBhv, inactive",
+				"Bottom/chatSelect/btnChatClose: UIButton -> ChatSelectBhv.OnChatSelectClose",
+				"Bottom/chatSelect/chatHello: ChatItemBhv, ChatItemBhv.id=1, UIButton -> ChatItemBhv.OnSelect",
+				"Bottom/chatSelect/chatHello/container: @Bottom/chatSelect",
+				"Bottom/chatSelect/chatHello/textLabel: UILabel, inactive",
+				"Bottom/chatSelect/chatHello/emoticonSpr: UISprite, inactive",
+				"Bottom/chatSelect/chatLuck: ChatItemBhv, ChatItemBhv.id=2, UIButton -> ChatItemBhv.OnSelect",
+				"Bottom/chatSelect/chatLuck/container: @Bottom/chatSelect",
+				"Bottom/chatSelect/chatLuck/textLabel: UILabel, inactive",
+				"Bottom/chatSelect/chatLuck/emoticonSpr: UISprite, inactive",
+				"Bottom/chatSelect/chatSmile: ChatItemBhv, ChatItemBhv.id=11, UIButton -> ChatItemBhv.OnSelect",
+				"Bottom/chatSelect/chatSmile/container: @Bottom/chatSelect",
+				"Bottom/chatSelect/chatSmile/textLabel: UILabel, inactive",
+				"Bottom/chatSelect/chatSmile/emoticonSpr: UISprite, inactive",
 			}),
 		};
 
@@ -1666,7 +1709,8 @@ namespace UnityPlayer
 			string[] kv = word.Split('='), sf = kv[0].Split('.');
 			var c = go.GetComponents<Component>().Last(c => c.GetType().Name == sf[0]);
 			var f = c.GetType().GetField(sf[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			f.SetValue(c, Convert(kv[1], f.FieldType));
+			if (kv[1] == "None") PlayerLoopHost.LeftNone.Add((c, sf[1]));
+			else f.SetValue(c, Convert(kv[1], f.FieldType));
 		}
 
 		public static object Convert(string value, Type type)

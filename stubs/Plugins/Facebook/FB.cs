@@ -14,7 +14,6 @@ namespace Facebook.Unity
 
 	public interface ILoginResult
 	{
-		string Error { get; }
 	}
 
 	public interface IGraphResult

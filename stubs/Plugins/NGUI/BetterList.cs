@@ -19,8 +19,6 @@ public class BetterList<T>
 		buffer[size++] = item;
 	}
 
-	public void Clear() { size = 0; }
-
 	public T[] ToArray()
 	{
 		T[] result = new T[size];

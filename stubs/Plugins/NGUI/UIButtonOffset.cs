@@ -1,15 +1,13 @@
-// Stand-in for NGUI's UIButtonOffset (Tasharen NGUI 3.x): moves the target by an offset while hovered or pressed.
+// Stand-in for NGUI's UIButtonOffset (Tasharen NGUI 3.x): moves the target by an offset while pressed.
 using UnityEngine;
 
 public class UIButtonOffset : MonoBehaviour
 {
 	[System.NonSerialized] public Transform tweenTarget;
-	public Vector3 hover = Vector3.zero;
 	public Vector3 pressed = new Vector3(2f, -2f);
 
 	Vector3 mPos;
 	bool mStarted;
-	bool mHovered;
 
 	void Start()
 	{
@@ -23,14 +21,6 @@ public class UIButtonOffset : MonoBehaviour
 	{
 		if (!enabled) return;
 		Start();
-		tweenTarget.localPosition = isPressed ? mPos + pressed : (mHovered ? mPos + hover : mPos);
-	}
-
-	void OnHover(bool isOver)
-	{
-		if (!enabled) return;
-		Start();
-		mHovered = isOver;
-		tweenTarget.localPosition = isOver ? mPos + hover : mPos;
+		tweenTarget.localPosition = isPressed ? mPos + pressed : mPos;
 	}
 }

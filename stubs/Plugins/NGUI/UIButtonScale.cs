@@ -1,15 +1,13 @@
-// Stand-in for NGUI's UIButtonScale (Tasharen NGUI 3.x): scales the target while hovered or pressed.
+// Stand-in for NGUI's UIButtonScale (Tasharen NGUI 3.x): scales the target while pressed.
 using UnityEngine;
 
 public class UIButtonScale : MonoBehaviour
 {
 	[System.NonSerialized] public Transform tweenTarget;
-	public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
 	public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
 
 	Vector3 mScale;
 	bool mStarted;
-	bool mHovered;
 
 	void Start()
 	{
@@ -23,15 +21,7 @@ public class UIButtonScale : MonoBehaviour
 	{
 		if (!enabled) return;
 		Start();
-		tweenTarget.localScale = isPressed ? Times(mScale, pressed) : (mHovered ? Times(mScale, hover) : mScale);
-	}
-
-	void OnHover(bool isOver)
-	{
-		if (!enabled) return;
-		Start();
-		mHovered = isOver;
-		tweenTarget.localScale = isOver ? Times(mScale, hover) : mScale;
+		tweenTarget.localScale = isPressed ? Times(mScale, pressed) : mScale;
 	}
 
 	static Vector3 Times(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }

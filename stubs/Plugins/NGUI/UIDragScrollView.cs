@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIDragScrollView (Tasharen NGUI 3.x): passes drags and scrolls on its object to the scroll view it belongs to.
+// Stand-in for NGUI's UIDragScrollView (Tasharen NGUI 3.x): passes presses and drags on its object to the scroll view it belongs to.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -18,10 +18,5 @@ public class UIDragScrollView : MonoBehaviour
 	void OnDrag(Vector2 delta)
 	{
 		if (scrollView != null && enabled) scrollView.Drag();
-	}
-
-	void OnScroll(float delta)
-	{
-		if (scrollView != null && enabled) scrollView.Scroll(delta);
 	}
 }

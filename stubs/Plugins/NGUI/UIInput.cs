@@ -36,8 +36,6 @@ public class UIInput : MonoBehaviour
 		}
 	}
 
-	void OnSelect(bool isSelected) { this.isSelected = isSelected; }
-
 	// What the Return key does: the field's text is handed to onSubmit.
 	public void Submit()
 	{

@@ -8,7 +8,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		Horizontal,
 		Vertical,
-		Unrestricted,
 	}
 
 	public Movement movement = Movement.Horizontal;
@@ -79,8 +78,7 @@ public class UIScrollView : MonoBehaviour
 	Vector3 Along(Vector2 delta)
 	{
 		if (movement == Movement.Horizontal) return new Vector3(delta.x, 0f, 0f);
-		if (movement == Movement.Vertical) return new Vector3(0f, delta.y, 0f);
-		return new Vector3(delta.x, delta.y, 0f);
+		return new Vector3(0f, delta.y, 0f);
 	}
 
 	// On release the content is brought back within the view.

@@ -19,7 +19,5 @@ public class UISprite : UIBasicSprite
 		set { mSpriteName = value; }
 	}
 
-	public bool isGrayScale { get { return mGray; } }
-
 	public void GrayScale(bool gray) { mGray = gray; }
 }

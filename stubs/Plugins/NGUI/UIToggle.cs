@@ -8,9 +8,7 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle current;
 
 	public int group = 0;
-	[System.NonSerialized] public UIWidget activeSprite;
 	public bool startsActive = false;
-	public bool optionCanBeNone = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = true;
@@ -23,7 +21,7 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (!mStarted) startsActive = value;
-			else if (group == 0 || value || optionCanBeNone) Set(value);
+			else if (group == 0 || value) Set(value);
 		}
 	}
 
@@ -59,7 +57,6 @@ public class UIToggle : MonoBehaviour
 		}
 
 		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 
 		if (current == null)
 		{

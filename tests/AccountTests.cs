@@ -2,38 +2,17 @@
 // level-up, collection book) and G1–G2 (sound settings, music and effects), played as a person would; then the rules they rest on.
 using System;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class AccountTests
 {
-	static string Hex(string text) => BitConverter.ToString(Encoding.UTF8.GetBytes(text));
-
 	static string After(string output, string part)
 	{
 		int at = output.IndexOf(part, StringComparison.Ordinal);
 		Assert.True(at >= 0, "missing: " + part);
 		return output.Substring(at + part.Length);
-	}
-
-	static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (var part in parts)
-		{
-			int next = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(next >= 0, "missing, in order: " + part);
-			at = next + part.Length;
-		}
-	}
-
-	// what each `show` printed, in order (each starts with the first root object, [DOTween])
-	static string[] Shows(string output)
-	{
-		var parts = output.Split("[DOTween]\n");
-		return parts[1..];
 	}
 
 	const string Options = Play.ToLobby + "\nclick btnOption\nwait 0.5";
@@ -44,7 +23,7 @@ public class AccountTests
 		var (player, server) = Play.Run("b19_account.txt",
 			Options + "\nshow\nclick objConnAccount\nclick btnConnOk\nclick btnGoogleLogin\nwait 0.3\nshow\nclick objConnAccount\nclick btnConnOk\nclick btnAppleLogin\nwait 0.3\nshow",
 			Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("    main\n      objConnAccount\n      goTransfer\n", shows[0]);
 		Assert.DoesNotContain("objLogout", shows[0]);
 		Assert.DoesNotContain("objWithrawBtn", shows[0]);
@@ -62,7 +41,7 @@ public class AccountTests
 		string google = Play.ReturningPhone.Replace("LastAccountType\ti\t98", "LastAccountType\ti\t2").Replace("guest-1001", "VSG_g1001");
 		var (player, _) = Play.Run("b19_account.txt", Options + "\nshow\nclick objLogout\nclick btnLogoutOk\nwait 3", google);
 		Assert.Contains("    main\n      objLogout\n", player);
-		InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "AccountName created", "[UniWebView] Load https://game.example/notice/?");
+		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "AccountName created", "[UniWebView] Load https://game.example/notice/?");
 	}
 
 	[Fact]
@@ -74,14 +53,14 @@ public class AccountTests
 		// different passwords: nothing is sent, the form stays
 		Assert.Contains("CanvasViewPopup\n  goTransferReg\n    inputTransferRegPwd1 input=\"pw1234\"\n    inputTransferRegPwd2 input=\"pw9999\"", player);
 		Assert.Equal(1, Regex.Matches(server, "recv CG_TransferAccountReq").Count);
-		Assert.Contains(Hex("pw1234"), server);
+		Assert.Contains(Play.Hex("pw1234"), server);
 		string code = Regex.Match(player, "inputTransferGetCode input=\"(\\w+)\"").Groups[1].Value;
 		Assert.Equal("K7Q2M9XA", code);
 
 		var (other, server2) = Play.Run("b20_transfer.txt",
 			"wait 6\nclick btnTransfer\ntype inputTransferCode " + code.ToLowerInvariant() + "\ntype inputTransferPwd pw1234\nclick buttonStart\nwait 2",
 			Play.ReturningPhone.Replace("guest-1001", "guest-2002"));
-		InOrder(server2, "recv CA_TRANSFER_AUTH_REQ", Hex("guest-2002") + "-08-00-" + Hex(code) + "-06-00-" + Hex("pw1234"), "send AC_VALIDATE_AUTH_RES");
+		Play.InOrder(server2, "recv CA_TRANSFER_AUTH_REQ", Play.Hex("guest-2002") + "-08-00-" + Play.Hex(code) + "-06-00-" + Play.Hex("pw1234"), "send AC_VALIDATE_AUTH_RES");
 		Assert.Contains("scene 2 \"main_lobby\" loaded", other);
 	}
 
@@ -93,7 +72,7 @@ public class AccountTests
 			Options + "\nclick btnCS\nclick btnPrivacy\nclick btnUseTerms\nclick btnOptionCommunity\nclick btnOptionClose\nclick btnNotice\nwait 0.3\nshow", today);
 		string lobby = After(player, "scene 2 \"main_lobby\" loaded");
 		Assert.DoesNotContain("[UniWebView] Load", player.Substring(0, player.IndexOf("scene 2 \"main_lobby\" loaded")));
-		InOrder(lobby, "[UniWebView] Load https://game.example/contact/?user_id=1001&user_name=Guest1001&",
+		Play.InOrder(lobby, "[UniWebView] Load https://game.example/contact/?user_id=1001&user_name=Guest1001&",
 			"[UniWebView] Load http://www.studio.example/project8/privacy-policy",
 			"[UniWebView] Load http://www.studio.example/dice/use-policy",
 			"[UniWebView] Load http://www.google.com",
@@ -101,7 +80,7 @@ public class AccountTests
 			"LoadingPopup\n");
 
 		var (yesterday, _) = Play.Run("b19_account.txt", "wait 6", Play.ReturningPhone + "LastNoticeDate\ts\t2026-01-01\n");
-		InOrder(yesterday, "scene 1 \"title\" loaded", "[UniWebView] Load https://game.example/notice/?", "[UniWebView] Reload https://game.example/notice/?");
+		Play.InOrder(yesterday, "scene 1 \"title\" loaded", "[UniWebView] Load https://game.example/notice/?", "[UniWebView] Reload https://game.example/notice/?");
 	}
 
 	[Fact]
@@ -113,7 +92,7 @@ public class AccountTests
 			Play.ReturningPhone);
 		// the ticker has the last message of the player's country, whose revenge link asks to confirm a revenge match
 		Assert.Contains("chatLobbyController\n    lbMsg label=\"[201812]Park : beat me again\"", player);
-		Assert.Contains("descLabel label=\"Take your revenge in a 1:1 match?\"", Shows(player)[0]);
+		Assert.Contains("descLabel label=\"Take your revenge in a 1:1 match?\"", Play.Shows(player)[0]);
 		// the window opens in channel 12 with the messages of the player's country only
 		string window = After(player, "chat_window(Clone)\n");
 		Assert.Contains("lbChnlNo label=\"12\"", window);
@@ -121,15 +100,15 @@ public class AccountTests
 		Assert.DoesNotContain("watch my game", window.Substring(0, window.IndexOf("UxManager")));
 		// sent: only the first; the forbidden word and the over-28 message are refused in the chat as notices
 		Assert.Single(Regex.Matches(server, "recv CG_SendChatChannelNoti"));
-		Assert.Contains(Hex("good game"), server);
+		Assert.Contains(Play.Hex("good game"), server);
 		string sent = After(window, "chat_window(Clone)\n");
-		InOrder(sent, "lbName label=\"Guest1001 (me)\"\n          lbMsg label=\"good game\"",
+		Play.InOrder(sent, "lbName label=\"Guest1001 (me)\"\n          lbMsg label=\"good game\"",
 			"lbNotiMsg label=\"The message contains a forbidden word.\"\n          sprBg sprite=bg_notice",
 			"lbNotiMsg label=\"A message can be 28 characters at most.\"");
 		// all countries: the other country's message, with its link to watch the game
 		string all = After(sent, "chat_window(Clone)\n");
-		InOrder(all, "countryToggle toggle=False", "item index:1\n          lbName label=\"Kim\"\n          lbMsg label=\"watch my game\"", "sprFlag sprite=KR");
-		Assert.Contains("recv CG_ObserveRoomReq (1031), 11 bytes: 03-00-" + Hex("Kim"), server);
+		Play.InOrder(all, "countryToggle toggle=False", "item index:1\n          lbName label=\"Kim\"\n          lbMsg label=\"watch my game\"", "sprFlag sprite=KR");
+		Assert.Contains("recv CG_ObserveRoomReq (1031), 11 bytes: 03-00-" + Play.Hex("Kim"), server);
 		// channel 1000 is refused; 77 is asked for and entered
 		Assert.Contains("lbDesc label=\"Enter a channel from 1 to 999.\"", all);
 		Assert.Single(Regex.Matches(server, "recv CG_ChatChannelMoveReq \\(1439\\), 10 bytes: 4D-00-00-00"));
@@ -158,7 +137,7 @@ public class AccountTests
 			actions += "\ntype inputCode " + code + "\nwait 0.4\nshow\nclick btnCompleteOk\nclick btnSpecial";
 		var (player, server) = Play.Run("b24_promotion.txt", actions + "\nwait 0.5\nshow", Play.ReturningPhone);
 		Assert.Contains("  promoEvent\n    btnPromoClose\n    inputObj\n      inputCode\n", player);
-		InOrder(player,
+		Play.InOrder(player,
 			"desc3 label=\"Check the code and enter it again.\"",
 			"desc3 label=\"This code was already registered.\"",
 			"desc3 label=\"No character in the partner game.\"",
@@ -166,8 +145,8 @@ public class AccountTests
 			"desc3 label=\"The promotion is over.\"",
 			"title label=\"Promotion started\"",
 			"processObj\n      firstCoupon label=\"DICE-FIRST-WIN\"\n      finalCoupon label=\"5 more wins\"");
-		Assert.Contains("recv CG_RegCrossPromotionStateReq (1518), 10 bytes: 02-00-" + Hex("P0"), server);
-		InOrder(server, Hex("OK"), "recv CG_CrossPromotionStateReq", "recv CG_CrossPromotionCouponListReq", Hex("PARTNER1"));
+		Assert.Contains("recv CG_RegCrossPromotionStateReq (1518), 10 bytes: 02-00-" + Play.Hex("P0"), server);
+		Play.InOrder(server, Play.Hex("OK"), "recv CG_CrossPromotionStateReq", "recv CG_CrossPromotionCouponListReq", Play.Hex("PARTNER1"));
 	}
 
 	[Fact]
@@ -202,7 +181,7 @@ public class AccountTests
 		Assert.Contains("objStart\n      btnWeeklyStart\n      spUsePeach sprite=peach\n      lbUsePeach label=\"2\"", screen);
 		Assert.Contains("scene 3 \"game_stage\" loaded", player);
 		Assert.Contains("recv CG_PLAYWEEK_GAME_REQ (1178), 9 bytes: " + BitConverter.ToString(BitConverter.GetBytes((ushort)row.mapId)) + "-00", server);
-		InOrder(server, "recv CG_PLAYWEEK_GAME_REQ", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES");
+		Play.InOrder(server, "recv CG_PLAYWEEK_GAME_REQ", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES");
 	}
 
 	[Fact]
@@ -211,7 +190,7 @@ public class AccountTests
 		var (player, _) = Play.Run("b27_level_up.txt",
 			Play.ToLobby + "\nwait 0.5\nshow\nwait 2\nshow\nclick btnCurrLevelUpControllerClose\nwait 0.3\nshow", Play.ReturningPhone);
 		Assert.Contains("objControllers\n    Lord_levelUp(Clone)", player);
-		InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 4.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     400 Coins\"\n    lbRewardDesc label=\"Deck cost +10\"",
+		Play.InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 4.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     400 Coins\"\n    lbRewardDesc label=\"Deck cost +10\"",
 			"levelupController\n    lbTitle label=\"Level 5 reward\"\n    sprItem\n      cash_2(Clone)\n    lbRewardName label=\"5 Gold\"\n    lbRewardDesc label=\"+Deck cost 11\"");
 	}
 
@@ -222,7 +201,7 @@ public class AccountTests
 			Play.ToLobby + "\nclick btnCollection\nwait 1.2\nclick btnA\nwait 0.3\nshow\nclick lordRow[1]\nwait 0.2\nshow\nkey Escape\nclick btnRight\nwait 0.3\nshow", Play.ReturningPhone);
 		string lords = After(player, "  collectionController\n");
 		// the lords of grade A: only the guest's own (Cao Cao, 22000100) is marked owned
-		InOrder(lords, "sprTitle sprite=title_lord", "btnA\n      lbGrade label=\"\"\n      sprGrades sprite=btn_lord_current",
+		Play.InOrder(lords, "sprTitle sprite=title_lord", "btnA\n      lbGrade label=\"\"\n      sprGrades sprite=btn_lord_current",
 			"lbNames label=\"Liu Bei\"", "sprCreature sprite=22000100", "lbNames label=\"Cao Cao\"\n              lbOptions label=\"\"\n          objHasLord\n        lordRow(Clone)",
 			"lbNames label=\"Lord of Wu\"", "lbNames label=\"Sun Quan\"");
 		Assert.Single(Regex.Matches(lords.Substring(0, lords.IndexOf("objControllers")), "objHasLord"));
@@ -241,7 +220,7 @@ public class AccountTests
 		string saved = Play.ReturningPhone + "bgm_volume\tf\t0.5\nFX Volume\tf\t0\n";
 		var (player, _) = Play.Run("b19_account.txt",
 			Options + "\nshow\ntype bgmSlider 0\nwait 1.5\nshow\ntype bgmSlider 0.3\ntype fxSlider 0.8\nwait 1.5\nshow", saved);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("bgmSlider slider=0.5\n    fxSlider slider=0\n    bgmToggle toggle=True\n    fxToggle toggle=False", shows[0]);
 		Assert.Contains("BGMPlayer(s) audio=bgm_lobby playing", shows[0]);
 		// music slider to 0: its switch goes off and the music fades out
@@ -257,7 +236,7 @@ public class AccountTests
 	{
 		var (player, _) = Play.Run("b26_weekly_dungeon.txt",
 			Play.ToLobby + "\nwait 0.5\nclick btnWeeklyDungeon\nwait 1\nclick btnWeeklyStart\nwait 3", Play.ReturningPhone + "FX Volume\tf\t0.4\n");
-		InOrder(player, "scene 1 \"title\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_title (loop)",
+		Play.InOrder(player, "scene 1 \"title\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_title (loop)",
 			"scene 2 \"main_lobby\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_lobby (loop)",
 			"[AudioSource] Channel (pageDown) plays pageDown at volume 0.4",
 			"scene 3 \"game_stage\" loaded", "/voice served from Resources");

@@ -14,9 +14,6 @@ public class CardTests
 
 	static (string player, string server) Run(string scenario, string actions) => Play.Run(scenario, Play.ToLobby + actions, Play.ReturningPhone);
 
-	// the screens `show` printed, in turn
-	static string[] Shows(string player) => player.Split("\nLobbyStage\n").Skip(1).ToArray();
-
 	// the payload of each packet of that name the server received
 	static List<byte[]> Received(string server, string packet) => Regex.Matches(server, "recv " + packet + @" \(\d+\), \d+ bytes: ([0-9A-F-]*)")
 		.Select(m => m.Groups[1].Value.Length == 0 ? new byte[0] : m.Groups[1].Value.Split('-').Select(h => Convert.ToByte(h, 16)).ToArray()).ToList();
@@ -28,7 +25,7 @@ public class CardTests
 	public void C1_TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
 	{
 		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nshow\nclick saveBtn\nwait 1");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// 20 generals of cost 1, less the lord's 10
 		Assert.Contains("costLabel label=\"[FFDB71]10[-]/3000\"", shows[0]);
 		Assert.Contains("deckNumber label=\"Deck 1/6\"", shows[0]);
@@ -50,7 +47,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c1_deck.txt", Deck + "\nclick nextDeckButton\nwait 0.2\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow" +
 			"\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow\nclick prevDeckButton\nwait 0.2\nclick prevDeckButton\nwait 0.2\nclick deckApplyButton\nwait 1.5\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		Assert.Contains("deckNumber label=\"Deck 3/6\"", shows[0]);
 		Assert.Contains("lbMsg label=\"The deck is not full.\"", shows[0]);
 		Assert.Contains("deckNumber label=\"Deck 4/6\"", shows[1]);
@@ -70,7 +67,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c3_socket.txt", Deck + "\nclick btnEquipSocket\nwait 0.5\nclick row[2]\nwait 0.3\nclick sourceCardSlot\nwait 0.3\nclick row[1]\nwait 0.3\nclick equipBtn\nwait 1\nshow" +
 			"\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick unEquipBtn\nwait 0.3\nshow\nclick confirmPopup/applyBtn\nwait 1\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		byte[] equip = Received(server, "CG_SocketEquipReq").Single();
 		Assert.Equal(140, BitConverter.ToInt64(equip, 0));
 		Assert.Equal(300, BitConverter.ToInt64(equip, 8));
@@ -86,7 +83,7 @@ public class CardTests
 	{
 		string fifteen = string.Concat(Enumerable.Repeat("\nclick row[0]\nwait 0.1", 15));
 		var (player, server) = Run("c4_sell.txt", Deck + "\nclick btnSellCards\nwait 0.5" + fifteen + "\nshow\nclick btnSell\nwait 1\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// one of the 15 spare generals stays in the list; the 14 slots show theirs (general-card slots) and the refunds' sum
 		Assert.Contains("cardCount label=\"[FFDB71]1[-]\"", shows[0]);
 		Assert.Contains("refundCost label=\"1280\"", shows[0]);
@@ -101,7 +98,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nshow" +
 			"\nclick upgradeView/applyBtn\nwait 2\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// Captain Li, B Lv2 with 40 of 100 EXP; two Lv0 C materials give 10 EXP each at 200 coin each
 		Assert.Contains("lbNames label=\"Captain Li\"", shows[0]);
 		Assert.Contains("expGauge sprite= fill=0.4", shows[0]);
@@ -119,7 +116,7 @@ public class CardTests
 	{
 		var (player, _) = Run("c5_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3" +
 			"\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nclick upgradeView/applyBtn\nwait 0.5\nshow\nclick confirmPopup/applyBtn\nwait 1.5\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// three materials for an S general cost 3 x 2,000 of the 5,000 coin
 		Assert.Contains("expectedGold label=\"6,000\"", shows[0]);
 		Assert.Contains("titleLabel label=\"Not enough coin. Go to the shop?\"", shows[0]);
@@ -131,7 +128,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick subTabs[1]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[2]\nwait 0.3\nshow" +
 			"\nclick upgradeView/applyBtn\nwait 9\nclick subTabs[2]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick upgradeView/applyBtn\nwait 2\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// a lord reaches its max level 1 with one lord material (500 coin)
 		Assert.Contains("expectedLev label=\"Max\"", shows[0]);
 		Assert.Contains("expectedGold label=\"500\"", shows[0]);
@@ -152,7 +149,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c6_gradeup.txt", Upgrade + "\nclick upgradeTabs/toggle[2]\nwait 0.5\nclick genGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick genGradeUpView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genGradeUpView/applyBtn\nwait 5\nshow\nclick subTabs[1]\nwait 0.3\nclick lordGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick lordGradeUpView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick lordGradeUpView/applyBtn\nwait 5\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		Assert.Matches("targetCardSlot(\n .*)*?lbNames label=\"Marshal Guan\"(\n .*)*?sourceCardSlot(\n .*)*?lbNames label=\"Marshal Guan\"(\n .*)*?resultCardSlot(\n .*)*?lbNames label=\"Grand Marshal Guan\"", shows[0]);
 		Assert.Contains("price label=\"4,000\"", shows[0]);
 		byte[] gen = Received(server, "CG_GenCardGradeUpReq").Single();
@@ -170,7 +167,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c7_composite.txt", Upgrade + "\nclick upgradeTabs/toggle[1]\nwait 0.5\nclick genCompositeView/targetCardSlot\nwait 0.3\nshow\nclick row[1]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genCompositeView/applyBtn\nwait 6\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// the max-level generals below SSS: the S and the two Bs
 		Assert.Matches("nameLabel label=\"Marshal Guan\"(\n .*)*?nameLabel label=\"Captain Zhao\"(\n .*)*?nameLabel label=\"Captain Zhao\"", shows[0]);
 		Assert.Contains("price label=\"1,000\"", shows[1]);
@@ -184,7 +181,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c8_extract.txt", Upgrade + "\nclick upgradeTabs/toggle[3]\nwait 0.5\nclick socketExtractView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3" +
 			"\nclick socketExtractView/applyBtn\nwait 3\nclick socketExtractView/resultCardSlot\nwait 0.5\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		Assert.Equal(151, BitConverter.ToInt64(Received(server, "CG_SocketExtractReq").Single(), 0));
 		Assert.Matches("resultCardSlot(\n .*)*?lbNames label=\"Iron Sword\"", shows[0]);
 		Assert.Contains("titles label=\"Lv.1\"\n          descs label=\"Attack +1\"", shows[0]);
@@ -196,7 +193,7 @@ public class CardTests
 	{
 		var (player, server) = Run("c9_training.txt", "\nclick btnTraining\nwait 1\nshow\nwait 7\nclick slot1/slotObj/btnSlot\nwait 7\nshow" +
 			"\nclick slot1/slotObj/btnSlot\nwait 0.3\nclick row[6]\nwait 0.5\nclick slot1/slotObj/btnTrain\nwait 0.3\nshow\nclick trainingTypes[1]\nwait 0.3\nshow\nclick btnConfirm\nwait 1\nshow");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// slot 1 trains general 125 for a few more seconds; slot 2 waits for 6 more days of attendance
 		Assert.Matches("lbDesc label=\"Training\n0:0\\d\"", shows[0]);
 		Assert.Contains("lockObj\n      objMessage\n        lbAttend label=\"Attend 6 more days to open this slot.\"", shows[0]);
@@ -219,7 +216,7 @@ public class CardTests
 	public void C10_StoryStagesShowTheirMarksAndOneStarts()
 	{
 		var (player, server) = Run("c10_story.txt", "\nclick btnJeaya\nwait 3\nshow\nclick items[2]\nwait 0.5\nshow\nclick btnStart\nwait 1");
-		string[] shows = Shows(player);
+		string[] shows = Play.Shows(player);
 		// 901 cleared, 902 played (the next one's open effect goes on 903), 904 and 905 locked
 		Assert.Contains("    items\n      clearObj\n      sprTitle sprite=\n    items\n      clearEff\n      sprTitle sprite=\n    items\n      openEff\n      sprTitle sprite=\n" +
 			"    items\n      lockObj\n      sprTitle sprite=\n    items\n      lockObj\n", shows[0]);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -8,29 +9,12 @@ public class FriendsTests
 	const string ToFriends = Play.ToLobby + "\nclick btnFriend\nwait 2";
 	const string ToRequests = ToFriends + "\nclick tabRequests/tabs\nwait 0.5";
 
-	static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (var part in parts)
-		{
-			int next = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(next >= 0, "missing, in order: " + part);
-			at = next + part.Length;
-		}
-	}
-
-	// the server's log line of a packet the game sent, with its payload bytes
-	static void Received(string server, int id, string payload = null) =>
-		Assert.Matches(new Regex(@"recv [^\n]*\(" + id + @"\), \d+ bytes: " + Regex.Escape(payload ?? "")), server);
-
-	static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-
 	[Fact]
 	public void B11_TheFriendsTabListsFriendsAndSendsGiftsTakesRoyalSealsAndDeletes()
 	{
 		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nshow\nclick btnSortName\nclick btnSortName\nwait 0.2\nshow\nclick btnSortVisit\nwait 0.2\nshow\nclick giftBtn\nclick sendAllButton\nclick royalSealBtn\nwait 0.5\nshow" +
 			"\nclick deleteBtn[1]\nwait 0.2\nshow\nclick btnDeleteOk\nwait 0.5\nshow\nclick deleteBtn\nclick btnDeleteOk\nwait 0.5\nshow", Play.ReturningPhone);
-		InOrder(player, "tabFriends\n      tabs toggle=True", "rsCountLabel label=\"1\"", "nickname label=\"Alice\"", "leagueDesc label=\"King League\"",
+		Play.InOrder(player, "tabFriends\n      tabs toggle=True", "rsCountLabel label=\"1\"", "nickname label=\"Alice\"", "leagueDesc label=\"King League\"",
 			"nickname label=\"Bob\"", "leagueDesc label=\"Lord League\"", "friendCount label=\"2\"", "fpLabel label=\"12\"",
 			// by name, twice: the other way round; by last visit: Alice was in last
 			"nickname label=\"Bob\"", "nickname label=\"Alice\"", "nameArrow sprite=", "nickname label=\"Alice\"", "nickname label=\"Bob\"", "visitArrow sprite=",
@@ -39,12 +23,12 @@ public class FriendsTests
 			// deleting Bob: the confirmation, then his row goes; the next deletion hits the day's limit
 			"popup\n", "nickname label=\"Bob\"", "msg label=\"Remove this friend?\"",
 			"lbMsg label=\"You cannot remove more friends today.\"");
-		Received(server, 1460, "D1-07-00-00-00-00-00-00");
-		Received(server, 1581);
-		Received(server, 1476);
-		Received(server, 1458, "D2-07-00-00-00-00-00-00");
-		string afterDelete = player.Substring(player.LastIndexOf("\nLobbyStage\n"));
-		Assert.Equal(1, Count(afterDelete, "friendRow(Clone)"));
+		Play.Received(server, 1460, "D1-07-00-00-00-00-00-00");
+		Play.Received(server, 1581);
+		Play.Received(server, 1476);
+		Play.Received(server, 1458, "D2-07-00-00-00-00-00-00");
+		string afterDelete = Play.Shows(player).Last();
+		Assert.Equal(1, Play.Count(afterDelete, "friendRow(Clone)"));
 	}
 
 	[Fact]
@@ -54,13 +38,13 @@ public class FriendsTests
 		var (player, server) = Play.Run("b11_friends.txt", ToRequests + "\nshow\ntype searchInput Frank\nclick btnSearch\nwait 0.3\nclick addFreidnBtn" + add +
 			"\ntype searchInput Nobody\nclick btnSearch" + add + "\nclick btnRefresh\nwait 0.3\nclick addFreidnBtn" + add + "\nclick addFreidnBtn[1]" + add,
 			Play.ReturningPhone);
-		InOrder(player, "recommand(Clone)", "nickname label=\"Erin\"", "recommand(Clone)", "nickname label=\"Hugo\"",
+		Play.InOrder(player, "recommand(Clone)", "nickname label=\"Erin\"", "recommand(Clone)", "nickname label=\"Hugo\"",
 			"lbMsg label=\"Your friend request has been sent.\"", "lbMsg label=\"No player has that nickname.\"",
 			"lbMsg label=\"You have the most friends you can have.\"", "lbMsg label=\"That player has the most friends they can have.\"");
-		Received(server, 1466, "05-00-46-72-61-6E-6B");
-		Received(server, 1454, "05-00-46-72-61-6E-6B");
-		Received(server, 1454, "04-00-45-72-69-6E");
-		Assert.Equal(2, Count(server, "(1462)"));
+		Play.Received(server, 1466, "05-00-46-72-61-6E-6B");
+		Play.Received(server, 1454, "05-00-46-72-61-6E-6B");
+		Play.Received(server, 1454, "04-00-45-72-69-6E");
+		Assert.Equal(2, Play.Count(server, "(1462)"));
 		// a sent request refreshes the sent list: once on opening, once after Frank
 		Assert.Equal(2, Regex.Matches(server, @"recv [^\n]*\(1448\)").Count);
 	}
@@ -70,15 +54,15 @@ public class FriendsTests
 	{
 		var (player, server) = Play.Run("b11_friends.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick btnFriend\nwait 1.5\nclick tabRequests/tabs\nwait 0.5" +
 			"\nclick btnAccept\nwait 0.3\nclick btnAccept\nwait 0.3\nshow\nclick btnReject[1]\nwait 0.3\nshow", Play.ReturningPhone);
-		InOrder(player, "goFriendBadge\n    acceptFriendCount label=\"3\"",
+		Play.InOrder(player, "goFriendBadge\n    acceptFriendCount label=\"3\"",
 			"lbMsg label=\"That player has the most friends they can have.\"", "nickname label=\"Dave\"", "nickname label=\"Gina\"",
 			"listCount label=\"[6d3113]2[-]\"", "listCount label=\"[6d3113]1[-]\"");
-		string last = player.Substring(player.LastIndexOf("\nLobbyStage\n"));
+		string last = Play.Shows(player).Last();
 		Assert.Contains("nickname label=\"Dave\"", last);
 		Assert.DoesNotContain("nickname label=\"Gina\"", last);
 		Assert.DoesNotContain("nickname label=\"Carol\"", last);
-		Received(server, 1456, "B9-0B-00-00-00-00-00-00-01");
-		Received(server, 1456, "BB-0B-00-00-00-00-00-00-00");
+		Play.Received(server, 1456, "B9-0B-00-00-00-00-00-00-01");
+		Play.Received(server, 1456, "BB-0B-00-00-00-00-00-00-00");
 	}
 
 	[Fact]
@@ -86,15 +70,15 @@ public class FriendsTests
 	{
 		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nclick friendCardBtn\nwait 0.5\nshow\nclick addFriendBtn\nclick btnBattleFriend\nwait 0.3",
 			Play.ReturningPhone);
-		InOrder(player, "friendDeckPopup\n    countryLoader\n      sprFlag sprite=US", "creatureSprite sprite=10000101",
+		Play.InOrder(player, "friendDeckPopup\n    countryLoader\n      sprFlag sprite=US", "creatureSprite sprite=10000101",
 			"userName label=\"Alice\"", "leagueLabel label=\"King League\"", "objLordDock\n      LordCard(Clone)", "sprCreature sprite=22000100",
 			"fightFriendLabel label=\"Fight (3 left today)\"");
 		string popup = player.Substring(player.IndexOf("friendDeckPopup"));
-		Assert.Equal(20, Count(popup.Substring(0, popup.IndexOf("userName")), "cardthumbnail(Clone)"));
-		Received(server, 1464, "D1-07-00-00-00-00-00-00");
+		Assert.Equal(20, Play.Count(popup.Substring(0, popup.IndexOf("userName")), "cardthumbnail(Clone)"));
+		Play.Received(server, 1464, "D1-07-00-00-00-00-00-00");
 		// Alice is a friend already: the add button is off
-		Assert.Equal(0, Count(server, "(1454)"));
-		Received(server, 1535);
+		Assert.Equal(0, Play.Count(server, "(1454)"));
+		Play.Received(server, 1535);
 		Assert.Contains("FriendCardBattle win True my3, enemy2", player);
 	}
 
@@ -104,27 +88,27 @@ public class FriendsTests
 		var (player, server) = Play.Run("b15_leaderboard.txt", Play.ToLobby + "\nclick btnLeaderBoard\nwait 2\nshow\nclick deckBtn\nwait 0.3\nclick btnDeckClose\nclick tabGetReward/tabs\nwait 0.2\nshow" +
 			"\nclick getRewardBtn\nwait 0.5\nclick tabFriend/tabs\nwait 0.8\nshow\nclick tabLord/tabs\nwait 0.8\nshow\nclick tabKing/tabs\nwait 0.8\nshow" +
 			"\nclick btnRankBack\nwait 1.5\nclick btnGameCenter\nwait 0.2\nshow\nclick btnLeaderboard\nwait 0.2\nshow", Play.ReturningPhone);
-		InOrder(player, "tabLord\n      tabs toggle=True", "nickname label=\"Kang\"", "nickname label=\"Moon\"",
+		Play.InOrder(player, "tabLord\n      tabs toggle=True", "nickname label=\"Kang\"", "nickname label=\"Moon\"",
 			"title label=\"1 place\"", "amount label=\"300\"", "title label=\"Top 50%\"", "amount label=\"20\"",
 			"rankLabel label=\"[201812]7[-]\"", "percentLabel label=\"28%\"", "amountLabel label=\"1860\"", "leagueLabel label=\"Lord League rewards\"", "countLabel label=\"1\"",
 			"ranks label=\"12등\"", "amounts label=\"100\"",
 			"lbMsg label=\"Your ranking reward has been sent to your mailbox.\"", "nickname label=\"Alice\"", "nickname label=\"Guest1001\"",
 			"nickname label=\"Heo\"", "nickname label=\"King1\"", "nickname label=\"King3\"", "leagueLabel label=\"King League rewards\"",
 			"gameCenterPopup");
-		var shows = player.Split("\nLobbyStage\n");
-		Assert.Equal(20, Count(shows[1], "rankRow(Clone)"));
-		Assert.Equal(2, Count(shows[3], "rankRow(Clone)"));
-		Assert.Equal(25, Count(shows[4], "rankRow(Clone)"));
-		Assert.Equal(3, Count(shows[5], "rankRow(Clone)"));
+		var shows = Play.Shows(player);
+		Assert.Equal(20, Play.Count(shows[0], "rankRow(Clone)"));
+		Assert.Equal(2, Play.Count(shows[2], "rankRow(Clone)"));
+		Assert.Equal(25, Play.Count(shows[3], "rankRow(Clone)"));
+		Assert.Equal(3, Play.Count(shows[4], "rankRow(Clone)"));
 		// the platform board: not signed in, so nothing opens and the popup closes
-		Assert.DoesNotContain("gameCenterPopup", shows[7]);
-		Received(server, 1468, "01-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
-		Received(server, 1468, "01-00-15-00-00-00-00-00-00-00-29-00-00-00-00-00-00-00");
-		Received(server, 1468, "02-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
-		Received(server, 1472);
-		Received(server, 1470);
+		Assert.DoesNotContain("gameCenterPopup", shows[6]);
+		Play.Received(server, 1468, "01-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
+		Play.Received(server, 1468, "01-00-15-00-00-00-00-00-00-00-29-00-00-00-00-00-00-00");
+		Play.Received(server, 1468, "02-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
+		Play.Received(server, 1472);
+		Play.Received(server, 1470);
 		// a ranked player's deck: Kang's
-		Received(server, 1464, "89-13-00-00-00-00-00-00");
+		Play.Received(server, 1464, "89-13-00-00-00-00-00-00");
 	}
 
 	[Fact]
@@ -134,11 +118,11 @@ public class FriendsTests
 		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nshow\nclick btnNotification\nclick btnRecommend\nclick btnGameTip\nwait 0.2\nshow\nclick btnCopyId\nwait 0.3",
 			Play.ReturningPhone + "isGuest\ts\ttrue\nNotificationYN\ti\t0\n");
 		// the check marks: first as the phone kept them, then switched
-		InOrder(player, "notiCheck\n", "recommendCheck sprite=", "gameTipCheck sprite=", "notiCheck sprite=", "recommendCheck\n", "gameTipCheck\n");
+		Play.InOrder(player, "notiCheck\n", "recommendCheck sprite=", "gameTipCheck sprite=", "notiCheck sprite=", "recommendCheck\n", "gameTipCheck\n");
 		Assert.Contains("userId label=\"guest-1001\"", player);
 		Assert.Contains("[Activity] CopyText guest-1001", player);
-		Received(server, 1507, "01");
-		Assert.Equal(1, Count(server, "(1507)"));
+		Play.Received(server, 1507, "01");
+		Assert.Equal(1, Play.Count(server, "(1507)"));
 	}
 
 	[Fact]
@@ -148,10 +132,10 @@ public class FriendsTests
 			"\ntype code1/inputCoupon ABCD\ntype code2/inputCoupon EFGH\nclick btnUseCoupon\nwait 0.3\nshow\nclick OK" +
 			"\ntype code3/inputCoupon JKLM\ntype code4/inputCoupon NPQR\nclick btnUseCoupon\nwait 0.5\nshow\nclick OK\nclick btnUseCoupon\nwait 0.5\nshow",
 			Play.ReturningPhone);
-		InOrder(player, "msg text=\"Please enter the 16-character coupon code.\"", "inputCoupon input=\"EFGH\"",
+		Play.InOrder(player, "msg text=\"Please enter the 16-character coupon code.\"", "inputCoupon input=\"EFGH\"",
 			"msg text=\"The coupon has been used. Check your mailbox.\"", "msg text=\"This coupon has already been used.\"");
-		Assert.Equal(2, Count(server, "(1622)"));
-		Received(server, 1622, "10-00-41-42-43-44-45-46-47-48-4A-4B-4C-4D-4E-50-51-52");
+		Assert.Equal(2, Play.Count(server, "(1622)"));
+		Play.Received(server, 1622, "10-00-41-42-43-44-45-46-47-48-4A-4B-4C-4D-4E-50-51-52");
 	}
 
 	[Fact]
@@ -159,17 +143,17 @@ public class FriendsTests
 	{
 		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick btnCountry\nwait 0.2\nshow" +
 			"\nclick countryRow[2]\nwait 0.2\nshow\nclick btnCountryOk\nwait 0.5\nclick btnOptionClose\nwait 0.3\nshow", Play.ReturningPhone);
-		InOrder(player, "lbCountry label=\"GU\"", "lbCountry label=\"KR\"", "lbCountry label=\"JP\"",
+		Play.InOrder(player, "lbCountry label=\"GU\"", "lbCountry label=\"KR\"", "lbCountry label=\"JP\"",
 			"countrySelectConfirm\n      btnCountryOk\n      btnCountryCancel\n      lbCountry label=\"JP\"",
 			"myInfo\n      countryLoader\n        sprFlag sprite=JP");
-		Received(server, 1569, "02-00-4A-50");
+		Play.Received(server, 1569, "02-00-4A-50");
 	}
 
 	[Fact]
 	public void B11_DuringTheInviteEventTheInviteTabOpensFirstAndSharesTheInviteLink()
 	{
 		var (player, _) = Play.Run("b11_invite.txt", Play.ToLobby + "\nwait 1\nclick btnFriend\nwait 1.5\nshow\nclick btnInvite\nwait 0.2", Play.ReturningPhone);
-		InOrder(player, "tabInvite\n      tabs toggle=True", "inviteFriendView\n      btnInvite\n      inviteCount label=\"Friends invited: 0\"",
+		Play.InOrder(player, "tabInvite\n      tabs toggle=True", "inviteFriendView\n      btnInvite\n      inviteCount label=\"Friends invited: 0\"",
 			"[Activity] ShareText Guest1001 invites you to play! https://game.example/sns/invite.php?player_id=guest-1001");
 	}
 

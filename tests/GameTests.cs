@@ -109,6 +109,37 @@ public class GameTests
 	}
 
 	[Fact]
+	public void TheRivalsAttackIsMetWithADefenceCardAndHeld()
+	{
+		var (player, server) = Play.Run("e7_defence.txt", ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 1\nshow\nwait 5\nshow\nclick handCard1\nwait 3\nshow\nwait 5\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("Report_window(Clone)\n    descLabel label=\"[000000]Rival[-] attacks Chenliu!\"", shows[0]);
+		Assert.Contains("CardDecks_defense(Clone)\n    lbCityName label=\"Chenliu\"", shows[1]);
+		Assert.Contains("title label=\"Choose a general to defend this zone\"", shows[1]);
+		Assert.Contains("recv CG_START_BATTLE_DEFENSE_REQ (1187), 10 bytes: 04-00-00-00", server);
+		Assert.Contains("goBattle", shows[2]);
+		Assert.Contains("lbTip label=\"Your defence held: the zone is still yours.\"", shows[2]);
+		Assert.DoesNotContain("goBattle", shows[3]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[3]);
+	}
+
+	[Fact]
+	public void ASuddenAttackTakesTheZoneTappedWithCardsWeighedByItsRace()
+	{
+		var (player, server) = Play.Run("e7_sudden.txt", ToRound2 + Roll + "\nwait 4\nshow\ntap zone11\nwait 3\nshow\nclick handCard2\nwait 10\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to attack by surprise\"\n    titleLabel label=\"Sudden attack\"", shows[0]);
+		Assert.Contains("recv CG_SELECT_SUDDENATTACK_REQ (1183), 10 bytes: 0B-00-00-00", server);
+		Assert.Contains("title label=\"Choose a general for the sudden attack\"", shows[1]);
+		// on the Oh zone a Choc card (st 9, hp 12) fights at 80%, an Oh card (st 8, hp 11) at 120%
+		Assert.Contains("lbNames label=\"Soldier 4\"\n          lbAtt label=\"7\"\n          lbDef label=\"10\"", shows[1]);
+		Assert.Contains("lbNames label=\"Soldier 3\"\n          lbAtt label=\"10\"\n          lbDef label=\"13\"", shows[1]);
+		Assert.Contains("recv CG_START_SUDDENATTACK_REQ (1189), 10 bytes: 03-00-00-00", server);
+		Assert.DoesNotContain("goBattle", shows[2]);
+		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[2]);
+	}
+
+	[Fact]
 	public void AnOwnedZoneIsBuiltUpByTheChosenSteps()
 	{
 		var (player, server) = Play.Run("e5_levelup.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
@@ -119,6 +150,32 @@ public class GameTests
 		Assert.Contains("recv CG_LEVUP_ZONE_REQ (1147), 15 bytes: 00-07-00-00-00-01-00-00-00", server);
 		Assert.DoesNotContain("Upgrade_popup", shows[2]);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"190P\"", shows[2]);
+	}
+
+	[Fact]
+	public void TheZonesCardIsSwappedForAHandCard()
+	{
+		var (player, server) = Play.Run("e5_swap.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[0]);
+		Assert.Contains("title label=\"Choose a general to put on this zone\"", shows[0]);
+		Assert.Contains("recv CG_CHANGE_CARD_REQ (1085), 14 bytes: 07-00-00-00-04-00-00-00", server);
+		Assert.DoesNotContain("CardDecks_zone", shows[1]);
+		string hand = shows[1].Substring(shows[1].IndexOf("Card_decks(Clone)"));
+		Assert.Contains("lbNames label=\"Soldier 2\"", hand);
+		Assert.DoesNotContain("Soldier 4", hand);
+	}
+
+	[Fact]
+	public void TheStartZoneLevelsUpTheZoneTapped()
+	{
+		var (player, server) = Play.Run("e5_start_levelup.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\ntap zone07\nwait 3\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose one of your zones to build up\"\n    titleLabel label=\"Level up\"", shows[0]);
+		Assert.Contains("sprRace sprite=nation_wei\n      objRegion\n      objHighLight", shows[0]);
+		Assert.Contains("recv CG_LEVUP_START_REQ (1175), 10 bytes: 07-00-00-00", server);
+		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"190P\"", shows[1]);
 	}
 
 	[Fact]
@@ -168,6 +225,37 @@ public class GameTests
 		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 36-01-00-00-02-00-00-00-0B-00-00-00-FF-FF-FF-FF-E7-03-00-00", server);
 		Assert.Contains("eff_plague_buff(Clone)", shows[1]);
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
+	}
+
+	[Fact]
+	public void ADrawnEquipmentSpellReplacesTheOneHeldOnGet()
+	{
+		var (player, server) = Play.Run("e8_spell_replace.txt", ToRound2 + Roll + "\nwait 4\nshow\nclick btnGet\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("Spell_Open(Clone)", shows[0]);
+		Assert.Contains("nameLabel label=\"Spell Shield\"", shows[0]);
+		Assert.Contains("objSpellReplace\n      btnGet\n      btnPass", shows[0]);
+		Assert.Contains("equipSpellName label=\"Toll-free Pass\"", shows[0]);
+		// spellid 406, change
+		Assert.Contains("recv CG_CHANGE_SPELL_REQ (1172), 11 bytes: 96-01-00-00-01", server);
+		Assert.DoesNotContain("recv CG_CHANGE_SPELL_REQ (1172), 11 bytes: 96-01-00-00-00", server);
+		Assert.DoesNotContain("Spell_Open(Clone)", shows[1]);
+		Assert.Contains("equipSpellName label=\"Spell Shield\"", shows[1]);
+		Assert.DoesNotContain("Toll-free Pass", shows[1]);
+	}
+
+	[Fact]
+	public void ASpellOnAPlayerIsCastOnTheRivalTapped()
+	{
+		var (player, server) = Play.Run("e8_spell_player.txt", ToRound2 + Roll + "\nwait 7\nshow\nclick btn_chr\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.DoesNotContain("Spell_Open(Clone)", shows[0]);
+		Assert.Contains("SpellUserSelectDlg(Clone)\n    titleLabel label=\"Beauty\"\n    descLabel label=\"Choose a rival to charm\"", shows[0]);
+		Assert.Contains("choice\n      btn_chr", shows[0]);
+		// sender, spellid 301, targetchar 2, targetzone -1, targetzone2 -1, targetcard 999
+		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 2D-01-00-00-02-00-00-00-FF-FF-FF-FF-FF-FF-FF-FF-E7-03-00-00", server);
+		Assert.DoesNotContain("SpellUserSelectDlg", shows[1]);
+		Assert.DoesNotContain("btn_chr", shows[1]);
 	}
 
 	// ---- rules

@@ -1,32 +1,24 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class LobbyTests
 {
-	// Each `show`'s LobbyStage tree, in order
-	static List<string> Lobby(string player) =>
-		Regex.Matches(player, @"^LobbyStage\n(?:  .*\n)*", RegexOptions.Multiline).Select(m => m.Value).ToList();
-
-	static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-
 	[Fact]
 	public void B1_TheLobbyShowsTheAccountRefillsADuePeachAndTheBackKeyClosesThenAsksToQuit()
 	{
 		var (player, server) = Play.Run("b1_lobby.txt", Play.ToLobby + "\nwait 1\nshow\nwait 5\nshow\nclick btnMail\nwait 0.3\nkey Escape\nwait 0.3\nshow"
 			+ "\nkey Escape\nwait 0.3\nshow\nclick btnQuit\nwait 0.5", Play.ReturningPhone);
-		var shows = Lobby(player);
-		Assert.Equal(4, shows.Count);
+		var shows = Play.Shows(player);
+		Assert.Equal(4, shows.Length);
 		foreach (var part in new[] { "lbNickName label=\"Guest1001\"", "lbLordName label=\"Cao Cao\"", "lbLevel label=\"Lv 3\"",
 			"lbCurrentLeague label=\"Lord League\"", "lbCurrentWin label=\"4 wins\"", "lbCurrentWinRate label=\"57%\"",
 			"moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "mailCount label=\"2\"" })
 			Assert.Contains(part, shows[0]);
-		Assert.Equal(3, Count(shows[0], "peaches sprite=icon_peach"));
+		Assert.Equal(3, Play.Count(shows[0], "peaches sprite=icon_peach"));
 		Assert.Matches("remainPeach label=\"00:0[0-3]\"", shows[0]);
 		Assert.Contains("recv CG_REFILL_TICKET_REQ", server);
-		Assert.Equal(4, Count(shows[1], "peaches sprite=icon_peach"));
+		Assert.Equal(4, Play.Count(shows[1], "peaches sprite=icon_peach"));
 		Assert.Matches("remainPeach label=\"29:[45][0-9]\"", shows[1]);
 		Assert.DoesNotContain("mailController", shows[2]);
 		Assert.DoesNotContain("quitPopup", shows[2]);
@@ -39,7 +31,7 @@ public class LobbyTests
 	{
 		var (player, _) = Play.Run("b2_notices.txt", Play.ToLobby + "\nwait 1\nshow\nkey Escape\nwait 0.3\nshow\nclick btnMail\nwait 0.3\nkey Escape\nwait 1.6\nshow",
 			Play.ReturningPhone);
-		var shows = Lobby(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("lbMsg label=\"Your account is restricted for 3 day(s) because of abusive chat: no chat.\"", shows[0]);
 		Assert.Contains("NoticeObject label=\"Server maintenance at 06:00 UTC\"", player);
 		Assert.DoesNotContain("normalNotiPopup", shows[1]);
@@ -53,21 +45,21 @@ public class LobbyTests
 	{
 		var (player, server) = Play.Run("b3_mail.txt", Play.ToLobby + "\nclick btnMail\nwait 0.3\nshow\nclick btnGetAll\nwait 0.5\nshow"
 			+ "\nclick mail/btnAccept[1]\nwait 0.5\nshow\nclick mail/btnAccept[0]\nwait 0.5\nshow", Play.ReturningPhone);
-		var shows = Lobby(player);
-		Assert.Equal(4, Count(shows[0], "remainTimeLabel label=\""));
+		var shows = Play.Shows(player);
+		Assert.Equal(4, Play.Count(shows[0], "remainTimeLabel label=\""));
 		Assert.Contains("titleLabel label=\"A gift from Friend\"\n        descLabel label=\"[044072]50 friendship points[-]\"", shows[0]);
 		Assert.Contains("descLabel label=\"[6d3113]1000 coins[-]\"", shows[0]);
 		Assert.Contains("iconSpr sprite=icon_cardpack", shows[0]);
 		// take all: the 50 points and the coins, not the 600 points (past 500) nor the card
-		Assert.Equal(2, Count(shows[1], "remainTimeLabel label=\""));
+		Assert.Equal(2, Play.Count(shows[1], "remainTimeLabel label=\""));
 		Assert.DoesNotContain("A gift from Friend", shows[1]);
 		Assert.Contains("moneyAmount label=\"6,000\"", shows[1]);
 		Assert.Contains("mailCount label=\"2\"", shows[1]);
-		Assert.Equal(1, Count(shows[2], "remainTimeLabel label=\""));
+		Assert.Equal(1, Play.Count(shows[2], "remainTimeLabel label=\""));
 		Assert.DoesNotContain("Card Pack", shows[2]);
 		Assert.Contains("lbMsg label=\"Your friendship points are full. Spend some before taking more.\"", shows[3]);
 		Assert.Contains("600 friendship points", shows[3]);
-		Assert.Equal(4, Count(server, "recv CG_GetMailItemReq"));
+		Assert.Equal(4, Play.Count(server, "recv CG_GetMailItemReq"));
 	}
 
 	[Fact]
@@ -75,7 +67,7 @@ public class LobbyTests
 	{
 		var (player, server) = Play.Run("b4_missions.txt", Play.ToLobby + "\nclick btnMission\nwait 0.5\nshow\nclick mission/btnGetReward[0]\nwait 0.5\nshow"
 			+ "\nclick getRewardBtn\nwait 0.5\nshow\nclick tabs[1]\nwait 0.3\nshow", Play.ReturningPhone);
-		var shows = Lobby(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("rewardLabel label=\"500\"\n          descLabel label=\"Play 3 games\"\n          countLabel label=\"( 3 / 3 )\"", shows[0]);
 		Assert.Contains("descLabel label=\"Win 2 games\"\n          countLabel label=\"( 1 / 2 )\"", shows[0]);
 		Assert.Contains("completeDesc label=\"5 gold\"", shows[0]);
@@ -93,16 +85,16 @@ public class LobbyTests
 	{
 		var (player, _) = Play.Run("b5_events.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick open_event_mission(Clone)\nwait 0.3\nshow"
 			+ "\nclick event_attend(Clone)\nwait 0.3\nshow\nclick event_attend7(Clone)\nwait 0.3\nshow", Play.ReturningPhone);
-		var shows = Lobby(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("open_event_mission(Clone)\n      objWinLbDock\n        lb_win(Clone) label=\"4\"\n      objAttendLbDock\n        lb_attend(Clone) label=\"3\"", shows[0]);
 		Assert.Contains("lb_open(Clone) label=\"5 wins\"", shows[0]);
 		Assert.Contains("lb_open(Clone) label=\"Day 4\"", shows[0]);
 		Assert.DoesNotContain("event_attend", shows[0]);
 		Assert.Contains("event_attend(Clone)\n      lbAttend label=\"12\"\n      effToday", shows[1]);
-		Assert.Equal(12, Count(shows[1], "objStamps"));
+		Assert.Equal(12, Play.Count(shows[1], "objStamps"));
 		Assert.Contains("day1\n        objStamps\n        sprRewards sprite=icon_coin\n        lbRewards label=\"X1000\"", shows[2]);
 		Assert.Contains("day7\n        sprRewards sprite=icon_cardpack\n        lbRewards label=\"X1\"", shows[2]);
-		Assert.Equal(1, Count(shows[2], "objStamps"));
+		Assert.Equal(1, Play.Count(shows[2], "objStamps"));
 		Assert.DoesNotContain("event_attend", shows[3]);
 	}
 
@@ -111,7 +103,7 @@ public class LobbyTests
 	{
 		var (player, _) = Play.Run("b5_events.txt", Play.ToLobby + "\nwait 0.5\nclick open_event_mission(Clone)\nwait 1\nshow",
 			Play.ReturningPhone + "AttendPageOpenedDate\ts\t" + new DateTime(2026, 12, 10).ToShortDateString() + "\n");
-		var shows = Lobby(player);
+		var shows = Play.Shows(player);
 		Assert.DoesNotContain("open_event_mission", shows[0]);
 		Assert.DoesNotContain("event_attend", shows[0]);
 	}

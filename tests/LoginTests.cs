@@ -1,8 +1,6 @@
 // Jobs A1–A8 (start, sign-in, login, lobby entry) and G3–G6, G8 (localisation, tables, heartbeat, connection loss, account state), played as a person would.
 using System;
 using System.IO;
-using System.Text;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -11,20 +9,12 @@ static class Login
 	// A fresh phone's taps from the start to the title's start button: storage permission, terms, download notice
 	public const string FreshToStart = "wait 3\nclick Agree\nwait 1\nclick Agree\nwait 1\nclick btnOk\nwait 3";
 
-	public static string Hex(string text) => BitConverter.ToString(Encoding.UTF8.GetBytes(text));
+	// Play's, by the names GameEventsTests calls them
+	public static string Hex(string text) => Play.Hex(text);
 
-	public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+	public static int Count(string text, string part) => Play.Count(text, part);
 
-	public static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (var part in parts)
-		{
-			int next = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(next >= 0, "missing, in order: " + part);
-			at = next + part.Length;
-		}
-	}
+	public static void InOrder(string output, params string[] parts) => Play.InOrder(output, parts);
 }
 
 public class LoginTests
@@ -36,7 +26,7 @@ public class LoginTests
 		string remote = Directory.CreateTempSubdirectory("remote").FullName;
 		File.WriteAllText(Path.Combine(remote, "bundle_no.txt"), "7");
 		var (player, _) = Play.Run(null, "wait 3\nshow\nclick Agree\nwait 1\nshow\nclick Agree\nwait 1\nclick btnOk\nwait 1", null, "MainConfig.urlPrefix = file://" + remote + "/");
-		Login.InOrder(player, "scene 0 \"logo\" loaded",
+		Play.InOrder(player, "scene 0 \"logo\" loaded",
 			"[AndroidLocalNotification] scheduled 1", "Your generals are waiting for you!",
 			"[AndroidLocalNotification] scheduled 2", "It's been two days, my lord.",
 			"permissionStorageTitle text=\"Storage permission\"", "scene 1 \"title\" loaded", "UseTermsPopup\n  goFrame",
@@ -47,7 +37,7 @@ public class LoginTests
 	public void A2_TheTitleTurnsAwayAPhoneOutsideJapanOrTaiwanAndWaitsForANetwork()
 	{
 		var (player, _) = Play.Run(null, "wait 3\nshow\nclick OK\nwait 1", "AndroidPermission.Storage\ti\t1\n", "Application.systemLanguage = English");
-		Login.InOrder(player, "scene 1 \"title\" loaded", "msg text=\"This game is not available in your region.\"", "Application.Quit");
+		Play.InOrder(player, "scene 1 \"title\" loaded", "msg text=\"This game is not available in your region.\"", "Application.Quit");
 		Assert.DoesNotContain("UseTermsPopup\n  goFrame", player);
 		Assert.DoesNotContain("[SocialManager] Init", player);
 
@@ -60,7 +50,7 @@ public class LoginTests
 	public void A3_WithoutPlatformSignInAFreshPhoneSignsInAsAGuest()
 	{
 		var (player, server) = Play.Run("guest_to_lobby.txt", Login.FreshToStart + "\nclick btnStart\nwait 1.5");
-		Login.InOrder(player, "[SocialManager] Init, signed in : False", "AccountName created", "SendServerAuth AccountType 98");
+		Play.InOrder(player, "[SocialManager] Init, signed in : False", "AccountName created", "SendServerAuth AccountType 98");
 		// CA_ValidateAuthReq: the guest's account name (device id + time), then the guest account type 98
 		Assert.Matches(@"recv CA_VALIDATE_AUTH_REQ \(107\), \d+ bytes: (..-)+62-00\n", server);
 		Assert.Contains("scene 2 \"main_lobby\" loaded", player);
@@ -70,7 +60,7 @@ public class LoginTests
 	public void A4_TheFirstStartDownloadsTheDataWithProgressThenOffersTheStartButton()
 	{
 		var (player, _) = Play.Run(null, "wait 3\nclick Agree\nwait 1\nclick Agree\nwait 1\nshow\nclick btnOk\nwait 0.1\nshow\nwait 3\nshow");
-		Login.InOrder(player, "lbMsg label=\"Game data will now be downloaded.\"", "Start Download",
+		Play.InOrder(player, "lbMsg label=\"Game data will now be downloaded.\"", "Start Download",
 			"progressLabel label=\"Downloading game data (", "/16)\"",
 			"remote/bundles/1/voice served", "End Download",
 			"npaLogin\n      btnStart");
@@ -86,9 +76,9 @@ public class LoginServerTests
 			"wait 6\nclick btnTransfer\nwait 0.3\nshow\ntype inputTransferCode ab12cd\ntype inputTransferPwd secret\nclick buttonStart\nwait 2\nshow", Play.ReturningPhone);
 		Assert.Contains("goTransfer\n    inputTransferCode", player);
 		// CA_TransferAuthReq: account name, the code (upper case), the password, the account type
-		Login.InOrder(server, "recv CA_CHECK_GUID_REQ", "recv CA_TRANSFER_AUTH_REQ",
-			Login.Hex("guest-1001") + "-06-00-" + Login.Hex("AB12CD") + "-06-00-" + Login.Hex("secret") + "-62-00",
-			"send AC_VALIDATE_AUTH_RES", "[game] recv CG_CHECK_AUTH_REQ", Login.Hex("passport-transfer-1001"));
+		Play.InOrder(server, "recv CA_CHECK_GUID_REQ", "recv CA_TRANSFER_AUTH_REQ",
+			Play.Hex("guest-1001") + "-06-00-" + Play.Hex("AB12CD") + "-06-00-" + Play.Hex("secret") + "-62-00",
+			"send AC_VALIDATE_AUTH_RES", "[game] recv CG_CHECK_AUTH_REQ", Play.Hex("passport-transfer-1001"));
 		Assert.DoesNotContain("recv CA_VALIDATE_AUTH_REQ", server);
 		Assert.Contains("lbNickName label=\"Guest1001\"", player);
 	}
@@ -108,7 +98,7 @@ public class LoginServerTests
 		File.WriteAllText(Path.Combine(remote, "auth_server_list.xml"),
 			"<list version=\"1.0.0\" notice=\"oui_title_server_check\"><white_list><account name=\"tester\"/></white_list><auth_servers><server ip=\"127.0.0.1\" port=\"1\" state=\"off\" whitelist=\"off\"/><server ip=\"127.0.0.1\" port=\"1\" state=\"on\" whitelist=\"on\"/></auth_servers></list>");
 		(player, server) = Play.Run("guest_to_lobby.txt", "wait 6\nclick btnStart\nwait 0.5\nshow\nclick btnOk\nwait 0.3", Play.ReturningPhone, settings);
-		Login.InOrder(player, "lbMsg label=\"The server is under maintenance. Please try again later.\"", "Application.Quit");
+		Play.InOrder(player, "lbMsg label=\"The server is under maintenance. Please try again later.\"", "Application.Quit");
 		Assert.DoesNotContain("client connected", server);
 	}
 
@@ -116,11 +106,11 @@ public class LoginServerTests
 	public void A6_TheGameServerHandshakeLoadsTheAccount()
 	{
 		var (player, server) = Play.Run("guest_to_lobby.txt", "wait 6\nclick btnStart\nwait 1", Play.ReturningPhone);
-		Login.InOrder(server, "[auth] recv CA_CHECK_GUID_REQ", Login.Hex("rolldice-packet"), "[auth] send AC_VALIDATE_AUTH_RES",
-			"[game] client connected", "[game] recv CG_CHECK_AUTH_REQ", Login.Hex("rolldice-packet") + "-13-00-" + Login.Hex("passport-guest-1001"),
+		Play.InOrder(server, "[auth] recv CA_CHECK_GUID_REQ", Play.Hex("rolldice-packet"), "[auth] send AC_VALIDATE_AUTH_RES",
+			"[game] client connected", "[game] recv CG_CHECK_AUTH_REQ", Play.Hex("rolldice-packet") + "-13-00-" + Play.Hex("passport-guest-1001"),
 			"[game] send GC_CHECK_AUTH_RES", "[game] recv CG_GetUserInfoReq (1416), 7 bytes: 01",
 			"send GC_GET_USER_INFO_RES", "send GC_UPDATE_INVENTORY_NOTI", "send GC_MOVE_LOGIN_USER_NOTI");
-		Login.InOrder(player, "OnConnect AuthServer", "Game localhost, ip=127.0.0.1", "OnConnected", "[Tapjoy] SetUserID 1001",
+		Play.InOrder(player, "OnConnect AuthServer", "Game localhost, ip=127.0.0.1", "OnConnected", "[Tapjoy] SetUserID 1001",
 			"[AppsFlyer] trackRichEvent Login uid=1001&nickname=Guest1001", "GC_MoveLoginUserNoti");
 	}
 
@@ -142,25 +132,25 @@ public class LoginServerTests
 			"type inputName A.\nclick btnNickOk\nwait 0.2\nshow\nclick btnNickBack\n" +
 			"type inputName 가나다라마바사아\nclick btnNickOk\nwait 0.2\nshow\nclick btnNickBack\n" +
 			"type inputName NewGuest\nclick btnNickOk\nwait 1", Play.ReturningPhone);
-		Login.InOrder(player, "lordSelectController\n    btnWei\n    btnChoc\n    btnOh",
+		Play.InOrder(player, "lordSelectController\n    btnWei\n    btnChoc\n    btnOh",
 			"lbName label=\"Sun Quan\"", "lbStory label=\"The lord of Wu holds the great river and its fleets.\"",
 			"errTitle text=\"Nickname too short\"", "errTitle text=\"Nickname too long\"",
 			"[AppsFlyer] trackRichEvent Register uid=", "nickname=NewGuest");
 		// CG_CreateCharacterReq: nickname, country, lord 23000100; then the tutorial match (CG_JOIN_GAME_REQ)
-		Login.InOrder(server, "send GC_CHECK_AUTH_RES", "int:EN.GErrorCode.RETURN_CHARINFO_NOT_FOUND",
-			"recv CG_CreateCharacterReq", "08-00-" + Login.Hex("NewGuest") + "-02-00-" + Login.Hex("JP") + "-24-F4-5E-01",
+		Play.InOrder(server, "send GC_CHECK_AUTH_RES", "int:EN.GErrorCode.RETURN_CHARINFO_NOT_FOUND",
+			"recv CG_CreateCharacterReq", "08-00-" + Play.Hex("NewGuest") + "-02-00-" + Play.Hex("JP") + "-24-F4-5E-01",
 			"send GC_CREATE_CHARACTER_RES", "recv CG_GetUserInfoReq", "recv CG_JOIN_GAME_REQ");
-		Assert.Equal(1, Login.Count(server, "recv CG_CreateCharacterReq"));
+		Assert.Equal(1, Play.Count(server, "recv CG_CreateCharacterReq"));
 	}
 
 	[Fact]
 	public void A8_TheLobbyShowsTheAccountsNicknameLevelLordAndCurrencies()
 	{
 		var (player, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\nshow", Play.ReturningPhone);
-		Login.InOrder(player, "scene 2 \"main_lobby\" loaded", "LobbyStage\n  mainController",
+		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "LobbyStage\n  mainController",
 			"lbLordName label=\"Cao Cao\"", "lbNickName label=\"Guest1001\"", "lbLevel label=\"Lv 3\"",
 			"moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"");
-		Login.InOrder(server, "send GC_MOVE_LOGIN_USER_NOTI", "recv CG_GetRankingReq", "recv CG_IAPNewProductsReq");
+		Play.InOrder(server, "send GC_MOVE_LOGIN_USER_NOTI", "recv CG_GetRankingReq", "recv CG_IAPNewProductsReq");
 		Assert.DoesNotContain("Exception", player);
 	}
 }
@@ -171,22 +161,22 @@ public class ConnectionTests
 	public void G5_TheHeartbeatGoesOnWhicheverConnectionIsOpen()
 	{
 		var (_, server) = Play.Run("g5_auth_heartbeat.txt", "wait 6\nclick btnStart\nwait 2.5", Play.ReturningPhone);
-		Assert.True(Login.Count(server, "[auth] recv CA_HEARTBEAT_REQ") >= 2, server);
+		Assert.True(Play.Count(server, "[auth] recv CA_HEARTBEAT_REQ") >= 2, server);
 		Assert.DoesNotContain("[game]", server.Replace("[game] listening", ""));
 
 		(_, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\nwait 1", Play.ReturningPhone);
-		Assert.True(Login.Count(server, "[game] recv CG_HEARTBEAT_REQ") >= 2, server);
-		Assert.Equal(0, Login.Count(server.Substring(server.IndexOf("[game] client connected")), "[auth] recv CA_HEARTBEAT_REQ"));
+		Assert.True(Play.Count(server, "[game] recv CG_HEARTBEAT_REQ") >= 2, server);
+		Assert.Equal(0, Play.Count(server.Substring(server.IndexOf("[game] client connected")), "[auth] recv CA_HEARTBEAT_REQ"));
 	}
 
 	[Fact]
 	public void G6_WhenTheGameServerDropsTheGameSignsInAgain()
 	{
 		var (player, server) = Play.Run("g6_connection_loss.txt", Play.ToLobby + "\nwait 2\nshow\nwait 10", Play.ReturningPhone);
-		Login.InOrder(server, "[game] closing the connection", "[auth] client connected", "[auth] recv CA_VALIDATE_AUTH_REQ",
+		Play.InOrder(server, "[game] closing the connection", "[auth] client connected", "[auth] recv CA_VALIDATE_AUTH_REQ",
 			"[game] recv CG_CHECK_AUTH_REQ", "send GC_MOVE_LOGIN_USER_NOTI");
-		Assert.Equal(2, Login.Count(server, "[game] recv CG_CHECK_AUTH_REQ"));
-		Login.InOrder(player, "NetworkSystem state Connected OnSocketError (RemoteDisconnected)", "LoadingPopup\n  background",
+		Assert.Equal(2, Play.Count(server, "[game] recv CG_CHECK_AUTH_REQ"));
+		Play.InOrder(player, "NetworkSystem state Connected OnSocketError (RemoteDisconnected)", "LoadingPopup\n  background",
 			"OnConnect AuthServer", "OnConnected");
 	}
 
@@ -194,16 +184,16 @@ public class ConnectionTests
 	public void G6_AForcedLogoutSendsThePlayerBackToTheTitleToSignInAgain()
 	{
 		var (player, server) = Play.Run("g6_forced_logout.txt", "wait 6\nclick btnStart\nwait 3\nshow\nclick btnStart\nwait 1.5", Play.ReturningPhone);
-		Login.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "npaLogin\n      btnStart", "OnConnect AuthServer");
-		Login.InOrder(server, "send GC_FORCE_LOGOUT_NOTI", "[game] client closed the connection", "[auth] client connected", "[game] recv CG_CHECK_AUTH_REQ");
-		Assert.Equal(2, Login.Count(server, "send GC_MOVE_LOGIN_USER_NOTI"));
+		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "npaLogin\n      btnStart", "OnConnect AuthServer");
+		Play.InOrder(server, "send GC_FORCE_LOGOUT_NOTI", "[game] client closed the connection", "[auth] client connected", "[game] recv CG_CHECK_AUTH_REQ");
+		Assert.Equal(2, Play.Count(server, "send GC_MOVE_LOGIN_USER_NOTI"));
 	}
 
 	[Fact]
 	public void G8_TheLobbyFollowsTheAccountStateTheServerSends()
 	{
 		var (player, _) = Play.Run("g8_state_sync.txt", "wait 6\nclick btnStart\nwait 1\nshow\nwait 2\nshow", Play.ReturningPhone);
-		Login.InOrder(player, "moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"",
+		Play.InOrder(player, "moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"",
 			"moneyAmount label=\"7,500\"", "cashAmount label=\"35\"", "friendshipAmount label=\"12\"");
 	}
 }
@@ -214,9 +204,9 @@ public class UnreachableServerTests
 	public void G6_AnAuthServerThatCannotBeReachedSendsThePlayerBackToTheTitleAfterThreeRetries()
 	{
 		var (player, _) = Play.Run(null, "wait 6\nclick btnStart\nwait 29\nshow", Play.ReturningPhone);
-		Login.InOrder(player, "OnConnectFailed", "Auth ReConnect 1", "Auth ReConnect 2", "Auth ReConnect 3", "Auth ReConnect 4",
+		Play.InOrder(player, "OnConnectFailed", "Auth ReConnect 1", "Auth ReConnect 2", "Auth ReConnect 3", "Auth ReConnect 4",
 			"AuthSystem Reconnect Fail 3 time over..", "lbMsg label=\"Could not connect to the server.\"");
-		Assert.Equal(4, Login.Count(player, "OnConnectFailed"));
+		Assert.Equal(4, Play.Count(player, "OnConnectFailed"));
 	}
 }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -10,26 +9,6 @@ public abstract class MatchPlay
 	// the lobby's match button, then the league and map choice of a Lord-league guest
 	protected const string ToMatch = Play.ToLobby + "\nclick btnMatch\nwait 4";
 	protected const string ToStartDock = ToMatch + "\nclick btnLeagueLord\nclick btnUnification\nwait 0.2";
-
-	protected static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (var part in parts)
-		{
-			int next = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(next >= 0, "missing, in order: " + part);
-			at = next + part.Length;
-		}
-	}
-
-	// the server's log line of a packet the game sent, with its payload bytes
-	protected static void Received(string server, int id, string payload = "") =>
-		Assert.Matches(new Regex(@"recv [^\n]*\(" + id + @"\), \d+ bytes: " + Regex.Escape(payload) + "\n"), server);
-
-	protected static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-
-	// what each `show` printed, in turn
-	protected static List<string> Shows(string player) => player.Split("[DOTween]\n").Skip(1).ToList();
 }
 
 // D1, D2: the match window and a public match; the rules under them
@@ -40,8 +19,8 @@ public class MatchTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d1_match_window.txt", ToMatch + "\nshow\nclick btnLeagueKing\nshow\nclick btnWarnClose1\nclick btnLeagueLord" +
 			"\nclick btnRedWall\nwait 0.2\nshow\nclick btnUnification\nwait 0.2\nshow\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
-		var shows = Shows(player);
-		Assert.Equal(4, shows.Count);
+		var shows = Play.Shows(player);
+		Assert.Equal(4, shows.Length);
 		Assert.Contains("  mapSelect\n    objLeagueSelect\n      btnLeagueLord\n      btnLeagueKing\n", shows[0]);
 		// Lv 3 is below the King league's level 7
 		Assert.Contains("objLeagueWarn1\n      lbLeagueWarn1 label=\"Your level is too low for this league.\"", shows[1]);
@@ -49,10 +28,10 @@ public class MatchTests : MatchPlay
 		Assert.Contains("    objMapSelect\n      btnRedWall\n", shows[2]);
 		Assert.DoesNotContain("objRedWallNew", shows[2]);
 		Assert.DoesNotContain("objStartDock", shows[2]);
-		InOrder(shows[3], "lbMapTitle label=\"Unification\"", "modeTeam\n        playModes toggle=True\n          selectSprite", "btnGameStart\n        lbGameStart label=\"Start\"");
+		Play.InOrder(shows[3], "lbMapTitle label=\"Unification\"", "modeTeam\n        playModes toggle=True\n          selectSprite", "btnGameStart\n        lbGameStart label=\"Start\"");
 		Assert.DoesNotContain("  mapSelect\n", shows[3]);
 		// public, not team, 2 players, map 102 (league 1, mode 0, Unification)
-		Received(server, 1040, "00-00-02-00-66-00");
+		Play.Received(server, 1040, "00-00-02-00-66-00");
 	}
 
 	[Fact]
@@ -60,22 +39,22 @@ public class MatchTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d1_king_league.txt", ToMatch + "\nclick btnLeagueLord\nshow\nclick btnWarnClose2\nclick btnLeagueEmperor\nshow" +
 			"\nclick btnWarnClose1\nclick btnLeagueKing\nwait 0.2\nshow\nclick btnRedWall\nclick mode3P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("objLeagueWarn2\n      lbLeagueWarn2 label=\"You can only play in your own league.\"", shows[0]);
 		// Lv 10 is below the Emperor league's level 14
 		Assert.Contains("objLeagueWarn1\n      lbLeagueWarn1 label=\"Your level is too low for this league.\"", shows[1]);
 		Assert.Contains("btnRedWall\n        objRedWall\n", shows[2]);
 		Assert.Contains("objRedWallNew", shows[2]);
 		// public, not team, 3 players, map 211 (league 2, mode 1, Red Wall)
-		Received(server, 1040, "00-00-03-00-D3-00");
+		Play.Received(server, 1040, "00-00-03-00-D3-00");
 	}
 
 	[Fact]
 	public void D1_WithNoPeachTheMatchButtonOffersTheShop()
 	{
 		var (player, server) = Play.Run("d1_no_peach.txt", Play.ToLobby + "\nclick btnMatch\nwait 0.5\nshow\nclick cancelBtn\nwait 1.5\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "confirmNormalPopup", "descLabel label=\"You have no peach left to play a match.\"", "lbApply label=\"OK\"", "lbCancel label=\"Shop\"");
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "confirmNormalPopup", "descLabel label=\"You have no peach left to play a match.\"", "lbApply label=\"OK\"", "lbCancel label=\"Shop\"");
 		Assert.DoesNotContain("matchController", shows[0]);
 		Assert.Contains("  shopController\n", shows[1]);
 		Assert.DoesNotContain("(1444)", server);
@@ -86,12 +65,12 @@ public class MatchTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d2_match_to_game.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 2\nshow\nwait 6\nshow",
 			Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "singleMatch\n      objDlg\n        desc label=\"The match is starting!\"", "userName label=\"Guest1001\"", "userName label=\"Rival\"",
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "singleMatch\n      objDlg\n        desc label=\"The match is starting!\"", "userName label=\"Guest1001\"", "userName label=\"Rival\"",
 			"count sprite=result_no");
 		Assert.Contains("UnityPlayer: scene 3 \"game_stage\" loaded", player);
 		Assert.Contains("\nGameStage\n", shows[1]);
-		InOrder(server, "recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-02-00-66-00", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES (1188)");
+		Play.InOrder(server, "recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-02-00-66-00", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES (1188)");
 	}
 
 	[Fact]
@@ -99,15 +78,15 @@ public class MatchTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d2_start_with_ai.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 1\nshow\nwait 21.5\nshow\nwait 6",
 			Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "desc label=\"Looking for players...\"", "userName label=\"Guest1001\"", "slotBG sprite=search_lord", "cancelBtn");
-		InOrder(shows[1], "desc label=\"The match is starting!\"", "userName label=\"Computer\"");
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "desc label=\"Looking for players...\"", "userName label=\"Guest1001\"", "slotBG sprite=search_lord", "cancelBtn");
+		Play.InOrder(shows[1], "desc label=\"The match is starting!\"", "userName label=\"Computer\"");
 		// the host's start with AI comes after the 20 s wait of a 2-player room
 		var join = DateTime.Parse(Regex.Match(server, @"\[([\d:.]+)\] \[game\] recv CG_JOIN_GAME_REQ").Groups[1].Value);
 		var force = DateTime.Parse(Regex.Match(server, @"\[([\d:.]+)\] \[game\] recv CG_FORCE_READYGAME_Noti \(1173\), 7 bytes: 01\n").Groups[1].Value);
 		Assert.InRange((force - join).TotalSeconds, 19.5, 23);
 		Assert.Contains("UnityPlayer: scene 3 \"game_stage\" loaded", player);
-		Received(server, 1188);
+		Play.Received(server, 1188, "");
 	}
 
 	[Fact]
@@ -115,15 +94,15 @@ public class MatchTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d2_match_errors.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow\nclick btnOk" +
 			"\nclick btnGameStart\nwait 0.5\nshow\nclick cancelBtn\nwait 0.5\nshow\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("lbMsg label=\"You have no peach left to play a match.\"", shows[0]);
 		Assert.DoesNotContain("singleMatch", shows[0]);
-		InOrder(shows[1], "singleMatch", "userName label=\"Guest1001\"", "cancelBtn");
+		Play.InOrder(shows[1], "singleMatch", "userName label=\"Guest1001\"", "cancelBtn");
 		// cancelled: the room is left and the match window is back
 		Assert.DoesNotContain("singleMatch", shows[2]);
 		Assert.Contains("objStartDock", shows[2]);
 		Assert.Contains("lbMsg label=\"No players were found. Please try again.\"", shows[3]);
-		InOrder(server, "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19002", "recv CG_JOIN_GAME_REQ", "recv CG_LEAVE_GAMEROOM_REQ (1174)",
+		Play.InOrder(server, "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19002", "recv CG_JOIN_GAME_REQ", "recv CG_LEAVE_GAMEROOM_REQ (1174)",
 			"recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-01-04-00-84-00", "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19003");
 	}
 
@@ -171,18 +150,18 @@ public class MatchFriendTests : MatchPlay
 			"\nclick slot2/roomFriendList/objInvite/btnInvite\nwait 0.3\nclick btnSendInvite\nwait 0.3\nclick applyBtn\nwait 0.5\nshow" +
 			"\nclick btnCloseInvite\nwait 3.2\nclick freeForAll/friendModes\nwait 0.3\nclick btnGameStart\nwait 0.3\nshow" +
 			"\nclick team/friendModes\nwait 3.3\nclick btnGameStart\nwait 0.5\nshow\nclick cancelBtn\nwait 0.5\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		// the room: the guest as host in the first slot, the empty ones with their invite button
-		InOrder(shows[0], "roomView", "slot1\n          roomFriendList\n", "lbName label=\"Guest1001\"", "slot2\n          roomFriendList\n            objInvite\n              btnInvite");
+		Play.InOrder(shows[0], "roomView", "slot1\n          roomFriendList\n", "lbName label=\"Guest1001\"", "slot2\n          roomFriendList\n            objInvite\n              btnInvite");
 		// the invite list: Friend2002 invited, then in the room (no more invite for them)
-		InOrder(shows[1], "lbMsg label=\"Your invitation has been sent.\"", "lbName label=\"Friend2002\"", "friendView\n      dragPanel\n        inviteRow(Clone)",
+		Play.InOrder(shows[1], "lbMsg label=\"Your invitation has been sent.\"", "lbName label=\"Friend2002\"", "friendView\n      dragPanel\n        inviteRow(Clone)",
 			"userName label=\"Friend2002\"");
 		Assert.Contains("roomView", shows[2]);
-		InOrder(shows[3], "teamMatch\n      objDlg\n        desc label=\"Looking for players...\"", "userName label=\"Guest1001\"", "userName label=\"Friend2002\"");
+		Play.InOrder(shows[3], "teamMatch\n      objDlg\n        desc label=\"Looking for players...\"", "userName label=\"Guest1001\"", "userName label=\"Friend2002\"");
 		Assert.DoesNotContain("roomView", shows[3]);
 		Assert.DoesNotContain("teamMatch", shows[4]);
 		Assert.Contains("modeView", shows[4]);
-		InOrder(server, "(1040), 12 bytes: 01-01-02-00-14-02",            // private team room for 2, map 532
+		Play.InOrder(server, "(1040), 12 bytes: 01-01-02-00-14-02",            // private team room for 2, map 532
 			"(1486), 20 bytes: 0A-00-46-72-69-65-6E-64-32-30-30-32-01-01", // invite Friend2002
 			"(1029), 9 bytes: 00-F6-01",                                    // free-for-all, map 502
 			"(1173), 7 bytes: 00",                                          // its start, without AI
@@ -195,10 +174,10 @@ public class MatchFriendTests : MatchPlay
 	public void D4_ADeclinedInvitationTellsTheServer()
 	{
 		var (player, server) = Play.Run("d4_invite.txt", Play.ToLobby + "\nshow\nclick btnInviteCancel\nwait 0.5\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "matchInvitePopup\n    lbTitle label=\"Friend2002 invites you to a match.\"", "btnInviteOk", "btnInviteCancel");
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "matchInvitePopup\n    lbTitle label=\"Friend2002 invites you to a match.\"", "btnInviteOk", "btnInviteCancel");
 		Assert.DoesNotContain("matchInvitePopup", shows[1]);
-		Received(server, 1489, "00");
+		Play.Received(server, 1489, "00");
 		Assert.DoesNotContain("(1490)", server);
 	}
 
@@ -206,13 +185,13 @@ public class MatchFriendTests : MatchPlay
 	public void D4_AnAcceptedInvitationSignsInAgainAndEntersTheRoom()
 	{
 		var (player, server) = Play.Run("d4_invite.txt", Play.ToLobby + "\nclick btnInviteOk\nwait 6\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "matchController", "roomView", "slot1\n          roomFriendList\n", "lbName label=\"Friend2002\"", "slot2\n          roomFriendList\n",
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "matchController", "roomView", "slot1\n          roomFriendList\n", "lbName label=\"Friend2002\"", "slot2\n          roomFriendList\n",
 			"lbName label=\"Guest1001\"");
 		// not the host: no invite buttons
 		Assert.DoesNotContain("objInvite", shows[0]);
-		Assert.Equal(2, Count(server, "recv CG_CHECK_AUTH_REQ"));
-		InOrder(server, "send GC_MOVE_LOGIN_USER_NOTI (1418), 10 bytes: ushort:EAppScene.LobbyScene ushort:GameDefine.LOGINTYPE_INVITE", "recv CG_InvitedRoomReq (1490)");
+		Assert.Equal(2, Play.Count(server, "recv CG_CHECK_AUTH_REQ"));
+		Play.InOrder(server, "send GC_MOVE_LOGIN_USER_NOTI (1418), 10 bytes: ushort:EAppScene.LobbyScene ushort:GameDefine.LOGINTYPE_INVITE", "recv CG_InvitedRoomReq (1490)");
 		Assert.DoesNotContain("(1489)", server);
 	}
 
@@ -221,11 +200,11 @@ public class MatchFriendTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d5_challenge.txt", Play.ToLobby + "\nclick btnFriend\nwait 1.5\nclick friendCardBtn\nwait 1\nclick fightFriendBtn\nwait 0.3\nshow" +
 			"\nclick applyBtn\nwait 3.5\nshow\nclick btnLeagueLord\nclick btnUnification\nwait 7", Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "descLabel label=\"Challenge this player to a 1:1 match?\"", "friendDeckPopup", "userName label=\"Alice\"");
-		InOrder(shows[1], "matchController", "mapSelect\n    objLeagueSelect");
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "descLabel label=\"Challenge this player to a 1:1 match?\"", "friendDeckPopup", "userName label=\"Alice\"");
+		Play.InOrder(shows[1], "matchController", "mapSelect\n    objLeagueSelect");
 		// not a friend's target (0), no revenge, map 142 (league 1, duel, Unification)
-		Received(server, 1035, "00-00-00-00-00-00-00-00-00-8E-00");
+		Play.Received(server, 1035, "00-00-00-00-00-00-00-00-00-8E-00");
 		Assert.Contains("UnityPlayer: scene 3 \"game_stage\" loaded", player);
 	}
 
@@ -234,10 +213,10 @@ public class MatchFriendTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d5_revenge.txt", Play.ToLobby + "\nwait 0.5\nclick chatLobbyController\nwait 0.3\nshow\nclick applyBtn\nwait 3.5" +
 			"\nclick btnLeagueLord\nclick btnUnification\nwait 1", Play.ReturningPhone);
-		InOrder(Shows(player)[0], "descLabel label=\"Take your revenge in a 1:1 match?\"", "lbApply label=\"Revenge\"",
+		Play.InOrder(Play.Shows(player)[0], "descLabel label=\"Take your revenge in a 1:1 match?\"", "lbApply label=\"Revenge\"",
 			"chatLobbyController\n    lbMsg label=\"[201812]Kim : I won! Take your revenge\"");
 		// Kim (2002) as the target, revenge, map 142
-		Received(server, 1035, "D2-07-00-00-00-00-00-00-01-8E-00");
+		Play.Received(server, 1035, "D2-07-00-00-00-00-00-00-01-8E-00");
 	}
 
 	[Fact]
@@ -247,19 +226,19 @@ public class MatchFriendTests : MatchPlay
 			"\nclick btnUseFriendCard\nwait 0.5\nshow\nclick friendCardDock\nwait 0.5\nshow\nclick btnCloseFriendCard\nclick itemCardDock\nclick btnBuyItemCard\nwait 0.5\nshow" +
 			"\nclick itemCardDock\nclick btnBuyItemCard\nwait 0.5\nshow",
 			Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "friendCardView\n      dragPanel\n        cardRow(Clone)\n          objSelectBtn", "userName label=\"Friend2002\"");
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "friendCardView\n      dragPanel\n        cardRow(Clone)\n          objSelectBtn", "userName label=\"Friend2002\"");
 		Assert.Contains("lbTitle label=\"Take Friend2002's card into the match?\"", shows[1]);
 		// the lent card sits in the dock
-		InOrder(shows[2], "friendCardDock\n        Card(Clone)", "lbAtt label=\"6\"", "lbDef label=\"16\"");
+		Play.InOrder(shows[2], "friendCardDock\n        Card(Clone)", "lbAtt label=\"6\"", "lbDef label=\"16\"");
 		// used just now: 12 hours before it can be taken again
-		InOrder(shows[3], "cardRow(Clone)\n          lbRemain label=\"11hour\"");
+		Play.InOrder(shows[3], "cardRow(Clone)\n          lbRemain label=\"11hour\"");
 		Assert.DoesNotContain("objSelectBtn", shows[3]);
 		Assert.Contains("objItemCardUse\n      lbItemCardUse label=\"Not enough coin to buy a spell card.\"", shows[4]);
 		// bought: the spell card comes into the dock
-		InOrder(shows[5], "itemCardDock\n        spellitem_card(Clone)", "nameLabel label=\"Beauty\"");
-		Received(server, 1482, "D2-07-00-00-00-00-00-00");
-		Assert.Equal(2, Count(server, "recv CG_PurchaseSpellItemReq (1484)"));
+		Play.InOrder(shows[5], "itemCardDock\n        spellitem_card(Clone)", "nameLabel label=\"Beauty\"");
+		Play.Received(server, 1482, "D2-07-00-00-00-00-00-00");
+		Assert.Equal(2, Play.Count(server, "recv CG_PurchaseSpellItemReq (1484)"));
 	}
 
 	[Fact]
@@ -267,13 +246,13 @@ public class MatchFriendTests : MatchPlay
 	{
 		var (player, server) = Play.Run("d7_team_coin.txt", ToStartDock + "\nclick btnGameStart\nwait 0.5\nshow\nclick coin12/teamCoin\nwait 0.3\nshow" +
 			"\nclick coin12/teamCoin\nwait 0.3\nshow\nclick coin12/teamCoin\nwait 0.3\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
-		InOrder(shows[0], "coin12\n      teamCoin\n        coin12Owner label=\"\"", "coin15\n      teamCoin\n        coin15Owner label=\"\"");
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "coin12\n      teamCoin\n        coin12Owner label=\"\"", "coin15\n      teamCoin\n        coin15Owner label=\"\"");
 		Assert.Contains("coin12Owner label=\"Guest1001\"", shows[1]);
 		// taken back out, while the partner put the gold coin in
-		InOrder(shows[2], "coin12Owner label=\"\"", "coin15Owner label=\"Friend2002\"");
+		Play.InOrder(shows[2], "coin12Owner label=\"\"", "coin15Owner label=\"Friend2002\"");
 		Assert.Contains("lbMsg label=\"Friend2002 has already used a team coin.\"", shows[3]);
-		InOrder(server, "(1044), 10 bytes: 84-1D-2C-04", "(1044), 10 bytes: 00-00-00-00");
-		Assert.Equal(2, Count(server, "recv CG_USE_TEAMCOIN"));
+		Play.InOrder(server, "(1044), 10 bytes: 84-1D-2C-04", "(1044), 10 bytes: 00-00-00-00");
+		Assert.Equal(2, Play.Count(server, "recv CG_USE_TEAMCOIN"));
 	}
 }

@@ -1,11 +1,14 @@
-// Runs the game as the README starts it: the server stand-in on a scenario, the player on a person's actions; gives back what they printed.
+// Runs the game as the README starts it: the server stand-in on a scenario, the player on a person's actions; gives back what they printed, and reads it.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Xunit;
 
 static class Play
 {
@@ -50,6 +53,31 @@ static class Play
 			if (server != null && !server.HasExited) server.Kill();
 		}
 	}
+
+	/// <summary>Fails unless OUTPUT has each of PARTS, one after another.</summary>
+	public static void InOrder(string output, params string[] parts)
+	{
+		int at = 0;
+		foreach (var part in parts)
+		{
+			int next = output.IndexOf(part, at, StringComparison.Ordinal);
+			Assert.True(next >= 0, "missing, in order: " + part);
+			at = next + part.Length;
+		}
+	}
+
+	/// <summary>How many times PART is in TEXT.</summary>
+	public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+	/// <summary>TEXT's UTF-8 bytes as the server logs a payload (41-42-...).</summary>
+	public static string Hex(string text) => BitConverter.ToString(Encoding.UTF8.GetBytes(text));
+
+	/// <summary>Fails unless the server logged receiving a packet of ID from the game, with exactly PAYLOAD (its bytes, 01-A2-...) if given.</summary>
+	public static void Received(string server, int id, string payload = null) =>
+		Assert.Matches(new Regex(@"recv [^\n]*\(" + id + @"\), \d+ bytes: " + (payload == null ? "" : Regex.Escape(payload) + "\n")), server);
+
+	/// <summary>What each `show` printed, in turn: its listing, then what the player printed before the next.</summary>
+	public static string[] Shows(string player) => player.Split("UnityPlayer: show\n")[1..];
 
 	static Process Start(string dll, string args, string home)
 	{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -10,24 +9,11 @@ public class ShopTests
 {
 	const string ToShop = Play.ToLobby + "\nclick btnShop\nwait 1.5";
 
-	static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (var part in parts)
-		{
-			int next = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(next >= 0, "missing, in order: " + part);
-			at = next + part.Length;
-		}
-	}
-
-	static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-
 	[Fact]
 	public void B6_TheShopShowsItsTabsFromTheTableWithTheStorePrices()
 	{
 		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick tabCash/tabs\nshow", Play.ReturningPhone);
-		InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
+		Play.InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
 			"titleLabel label=\"10-Card Pack\"", "titleLabel label=\"Daily Free Pack\"", "priceLabel label=\"Free\"",
 			"titleLabel label=\"100 Gold\"", "priceLabel label=\"KRW 1,100\"", "priceLabel label=\"KRW 5,500\"");
 		Assert.Contains("event_buy(Clone)", player);
@@ -42,11 +28,11 @@ public class ShopTests
 		var (player, server) = Play.Run("b6_shop.txt",
 			ToShop + "\nclick tabGold/tabs" + buyFirst + buyFirst + buyFirst + "\nclick shopItem(Clone)\nclick btnBuy\nwait 0.3\nshow",
 			Play.ReturningPhone);
-		InOrder(player, "lbMsg label=\"Purchase complete.\"", "lbMsg label=\"This item is not on sale.\"",
+		Play.InOrder(player, "lbMsg label=\"Purchase complete.\"", "lbMsg label=\"This item is not on sale.\"",
 			"lbMsg label=\"You have reached the purchase limit for this item.\"",
 			"popupTitleLabel label=\"Notice\"", "warnTitle label=\"Not enough gold\"", "warnBtn label=\"Go to shop\"");
 		// the 50-gold item is refused before asking the server: 20 gold
-		Assert.Equal(3, Count(server, "recv CG_PURCHASE_SHOP_ITEM_REQ"));
+		Assert.Equal(3, Play.Count(server, "recv CG_PURCHASE_SHOP_ITEM_REQ"));
 	}
 
 	[Fact]
@@ -55,7 +41,7 @@ public class ShopTests
 		var (player, server) = Play.Run("b6_shop.txt",
 			ToShop + "\nclick tabCash/tabs\nclick shopItem\nwait 0.2\nshow\nclick btnBuy\nwait 0.5\nclick btnRestore\nwait 0.5\nshow",
 			Play.ReturningPhone);
-		InOrder(player, "confirmView\n        titleLabel label=\"100 Gold\"\n        priceLabel label=\"KRW 1,100\"",
+		Play.InOrder(player, "confirmView\n        titleLabel label=\"100 Gold\"\n        priceLabel label=\"KRW 1,100\"",
 			"[OneStore] payment for 1301 not paid", "[OneStore] request_purchase_history", "cashAmount label=\"20\"");
 		Assert.Contains("recv CG_IAPPurchaseKeyReq", server);
 		Assert.DoesNotContain("CG_IAPReceiptSubmitReq", server);
@@ -67,11 +53,11 @@ public class ShopTests
 		var (player, server) = Play.Run("b9_cardpack.txt",
 			ToShop + "\nclick shopItem\nclick btnBuy\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nshow\nclick oneMoreTimeBtn\nwait 0.5\ndrag box 0 30\nwait 2.5\nshow\nclick nextBtn\nwait 2.5\nshow\nclick closeBtn\nwait 0.5\nshow",
 			Play.ReturningPhone);
-		InOrder(player, "descLabel label=\"Card Pack\"",
+		Play.InOrder(player, "descLabel label=\"Card Pack\"",
 			"lbNames label=\"General Ma\"\n            sprFrame sprite=lv_a_frame", "gradeAEff", "oneMoreTimePrice label=\"900\"",
 			"lbNames label=\"Soldier 1\"\n            sprFrame sprite=lv_c_frame", "lbNames label=\"Captain Li\"\n            sprFrame sprite=lv_b_frame", "nextBtn",
 			"lbNames label=\"Soldier 4\"", "lbNames label=\"Soldier 7\"", "closeBtn", "descLabel label=\"Card Pack\"");
-		InOrder(server, "recv CG_PURCHASE_SHOP_ITEM_REQ", "recv CG_OpenCardPackReq (1474), 14 bytes: F5-01", "recv CG_PURCHASE_SHOP_ITEM_REQ (1624), 10 bytes: E9-03",
+		Play.InOrder(server, "recv CG_PURCHASE_SHOP_ITEM_REQ", "recv CG_OpenCardPackReq (1474), 14 bytes: F5-01", "recv CG_PURCHASE_SHOP_ITEM_REQ (1624), 10 bytes: E9-03",
 			"recv CG_OpenCardPackReq (1474), 14 bytes: F6-01");
 	}
 
@@ -83,16 +69,16 @@ public class ShopTests
 			"\ntype inputName AVeryLongNickname1\nclick btnNickOk\nshow\nclick btnNickBack" +
 			"\ntype inputName Hero77\nclick btnNickOk\nshow\nclick btnNickConfirm\nwait 0.4\nshow\nclick btnNickBack\nclick btnNickOk\nclick btnNickConfirm\nwait 0.4\nclick btnShopBack\nwait 1\nshow",
 			Play.ReturningPhone);
-		InOrder(player, "errTitle text=\"No nickname\"", "errTitle text=\"Nickname too long\"",
+		Play.InOrder(player, "errTitle text=\"No nickname\"", "errTitle text=\"Nickname too long\"",
 			"confirmName text=\"Hero77\"\n    price text=\"100\"", "errTitle text=\"Not enough gold\"", "lbNickName label=\"Hero77\"");
-		Assert.Equal(2, Count(server, "recv CG_ChangeNicknameReq"));
+		Assert.Equal(2, Play.Count(server, "recv CG_ChangeNicknameReq"));
 	}
 
 	[Fact]
 	public void G7_PlacementsAreRequestedAndHaveNoContent()
 	{
 		var (player, server) = Play.Run("g7_offers.txt", ToShop + "\nclick tabGold/tabs\nclick shopItem\nclick btnBuy\nwait 0.5", Play.ReturningPhone);
-		InOrder(player, "[Tapjoy] RequestContent EnterLobby", "HandleOnPlacementRequestFailure(EnterLobby",
+		Play.InOrder(player, "[Tapjoy] RequestContent EnterLobby", "HandleOnPlacementRequestFailure(EnterLobby",
 			"[Tapjoy] RequestContent EnterShop", "[Tapjoy] RequestContent AfterPurchaseOffer", "HandleOnPlacementRequestFailure(AfterPurchaseOffer");
 		Assert.DoesNotContain("ShowContent", player);
 		Assert.Contains("send GC_SEND_PLACEMENT_RES", server);

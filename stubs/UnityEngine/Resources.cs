@@ -4,7 +4,7 @@
 // part, kept out of the scene, carrying the components whose type names <root>/<path>.prefab lists one a line (none without it); a line
 // "child/path: Type, Type" adds a child (after its parent) carrying those, set into the fields named after it of the scripts above it;
 // "child/path: @other/path" makes no object but fills the fields named after its last part with the object at other/path;
-// "-> Script.Method" at the end of a line wires the object's button (see Wire).
+// "-> Script.Method" at the end of a line wires the object's button, after a component in the list that component (see Wire).
 // "Type.field=value" after a component sets an inspector value of it (a string array: its items split by ";"); "layer=N" the object's layer.
 using System;
 using System.Collections.Generic;
@@ -60,7 +60,7 @@ namespace UnityEngine
 			string description = Files(path).FirstOrDefault(f => f.EndsWith(".prefab"));
 			if (description == null) return go;
 			var built = new Dictionary<string, GameObject> { [""] = go };
-			var wires = new List<(GameObject obj, string target)>();
+			var wires = new List<(GameObject obj, string target, MonoBehaviour component)>();
 			foreach (var line in File.ReadAllLines(description).Select(l => l.Trim()).Where(l => l.Length > 0))
 			{
 				int colon = line.IndexOf(':');
@@ -81,35 +81,39 @@ namespace UnityEngine
 					built[child] = target;
 				}
 				string words = line.Substring(colon + 1);
-				int arrow = words.IndexOf("->");
-				if (arrow >= 0)
+				int arrow = words.LastIndexOf("->");
+				if (arrow >= 0 && !words.Substring(arrow).Contains(','))
 				{
-					wires.Add((target, words.Substring(arrow + 2).Trim()));
+					wires.Add((target, words.Substring(arrow + 2).Trim(), null));
 					words = words.Substring(0, arrow);
 				}
-				foreach (var word in words.Split(',').Select(w => w.Trim()).Where(w => w.Length > 0))
+				foreach (var item in words.Split(',').Select(w => w.Trim()).Where(w => w.Length > 0))
 				{
+					string[] wired = item.Split("->");
+					string word = wired[0].Trim();
 					var type = word == "inactive" ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(word)).FirstOrDefault(t => t != null);
 					if (word == "inactive") target.SetActive(false);
 					else if (word.Contains('=')) SetField(target, word);
 					else if (type == null) Debug.LogError("Prefab " + path + ": no component type " + word);
 					else target.AddComponent(type);
+					if (wired.Length > 1) wires.Add((target, wired[1].Trim(), target.GetComponents<MonoBehaviour>().Last(c => c.GetType().Name == (type != null ? type.Name : word.Split('.')[0]))));
 				}
 				if (colon >= 0) Assign(target);
 			}
-			foreach (var (obj, target) in wires) Wire(go, obj, target);
+			foreach (var (obj, target, component) in wires) Wire(go, obj, target, component);
 			return go;
 		}
 
 		// "-> Script.Method" after a line: the object's button, input, toggle or tween (its NGUI list of delegates onClick, onSubmit,
-		// onChange or onFinished, as the inspector keeps it) calls Method of the nearest such script above it, else anywhere in the prefab
-		static void Wire(GameObject root, GameObject obj, string target)
+		// onChange or onFinished, as the inspector keeps it) calls Method of the nearest such script above it, else anywhere in the prefab;
+		// written after a component inside the list ("Type -> Script.Method, ..."), that component's own list (one of several tweens)
+		static void Wire(GameObject root, GameObject obj, string target, MonoBehaviour component = null)
 		{
 			string[] tm = target.Split('.');
 			var near = new List<Transform>();
 			for (var up = obj.transform; up != null; up = up.parent) near.Add(up);
 			var script = near.Concat(root.GetComponentsInChildren<Transform>(true)).SelectMany(t => t.GetComponents<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == tm[0]);
-			foreach (var c in obj.GetComponents<MonoBehaviour>())
+			foreach (var c in component != null ? new[] { component } : obj.GetComponents<MonoBehaviour>())
 				foreach (var name in new[] { "onClick", "onSubmit", "onChange", "onFinished" })
 					if (c.GetType().GetField(name)?.GetValue(c) is System.Collections.IList list && list.GetType().IsGenericType)
 					{

@@ -208,9 +208,10 @@ namespace UnityPlayer
 
 		static string PathOf(Transform t) => (t.parent == null ? "" : PathOf(t.parent) + "/") + t.name.Replace("(Clone)", "");
 
-		// The stand-in renderer: each active object by depth, with what it shows
+		// The stand-in renderer: a header line, then each active object by depth, with what it shows
 		static void Show()
 		{
+			Console.WriteLine("UnityPlayer: show");
 			foreach (var go in PlayerLoopHost.RootObjects) Show(go.transform, 0);
 		}
 

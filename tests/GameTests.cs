@@ -204,6 +204,35 @@ public class GameTests
 	}
 
 	[Fact]
+	public void TheSpellShieldBlocksTheRivalsSpellOnYes()
+	{
+		var (player, server) = Play.Run("e9_equip_defence.txt", ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 8\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("titleLabel label=\"Spell Shield\"\n      descLabel label=\"Block the Plague cast on Chenliu?\"", shows[0]);
+		Assert.Contains("equipSpellName label=\"Spell Shield\"", shows[0]);
+		// defender 1, use
+		Assert.Contains("recv CG_USE_EQUIP_DEFENSE_REQ (1103), 11 bytes: 01-00-00-00-01", server);
+		Assert.DoesNotContain("equipSpellBhv", shows[1]);
+		Assert.DoesNotContain("Spell Shield", shows[1]);
+		Assert.Contains("eff_spelldefense(Clone)", shows[1]);
+	}
+
+	[Fact]
+	public void TheEscapePassLeavesTheRestZoneOnYes()
+	{
+		var (player, server) = Play.Run("e9_equip_rest.txt", ToFirstTurn + Roll + "\nwait 4\nclick btnSelect1\nwait 5\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("titleLabel label=\"Escape\"\n      descLabel label=\"Use it and leave the rest zone now?\"", shows[0]);
+		Assert.Contains("equipSpellName label=\"Escape Pass\"", shows[0]);
+		Assert.DoesNotContain("rollDiceButton", shows[0]);
+		Assert.Contains("recv CG_USE_EQUIP_RESTZONE_REQ (1106), 7 bytes: 01", server);
+		Assert.DoesNotContain("equipSpellBhv", shows[1]);
+		Assert.DoesNotContain("Escape Pass", shows[1]);
+		Assert.Contains("eff_exitrestzone(Clone)", shows[1]);
+		Assert.Contains("rollDiceButton", shows[1]);
+	}
+
+	[Fact]
 	public void ThePortalTakesThePlayerToTheZoneHeTaps()
 	{
 		var (player, server) = Play.Run("e11_portal.txt", ToFirstTurn + Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
@@ -217,14 +246,15 @@ public class GameTests
 	[Fact]
 	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
 	{
-		var (player, server) = Play.Run("e8_spell.txt", ToRound2 + Roll + "\nwait 7\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e8_spell.txt", ToRound2 + Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
-		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to strike\"\n    titleLabel label=\"Plague\"", shows[0]);
+		Assert.DoesNotContain("Spell_Open(Clone)", shows[1]);
+		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to strike\"\n    titleLabel label=\"Plague\"", shows[1]);
 		// sender, spellid 310, targetchar 2 (the zone's owner), targetzone 11, targetzone2 -1, targetcard 999
 		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 36-01-00-00-02-00-00-00-0B-00-00-00-FF-FF-FF-FF-E7-03-00-00", server);
-		Assert.Contains("eff_plague_buff(Clone)", shows[1]);
-		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
+		Assert.Contains("eff_plague_buff(Clone)", shows[2]);
+		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[2]);
 	}
 
 	[Fact]
@@ -256,6 +286,22 @@ public class GameTests
 		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 2D-01-00-00-02-00-00-00-FF-FF-FF-FF-FF-FF-FF-FF-E7-03-00-00", server);
 		Assert.DoesNotContain("SpellUserSelectDlg", shows[1]);
 		Assert.DoesNotContain("btn_chr", shows[1]);
+	}
+
+	[Fact]
+	public void ASpellOnAZoneAndACardSwapsTheZonesGeneralForTheCardTapped()
+	{
+		var (player, server) = Play.Run("e8_spell_card.txt", ToRound2 + Roll + "\nwait 7\nshow\ntap zone07\nwait 1\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose one of your zones\"\n    titleLabel label=\"Exchange\"", shows[0]);
+		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose the general to put on it\"", shows[1]);
+		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[1]);
+		// sender, spellid 320, targetchar 1 (the zone's owner), targetzone 7, targetzone2 -1, targetcard 4
+		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 40-01-00-00-01-00-00-00-07-00-00-00-FF-FF-FF-FF-04-00-00-00", server);
+		Assert.DoesNotContain("CardChangeSelector(Clone)\n    descLabel", shows[2]);
+		string hand = shows[2].Substring(shows[2].IndexOf("Card_decks(Clone)"));
+		Assert.Contains("lbNames label=\"Soldier 2\"", hand);
+		Assert.DoesNotContain("Soldier 4", hand);
 	}
 
 	// ---- rules

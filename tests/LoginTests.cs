@@ -8,13 +8,6 @@ static class Login
 {
 	// A fresh phone's taps from the start to the title's start button: storage permission, terms, download notice
 	public const string FreshToStart = "wait 3\nclick Agree\nwait 1\nclick Agree\nwait 1\nclick btnOk\nwait 3";
-
-	// Play's, by the names GameEventsTests calls them
-	public static string Hex(string text) => Play.Hex(text);
-
-	public static int Count(string text, string part) => Play.Count(text, part);
-
-	public static void InOrder(string output, params string[] parts) => Play.InOrder(output, parts);
 }
 
 public class LoginTests

@@ -7,12 +7,12 @@ using Xunit;
 public class GameTests
 {
 	// from the lobby: a public 2-player match on Unification, which the server starts at once (D2)
-	const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
+	internal const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
 	// the first-turn card tapped, the first-turn result played out: the dice button is up
-	const string ToFirstTurn = ToGame + "\nclick card1\nwait 5";
-	const string Roll = "\npress rollDiceButton\nwait 0.5\nrelease rollDiceButton";
+	internal const string ToFirstTurn = ToGame + "\nclick card1\nwait 5";
+	internal const string Roll = "\npress rollDiceButton\nwait 0.5\nrelease rollDiceButton";
 
-	static string[] Shows(string player) => player.Split("[DOTween]").Skip(1).ToArray();
+	internal static string[] Shows(string player) => player.Split("[DOTween]").Skip(1).ToArray();
 
 	[Fact]
 	public void TheMatchLoadsTheBoardWithPiecesPanelsAndLordCards()
@@ -81,7 +81,7 @@ public class GameTests
 		Assert.DoesNotContain("Soldier 2", hand);
 	}
 
-	const string ToRound2 = ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 9";
+	internal const string ToRound2 = ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 9";
 
 	[Fact]
 	public void LandingOnTheRivalsZonePaysItsToll()
@@ -108,11 +108,15 @@ public class GameTests
 		Assert.DoesNotContain("BattleChoice_popup", shows[1]);
 	}
 
+}
+
+public class GameBattleTests
+{
 	[Fact]
 	public void TheRivalsAttackIsMetWithADefenceCardAndHeld()
 	{
-		var (player, server) = Play.Run("e7_defence.txt", ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 1\nshow\nwait 5\nshow\nclick handCard1\nwait 3\nshow\nwait 5\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e7_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 1\nshow\nwait 5\nshow\nclick handCard1\nwait 3\nshow\nwait 5\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("Report_window(Clone)\n    descLabel label=\"[000000]Rival[-] attacks Chenliu!\"", shows[0]);
 		Assert.Contains("CardDecks_defense(Clone)\n    lbCityName label=\"Chenliu\"", shows[1]);
 		Assert.Contains("title label=\"Choose a general to defend this zone\"", shows[1]);
@@ -126,8 +130,8 @@ public class GameTests
 	[Fact]
 	public void ASuddenAttackTakesTheZoneTappedWithCardsWeighedByItsRace()
 	{
-		var (player, server) = Play.Run("e7_sudden.txt", ToRound2 + Roll + "\nwait 4\nshow\ntap zone11\nwait 3\nshow\nclick handCard2\nwait 10\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e7_sudden.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\ntap zone11\nwait 3\nshow\nclick handCard2\nwait 10\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to attack by surprise\"\n    titleLabel label=\"Sudden attack\"", shows[0]);
 		Assert.Contains("recv CG_SELECT_SUDDENATTACK_REQ (1183), 10 bytes: 0B-00-00-00", server);
 		Assert.Contains("title label=\"Choose a general for the sudden attack\"", shows[1]);
@@ -142,8 +146,8 @@ public class GameTests
 	[Fact]
 	public void AnOwnedZoneIsBuiltUpByTheChosenSteps()
 	{
-		var (player, server) = Play.Run("e5_levelup.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e5_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("cityName label=\"Chenliu\"", shows[0]);
 		Assert.Contains("necessaryAmt label=\"350K\"", shows[0]);
 		Assert.Contains("necessaryAmt label=\"140K\"", shows[1]);
@@ -155,8 +159,8 @@ public class GameTests
 	[Fact]
 	public void TheZonesCardIsSwappedForAHandCard()
 	{
-		var (player, server) = Play.Run("e5_swap.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e5_swap.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[0]);
 		Assert.Contains("title label=\"Choose a general to put on this zone\"", shows[0]);
 		Assert.Contains("recv CG_CHANGE_CARD_REQ (1085), 14 bytes: 07-00-00-00-04-00-00-00", server);
@@ -169,8 +173,8 @@ public class GameTests
 	[Fact]
 	public void TheStartZoneLevelsUpTheZoneTapped()
 	{
-		var (player, server) = Play.Run("e5_start_levelup.txt", ToRound2 + Roll + "\nwait 4" + Roll + "\nwait 5\nshow\ntap zone07\nwait 3\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e5_start_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\ntap zone07\nwait 3\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose one of your zones to build up\"\n    titleLabel label=\"Level up\"", shows[0]);
 		Assert.Contains("sprRace sprite=nation_wei\n      objRegion\n      objHighLight", shows[0]);
 		Assert.Contains("recv CG_LEVUP_START_REQ (1175), 10 bytes: 07-00-00-00", server);
@@ -178,11 +182,15 @@ public class GameTests
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"190P\"", shows[1]);
 	}
 
+}
+
+public class GameZoneEventTests
+{
 	[Fact]
 	public void TheRestZoneOffersOnlyTheChoicesThePlayerCanTake()
 	{
-		var (player, server) = Play.Run("e10_rest.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick btnSelect3\nwait 0.5\nclick btnSelect1\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e10_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\nclick btnSelect3\nwait 0.5\nclick btnSelect1\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("RestZoneChoice_popup(Clone)\n    btnSelect1\n    btnSelect2\n    btnSelect3", shows[0]);
 		Assert.DoesNotContain("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 02-00-00-00", server);
 		Assert.Contains("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 00-00-00-00", server);
@@ -193,8 +201,8 @@ public class GameTests
 	[Fact]
 	public void TheTollFreeEquipmentSpellIsUsedOnYes()
 	{
-		var (player, server) = Play.Run("e9_equip.txt", ToRound2 + Roll + "\nwait 4\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e9_equip.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("titleLabel label=\"Toll-free\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Toll-free Pass\"", shows[0]);
 		Assert.Contains("recv CG_USE_EQUIP_TOLLFREE_REQ (1100), 7 bytes: 01", server);
@@ -206,8 +214,8 @@ public class GameTests
 	[Fact]
 	public void TheSpellShieldBlocksTheRivalsSpellOnYes()
 	{
-		var (player, server) = Play.Run("e9_equip_defence.txt", ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 8\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e9_equip_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 8\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("titleLabel label=\"Spell Shield\"\n      descLabel label=\"Block the Plague cast on Chenliu?\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Spell Shield\"", shows[0]);
 		// defender 1, use
@@ -220,8 +228,8 @@ public class GameTests
 	[Fact]
 	public void TheEscapePassLeavesTheRestZoneOnYes()
 	{
-		var (player, server) = Play.Run("e9_equip_rest.txt", ToFirstTurn + Roll + "\nwait 4\nclick btnSelect1\nwait 5\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e9_equip_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick btnSelect1\nwait 5\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("titleLabel label=\"Escape\"\n      descLabel label=\"Use it and leave the rest zone now?\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Escape Pass\"", shows[0]);
 		Assert.DoesNotContain("rollDiceButton", shows[0]);
@@ -235,19 +243,23 @@ public class GameTests
 	[Fact]
 	public void ThePortalTakesThePlayerToTheZoneHeTaps()
 	{
-		var (player, server) = Play.Run("e11_portal.txt", ToFirstTurn + Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e11_portal.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose the zone the portal leads to\"\n    titleLabel label=\"Portal\"", shows[0]);
 		Assert.DoesNotContain("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 0E-00-00-00", server);
 		Assert.Contains("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 10-00-00-00", server);
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
 	}
 
+}
+
+public class GameSpellTests
+{
 	[Fact]
 	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
 	{
-		var (player, server) = Play.Run("e8_spell.txt", ToRound2 + Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e8_spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[1]);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to strike\"\n    titleLabel label=\"Plague\"", shows[1]);
@@ -260,8 +272,8 @@ public class GameTests
 	[Fact]
 	public void ADrawnEquipmentSpellReplacesTheOneHeldOnGet()
 	{
-		var (player, server) = Play.Run("e8_spell_replace.txt", ToRound2 + Roll + "\nwait 4\nshow\nclick btnGet\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e8_spell_replace.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnGet\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("Spell_Open(Clone)", shows[0]);
 		Assert.Contains("nameLabel label=\"Spell Shield\"", shows[0]);
 		Assert.Contains("objSpellReplace\n      btnGet\n      btnPass", shows[0]);
@@ -277,8 +289,8 @@ public class GameTests
 	[Fact]
 	public void ASpellOnAPlayerIsCastOnTheRivalTapped()
 	{
-		var (player, server) = Play.Run("e8_spell_player.txt", ToRound2 + Roll + "\nwait 7\nshow\nclick btn_chr\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e8_spell_player.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\nclick btn_chr\nwait 2\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[0]);
 		Assert.Contains("SpellUserSelectDlg(Clone)\n    titleLabel label=\"Beauty\"\n    descLabel label=\"Choose a rival to charm\"", shows[0]);
 		Assert.Contains("choice\n      btn_chr", shows[0]);
@@ -291,8 +303,8 @@ public class GameTests
 	[Fact]
 	public void ASpellOnAZoneAndACardSwapsTheZonesGeneralForTheCardTapped()
 	{
-		var (player, server) = Play.Run("e8_spell_card.txt", ToRound2 + Roll + "\nwait 7\nshow\ntap zone07\nwait 1\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var (player, server) = Play.Run("e8_spell_card.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\ntap zone07\nwait 1\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var shows = GameTests.Shows(player);
 		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose one of your zones\"\n    titleLabel label=\"Exchange\"", shows[0]);
 		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose the general to put on it\"", shows[1]);
 		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[1]);
@@ -306,6 +318,10 @@ public class GameTests
 
 	// ---- rules
 
+}
+
+public class GameRuleTests
+{
 	static ZoneInfo Zone(int zoneId, int infoId)
 	{
 		UnityEngine.Resources.Root = Path.Combine(Play.Root, "src", "Resources");

@@ -12,15 +12,13 @@ public class GameTests
 	internal const string ToFirstTurn = ToGame + "\nclick card1\nwait 5";
 	internal const string Roll = "\npress rollDiceButton\nwait 0.5\nrelease rollDiceButton";
 
-	internal static string[] Shows(string player) => player.Split("[DOTween]").Skip(1).ToArray();
-
 	[Fact]
 	public void TheMatchLoadsTheBoardWithPiecesPanelsAndLordCards()
 	{
 		var (player, server) = Play.Run("e1_board.txt", ToGame + "\nshow", Play.ReturningPhone);
 		Assert.Contains("recv CG_START_MAP_LOAD_RES", server);
 		Assert.Contains("scene 3 \"game_stage\" loaded", player);
-		string board = Shows(player).Last();
+		string board = Play.Shows(player).Last();
 		Assert.Contains("redwall(Clone)", board);
 		Assert.Contains("zone19", board);
 		Assert.Equal(2, board.Split("char0001(Clone)").Length - 1);
@@ -35,7 +33,7 @@ public class GameTests
 	public void TheFirstTurnCardDecidesWhoStartsAndLeavesAHandOfFour()
 	{
 		var (player, server) = Play.Run("e1_board.txt", ToGame + "\nshow\nclick card1\nwait 2\nshow\nwait 3\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("card1\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 1\"", shows[0]);
 		Assert.Contains("card5\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 5\"", shows[0]);
 		Assert.Contains("recv CG_GET_FIRST_TURN_REQ (1049), 10 bytes: 01-00-00-00", server);
@@ -53,7 +51,7 @@ public class GameTests
 	public void HoldingTheDiceMovesDoublesPassesStartAndAutoPlays()
 	{
 		var (player, server) = Play.Run("e3_turn.txt", ToFirstTurn + Roll + "\nwait 1.3\nshow\nwait 3" + Roll + "\nwait 6\nshow\nclick objAuto\nwait 2\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("diceNum label=\"12\"", shows[0]);
 		Assert.Contains("doubleDlg", shows[0]);
 		Assert.Matches(@"recv CG_ROLL_DICE_REQ \(1083\), 23 bytes: (00-){9}FF-FF-FF-FF-[4-9A-F][0-9A-F]-00-00-00", server);
@@ -69,7 +67,7 @@ public class GameTests
 	public void AHandCardOccupiesTheEmptyZone()
 	{
 		var (player, server) = Play.Run("e4_occupy.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick handCard1\nwait 8\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
 		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
@@ -87,7 +85,7 @@ public class GameTests
 	public void LandingOnTheRivalsZonePaysItsToll()
 	{
 		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 6\nshow", Play.ReturningPhone);
-		string shown = Shows(player).Last();
+		string shown = Play.Shows(player).Last();
 		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1048), 19 bytes: int:1 int:1910000 int:60000 bool:true", server);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  1970K\"\n    goldLabel label=\"191P\"", shown);
 		Assert.Contains("bgRank sprite=rank_r\n    frame sprite=\n    photo sprite=22000100_s\n    sprLordGrade sprite=lord_lv_a\n    rank sprite=rank_na_02", shown);
@@ -98,7 +96,7 @@ public class GameTests
 	public void FightingForTheZoneBattlesWithAHandCard()
 	{
 		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 6\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
-		var shows = Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("descLabel label=\"Fight for this zone?\"", shows[0]);
 		Assert.Contains("recv CG_BUY_ZONEBATTLE_REQ (1150), 7 bytes: 01", server);
 		Assert.Contains("recv CG_START_BATTLE_REQ (1122), 14 bytes: 0B-00-00-00-04-00-00-00", server);
@@ -116,7 +114,7 @@ public class GameBattleTests
 	public void TheRivalsAttackIsMetWithADefenceCardAndHeld()
 	{
 		var (player, server) = Play.Run("e7_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 1\nshow\nwait 5\nshow\nclick handCard1\nwait 3\nshow\nwait 5\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("Report_window(Clone)\n    descLabel label=\"[000000]Rival[-] attacks Chenliu!\"", shows[0]);
 		Assert.Contains("CardDecks_defense(Clone)\n    lbCityName label=\"Chenliu\"", shows[1]);
 		Assert.Contains("title label=\"Choose a general to defend this zone\"", shows[1]);
@@ -131,7 +129,7 @@ public class GameBattleTests
 	public void ASuddenAttackTakesTheZoneTappedWithCardsWeighedByItsRace()
 	{
 		var (player, server) = Play.Run("e7_sudden.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\ntap zone11\nwait 3\nshow\nclick handCard2\nwait 10\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to attack by surprise\"\n    titleLabel label=\"Sudden attack\"", shows[0]);
 		Assert.Contains("recv CG_SELECT_SUDDENATTACK_REQ (1183), 10 bytes: 0B-00-00-00", server);
 		Assert.Contains("title label=\"Choose a general for the sudden attack\"", shows[1]);
@@ -147,7 +145,7 @@ public class GameBattleTests
 	public void AnOwnedZoneIsBuiltUpByTheChosenSteps()
 	{
 		var (player, server) = Play.Run("e5_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("cityName label=\"Chenliu\"", shows[0]);
 		Assert.Contains("necessaryAmt label=\"350K\"", shows[0]);
 		Assert.Contains("necessaryAmt label=\"140K\"", shows[1]);
@@ -160,7 +158,7 @@ public class GameBattleTests
 	public void TheZonesCardIsSwappedForAHandCard()
 	{
 		var (player, server) = Play.Run("e5_swap.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[0]);
 		Assert.Contains("title label=\"Choose a general to put on this zone\"", shows[0]);
 		Assert.Contains("recv CG_CHANGE_CARD_REQ (1085), 14 bytes: 07-00-00-00-04-00-00-00", server);
@@ -174,7 +172,7 @@ public class GameBattleTests
 	public void TheStartZoneLevelsUpTheZoneTapped()
 	{
 		var (player, server) = Play.Run("e5_start_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\ntap zone07\nwait 3\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose one of your zones to build up\"\n    titleLabel label=\"Level up\"", shows[0]);
 		Assert.Contains("sprRace sprite=nation_wei\n      objRegion\n      objHighLight", shows[0]);
 		Assert.Contains("recv CG_LEVUP_START_REQ (1175), 10 bytes: 07-00-00-00", server);
@@ -190,7 +188,7 @@ public class GameZoneEventTests
 	public void TheRestZoneOffersOnlyTheChoicesThePlayerCanTake()
 	{
 		var (player, server) = Play.Run("e10_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\nclick btnSelect3\nwait 0.5\nclick btnSelect1\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("RestZoneChoice_popup(Clone)\n    btnSelect1\n    btnSelect2\n    btnSelect3", shows[0]);
 		Assert.DoesNotContain("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 02-00-00-00", server);
 		Assert.Contains("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 00-00-00-00", server);
@@ -202,7 +200,7 @@ public class GameZoneEventTests
 	public void TheTollFreeEquipmentSpellIsUsedOnYes()
 	{
 		var (player, server) = Play.Run("e9_equip.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("titleLabel label=\"Toll-free\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Toll-free Pass\"", shows[0]);
 		Assert.Contains("recv CG_USE_EQUIP_TOLLFREE_REQ (1100), 7 bytes: 01", server);
@@ -215,7 +213,7 @@ public class GameZoneEventTests
 	public void TheSpellShieldBlocksTheRivalsSpellOnYes()
 	{
 		var (player, server) = Play.Run("e9_equip_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 8\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("titleLabel label=\"Spell Shield\"\n      descLabel label=\"Block the Plague cast on Chenliu?\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Spell Shield\"", shows[0]);
 		// defender 1, use
@@ -229,7 +227,7 @@ public class GameZoneEventTests
 	public void TheEscapePassLeavesTheRestZoneOnYes()
 	{
 		var (player, server) = Play.Run("e9_equip_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick btnSelect1\nwait 5\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("titleLabel label=\"Escape\"\n      descLabel label=\"Use it and leave the rest zone now?\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Escape Pass\"", shows[0]);
 		Assert.DoesNotContain("rollDiceButton", shows[0]);
@@ -244,7 +242,7 @@ public class GameZoneEventTests
 	public void ThePortalTakesThePlayerToTheZoneHeTaps()
 	{
 		var (player, server) = Play.Run("e11_portal.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose the zone the portal leads to\"\n    titleLabel label=\"Portal\"", shows[0]);
 		Assert.DoesNotContain("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 0E-00-00-00", server);
 		Assert.Contains("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 10-00-00-00", server);
@@ -259,7 +257,7 @@ public class GameSpellTests
 	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
 	{
 		var (player, server) = Play.Run("e8_spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[1]);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to strike\"\n    titleLabel label=\"Plague\"", shows[1]);
@@ -273,7 +271,7 @@ public class GameSpellTests
 	public void ADrawnEquipmentSpellReplacesTheOneHeldOnGet()
 	{
 		var (player, server) = Play.Run("e8_spell_replace.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnGet\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("Spell_Open(Clone)", shows[0]);
 		Assert.Contains("nameLabel label=\"Spell Shield\"", shows[0]);
 		Assert.Contains("objSpellReplace\n      btnGet\n      btnPass", shows[0]);
@@ -290,7 +288,7 @@ public class GameSpellTests
 	public void ASpellOnAPlayerIsCastOnTheRivalTapped()
 	{
 		var (player, server) = Play.Run("e8_spell_player.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\nclick btn_chr\nwait 2\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[0]);
 		Assert.Contains("SpellUserSelectDlg(Clone)\n    titleLabel label=\"Beauty\"\n    descLabel label=\"Choose a rival to charm\"", shows[0]);
 		Assert.Contains("choice\n      btn_chr", shows[0]);
@@ -304,7 +302,7 @@ public class GameSpellTests
 	public void ASpellOnAZoneAndACardSwapsTheZonesGeneralForTheCardTapped()
 	{
 		var (player, server) = Play.Run("e8_spell_card.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\ntap zone07\nwait 1\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
-		var shows = GameTests.Shows(player);
+		var shows = Play.Shows(player);
 		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose one of your zones\"\n    titleLabel label=\"Exchange\"", shows[0]);
 		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose the general to put on it\"", shows[1]);
 		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[1]);

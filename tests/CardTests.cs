@@ -24,21 +24,25 @@ public class CardTests
 	[Fact]
 	public void C1_TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
 	{
-		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nshow\nclick saveBtn\nwait 1");
+		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nclick saveBtn\nwait 0.5\nshow" +
+			"\nkey Escape\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1");
 		string[] shows = Play.Shows(player);
-		// 20 generals of cost 1, less the lord's 10
-		Assert.Contains("costLabel label=\"[FFDB71]10[-]/3000\"", shows[0]);
+		// 20 generals of cost 1, less the lord's 10, against Lv 3's max cost
+		Assert.Contains("costLabel label=\"[FFDB71]10[-]/14\"", shows[0]);
 		Assert.Contains("deckNumber label=\"Deck 1/6\"", shows[0]);
 		Assert.Equal(20, Regex.Matches(shows[0], "cardthumbnail\\(Clone\\)").Count);
-		// the first thumbnail goes back to the list of 16 spare generals, the S general heading the list joins (cost 6)
-		Assert.Contains("costLabel label=\"[FFDB71]9[-]/3000\"", shows[1]);
+		// the first thumbnail goes back to the list of 16 spare generals; the S general heading the list (cost 6) is too dear
+		Assert.Contains("costLabel label=\"[FFDB71]9[-]/14\"", shows[1]);
 		Assert.Contains("cardCount label=\"[FFDB71]16[-]\"", shows[1]);
-		Assert.Contains("costLabel label=\"[FFDB71]15[-]/3000\"", shows[2]);
+		Assert.Contains("costLabel label=\"[FFDB71]15[-]/14\"", shows[2]);
+		Assert.Contains("titleLabel label=\"The deck costs more than you can field.\"", shows[2]);
+		// the S general, last by grade, makes way for a spare C general, and the deck is saved
+		Assert.Contains("costLabel label=\"[FFDB71]10[-]/14\"", shows[3]);
 		byte[] save = Received(server, "CG_UpdateCardSlotReq").Single();
 		Assert.Equal(1, BitConverter.ToUInt16(save, 0));
 		long[] uids = Uids(save, 2);
 		Assert.Equal(20, uids.Length);
-		Assert.Single(uids.Intersect(new[] { 150L, 151L }));
+		Assert.Contains(122L, uids);
 		Assert.Equal(19, uids.Intersect(Enumerable.Range(101, 20).Select(i => (long)i)).Count());
 	}
 

@@ -1,6 +1,7 @@
 // Jobs A1–A8 (start, sign-in, login, lobby entry) and G3–G6, G8 (localisation, tables, heartbeat, connection loss, account state), played as a person would.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -183,6 +184,15 @@ public class ConnectionTests
 	}
 
 	[Fact]
+	public void G6_APhonePutAwayDuringAGameLetsGoAndRejoinsTheGameWhenBack()
+	{
+		var (player, server) = Play.Run("g6_game_pause.txt", GameTests.ToGame + "\nclick card1\nwait 3\npause\nwait 1\nresume\nwait 10\nshow", Play.ReturningPhone);
+		Play.InOrder(server, "recv CG_GET_FIRST_TURN_REQ", "[game] client closed the connection", "[auth] client connected",
+			"send GC_INTRUDE_GAME_NOTI", "recv CG_IntrudeGameReq", "send GC_SYNC_GAME_NOTI");
+		Assert.Contains("roundLabel label=\"2\"", Play.Shows(player).Last());
+	}
+
+	[Fact]
 	public void G8_TheLobbyFollowsTheAccountStateTheServerSends()
 	{
 		var (player, _) = Play.Run("g8_state_sync.txt", "wait 6\nclick btnStart\nwait 1\nshow\nwait 2\nshow", Play.ReturningPhone);
@@ -270,5 +280,18 @@ public class LoginDataTests
 		Assert.NotNull(ZoneInfoTable.Get(1));
 		Assert.NotNull(ZonePosTable.Get(1, 0));
 		Assert.NotEmpty(WeeklyDungeonTable.mDungeons);
+	}
+}
+
+public class LongPauseTests
+{
+	[Fact]
+	public void G6_BackFromMoreThanFiveMinutesAwayTheLobbySignsInAgain()
+	{
+		// the pause is timed by the wall clock, so the test waits it out: its own class, to run beside the others
+		var (player, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\npause\nwait 301\nresume\nwait 3\nshow", Play.ReturningPhone);
+		Play.InOrder(server, "send GC_MOVE_LOGIN_USER_NOTI", "[game] client closed the connection", "[auth] client connected",
+			"[game] recv CG_CHECK_AUTH_REQ", "send GC_MOVE_LOGIN_USER_NOTI");
+		Play.InOrder(player, "NetworkSystem OnLocalDisconnected", "OnConnect AuthServer", "OnConnected", "lbNickName label=\"Guest1001\"");
 	}
 }

@@ -74,6 +74,18 @@ public class GameEventsLobbyTests
 	}
 
 	[Fact]
+	public void E21_APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
+	{
+		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwait 2\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
+			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nshow", Play.ReturningPhone);
+		var shows = Shows(player);
+		Assert.Contains("tutorialLabel label=\"My lord, welcome to the land! First, pick a general: the stronger one moves first.\"\n      objSelective\n    objExitButton\n    objExitPopup\n      btnExitYes", shows[0]);
+		Play.InOrder(server, "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI", "recv CG_GetRankingReq");
+		Assert.Contains("lbNickName label=\"NewGuest\"", shows[1]);
+		Assert.DoesNotContain("NewTutorialMsg", shows[1]);
+	}
+
+	[Fact]
 	public void E19_AChatLinkWatchesTheGameWithItsHandsAndTheObserversChat()
 	{
 		var (player, server) = Play.Run("e19_observe.txt", Play.ToLobby + "\nwait 1\nclick chatLobbyController\nwait 0.5\nshow\nclick btnOk\nclick chatLobbyController\nwait 5\nshow"
@@ -113,13 +125,13 @@ public class GameEventsBoardTests
 	[Fact]
 	public void E12_TheArenaFightsTheCardsAndTheWinnerPicksARewardZone()
 	{
-		var (player, server) = Play.Run("e12_arena.txt", SecondRoll + "\nwait 4\nshow\nclick handCard1\nwait 2\nshow\nwait 8\nshow\ntap zone07\nwait 1\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e12_arena.txt", SecondRoll + "\nwait 4\nshow\nclick handCard1\nwaitfor cardPos3\nshow\nwait 8\nshow\ntap zone07\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
-		Assert.Contains("EventArena(Clone)", shows[0]);
+		Play.InOrder(shows[0], "nameObj label=\"Arena\"\n    zone15", "EventArena(Clone)");
 		Assert.Contains("title label=\"Choose a general for the arena\"", shows[0]);
 		Assert.Contains("recv CG_USE_EVENT_ARENA_REQ (1125), 10 bytes: 04-00-00-00", server);
 		Assert.Matches("cardPos1\n      dock1\n        cardPoolablePrefab\\(Clone\\)\n          lbNames label=\"Soldier 4\"", shows[1]);
-		Assert.Contains("cardPos3\n      dock3", shows[1]);
+		Assert.Matches("cardPos3\n      dock3\n        cardPoolablePrefab\\(Clone\\)\n          lbNames label=\"Soldier 13\"", shows[1]);
 		Assert.DoesNotContain("EventArena(Clone)", shows[2]);
 		Play.InOrder(shows[2], "ZoneSelector(Clone)", "descLabel label=\"Choose one of your zones for the reward\"", "titleLabel label=\"Arena reward\"");
 		Assert.Contains("recv CG_REWARD_EVENT_ARENA_REQ (1181), 10 bytes: 07-00-00-00", server);
@@ -131,7 +143,7 @@ public class GameEventsBoardTests
 	{
 		var (player, server) = Play.Run("e13_altar.txt", FirstRoll + "\nwait 3\nshow\nclick btnNorthWest\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
-		Play.InOrder(shows[0], "AltarChoice_popup(Clone)", "lbSouthEast label=\"South-east wind\"", "lbNorthWest label=\"North-west wind\"", "objCurrentSouthEast");
+		Play.InOrder(shows[0], "nameObj label=\"Altar\"\n    zone09", "AltarChoice_popup(Clone)", "lbSouthEast label=\"South-east wind\"", "lbNorthWest label=\"North-west wind\"", "objCurrentSouthEast");
 		Assert.DoesNotContain("windNorthWest", shows[0]);
 		Assert.Contains("recv CG_SelectAltarReq (1318), 8 bytes: 02-00", server);
 		Assert.DoesNotContain("AltarChoice_popup", shows[1]);

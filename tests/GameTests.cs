@@ -142,6 +142,20 @@ public class GameBattleTests
 	}
 
 	[Fact]
+	public void E7_ATribeZoneIsFoughtForAndTaken()
+	{
+		var (player, server) = Play.Run("e7_tribe.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 6\nclick occupyButton\nwait 3\nshow\nclick handCard3\nwait 4\nshow", Play.ReturningPhone);
+		var shows = Play.Shows(player);
+		Assert.Contains("Tribe(Clone)", shows[0]);
+		Assert.Contains("tribe_troops_rb(Clone)\n    zone08", shows[0]);
+		Play.InOrder(shows[0], "CardDecks_zone(Clone)", "lbNames label=\"Soldier 16\"", "lbZoneName label=\"Nanman\"", "lbPlayerName label=\"Nanman tribe\"", "goldLabel label=\"196P\"");
+		Assert.Contains("recv CG_START_BATTLE_REQ (1122), 14 bytes: 07-00-00-00-04-00-00-00", server);
+		Play.InOrder(shows[1], "attName label=\"Guest1001\"", "defName label=\"Nanman tribe\"", "Zone_occupy(Clone)");
+		Assert.Matches("lbTip label=\"(The tribe is subdued|The chieftain yields)", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"203P\"", shows[1]);
+	}
+
+	[Fact]
 	public void AnOwnedZoneIsBuiltUpByTheChosenSteps()
 	{
 		var (player, server) = Play.Run("e5_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);

@@ -114,7 +114,7 @@ public class GameEventsLobbyTests
 		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_2", board);
 		for (int i = 1; i <= 4; i++)
 			Assert.Contains($"handCard{i}\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier {i + 2}\"", board);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", board);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", board);
 		Assert.Contains("rollDiceButton", board);
 	}
 }
@@ -172,8 +172,8 @@ public class GameEventsBoardTests
 		Play.InOrder(shows[0], "chatSelect", "chatHello\n      textLabel label=\"Greetings!\"", "chatLuck\n      textLabel label=\"Good luck!\"", "chatSmile\n      emoticonSpr sprite=emo_smile");
 		Assert.Contains("recv CG_SEND_CHAT_GAME_NOTI (1185), 10 bytes: 01-00-00-00", server);
 		Assert.DoesNotContain("chatSelect", shows[1]);
-		Assert.Contains("nameLabel label=\"Rival\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"\"\n    chatSpr sprite=emo_smile", shows[1]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"Greetings!\nThe river favours the bold.\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Rival\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"\"\n    chatSpr sprite=emo_smile", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"Greetings!\nThe river favours the bold.\"", shows[1]);
 	}
 
 	[Fact]
@@ -182,7 +182,7 @@ public class GameEventsBoardTests
 		var (player, server) = Play.Run("e18_zone_info.txt", FirstRoll + "\nwait 3\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow\nclick btnRecommend\nwait 0.3"
 			+ "\nclick PlayerInfoLeftTop(Clone)/btnPlayerInfo\nwait 0.3\nshow\nwait 1.5\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
-		Play.InOrder(shows[0], "zoneInfoWindow\n    info\n      lbZoneName label=\"Hanzhong\"", "sprNation sprite=nation_oh", "lbPlayerName label=\"None\"", "lbPriceBuy label=\"70K\"", "btnRecommend");
+		Play.InOrder(shows[0], "zoneInfoWindow\n    info\n      lbZoneName label=\"Hanzhong\"", "sprNation sprite=nation_oh", "lbPlayerName label=\"None\"", "lbPriceBuy label=\"7万\"", "btnRecommend");
 		Assert.Contains("recv CG_RECOMM_ZONE_REQ (1179), 10 bytes: 0C-00-00-00", server);
 		Assert.DoesNotContain("zoneInfoWindow", shows[1]);
 		Assert.Contains("zone12\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_0\n      sprRace sprite=nation_oh\n      objRecommend", shows[1]);
@@ -200,7 +200,7 @@ public class GameEventsBoardTests
 		Play.InOrder(player, "[Notice] Mission: hold a zone of Wu before round 5!", "BGMPlayer(s) plays bgm_coinmap", "[Notice] Mission cleared!");
 		Assert.Contains("Ability_DiceControl_R(Clone)", shown);
 		Assert.Contains("nameLabel label=\"Guest1001\"", shown);
-		Assert.Matches("honorBhv\n(      .*\n)*      guage sprite=guage_honor_bar02 fill=0.02\n      lvLabel label=\"110K\"", shown);
+		Assert.Matches("honorBhv\n(      .*\n)*      guage sprite=guage_honor_bar02 fill=0.02\n      lvLabel label=\"11万\"", shown);
 		Play.InOrder(server, "send GC_START_EVENTQUEST_NOTI", "recv CG_USE_EVENTQUEST_REQ (1132), 7 bytes: 01", "send GC_END_MISSION_NOTI");
 	}
 }
@@ -217,18 +217,18 @@ public class GameEventsEndTests
 
 		var (player, server) = await sell;
 		var shows = Shows(player);
-		Play.InOrder(shows[0], "HandOverSelector(Clone)", "titleLabel label=\"Not enough money: sell zones to pay\"", "lackLabel label=\"30K\"", "balanceLabel label=\"0\"", "SellArrow(Clone)");
+		Play.InOrder(shows[0], "HandOverSelector(Clone)", "titleLabel label=\"Not enough money: sell zones to pay\"", "lackLabel label=\"3万\"", "balanceLabel label=\"0\"", "SellArrow(Clone)");
 		// a tap on his zone sells it (the arrow goes), a second tap takes it back; auto picks it again
-		Play.InOrder(shows[1], "lackLabel label=\"0\"", "balanceLabel label=\"5K\"");
+		Play.InOrder(shows[1], "lackLabel label=\"0\"", "balanceLabel label=\"5千\"");
 		Assert.DoesNotContain("SellArrow", shows[1]);
-		Play.InOrder(shows[2], "lackLabel label=\"0\"", "balanceLabel label=\"5K\"");
+		Play.InOrder(shows[2], "lackLabel label=\"0\"", "balanceLabel label=\"5千\"");
 		Assert.Contains("recv CG_SELL_ZONE_REQ (1184), 18 bytes: 02-00-00-00-01-00-00-00-07-00-00-00", server);
 		Assert.DoesNotContain("HandOverSelector", shows[3]);
 		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_0", shows[3]);
 
 		(player, server) = await punish;
 		shows = Shows(player);
-		Play.InOrder(shows[0], "Forgive_Popup(Clone)", "descLabel label=\"[000000]Rival[-] cannot pay. Punish or let go?\"", "killBtnLabel label=\"Punish\"", "killMoneyLabel label=\"2000K\"", "forgiveBtnLabel label=\"Let go\"");
+		Play.InOrder(shows[0], "Forgive_Popup(Clone)", "descLabel label=\"[000000]Rival[-] cannot pay. Punish or let go?\"", "killBtnLabel label=\"Punish\"", "killMoneyLabel label=\"200万\"", "forgiveBtnLabel label=\"Let go\"");
 		Assert.Contains("recv CG_FORGIVE_BANKRUPT_REQ (1153), 7 bytes: 00", server);
 		Assert.DoesNotContain("Forgive_Popup", shows[1]);
 		Assert.Contains("lbMsg label=\"[000000]Rival[-] is bankrupt: [000000]Guest1001[-] takes all he had.\"", shows[1]);

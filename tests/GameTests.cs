@@ -56,7 +56,7 @@ public class GameTests
 		Assert.Contains("doubleDlg", shows[0]);
 		Assert.Matches(@"recv CG_ROLL_DICE_REQ \(1083\), 23 bytes: (00-){9}FF-FF-FF-FF-[4-9A-F][0-9A-F]-00-00-00", server);
 		Assert.Contains("roundLabel label=\"2\"", shows[1]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"210P\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  210万\"\n    goldLabel label=\"210P\"", shows[1]);
 		Assert.Contains("recv CG_SetAutoPlayReq (1537)", server);
 		Assert.Contains("recv CG_ROLL_DICE_REQ (1083), 23 bytes: 00-00-00-00-00-00-00-00-00-FF-FF-FF-FF-00-00-00-00", server);
 		Assert.Contains("nameLabel label=\"Guest1001\"", shows[2]);
@@ -71,7 +71,7 @@ public class GameTests
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
 		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", shows[1]);
 		string hand = shows[1].Substring(shows[1].IndexOf("Card_decks(Clone)"));
 		hand = hand.Substring(0, hand.IndexOf("\nLeftTop"));
 		foreach (int card in new[] { 3, 4, 5, 6 })
@@ -87,7 +87,7 @@ public class GameTests
 		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 6\nshow", Play.ReturningPhone);
 		string shown = Play.Shows(player).Last();
 		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1048), 19 bytes: int:1 int:1910000 int:60000 bool:true", server);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  1970K\"\n    goldLabel label=\"191P\"", shown);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  197万\"\n    goldLabel label=\"191P\"", shown);
 		Assert.Contains("bgRank sprite=rank_r\n    frame sprite=\n    photo sprite=22000100_s\n    sprLordGrade sprite=lord_lv_a\n    rank sprite=rank_na_02", shown);
 		Assert.Contains("BattleChoice_popup(Clone)", shown);
 	}
@@ -152,7 +152,7 @@ public class GameBattleTests
 		Assert.Contains("recv CG_START_BATTLE_REQ (1122), 14 bytes: 07-00-00-00-04-00-00-00", server);
 		Play.InOrder(shows[1], "attName label=\"Guest1001\"", "defName label=\"Nanman tribe\"", "Zone_occupy(Clone)");
 		Assert.Matches("lbTip label=\"(The tribe is subdued|The chieftain yields)", shows[1]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"203P\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  210万\"\n    goldLabel label=\"203P\"", shows[1]);
 	}
 
 	[Fact]
@@ -161,11 +161,11 @@ public class GameBattleTests
 		var (player, server) = Play.Run("e5_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("cityName label=\"Chenliu\"", shows[0]);
-		Assert.Contains("necessaryAmt label=\"350K\"", shows[0]);
-		Assert.Contains("necessaryAmt label=\"140K\"", shows[1]);
+		Assert.Contains("necessaryAmt label=\"35万\"", shows[0]);
+		Assert.Contains("necessaryAmt label=\"14万\"", shows[1]);
 		Assert.Contains("recv CG_LEVUP_ZONE_REQ (1147), 15 bytes: 00-07-00-00-00-01-00-00-00", server);
 		Assert.DoesNotContain("Upgrade_popup", shows[2]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"190P\"", shows[2]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  210万\"\n    goldLabel label=\"190P\"", shows[2]);
 	}
 
 	[Fact]
@@ -191,7 +191,7 @@ public class GameBattleTests
 		Assert.Contains("sprRace sprite=nation_wei\n      objRegion\n      objHighLight", shows[0]);
 		Assert.Contains("recv CG_LEVUP_START_REQ (1175), 10 bytes: 07-00-00-00", server);
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[1]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2100K\"\n    goldLabel label=\"190P\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  210万\"\n    goldLabel label=\"190P\"", shows[1]);
 	}
 
 }
@@ -220,7 +220,7 @@ public class GameZoneEventTests
 		Assert.Contains("recv CG_USE_EQUIP_TOLLFREE_REQ (1100), 7 bytes: 01", server);
 		Assert.DoesNotContain("equipSpellBhv", shows[1]);
 		Assert.DoesNotContain("Toll-free Pass", shows[1]);
-		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  2000K\"\n    goldLabel label=\"194P\"", shows[1]);
+		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", shows[1]);
 	}
 
 	[Fact]

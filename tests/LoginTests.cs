@@ -236,8 +236,9 @@ public class LoginDataTests
 			Localization.language = "English";
 			Assert.Equal("25K", Util.DisplayMoney(25000));          // in thousands
 			Assert.Equal("1.5M", Util.DisplayMoney(1500000));
-			Localization.language = "Japanese";     // no such column: the first (English)
+			Localization.language = "Japanese";     // a column of the money units only: the first (English) for the rest
 			Assert.Equal("Could not connect to the server.", Localization.Get("oui_title_connect_fail"));
+			Assert.Equal("3万5千", Util.DisplayMoney(35000));
 			Assert.Equal("Cao Cao", Localization.GetCard("22000100"));
 			Assert.Equal("Card Pack", Localization.GetCard("30000301"));
 			Assert.Equal("no_such_key", Localization.Get("no_such_key"));

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // NGUI's Localization as this project extends it: general, card, notice and tip tables read from CSV
-// ("KEY,<language>,<language>,..." then one row a key); language picks the column, a missing key reads as itself (in the card table, as empty: its callers fall back on other keys).
+// ("KEY,<language>,<language>,..." then one row a key); language picks the column (a key it lacks, the first), a missing key reads as itself (in the card table, as empty: its callers fall back on other keys).
 public static class Localization
 {
     const string GeneralPath = "xml/Localization_general";
@@ -38,7 +38,7 @@ public static class Localization
         Read(new ByteReader(asset), mGeneral, merge);
 
         mCountries.Clear();
-        foreach (string key in Column(mGeneral).Keys)
+        foreach (string key in First(mGeneral).Keys)
         {
             if (key.StartsWith(CountryPrefix))
                 mCountries.Add(key.Substring(CountryPrefix.Length));
@@ -154,7 +154,11 @@ public static class Localization
         Dictionary<string, string> column;
         if (mLanguage != null && table.TryGetValue(mLanguage, out column))
             return column;
+        return First(table);
+    }
 
+    static Dictionary<string, string> First(Dictionary<string, Dictionary<string, string>> table)
+    {
         foreach (Dictionary<string, string> first in table.Values)
             return first;
         return new Dictionary<string, string>();
@@ -162,6 +166,6 @@ public static class Localization
 
     static bool Find(Dictionary<string, Dictionary<string, string>> table, string key, out string value)
     {
-        return Column(table).TryGetValue(key, out value);
+        return Column(table).TryGetValue(key, out value) || First(table).TryGetValue(key, out value);
     }
 }

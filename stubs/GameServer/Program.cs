@@ -117,18 +117,12 @@ public static class GameServer
 		{
 			Play(server, socket, scenario.OnConnect(server));
 
-			byte[] header = new byte[NxPacket.HEADER_SIZE];
-			while (Receive(socket, header, 0, header.Length))
+			NxPacket packet;
+			while ((packet = ClientConnection.ReceivePacket(socket)) != null)
 			{
-				byte[] buffer = new byte[NxPacket.GetFrameSize(header)];
-				Array.Copy(header, buffer, header.Length);
-				if (!Receive(socket, buffer, header.Length, buffer.Length - header.Length))
-					break;
-
-				NxPacket packet = new NxPacket(buffer);
 				ushort id = packet.GetId();
 				Log(server, string.Format("recv {0} ({1}), {2} bytes: {3}", scenario.NameOf(server, id), id, packet.GetPacketSize(),
-					BitConverter.ToString(buffer.AsSpan(NxPacket.HEADER_SIZE).ToArray())));
+					BitConverter.ToString(packet.ToArray()[NxPacket.HEADER_SIZE..])));
 				Play(server, socket, scenario.OnPacket(id));
 			}
 			Log(server, "client closed the connection");
@@ -156,18 +150,5 @@ public static class GameServer
 			socket.Send(packet.ToArray());
 			Log(server, string.Format("send {0} ({1}), {2} bytes: {3}", send.Name, send.Id, packet.GetPacketSize(), send.Text));
 		}
-	}
-
-	static bool Receive(Socket socket, byte[] buffer, int offset, int count)
-	{
-		while (count > 0)
-		{
-			int read = socket.Receive(buffer, offset, count, SocketFlags.None);
-			if (read == 0)
-				return false;
-			offset += read;
-			count -= read;
-		}
-		return true;
 	}
 }

@@ -60,18 +60,12 @@ public class ClientConnection
 
 		try
 		{
-			byte[] header = new byte[NxPacket.HEADER_SIZE];
 			while (true)
 			{
-				if (!Receive(socket, header, 0, header.Length))
+				NxPacket packet = ReceivePacket(socket);
+				if (packet == null)
 					break;
 
-				byte[] buffer = new byte[NxPacket.GetFrameSize(header)];
-				Array.Copy(header, buffer, header.Length);
-				if (!Receive(socket, buffer, header.Length, buffer.Length - header.Length))
-					break;
-
-				NxPacket packet = new NxPacket(buffer);
 				Post(socket, () => { if (PacketEvent != null) PacketEvent(packet); });
 			}
 			Post(socket, () => { if (RemoteDisconnectedEvent != null) RemoteDisconnectedEvent("closed by the server"); });
@@ -80,6 +74,18 @@ public class ClientConnection
 		{
 			Post(socket, () => { if (SocketErrorEvent != null) SocketErrorEvent(e.Message); });
 		}
+	}
+
+	// The next whole packet from the socket, or null once the other side has closed it
+	public static NxPacket ReceivePacket(Socket socket)
+	{
+		byte[] header = new byte[NxPacket.HEADER_SIZE];
+		if (!Receive(socket, header, 0, header.Length))
+			return null;
+
+		byte[] buffer = new byte[NxPacket.GetFrameSize(header)];
+		Array.Copy(header, buffer, header.Length);
+		return Receive(socket, buffer, header.Length, buffer.Length - header.Length) ? new NxPacket(buffer) : null;
 	}
 
 	private static bool Receive(Socket socket, byte[] buffer, int offset, int count)

@@ -254,23 +254,9 @@ public class LoginDataTests
 	[Fact]
 	public void G4_TheShippedTablesLoadInTheOrderTheLoginLoadsThem()
 	{
-		ChatTable.Init();
-		CardTable.Init();
-		LordCardTable.Init();
-		SocketTable.Init();
-		SpellTable.Init();
-		BuffTable.Init();
-		ZoneInfoTable.Init();
-		ZonePosTable.Init();
-		UxTable.Init();
-		TrainingTable.Init();
-		TutorialActionTable.Init();
-		StoryModeTable.Init();
-		WeeklyDungeonTable.Init();
-		SpecialCardExchangeTable.Init();
-		CharLevUpTable.Init();
-		AttendRewardTable.Init();
-		ForbiddenTable.Init();
+		// the login's own table loading, up to its first wait (the forbidden-word bundles)
+		var initGameRule = (System.Collections.IEnumerator)typeof(AccountSystem).GetMethod("InitGameRule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(AppSingleton<AccountSystem>.Instance, null);
+		initGameRule.MoveNext();
 
 		Assert.NotNull(ChatTable.Get(1));
 		Assert.Equal(enRaceType.Oh, CardTable.Get(23000100).race);

@@ -67,20 +67,30 @@ public class AccountTests
 	[Fact]
 	public void B21_TheDailyNoticeWaitsForTomorrowOnceTickedAndThePagesOpenTheirAddresses()
 	{
-		string today = Play.ReturningPhone + "LastNoticeDate\ts\t" + DateTime.UtcNow.ToString("yyyy-MM-dd") + "\n";
-		var (player, _) = Play.Run("b19_account.txt",
-			Options + "\nclick btnCS\nclick btnPrivacy\nclick btnUseTerms\nclick btnOptionCommunity\nclick btnOptionClose\nclick btnNotice\nwait 0.3\nshow", today);
+		string google = Play.ReturningPhone.Replace("LastAccountType\ti\t98", "LastAccountType\ti\t2").Replace("guest-1001", "VSG_g1001");
+		const string close = "\nwaitfor goFrame\nclick goFrame/Close";
+		var (player, _) = Play.Run("b19_account.txt", "waitfor toggleNotice\nshow\nclick toggleNotice\nclick goFrame/Close\nwaitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2\nclick btnOption\nwait 0.5"
+			+ "\nclick btnCS\nwaitfor goFrame\nshow\nclick goFrame/Close\nclick btnPrivacy" + close + "\nclick btnUseTerms" + close + "\nclick btnOptionCommunity" + close
+			+ "\nclick btnOptionClose\nclick btnNotice" + close + "\nclick btnOption\nwait 0.5\nclick objLogout\nclick btnLogoutOk\nwait 3",
+			google + "LastNoticeDate\ts\t2026-01-01\n");
+		var shows = Play.Shows(player);
+		// the notice of the day loads at the title: its frame with "not today", ticked
+		Play.InOrder(player, "scene 1 \"title\" loaded", "[UniWebView] Load https://game.example/notice/?", "[UniWebView] Reload https://game.example/notice/?");
+		Assert.Contains("CanvasViewPopup\n  goFrame\n    rtWebView\n    title text=\"Notice\"\n    Close\n    goCheck\n      toggleNotice toggle=False", shows[0]);
+		Assert.Contains("Checkbox True", player);
+		// the options' pages: the loading popup closes and the page shows in the frame
 		string lobby = After(player, "scene 2 \"main_lobby\" loaded");
-		Assert.DoesNotContain("[UniWebView] Load", player.Substring(0, player.IndexOf("scene 2 \"main_lobby\" loaded")));
+		Assert.Contains("CanvasViewPopup\n  goFrame\n    rtWebView\n    title text=\"Customer service\"\n    Close\n", shows[1]);
+		Assert.DoesNotContain("LoadingPopup", shows[1]);
 		Play.InOrder(lobby, "[UniWebView] Load https://game.example/contact/?user_id=1001&user_name=Guest1001&",
 			"[UniWebView] Load http://www.studio.example/project8/privacy-policy",
 			"[UniWebView] Load http://www.studio.example/dice/use-policy",
 			"[UniWebView] Load http://www.google.com",
-			"[UniWebView] Load https://game.example/notice/?",
-			"LoadingPopup\n");
-
-		var (yesterday, _) = Play.Run("b19_account.txt", "wait 6", Play.ReturningPhone + "LastNoticeDate\ts\t2026-01-01\n");
-		Play.InOrder(yesterday, "scene 1 \"title\" loaded", "[UniWebView] Load https://game.example/notice/?", "[UniWebView] Reload https://game.example/notice/?");
+			"[UniWebView] Load https://game.example/notice/?");
+		// back at the title after logging out, the notice ticked today does not load again
+		string title = After(lobby, "scene 1 \"title\" loaded");
+		Assert.Contains("AccountName created", title);
+		Assert.DoesNotContain("[UniWebView] Load", title);
 	}
 
 	[Fact]

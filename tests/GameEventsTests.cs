@@ -38,10 +38,10 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void E21_TheLobbyGuidanceLocksTheMatchLeadsToTheDeckAndCanBeSkipped()
 	{
-		var (player, server) = Play.Run("e21_lobby_guidance.txt", Play.ToLobby + "\nshow\nclick objDlg\nwait 1.2\nshow\nclick confirmRedPopup/applyBtn\nwait 0.5\nshow",
+		var (player, server) = Play.Run("e21_lobby_guidance.txt", Play.ToLobby + "\nshow\nclick objDlg\nwait 1.2\nshow\nclick btnDeck\nwait 0.5\nshow\nclick confirmRedPopup/applyBtn\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		var shows = Shows(player);
-		Assert.Equal(3, shows.Count);
+		Assert.Equal(4, shows.Count);
 		Assert.Contains("btnMatch\n      objGlowLock\n", shows[0]);
 		Assert.DoesNotContain("objGlow\n", shows[0]);
 		Assert.Contains("tutorialLabel label=\"Well fought, my lord! Your cards make your army: let us look at your deck.\"", shows[0]);
@@ -49,9 +49,12 @@ public class GameEventsLobbyTests
 		Assert.Contains("btnMatch\n      objGlowLock\n", shows[1]);
 		Play.InOrder(shows[1], "tutorialLabel label=\"If you know the way already, you may leave the guidance here.\"",
 			"confirmRedPopup\n    descLabel label=\"Skip the tutorial?\"", "lbApply label=\"Yes\"", "lbCancel label=\"No\"");
-		Assert.DoesNotContain("objGlow", shows[2]);
-		Assert.DoesNotContain("objDlg", shows[2]);
-		Assert.DoesNotContain("confirmRedPopup", shows[2]);
+		// the deck button, its guidance's handler first on its list, opens the deck screen all the same
+		Assert.DoesNotContain("deckController", shows[1]);
+		Assert.Contains("deckController\n    btnBack", shows[2]);
+		Assert.DoesNotContain("objGlow", shows[3]);
+		Assert.DoesNotContain("objDlg", shows[3]);
+		Assert.DoesNotContain("confirmRedPopup", shows[3]);
 		Play.InOrder(player, "TrackEvent NewUserFunnel2/05_tutorial_deck", "TrackEvent NewUserFunnel2/06_tutorial_deck_focus");
 		Play.InOrder(server, "recv CG_SkipTutorialReq", "send GC_SKIP_TUTORIAL_RES");
 		Assert.DoesNotContain("Exception", player);
@@ -167,10 +170,13 @@ public class GameEventsBoardTests
 	[Fact]
 	public void E17_APhraseAndAnEmoteShowInThePlayersBubbles()
 	{
-		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 0.5\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 0.5\nshow"
+			+ "\nclick btnChatSelect\nclick chatLuck\nclick btnChatSelect\nclick chatSmile\nwait 0.5", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "chatSelect", "chatHello\n      textLabel label=\"Greetings!\"", "chatLuck\n      textLabel label=\"Good luck!\"", "chatSmile\n      emoticonSpr sprite=emo_smile");
-		Assert.Contains("recv CG_SEND_CHAT_GAME_NOTI (1185), 10 bytes: 01-00-00-00", server);
+		// each item sends its own chat: Greetings 1, then Good luck 2 and the smile 11
+		Play.InOrder(server, "recv CG_SEND_CHAT_GAME_NOTI (1185), 10 bytes: 01-00-00-00", "recv CG_SEND_CHAT_GAME_NOTI (1185), 10 bytes: 02-00-00-00",
+			"recv CG_SEND_CHAT_GAME_NOTI (1185), 10 bytes: 0B-00-00-00");
 		Assert.DoesNotContain("chatSelect", shows[1]);
 		Assert.Contains("nameLabel label=\"Rival\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"\"\n    chatSpr sprite=emo_smile", shows[1]);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"200P\"\n    chatLabel label=\"Greetings!\nThe river favours the bold.\"", shows[1]);

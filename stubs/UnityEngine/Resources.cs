@@ -1,16 +1,26 @@
 // Stand-in for the Unity engine's assets: Resources, TextAsset, and inert AudioClip, Texture, Material, Shader, Sprite, Font, Mesh, AnimationClip, AssetBundle, Caching.
 // Resources root: the static Resources.Root, by default the UNITY_RESOURCES environment variable or else ./src/Resources.
 // A path maps (ignoring case, as Unity does) to <root>/<path>.<any extension> for a TextAsset; a GameObject (prefab) is a placeholder named after the last path
-// part, kept out of the scene, carrying the components whose type names <root>/<path>.prefab lists one a line (none without it); a line
-// "child/path: Type, Type" adds a child (after its parent) carrying those, set into the fields named after it of the scripts above it;
-// "child/path: @other/path" makes no object but fills the fields named after its last part with the object at other/path;
-// "-> Script.Method" at the end of a line wires the object's button, after a component in the list that component (see Wire).
-// "Type.field=value" after a component sets an inspector value of it (a string array: its items split by ";"); "layer=N" the object's layer.
+// part, kept out of the scene, built from <root>/<path>.prefab (nothing without it), read by Description as a scene's table is (stubs/UnityPlayer/Scenes.cs).
+// The format, a line an object: "path: Word, Word" makes an object named after the path's last part, a child of the object declared above at the rest of the
+// path (a prefab's line without "path:" is about the prefab itself). A word is a component type by its name ("UIButton", "Animation"), "inactive" (starts
+// hidden), "#Tag", "layer=N", or "Type.field=value", an inspector value of the last such component (a vector "x y z", a string array split by ";";
+// in a scene, None leaves an object field empty, with no placeholder).
+// "-> Script.Method" after a word wires that word's component (else the object's first that can be) to Method of the nearest such script: on the object,
+// above it, else anywhere in the prefab or scene: NGUI's onClick, onSubmit, onChange or onFinished list, uGUI's button click, input field end of editing or
+// toggle change; more words "Script.Method" after it add calls in turn.
+// An object fills the fields named after it of the scripts above it, as the inspector would (in place of their placeholders, not of an object declared
+// before it; arrays and Lists: the first empty slot, else one more); for a field of an asset type (Sprite, Texture, ...) it stands for an inert asset of that name.
+// "path: @other/path" makes no object but fills the fields named after the path's last part with the object declared at other/path.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -58,114 +68,8 @@ namespace UnityEngine
 		{
 			var go = new GameObject(Path.GetFileName(path), false);
 			string description = Files(path).FirstOrDefault(f => f.EndsWith(".prefab"));
-			if (description == null) return go;
-			var built = new Dictionary<string, GameObject> { [""] = go };
-			var wires = new List<(GameObject obj, string target, MonoBehaviour component)>();
-			foreach (var line in File.ReadAllLines(description).Select(l => l.Trim()).Where(l => l.Length > 0))
-			{
-				int colon = line.IndexOf(':');
-				var target = go;
-				if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("@"))
-				{
-					string alias = line.Substring(0, colon).Trim();
-					int cut = alias.LastIndexOf('/');
-					Assign(built[line.Substring(colon + 1).Trim().Substring(1)], built[cut < 0 ? "" : alias.Substring(0, cut)].transform, alias.Substring(cut + 1));
-					continue;
-				}
-				if (colon >= 0)
-				{
-					string child = line.Substring(0, colon).Trim();
-					int slash = child.LastIndexOf('/');
-					target = new GameObject(child.Substring(slash + 1), false);
-					target.transform.SetParent(built[slash < 0 ? "" : child.Substring(0, slash)].transform, false);
-					built[child] = target;
-				}
-				string words = line.Substring(colon + 1);
-				int arrow = words.LastIndexOf("->");
-				if (arrow >= 0 && !words.Substring(arrow).Contains(','))
-				{
-					wires.Add((target, words.Substring(arrow + 2).Trim(), null));
-					words = words.Substring(0, arrow);
-				}
-				foreach (var item in words.Split(',').Select(w => w.Trim()).Where(w => w.Length > 0))
-				{
-					string[] wired = item.Split("->");
-					string word = wired[0].Trim();
-					var type = word == "inactive" ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(word)).FirstOrDefault(t => t != null);
-					if (word == "inactive") target.SetActive(false);
-					else if (word.Contains('=')) SetField(target, word);
-					else if (type == null) Debug.LogError("Prefab " + path + ": no component type " + word);
-					else target.AddComponent(type);
-					if (wired.Length > 1) wires.Add((target, wired[1].Trim(), target.GetComponents<MonoBehaviour>().Last(c => c.GetType().Name == (type != null ? type.Name : word.Split('.')[0]))));
-				}
-				if (colon >= 0) Assign(target);
-			}
-			foreach (var (obj, target, component) in wires) Wire(go, obj, target, component);
+			if (description != null) Description.Read(File.ReadAllLines(description), go, "Prefab " + path);
 			return go;
-		}
-
-		// "-> Script.Method" after a line: the object's button, input, toggle or tween (its NGUI list of delegates onClick, onSubmit,
-		// onChange or onFinished, as the inspector keeps it) calls Method of the nearest such script above it, else anywhere in the prefab;
-		// written after a component inside the list ("Type -> Script.Method, ..."), that component's own list (one of several tweens)
-		static void Wire(GameObject root, GameObject obj, string target, MonoBehaviour component = null)
-		{
-			string[] tm = target.Split('.');
-			var near = new List<Transform>();
-			for (var up = obj.transform; up != null; up = up.parent) near.Add(up);
-			var script = near.Concat(root.GetComponentsInChildren<Transform>(true)).SelectMany(t => t.GetComponents<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == tm[0]);
-			foreach (var c in component != null ? new[] { component } : obj.GetComponents<MonoBehaviour>())
-				foreach (var name in new[] { "onClick", "onSubmit", "onChange", "onFinished" })
-					if (c.GetType().GetField(name)?.GetValue(c) is System.Collections.IList list && list.GetType().IsGenericType)
-					{
-						var call = Activator.CreateInstance(list.GetType().GetGenericArguments()[0]);
-						call.GetType().GetMethod("Set", new[] { typeof(MonoBehaviour), typeof(string) }).Invoke(call, new object[] { script, tm[1] });
-						list.Add(call);
-						return;
-					}
-			Debug.LogError("Prefab " + root.name + ": nothing on " + obj.name + " to wire to " + target);
-		}
-
-		// "Type.field=value" after a component: an inspector value of the last such component added on that line's object
-		static void SetField(GameObject target, string word)
-		{
-			string[] kv = word.Split('='), tf = kv[0].Split('.');
-			if (tf[0] == "layer") { target.layer = int.Parse(kv[1]); return; }
-			var c = target.GetComponents<Component>().Last(c => c.GetType().Name == tf[0]);
-			var f = c.GetType().GetField(tf[1], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : f.FieldType == typeof(string[]) ? kv[1].Split(';') : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-		}
-
-		// A child line fills the fields named after it on the scripts above it, in place of their placeholders (arrays and Lists: the first empty slot, else the next element)
-		static void Assign(GameObject child, Transform under = null, string name = null)
-		{
-			name = name ?? child.name;
-			for (var up = under ?? child.transform.parent; up != null; up = up.parent)
-				foreach (var script in up.GetComponents<MonoBehaviour>())
-					for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-					{
-						var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-						if (f == null) continue;
-						bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-						var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
-						object v = type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform : (object)child.GetComponent(type);
-						if (v == null) continue;
-						var old = f.GetValue(script);
-						if (list && old != null) { ((System.Collections.IList)old).Add(v); continue; }
-						if (old is Array e && Array.IndexOf(e, null) >= 0) { e.SetValue(v, Array.IndexOf(e, null)); continue; }
-						if (old is Array a)
-						{
-							var na = Array.CreateInstance(type, a.Length + 1);
-							a.CopyTo(na, 0);
-							na.SetValue(v, a.Length);
-							v = na;
-						}
-						else if (old is Object o && o)
-						{
-							var placeholder = o as GameObject ?? (o as Component).gameObject;
-							if (placeholder.transform.parent == up && placeholder.name == name) placeholder.transform.SetParent(null, false);
-						}
-						f.SetValue(script, v);
-					}
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()
@@ -191,6 +95,167 @@ namespace UnityEngine
 			}
 			objects.AddRange(loaded.Values.Where(o => !(o is GameObject) && type.IsInstanceOfType(o)));
 			return objects.Where(o => o).ToArray();
+		}
+	}
+
+	// Reads a prefab's description or a scene's table of root objects (see the top of this file)
+	public static class Description
+	{
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		// the prefab's own object (none for a scene), then every object the lines make: a scene's in the scene, a prefab's out of it
+		public static List<GameObject> Read(IEnumerable<string> lines, GameObject root, string source)
+		{
+			var built = new Dictionary<string, GameObject> { [""] = root };
+			var made = new List<GameObject> { root };
+			var wires = new List<(GameObject obj, Component component, string target)>();
+			foreach (var line in lines.Select(l => l.Trim()).Where(l => l.Length > 0))
+			{
+				int colon = line.IndexOf(':');
+				string path = colon < 0 ? "" : line.Substring(0, colon).Trim(), words = line.Substring(colon + 1).Trim();
+				int slash = path.LastIndexOf('/');
+				var parent = built[slash < 0 ? "" : path.Substring(0, slash)];
+				if (words.StartsWith("@"))
+				{
+					Assign(made, built[words.Substring(1)], parent.transform, path.Substring(slash + 1));
+					continue;
+				}
+				var go = root;
+				if (colon >= 0)
+				{
+					made.Add(go = built[path] = new GameObject(path.Substring(slash + 1), root == null));
+					if (parent) go.transform.SetParent(parent.transform, false);
+				}
+				Component last = null;
+				foreach (var item in words.Split(',').Select(w => w.Split("->")).Where(w => w[0].Trim() != ""))
+				{
+					string word = item[0].Trim();
+					if (word.Contains('.') && !word.Contains('='))
+					{
+						wires.Add((go, last, word));
+						continue;
+					}
+					last = null;
+					if (word == "inactive") go.SetActive(false);
+					else if (word.StartsWith("#")) go.tag = word.Substring(1);
+					else if (word.Contains('=')) last = SetField(go, word);
+					else if (TypeNamed(word) is Type type) last = go.AddComponent(type);
+					else Debug.LogError(source + ": no component type " + word);
+					if (item.Length > 1) wires.Add((go, last, item[1].Trim()));
+				}
+				if (go != root) Assign(made, go);
+			}
+			foreach (var (obj, component, target) in wires) Wire(made, obj, component, target);
+			return made;
+		}
+
+		// a script's class or a class of the engine, by its name
+		static Type TypeNamed(string name)
+		{
+			if (!types.TryGetValue(name, out var type))
+				types[name] = type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+					?? typeof(Object).Assembly.GetExportedTypes().FirstOrDefault(t => t.Name == name);
+			return type;
+		}
+
+		// "Type.field=value": an inspector value of the last such component on the object; "layer=N" the object's layer
+		static Component SetField(GameObject go, string word)
+		{
+			string[] kv = word.Split('=', 2), tf = kv[0].Split('.');
+			if (tf[0] == "layer") { go.layer = int.Parse(kv[1]); return null; }
+			var c = go.GetComponents<Component>().Last(c => c.GetType().Name == tf[0]);
+			var f = c.GetType().GetField(tf[1], Fields);
+			if (kv[1] == "None") PlayerLoopHost.LeftNone.Add((c, tf[1]));
+			else f.SetValue(c, Convert(kv[1], f.FieldType));
+			return c;
+		}
+
+		public static object Convert(string value, Type type)
+		{
+			if (type.IsEnum) return Enum.Parse(type, value);
+			if (type == typeof(string[])) return value.Split(';');
+			if (type == typeof(Vector3))
+			{
+				float[] xyz = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+				return new Vector3(xyz[0], xyz[1], xyz[2]);
+			}
+			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+		}
+
+		// An object fills the fields named after it of the scripts above it (or above `under`, for an alias), in place of their placeholders; an object made before keeps its field
+		static void Assign(List<GameObject> made, GameObject obj, Transform under = null, string name = null)
+		{
+			name = name ?? obj.name;
+			for (var up = under ?? obj.transform.parent; up != null; up = up.parent)
+				foreach (var script in up.GetComponents<MonoBehaviour>())
+					for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+					{
+						var f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
+						if (f == null) continue;
+						bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+						var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+						object v = type == typeof(GameObject) ? obj : type == typeof(Transform) ? obj.transform : typeof(Component).IsAssignableFrom(type) ? obj.GetComponent(type)
+							: typeof(Object).IsAssignableFrom(type) && !type.IsAbstract ? Asset(type, obj.name) : null;
+						if (v == null) continue;
+						var old = f.GetValue(script);
+						if (list)
+						{
+							var items = (IList)(old ?? Activator.CreateInstance(f.FieldType));
+							items.Add(v);
+							v = items;
+						}
+						else if (f.FieldType.IsArray)
+						{
+							var a = (Array)old ?? Array.CreateInstance(type, 0);
+							int slot = Array.IndexOf(a, null);
+							var items = slot >= 0 ? a : Array.CreateInstance(type, a.Length + 1);
+							a.CopyTo(items, 0);
+							items.SetValue(v, slot >= 0 ? slot : a.Length);
+							v = items;
+						}
+						else if ((old as GameObject ?? (old as Component)?.gameObject) is GameObject held && held)
+						{
+							if (made.Contains(held)) continue;
+							if (held.transform.parent == up && held.name == name) held.transform.SetParent(null, false);
+						}
+						f.SetValue(script, v);
+					}
+		}
+
+		static Object Asset(Type type, string name)
+		{
+			var asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = name;
+			return asset;
+		}
+
+		// "-> Script.Method": the component's (else the object's first) list of NGUI delegates onClick, onSubmit, onChange or onFinished, or uGUI
+		// button's click, input field's end of editing or toggle's change, calls Method of the nearest such script: the object's, above it, else any
+		static void Wire(IEnumerable<GameObject> all, GameObject obj, Component component, string target)
+		{
+			string[] sm = target.Split('.');
+			var near = new List<Transform>();
+			for (var up = obj.transform; up != null; up = up.parent) near.Add(up);
+			var script = near.Concat(all.Where(g => g).Select(g => g.transform)).SelectMany(t => t.GetComponents<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == sm[0]);
+			if (script == null || !(component != null && Wire(component, script, sm[1]) || obj.GetComponents<Component>().Any(c => Wire(c, script, sm[1]))))
+				Debug.LogError("Nothing on " + obj.name + " to wire to " + target);
+		}
+
+		static bool Wire(Component c, MonoBehaviour script, string method)
+		{
+			UnityAction call = () => script.GetType().GetMethod(method, Fields, null, Type.EmptyTypes, null).Invoke(script, null);
+			if (c is UI.Button button) button.onClick.AddListener(call);
+			else if (c is UI.InputField field) field.onEndEdit.AddListener(_ => call());
+			else if (c is UI.Toggle toggle) toggle.onValueChanged.AddListener(_ => call());
+			else if (new[] { "onClick", "onSubmit", "onChange", "onFinished" }.Select(n => c.GetType().GetField(n)?.GetValue(c)).FirstOrDefault(l => l is IList && l.GetType().IsGenericType) is IList list)
+			{
+				var d = Activator.CreateInstance(list.GetType().GetGenericArguments()[0]);
+				d.GetType().GetMethod("Set", new[] { typeof(MonoBehaviour), typeof(string) }).Invoke(d, new object[] { script, method });
+				list.Add(d);
+			}
+			else return false;
+			return true;
 		}
 	}
 

@@ -59,7 +59,14 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn { get; set; }
+		public class ToggleEvent : UnityEvent<bool> { }
+		bool on;
+		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+		public bool isOn
+		{
+			get => on;
+			set { if (on != value) { on = value; onValueChanged.Invoke(on); } }
+		}
 	}
 
 	[RequireComponent(typeof(RectTransform))]

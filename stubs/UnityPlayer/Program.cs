@@ -33,7 +33,7 @@ namespace UnityPlayer
 			{
 				var p = typeof(Application).GetProperty(s.Key.Substring("Application.".Length));
 				if (p == null) Console.WriteLine("UnityPlayer: no setting " + s.Key);
-				else p.SetValue(null, Scenes.Convert(s.Value, p.PropertyType));
+				else p.SetValue(null, Description.Convert(s.Value, p.PropertyType));
 			}
 			Scenes.Register(settings);
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("UnityPlayer: scene " + scene.buildIndex + " \"" + scene.name + "\" loaded");
@@ -144,7 +144,7 @@ namespace UnityPlayer
 			return go;
 		}
 
-		// A tap: NGUI's OnClick message, and the uGUI button's onClick
+		// A tap: NGUI's OnClick message, the uGUI button's onClick, and the uGUI toggle's turn
 		static void Click(string name)
 		{
 			var go = Active(name);
@@ -152,6 +152,8 @@ namespace UnityPlayer
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			var button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && button.interactable) button.onClick.Invoke();
+			var toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+			if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
 		}
 
 		// A finger on the board object NAME (its collider) through the main camera: the mouse there and its button down for a frame, as the game's raycasts read it

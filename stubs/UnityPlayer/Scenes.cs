@@ -1,5 +1,4 @@
 // Stands for the Unity player's built scenes: the plainest root objects each scene of the game holds, declared as a table.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -9,12 +8,8 @@ namespace UnityPlayer
 {
 	static class Scenes
 	{
-		// scene → objects: "path: Component, Component" (a path with '/' is a child of an object declared above it);
-		// "inactive" starts the object hidden, "#Tag" tags it, "-> Script.Method" wires its button (or its tween's end, its NGUI toggle's or slider's change, its NGUI input's submit, its input field's end of editing) to the nearest such script (several, comma-separated, are called in turn);
-		// "Script.field=value" after a component sets one of its inspector values (of the last such component; a vector is "x y z"; None leaves an object field empty);
-		// "path: @other/path" makes no object but fills the fields named after the path's last part with the object declared at other/path.
-		// An object named after fields of scripts above it fills those fields (or joins them, for arrays: the first empty slot, else a new one), as the inspector would;
-		// for a field of an asset type (Sprite, Texture, ...) it stands for an inert asset of that name.
+		// scene → its root objects, a line an object in the format of prefab descriptions (stubs/UnityEngine/Resources.cs); the settings file's
+		// "Script.field = value" lines set inspector values of every such script
 		static readonly (int index, string name, string[] objects)[] Table =
 		{
 			(0, "logo", new[]
@@ -84,7 +79,7 @@ namespace UnityPlayer
 				"CanvasViewPopup/goFrame/title: Text",
 				"CanvasViewPopup/goFrame/Close: Button -> CanvasViewPopup.OnClosePressed",
 				"CanvasViewPopup/goFrame/goCheck:",
-				"CanvasViewPopup/goFrame/goCheck/toggleNotice: Toggle",
+				"CanvasViewPopup/goFrame/goCheck/toggleNotice: Toggle -> CanvasViewPopup.OnNoticeCheckChanged",
 				"CanvasViewPopup/goTransfer: inactive",
 				"CanvasViewPopup/goTransfer/inputTransferCode: InputField -> CanvasViewPopup.OnTransferInputChanged",
 				"CanvasViewPopup/goTransfer/inputTransferPwd: InputField -> CanvasViewPopup.OnTransferInputChanged",
@@ -1568,13 +1563,9 @@ namespace UnityPlayer
 			}),
 		};
 
-		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
-
 		public static void Register(List<KeyValuePair<string, string>> settings)
 		{
-			foreach (var t in typeof(UILabel).Assembly.GetTypes().Where(t => t.Namespace == null)
-				.Concat(typeof(GameObject).Assembly.GetExportedTypes()))
-				types.TryAdd(t.Name, t);
+			_ = typeof(UIWidget).Assembly; // the game's scripts, whose classes the table names, loaded before its first scene
 			// NGUI's widgets and controls in a script's field show with their screen; the game's own screens start closed
 			var closed = PlayerLoopHost.StartsClosed;
 			PlayerLoopHost.StartsClosed = t => closed(t) && !typeof(UIWidget).IsAssignableFrom(t) && t != typeof(UIButton) && t != typeof(UIInput) && t != typeof(UIToggle);
@@ -1582,36 +1573,10 @@ namespace UnityPlayer
 				PlayerLoopHost.RegisterScene(scene.index, scene.name, () => Build(scene.objects, settings));
 		}
 
+		// the table's objects, then the settings file's "Script.field = value" for every such script of the scene
 		static void Build(string[] objects, List<KeyValuePair<string, string>> settings)
 		{
-			var built = new Dictionary<string, GameObject>();
-			var wires = new List<(GameObject button, string target)>();
-			foreach (var entry in objects)
-			{
-				int colon = entry.IndexOf(':');
-				string path = entry.Substring(0, colon);
-				string[] parts = entry.Substring(colon + 1).Split("->");
-				int slash = path.LastIndexOf('/');
-				if (parts[0].Trim().StartsWith("@"))
-				{
-					FillField(built[parts[0].Trim().Substring(1)], built[path.Substring(0, slash)].transform, path.Substring(slash + 1));
-					continue;
-				}
-				var go = new GameObject(path.Substring(slash + 1));
-				if (slash >= 0) go.transform.SetParent(built[path.Substring(0, slash)].transform, false);
-				built[path] = go;
-				foreach (var word in parts[0].Split(',').Select(w => w.Trim()).Where(w => w != ""))
-				{
-					if (word == "inactive") go.SetActive(false);
-					else if (word.StartsWith("#")) go.tag = word.Substring(1);
-					else if (word.Contains('=')) SetField(go, word);
-					else if (types.TryGetValue(word, out var type)) go.AddComponent(type);
-					else Debug.LogError("UnityPlayer: no component type " + word);
-				}
-				if (parts.Length > 1) wires.AddRange(parts[1].Split(',').Select(t => (go, t.Trim())));
-				FillField(go);
-			}
-			var scripts = built.Values.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+			var scripts = Description.Read(objects, null, "UnityPlayer").Where(g => g).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 			foreach (var s in settings)
 			{
 				int dot = s.Key.IndexOf('.');
@@ -1619,113 +1584,9 @@ namespace UnityPlayer
 				{
 					var f = c.GetType().GetField(s.Key.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (f == null) Debug.LogError("UnityPlayer: no field " + s.Key);
-					else f.SetValue(c, Convert(s.Value, f.FieldType));
+					else f.SetValue(c, Description.Convert(s.Value, f.FieldType));
 				}
 			}
-			foreach (var (button, target) in wires)
-			{
-				string[] tm = target.Split('.');
-				var script = Ancestors(button.transform).SelectMany(t => t.GetComponents<MonoBehaviour>()).Concat(scripts).First(c => c.GetType().Name == tm[0]);
-				var uiButton = button.GetComponent<UIButton>();
-				if (uiButton != null)
-				{
-					var call = new EventDelegate();
-					call.Set(script, tm[1]);
-					uiButton.onClick.Add(call);
-				}
-				else if (button.GetComponent<UITweener>() is UITweener tween)
-				{
-					var call = new EventDelegate();
-					call.Set(script, tm[1]);
-					tween.onFinished.Add(call);
-				}
-				else if (button.GetComponent<UIToggle>() is UIToggle toggle)
-				{
-					var call = new EventDelegate();
-					call.Set(script, tm[1]);
-					toggle.onChange.Add(call);
-				}
-				else if (button.GetComponent<UISlider>() is UISlider slider)
-				{
-					var call = new EventDelegate();
-					call.Set(script, tm[1]);
-					slider.onChange.Add(call);
-				}
-				else if (button.GetComponent<UIInput>() is UIInput input)
-				{
-					var call = new EventDelegate();
-					call.Set(script, tm[1]);
-					input.onSubmit.Add(call);
-				}
-				else if (button.GetComponent<UnityEngine.UI.InputField>() is UnityEngine.UI.InputField field)
-				{
-					var method = script.GetType().GetMethod(tm[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-					field.onEndEdit.AddListener(_ => method.Invoke(script, null));
-				}
-				else
-				{
-					var method = script.GetType().GetMethod(tm[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-					button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => method.Invoke(script, null));
-				}
-			}
-		}
-
-		static IEnumerable<Transform> Ancestors(Transform t)
-		{
-			for (var up = t.parent; up != null; up = up.parent) yield return up;
-		}
-
-		static UnityEngine.Object Asset(Type type, string name)
-		{
-			var asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
-			asset.name = name;
-			return asset;
-		}
-
-		static void FillField(GameObject go, Transform under = null, string name = null)
-		{
-			foreach (var script in (under == null ? Ancestors(go.transform) : Ancestors(under).Prepend(under)).SelectMany(t => t.GetComponents<MonoBehaviour>()))
-				for (var t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					var f = t.GetField(name ?? go.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-					var old = f?.GetValue(script);
-					if (f == null || (old != null && !(old is Array))) continue;
-					var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-					object v = type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type)
-						: typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.IsAbstract ? Asset(type, go.name) : null;
-					if (v == null) continue;
-					int slot = old == null ? -1 : Array.IndexOf((Array)old, null);
-					if (slot >= 0) { ((Array)old).SetValue(v, slot); v = old; }
-					else if (f.FieldType.IsArray)
-					{
-						var a = Array.CreateInstance(type, ((Array)old)?.Length + 1 ?? 1);
-						((Array)old)?.CopyTo(a, 0);
-						a.SetValue(v, a.Length - 1);
-						v = a;
-					}
-					f.SetValue(script, v);
-				}
-		}
-
-		// "Script.field=value": an inspector value of a component added on the line before it
-		static void SetField(GameObject go, string word)
-		{
-			string[] kv = word.Split('='), sf = kv[0].Split('.');
-			var c = go.GetComponents<Component>().Last(c => c.GetType().Name == sf[0]);
-			var f = c.GetType().GetField(sf[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (kv[1] == "None") PlayerLoopHost.LeftNone.Add((c, sf[1]));
-			else f.SetValue(c, Convert(kv[1], f.FieldType));
-		}
-
-		public static object Convert(string value, Type type)
-		{
-			if (type.IsEnum) return Enum.Parse(type, value);
-			if (type == typeof(Vector3))
-			{
-				float[] xyz = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-				return new Vector3(xyz[0], xyz[1], xyz[2]);
-			}
-			return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -40,9 +40,9 @@ public class EventDelegate
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
-		for (int i = 0; i < list.Count; ++i)
+		// each delegate there at the start runs once, whatever one of them adds to the list or takes from it
+		foreach (EventDelegate del in list.ToArray())
 		{
-			EventDelegate del = list[i];
 			// in a player build (not the editor) a failing callback is logged and the rest still run
 			try { if (del != null) del.Execute(); }
 			catch (System.Exception ex) { Debug.LogException(ex); }

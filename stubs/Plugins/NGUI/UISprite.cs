@@ -5,7 +5,6 @@ public class UISprite : UIBasicSprite
 {
 	UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
-	bool mGray;
 
 	public UIAtlas atlas
 	{
@@ -19,5 +18,5 @@ public class UISprite : UIBasicSprite
 		set { mSpriteName = value; }
 	}
 
-	public void GrayScale(bool gray) { mGray = gray; }
+	public void GrayScale(bool gray) { }
 }

@@ -1,4 +1,5 @@
-// Stand-in for UniWebView (onevcat) 2.x: the web view component; Load records and logs the url but loads and shows nothing, so no load, message, key or close event is ever raised.
+// Stand-in for UniWebView (onevcat) 2.x: the web view component; Load (or Reload) logs the url and then, with the frame's Invoke calls, finishes loading it as an empty page
+// (no page can be had here), raising OnLoadComplete; it shows nothing, and no message, key or close event is ever raised.
 using System;
 using UnityEngine;
 
@@ -19,22 +20,28 @@ public class UniWebView : MonoBehaviour
 	public UniWebViewEdgeInsets insets;
 
 	string url;
-	bool showSpinnerWhenLoading;
 
 	public void Load(string aUrl)
 	{
 		url = aUrl;
 		Debug.Log("[UniWebView] Load " + url);
+		Invoke("Loaded", 0f);
 	}
 
 	public void Reload()
 	{
 		Debug.Log("[UniWebView] Reload " + url);
+		Invoke("Loaded", 0f);
+	}
+
+	void Loaded()
+	{
+		if (OnLoadComplete != null)
+			OnLoadComplete(this, true, null);
 	}
 
 	public void SetShowSpinnerWhenLoading(bool show)
 	{
-		showSpinnerWhenLoading = show;
 	}
 
 	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction)

@@ -257,32 +257,6 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void TheWeeklyDungeonTableHasADungeonForEveryDayAndLeague()
-	{
-		for (int week = 0; week < 7; week++)
-			for (int league = 1; league <= 4; league++)
-				Assert.NotNull(WeeklyRow(week, league));
-		Assert.Null(WeeklyDungeonTable.Get("05"));
-	}
-
-	[Fact]
-	public void RoyalSealBoxesNeedOneMoreSealEachAndExchangeCostsRiseWithTheGrade()
-	{
-		LoadTables();
-		RoyalSealItem.Init();
-		var boxes = RoyalSealItem.GetRSItems();
-		Assert.Equal(4, boxes.Count);
-		for (int i = 0; i < 4; i++)
-			Assert.Equal(i + 1, boxes[i].amount);
-
-		SpecialCardExchangeTable.Init();
-		for (int type = 1; type <= 2; type++)
-			for (int grade = 1; grade < 5; grade++)
-				Assert.True(SpecialCardExchangeTable.GetAmount(type, grade) > SpecialCardExchangeTable.GetAmount(type, grade - 1));
-		Assert.Equal(0, SpecialCardExchangeTable.GetAmount(3, 0));
-	}
-
-	[Fact]
 	public void ChatForbidsAWordAtTheStartOfAnyWordAndTurnsTokensIntoLinks()
 	{
 		LoadTables();

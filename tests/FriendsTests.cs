@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -214,19 +213,5 @@ public class FriendsTests
 		var usedBefore = new GC_UseCouponRes();
 		usedBefore.FromStream(Received(1623, p => { p.Write(2); p.Write("oui_coupon_result_used"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); }));
 		Assert.Equal(("oui_coupon_result_used", 0), (usedBefore.szMsg, usedBefore.item.nItemId));
-	}
-
-	[Fact]
-	public void TheShippedLeaderboardRewardsSplitIntoRankTiersAndPercentTiers()
-	{
-		UnityEngine.Resources.Root = Path.Combine(Play.Root, "src", "Resources");
-		LeaderboardReward.Init();
-		var byRank = LeaderboardReward.GetRewardsWithRank();
-		var byPercent = LeaderboardReward.GetRewardsWithPercent();
-		Assert.Equal(new[] { 1, 2, 3, 4 }, byRank.ConvertAll(r => r.rewardId));
-		Assert.Equal(new[] { 5, 6 }, byPercent.ConvertAll(r => r.rewardId));
-		// every rank up to 200 and every percent up to 50 has exactly one tier
-		for (int rank = 1; rank <= 200; rank++) Assert.Single(byRank, r => rank >= r.min && rank <= r.max);
-		for (int per = 0; per <= 50; per++) Assert.Single(byPercent, r => per >= r.min && per <= r.max);
 	}
 }

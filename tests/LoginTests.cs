@@ -23,7 +23,7 @@ public class LoginTests
 		Play.InOrder(player, "scene 0 \"logo\" loaded",
 			"[AndroidLocalNotification] scheduled 1", "Your generals are waiting for you!",
 			"[AndroidLocalNotification] scheduled 2", "It's been two days, my lord.",
-			"permissionStorageTitle text=\"Storage permission\"", "scene 1 \"title\" loaded", "UseTermsPopup\n  goFrame",
+			"permissionStorageTitle text=\"Storage permission\"", "scene 1 \"title\" loaded", "label=\"Version 1.0.0\"", "UseTermsPopup\n  goFrame",
 			"Start Download", "remote/bundles/7/voice served");
 	}
 

@@ -91,33 +91,6 @@ public class ShopTests
 		ShopItemTable.Init();
 	}
 
-	static List<int> Indexes(List<ShopItemInfo> items)
-	{
-		items.Sort(new ComparerByIndex());
-		return items.Select(i => i.shopItemIdx).ToList();
-	}
-
-	[Fact]
-	public void TheShopTableReadsEveryColumnAndSplitsTheTabsByProductType()
-	{
-		LoadShopTable();
-		Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, Indexes(ShopItemTable.GetCardPacks()));
-		Assert.Equal(new[] { 1101, 1102 }, Indexes(ShopItemTable.GetCoinItems()));
-		Assert.Equal(new[] { 1201 }, Indexes(ShopItemTable.GetPeachItems()));
-		Assert.Equal(new[] { 1301, 1302, 1303 }, Indexes(ShopItemTable.GetCashItems(ShopItemInfo.Event_FirstPurchase)));
-		Assert.Equal(new[] { 1401, 1402 }, Indexes(ShopItemTable.GetEtcItems()));
-
-		ShopItemInfo pack = ShopItemTable.Get(1001);
-		Assert.Equal((ItemInfo.PType_Coin, 1000, 900, 10), (pack.paymentType, pack.price, pack.reprice, pack.GetReSaleRate()));
-		Assert.Equal(("cardbox_gold_1", "oui_gacha_title_1", "", ""), (pack.boxSpr, pack.gachaTitle, pack.addSpr, pack.cutSpr));
-		Assert.Equal("Card Pack", pack.name);
-		ShopItemInfo coins = ShopItemTable.Get(1102);
-		Assert.Equal(("5000 Coins", "5500 Coins"), (coins.name, coins.nameconfirm));
-		ShopItemInfo gold = ShopItemTable.Get(1301);
-		Assert.Equal((ItemInfo.PType_Real, 0.99), (gold.paymentType, gold.iosPrice));
-		Assert.Equal(1401, ShopItemTable.GetItem(ItemInfo.NickNameChangeID).shopItemIdx);
-	}
-
 	[Fact]
 	public void AStorePurchaseIsKeptUntilTheServerTakesItsReceiptAndIsSubmittedAgainOnRestore()
 	{

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
+[Collection(Play.Statics)]
 public class AccountTests
 {
 	static string After(string output, string part)

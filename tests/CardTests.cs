@@ -232,6 +232,7 @@ public class CardTests
 	}
 }
 
+[Collection(Play.Statics)]
 public class CardRuleTests
 {
 	static CardRuleTests()

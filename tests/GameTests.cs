@@ -332,6 +332,7 @@ public class GameSpellTests
 
 }
 
+[Collection(Play.Statics)]
 public class GameRuleTests
 {
 	static ZoneInfo Zone(int zoneId, int infoId)

@@ -213,6 +213,7 @@ public class UnreachableServerTests
 	}
 }
 
+[Collection(Play.Statics)]
 public class LoginDataTests
 {
 	static LoginDataTests()

@@ -20,6 +20,9 @@ static class Play
 	/// <summary>A person's actions from the start to the lobby on a ReturningPhone (scenario including guest_to_lobby.txt).</summary>
 	public const string ToLobby = "waitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2";
 
+	/// <summary>The collection of the test classes that run the game's code in this process: they share its statics (Localization's language and tables, the data tables), so they run one at a time.</summary>
+	public const string Statics = "the game's statics";
+
 	static string Here([CallerFilePath] string path = "") => path;
 
 	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand; SETTINGS, more `Key = value` lines of the phone's settings. Returns the player's output, then the server's.</summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+[Collection(Play.Statics)]
 public class ShopTests
 {
 	const string ToShop = Play.ToLobby + "\nclick btnShop\nwait 1.5";

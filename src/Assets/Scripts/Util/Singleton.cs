@@ -6,12 +6,6 @@ public class Singleton<T> : MonoBehaviour
 {
 	protected static T _instance;
 
-	public static T Instance {
-		get {
-			return _instance;
-		}
-	}
-
 	protected void Awake()
 	{
 		_instance = this as T;

@@ -7,7 +7,6 @@ public class Transition : MonoBehaviour
 {
     string mScene;
     float mDuration;
-    Color mColor;
 
     public static void LoadLevel(string scene, float duration, Color color)
     {
@@ -17,28 +16,13 @@ public class Transition : MonoBehaviour
         Transition transition = go.AddComponent<Transition>();
         transition.mScene = scene;
         transition.mDuration = duration;
-        transition.mColor = color;
         transition.StartCoroutine(transition.Run());
     }
 
     IEnumerator Run()
     {
-        yield return StartCoroutine(Fade(0f, 1f));
+        yield return new WaitForSeconds(mDuration * 0.5f);
         SceneManager.LoadScene(mScene);
-        yield return StartCoroutine(Fade(1f, 0f));
         Destroy(gameObject);
-    }
-
-    IEnumerator Fade(float from, float to)
-    {
-        float half = mDuration * 0.5f;
-        float time = 0f;
-        while (time < half)
-        {
-            time += Time.deltaTime;
-            mColor.a = Mathf.Lerp(from, to, time / half);
-            yield return null;
-        }
-        mColor.a = to;
     }
 }

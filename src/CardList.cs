@@ -1,4 +1,3 @@
-// The deck screen's card list: sorts and filters the cards, and hands a tapped card to the deck editor.
 using UnityEngine;
 using System.Collections.Generic;
 

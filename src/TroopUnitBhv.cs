@@ -1,4 +1,3 @@
-// One troop figure of a zone's troops: shown with its appear tweens (or at once when syncing a game), or hidden.
 using UnityEngine;
 
 public class TroopUnitBhv : MonoBehaviour
@@ -9,8 +8,7 @@ public class TroopUnitBhv : MonoBehaviour
 
 	public void SetState(bool bActive, bool bSyncGame)
 	{
-		if (!bActive)
-		{
+		if (!bActive) {
 			gameObject.SetActive(false);
 			return;
 		}

@@ -1,4 +1,3 @@
-// Other names of game server ids, standing for the GCProtocol members.
 public enum enPROTOCOL
 {
     GC_ADDZONEBUFF_NOTI = (int)GCProtocol.GC_ADD_ZONE_BUFF_NOTI,

@@ -1,7 +1,6 @@
 using System.IO;
 using UnityEngine;
 
-// Shares a message through the phone's share sheet (the game's activity), alone or with a picture of the screen.
 public class GeneralSharing : MonoBehaviour
 {
 	const string SHARE_IMAGE_FILE = "share.png";

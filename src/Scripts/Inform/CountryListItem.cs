@@ -1,4 +1,3 @@
-// A row of the options' country list; a tap asks to confirm the change (OptionController.countrySelectConfirm).
 using UnityEngine;
 
 public class CountryListItem : cUIScrollListBase

@@ -1,4 +1,3 @@
-// Cross-promotion: the player's character name in the partner game, sent for the given game code.
 using UnityEngine;
 
 public class InputNameBhv : MonoBehaviour

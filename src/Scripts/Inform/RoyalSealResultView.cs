@@ -1,4 +1,3 @@
-// Royal-seal box opening: asks the server to open the chosen box and shows what came out.
 using UnityEngine;
 
 public class RoyalSealResultView : MonoBehaviour {

@@ -1,4 +1,3 @@
-// New character's lord choice popup: shows the chosen starting lord card with its name and story.
 using UnityEngine;
 
 public class SelectLordPopup : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The platform's games service (leaderboards, achievements) through Social.localUser; reports only for a signed-in user.
 public class SocialManager : AppSingleton<SocialManager>
 {
 	const string ACHIEVEMENT_RP = "YOUR_ACHIEVEMENT_ID_RP";

@@ -1,4 +1,3 @@
-// A buff the server put on a card on the board: its effect plays on the card's zone.
 public class CardAddBuff
 {
     public int nId;

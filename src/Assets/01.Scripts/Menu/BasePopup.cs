@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Popups of the uGUI canvas: one object per popup class, shown by OpenPopup and hidden by ClosePopup.
 public class BasePopup : MonoBehaviour
 {
 	// set when a popup took the Escape key of this frame, so the lobby does not handle it too

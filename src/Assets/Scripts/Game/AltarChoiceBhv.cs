@@ -1,4 +1,3 @@
-// Altar wind choice popup: shows the current wind; the local player picks one (1 south-east, 2 north-west), sent as CG_SelectAltarReq.
 using UnityEngine;
 
 public class AltarChoiceBhv : UISeqControl, ITutorialHelp

@@ -1,4 +1,3 @@
-// One thrown die (red or black): plays throw animation DiceAniNo from the thrower's side DicePointSeq, landing on DiceValue.
 using UnityEngine;
 
 public class DiceAnimation : MonoBehaviour {

@@ -1,4 +1,3 @@
-// The event-coin badge shown in a game while an event coin raises the reward (sprite by rate).
 using UnityEngine;
 
 public class EventCoin : MonoBehaviour

@@ -1,4 +1,3 @@
-// The observers' chat in a watched game: shows the last lines and sends what the observer types (CG_SendChatObserverNoti).
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-// The in-game tip line: shows a tip text until hidden, or a tip once (remembered in PlayerPrefs) for a while.
 using UnityEngine;
 
 public class TipController : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// One row of the zone table: what kind of zone it is, its name, its board model and its values per level.
 public class ZoneBasicInfo
 {
     public int id;

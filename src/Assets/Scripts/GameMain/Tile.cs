@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-// The board piece of one zone (on the zone prefab): owner colour, name and price tags, highlights,
-// the anchors where cards, troops and characters stand, and the zone's effects played one after another.
 public class Tile : MonoBehaviour
 {
 	// Tag

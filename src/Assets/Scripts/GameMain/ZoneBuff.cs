@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A 2D mark kept over a zone of the board while the camera moves.
 public class ZoneBuff : MonoBehaviour
 {
 	public GameObject target;

@@ -1,4 +1,3 @@
-// Money of a zone at one level: cost to build, to buy it from its owner, to sell it, and the tolls.
 public class ZoneValueInfo
 {
     public int construct;

@@ -1,4 +1,3 @@
-// Auth server ids, both ways; the server's take the values of MAPS.AP_*.
 public enum ACProtocol
 {
 	AC_HELLO_NOTI = (int)MAPS.AP_HELLO_NOTI,

@@ -1,4 +1,3 @@
-// Client to game server ids, in the id space of GCProtocol; a request is its response less one.
 public enum GAProtocol
 {
 	CG_HEARTBEAT_REQ = 1002,

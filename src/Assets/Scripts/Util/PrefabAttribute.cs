@@ -1,6 +1,5 @@
 using System;
 
-// Resources path of the prefab that AppSingleton instantiates for the class it marks.
 [AttributeUsage(AttributeTargets.Class)]
 public class PrefabAttribute : Attribute
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Singleton living in one scene: the scene's object registers itself in Awake and is initialised at Start.
 public class SceneSingleton<T> : MonoBehaviour
 	where T : MonoBehaviour
 {

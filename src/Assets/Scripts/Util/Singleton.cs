@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Singleton kept across scenes: the object registers itself in Awake and forgets itself when destroyed.
 public class Singleton<T> : MonoBehaviour
 	where T : MonoBehaviour
 {

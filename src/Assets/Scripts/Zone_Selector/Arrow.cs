@@ -1,4 +1,3 @@
-// A UI arrow over a board zone (donate / hand-over pickers); follows the zone while the camera moves.
 using UnityEngine;
 
 public class Arrow : MonoBehaviour, ICameraUpdatable

@@ -1,4 +1,3 @@
-// Game server ids, one id space with GAProtocol (client to game server), MAPS, Protocols and enPROTOCOL; a request is its response less one.
 public enum GCProtocol
 {
 	GC_HEARTBEAT_NOTI = 1001,

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A buff the server put on a character: shown with its effect from the buff table while it lasts.
 public class CharAddBuff
 {
 	public int nId;

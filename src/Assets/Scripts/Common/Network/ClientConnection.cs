@@ -1,4 +1,3 @@
-// TCP connection to a server: connects and receives NxPackets on its own thread, and hands its events to the owner's thread in ProcessNetwork().
 using System;
 using System.Collections.Generic;
 using System.Net;

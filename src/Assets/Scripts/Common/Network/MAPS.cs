@@ -1,4 +1,3 @@
-// Older names of auth and game server ids: AP_* are the auth server's (ACProtocol), GC_* stand for the GCProtocol members.
 public enum MAPS
 {
 	AP_HELLO_NOTI = 101,

@@ -1,4 +1,3 @@
-// One packet on the wire: int size (header included), ushort id, then the payload; little-endian; a string is a ushort byte count and its UTF-8 bytes.
 using System;
 using System.Buffers.Binary;
 using System.Text;

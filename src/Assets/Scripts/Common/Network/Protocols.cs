@@ -1,4 +1,3 @@
-// Other names of game server ids, standing for the GCProtocol members.
 public enum Protocols
 {
 	GC_USE_TEAM_COIN = (int)GCProtocol.GC_USE_TEAMCOIN_RES,

@@ -1,6 +1,5 @@
 using System;
 
-// A card in training as the server reports it: which card, its training slot, when it ends, and the training type.
 public class TrainingInfo
 {
     public long nUid;

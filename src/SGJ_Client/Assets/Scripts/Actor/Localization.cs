@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// NGUI's Localization as this project extends it: general, card, notice and tip tables read from CSV
-// ("KEY,<language>,<language>,..." then one row a key); language picks the column (a key it lacks, the first), a missing key reads as itself (in the card table, as empty: its callers fall back on other keys).
 public static class Localization
 {
     const string GeneralPath = "xml/Localization_general";

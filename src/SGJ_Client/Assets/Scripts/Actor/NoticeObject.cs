@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The notice line over every screen: server notices, events and mission news, shown one after another.
 public class NoticeObject : MonoBehaviour
 {
     const float DefaultDuration = 5f;

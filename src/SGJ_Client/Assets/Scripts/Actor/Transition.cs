@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// A scene change behind a fade: the screen fades to a colour, the scene loads, the fade clears.
 public class Transition : MonoBehaviour
 {
     string mScene;

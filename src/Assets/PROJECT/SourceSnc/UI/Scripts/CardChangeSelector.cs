@@ -1,4 +1,3 @@
-// Card-and-zone spell target picker: choose one of the zones, then a hand card from the deck (Act_ChangeSpell).
 using UnityEngine;
 using System.Collections.Generic;
 

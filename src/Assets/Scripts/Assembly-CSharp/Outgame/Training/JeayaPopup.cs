@@ -1,4 +1,3 @@
-// Story-mode ("Jeaya") stage popup: shows the stage of the tapped JeayaItem and starts it as a one-player game on its map.
 using UnityEngine;
 
 public class JeayaPopup : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Opens the game's community: the official community page, or a text handed to the LINE app.
 public class CommunityBridge
 {
     const string LINE_MSG_TEXT_URL = "line://msg/text/{0}";

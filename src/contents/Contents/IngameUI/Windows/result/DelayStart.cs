@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-// Holds back the tweens on its object and plays them after delay seconds each time it is shown.
 public class DelayStart : MonoBehaviour {
 
 	public float delay;

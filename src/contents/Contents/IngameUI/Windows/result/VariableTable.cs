@@ -1,4 +1,3 @@
-// Values the game stores under AccountSystem settings.
 public class VariableTable
 {
 	// AccountSystem.ShowGameTip: 0 off, 1 on; GOODBYE once the farewell tip was shown, after which no more tips come

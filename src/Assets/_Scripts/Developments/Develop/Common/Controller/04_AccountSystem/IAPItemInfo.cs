@@ -1,4 +1,3 @@
-// A product of the store as it answers the product query: its id and its price in the store's currency.
 public class IAPItemInfo
 {
     public string productId;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// In-app purchases: the server hands out a payload key, the store (through AndroidBridge) takes the payment,
-// the receipt goes back to the server, which grants the item; receipts are kept until the server has taken them.
 public class IAPManager : AppSingleton<IAPManager>
 {
     const string STORE_APP_ID = "YOUR_STORE_APP_ID";

@@ -1,4 +1,3 @@
-// Shows the flag of a country code (the sprite of the flag atlas named after the code).
 using UnityEngine;
 
 public class CountryLoader : MonoBehaviour {

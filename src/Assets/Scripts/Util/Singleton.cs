@@ -1,16 +1,9 @@
 using UnityEngine;
 
-// Singleton kept across scenes: the object registers itself in Awake and forgets itself when destroyed.
 public class Singleton<T> : MonoBehaviour
 	where T : MonoBehaviour
 {
 	protected static T _instance;
-
-	public static T Instance {
-		get {
-			return _instance;
-		}
-	}
 
 	protected void Awake()
 	{

@@ -195,12 +195,16 @@ public class GameEventsBoardTests
 	[Fact]
 	public void E23_TheBoardsNewsShowMissionsAbilityHonourCoinMapAndTakeTheQuest()
 	{
-		var (player, server) = Play.Run("e23_board_notices.txt", FirstRoll + "\nwait 1\nshow\nwait 2.5", Play.ReturningPhone);
-		string shown = Shows(player)[0];
+		var (player, server) = Play.Run("e23_board_notices.txt", FirstRoll + "\nwaitfor honor_trail(Clone)\nshow\nwaitfor lvEffObj(Clone)\nshow\nwait 1.5", Play.ReturningPhone);
+		var shows = Shows(player);
 		Play.InOrder(player, "[Notice] Mission: hold a zone of Wu before round 5!", "BGMPlayer(s) plays bgm_coinmap", "[Notice] Mission cleared!");
-		Assert.Contains("Ability_DiceControl_R(Clone)", shown);
-		Assert.Contains("nameLabel label=\"Guest1001\"", shown);
-		Assert.Matches("honorBhv\n(      .*\n)*      guage sprite=guage_honor_bar02 fill=0.02\n      lvLabel label=\"11万\"", shown);
+		Assert.Contains("Ability_DiceControl_R(Clone)", shows[0]);
+		Assert.Contains("nameLabel label=\"Guest1001\"", shows[0]);
+		Assert.Matches("honorBhv\n(      .*\n)*      guage sprite=guage_honor_bar02 fill=0.02\n      lvLabel label=\"11万\"", shows[0]);
+		// the honour's rise flies from the zone to his panel, which climbs to level 4
+		Assert.Contains("honor_trail(Clone)", shows[0]);
+		Assert.Matches("honorBhv\n(      .*\n)*      lvLabel label=\"14万\"\n      lvEffObj\\(Clone\\)", shows[1]);
+		Assert.DoesNotContain("Exception", player);
 		Play.InOrder(server, "send GC_START_EVENTQUEST_NOTI", "recv CG_USE_EVENTQUEST_REQ (1132), 7 bytes: 01", "send GC_END_MISSION_NOTI");
 	}
 }

@@ -79,6 +79,18 @@ public class GameTests
 		Assert.DoesNotContain("Soldier 2", hand);
 	}
 
+	[Fact]
+	public void E4_TheZoneOfferedAloneIsTakenWithTheOccupyButton()
+	{
+		var (player, server) = Play.Run("e4_occupy_only.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick btnOccupy\nwait 3\nshow", Play.ReturningPhone);
+		var shows = Play.Shows(player);
+		Play.InOrder(shows[0], "CardDecks_occupy(Clone)", "lbCity label=\"Chenliu\"", "objOccupyOnlyZone\n      lbMoneyOnlyZone label=\"7P\"\n      btnOccupy\n      btnPass");
+		Assert.Contains("recv CG_OCCUPY_ONLY_ZONE_REQ (1176)", server);
+		Assert.DoesNotContain("CardDecks_occupy", shows[1]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("goldLabel label=\"193P\"", shows[1]);
+	}
+
 	internal const string ToRound2 = ToFirstTurn + Roll + "\nwait 4\nclick handCard1\nwait 9";
 
 	[Fact]
@@ -98,6 +110,7 @@ public class GameTests
 		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 6\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("descLabel label=\"Fight for this zone?\"", shows[0]);
+		Assert.Contains("[AudioSource] Channel (audioClip) plays audioClip", player);
 		Assert.Contains("recv CG_BUY_ZONEBATTLE_REQ (1150), 7 bytes: 01", server);
 		Assert.Contains("recv CG_START_BATTLE_REQ (1122), 14 bytes: 0B-00-00-00-04-00-00-00", server);
 		Assert.Contains("goBattle", shows[1]);

@@ -122,10 +122,14 @@ public class LoginServerTests
 	public void A7_ANewAccountChoosesALordAndANicknameAndStartsItsFirstMatch()
 	{
 		var (player, server) = Play.Run("new_account.txt",
-			"wait 6\nclick btnStart\nwait 2\nclick btnOh\nwait 0.5\nshow\nclick btnSelectLord\nwait 0.3\n" +
+			"wait 6\nclick btnStart\nwaitfor cuts\nshow\nwaitfor btnOh\nclick btnOh\nwait 0.5\nshow\nclick btnSelectLord\nwait 0.3\n" +
 			"type inputName A.\nclick btnNickOk\nwait 0.2\nshow\nclick btnNickBack\n" +
 			"type inputName 가나다라마바사아\nclick btnNickOk\nwait 0.2\nshow\nclick btnNickBack\n" +
 			"type inputName NewGuest\nclick btnNickOk\nwait 1", Play.ReturningPhone);
+		// the opening plays its cuts, then the lord choice shows
+		string opening = Play.Shows(player).First();
+		Assert.Contains("HUD\n  opening(Clone)\n    cuts", opening);
+		Assert.DoesNotContain("lordSelectController", opening);
 		Play.InOrder(player, "lordSelectController\n    btnWei\n    btnChoc\n    btnOh",
 			"lbName label=\"Sun Quan\"", "lbStory label=\"The lord of Wu holds the great river and its fleets.\"",
 			"errTitle text=\"Nickname too short\"", "errTitle text=\"Nickname too long\"",

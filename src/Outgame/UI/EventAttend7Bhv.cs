@@ -1,4 +1,3 @@
-// 7-day attendance page (bundle "event"/"event_attend7"): the rewards of attend7_table with the days attended stamped.
 using UnityEngine;
 
 public class EventAttend7Bhv : MonoBehaviour, ILobbyModal
@@ -89,11 +88,6 @@ public class EventAttend7Bhv : MonoBehaviour, ILobbyModal
 	}
 
 	void OnClick()
-	{
-		GameObject.Destroy(gameObject);
-	}
-
-	public void OnClosePressed()
 	{
 		GameObject.Destroy(gameObject);
 	}

@@ -1,4 +1,3 @@
-// Attendance event page (bundle "event"/"event_attend"): stamps the days attended; may open the 7-day page when closed.
 using UnityEngine;
 
 public class EventAttendBhv : MonoBehaviour, ILobbyModal
@@ -80,11 +79,6 @@ public class EventAttendBhv : MonoBehaviour, ILobbyModal
 	}
 
 	void OnClick()
-	{
-		Close();
-	}
-
-	public void OnClosePressed()
 	{
 		Close();
 	}

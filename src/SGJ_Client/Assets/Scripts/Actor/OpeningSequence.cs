@@ -1,4 +1,3 @@
-// The new player's opening (bundle "opening"): plays its cuts in turn, or is skipped, then shows the lord choice.
 using System.Collections;
 using UnityEngine;
 
@@ -8,7 +7,6 @@ public class OpeningSequence : MonoBehaviour
     public float cutTime = 3f;
 
     private long characterIdx;
-    private bool finished;
 
     public void SetCharIdx(long nCharacterIdx)
     {
@@ -35,20 +33,8 @@ public class OpeningSequence : MonoBehaviour
         Finish();
     }
 
-    public void OnSkipPressed()
-    {
-        Finish();
-    }
-
     void Finish()
     {
-        if (finished)
-        {
-            return;
-        }
-
-        finished = true;
-
         if (LoginStage.Instance != null)
         {
             LoginStage.Instance.ShowSelectLord(characterIdx);

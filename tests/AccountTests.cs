@@ -234,12 +234,13 @@ public class AccountTests
 	[Fact]
 	public void G2_MusicFollowsTheScenesAndEffectsPlayAtTheEffectsVolume()
 	{
-		var (player, _) = Play.Run("b26_weekly_dungeon.txt",
-			Play.ToLobby + "\nwait 0.5\nclick btnWeeklyDungeon\nwait 1\nclick btnWeeklyStart\nwait 3", Play.ReturningPhone + "FX Volume\tf\t0.4\n");
+		var (player, _) = Play.Run("e1_board.txt", GameTests.ToGame + "\nclick card1\nwait 2", Play.ReturningPhone + "FX Volume\tf\t0.4\n");
 		Play.InOrder(player, "scene 1 \"title\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_title (loop)",
 			"scene 2 \"main_lobby\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_lobby (loop)",
-			"[AudioSource] Channel (pageDown) plays pageDown at volume 0.4",
-			"scene 3 \"game_stage\" loaded", "/voice served from Resources");
+			"[AudioSource] Channel (vsBtn) plays vsBtn at volume 0.4",
+			"scene 3 \"game_stage\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_redwall (loop)", "[AudioSource] Channel (receiveCards) plays receiveCards at volume 0.4",
+			// GC_START_GAME_NOTI: the voice of the start, then of the player's place in the order
+			"[AudioSource] currentVoice plays gameStart once at volume 0.4", "[AudioSource] currentVoice plays sequence once at volume 0.4");
 	}
 
 	// ---- the rules these jobs rest on

@@ -119,7 +119,7 @@ public class AccountTests
 	public void B23_ARoyalSealBoxNeedsEnoughSealsAndShowsWhatCameOut()
 	{
 		var (player, server) = Play.Run("b23_royal_seal.txt",
-			Play.ToLobby + "\nclick btnRoyalSeal\nwait 0.5\nshow\nclick btnBox3\nclick btnBox2\nwait 0.5\nshow\nclick btnResultClose\nshow", Play.ReturningPhone);
+			Play.ToLobby + "\nclick btnRoyalSeal\nwait 0.5\nshow\nclick btnBox3\nclick btnBox2\nwait 0.5\nshow\nclick btnResultClose\nshow\nclick btnRoyalSealHelp\nshow", Play.ReturningPhone);
 		Assert.Contains("currentRSLabel label=\"X2\"\n    btnRoyalSealBack\n    rsItemView\n      btnBox1\n      btnBox2\n      btnBox3\n        impossibles\n      btnBox4\n        impossibles", player);
 		// box 3 needs 3 seals: refused; box 2 is asked for by its index
 		Assert.Single(Regex.Matches(server, "recv CG_PurchaseBoxGachaponReq"));
@@ -127,6 +127,8 @@ public class AccountTests
 		string result = After(player, "rsResultView\n");
 		Assert.StartsWith("      sprBox sprite=box_silver\n      objResult\n        lbResult label=\"3,000 coins\"", result);
 		Assert.Contains("    rsItemView\n      btnBox1", After(result, "royalSealController\n"));
+		// the help: each box's coins, gold, peaches and cards
+		Assert.Contains("popupHelp\n      items label=\"100~300\n0\n1~2\n", Play.Shows(player)[3]);
 	}
 
 	[Fact]

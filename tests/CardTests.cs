@@ -25,7 +25,8 @@ public class CardTests
 	public void C1_TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
 	{
 		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nclick saveBtn\nwait 0.5\nshow" +
-			"\nkey Escape\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1");
+			"\nkey Escape\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1" +
+			"\nclick btnChangeGeneral\nclick sortGradeBtn\nclick btnGradeSort\nkey Escape\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow");
 		string[] shows = Play.Shows(player);
 		// 20 generals of cost 1, less the lord's 10, against Lv 3's max cost
 		Assert.Contains("costLabel label=\"[FFDB71]10[-]/14\"", shows[0]);
@@ -44,6 +45,9 @@ public class CardTests
 		Assert.Equal(20, uids.Length);
 		Assert.Contains(122L, uids);
 		Assert.Equal(19, uids.Intersect(Enumerable.Range(101, 20).Select(i => (long)i)).Count());
+		// sorted by grade, closed and opened again
+		Assert.Contains("cardListView\n      cardCount", shows[4]);
+		Assert.DoesNotContain("NullReferenceException", player);
 	}
 
 	[Fact]

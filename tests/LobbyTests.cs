@@ -7,10 +7,11 @@ public class LobbyTests
 	[Fact]
 	public void B1_TheLobbyShowsTheAccountRefillsADuePeachAndTheBackKeyClosesThenAsksToQuit()
 	{
-		var (player, server) = Play.Run("b1_lobby.txt", Play.ToLobby + "\nwait 1\nshow\nwait 5\nshow\nclick btnMail\nwait 0.3\nkey Escape\nwait 0.3\nshow"
-			+ "\nkey Escape\nwait 0.3\nshow\nclick btnQuit\nwait 0.5", Play.ReturningPhone);
+		var (player, server) = Play.Run("b1_lobby.txt", Play.ToLobby + "\nwait 1\nshow\nwait 5\nshow\nclick btnLavaDice\nwait 0.3\nshow"
+			+ "\nclick btnGoldPlus\nwait 1\nshow\nclick btnShopBack\nwait 1\nclick btnPeachPlus\nwait 1\nshow\nclick btnShopBack\nwait 1"
+			+ "\nclick btnMail\nwait 0.3\nkey Escape\nwait 0.3\nshow\nkey Escape\nwait 0.3\nshow\nclick btnQuit\nwait 0.5", Play.ReturningPhone);
 		var shows = Play.Shows(player);
-		Assert.Equal(4, shows.Length);
+		Assert.Equal(7, shows.Length);
 		foreach (var part in new[] { "lbNickName label=\"Guest1001\"", "lbLordName label=\"Cao Cao\"", "lbLevel label=\"Lv 3\"",
 			"lbCurrentLeague label=\"Lord League\"", "lbCurrentWin label=\"4 wins\"", "lbCurrentWinRate label=\"57%\"",
 			"moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "mailCount label=\"2\"" })
@@ -20,9 +21,13 @@ public class LobbyTests
 		Assert.Contains("recv CG_REFILL_TICKET_REQ", server);
 		Assert.Equal(4, Play.Count(shows[1], "peaches sprite=icon_peach"));
 		Assert.Matches("remainPeach label=\"29:[45][0-9]\"", shows[1]);
-		Assert.DoesNotContain("mailController", shows[2]);
-		Assert.DoesNotContain("quitPopup", shows[2]);
-		Assert.Contains("quitPopup\n    lbQuit label=\"Quit the game?\"", shows[3]);
+		// the lava dice's popup; the top bar's plus buttons open the shop at the gold, then the peach tab
+		Assert.Contains("btnLavaDice\n      lavaDiceDesc label=\"NEW\"\n    lavaDicePopup", shows[2]);
+		Assert.Contains("titleLabel label=\"1000 Coins\"", shows[3]);
+		Play.InOrder(shows[4], "tabPeach\n      tabs toggle=True", "titleLabel label=\"5 Peaches\"");
+		Assert.DoesNotContain("mailController", shows[5]);
+		Assert.DoesNotContain("quitPopup", shows[5]);
+		Assert.Contains("quitPopup\n    lbQuit label=\"Quit the game?\"", shows[6]);
 		Assert.Contains("the game called Application.Quit", player);
 	}
 
@@ -78,6 +83,8 @@ public class LobbyTests
 		Assert.Contains("recv CG_GET_MISSION_REWARD_REQ (1552), 10 bytes: C7-00-00-00", server);
 		Assert.Contains("objCompleteSpr", shows[2]);
 		Assert.Contains("descLabel label=\"Win 10 games\"\n          countLabel label=\"( 4 / 10 )\"", shows[3]);
+		// the hidden team and event tabs keep their labels
+		Assert.DoesNotContain("NullReferenceException", player);
 	}
 
 	[Fact]

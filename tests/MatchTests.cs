@@ -70,6 +70,8 @@ public class MatchTests : MatchPlay
 			"count sprite=result_no");
 		Assert.Contains("UnityPlayer: scene 3 \"game_stage\" loaded", player);
 		Assert.Contains("\nGameStage\n", shows[1]);
+		// the team coins, hidden in a 2-player room, still take their owners (D7)
+		Assert.DoesNotContain("NullReferenceException", player);
 		Play.InOrder(server, "recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-02-00-66-00", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES (1188)");
 	}
 
@@ -93,7 +95,7 @@ public class MatchTests : MatchPlay
 	public void D2_NoTicketCancelAndNoPlayerEndTheWait()
 	{
 		var (player, server) = Play.Run("d2_match_errors.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow\nclick btnOk" +
-			"\nclick btnGameStart\nwait 0.5\nshow\nclick cancelBtn\nwait 0.5\nshow\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
+			"\nclick btnGameStart\nwait 0.5\nshow\nclick btnStartWithAI\nclick cancelBtn\nwait 0.5\nshow\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("lbMsg label=\"You have no peach left to play a match.\"", shows[0]);
 		Assert.DoesNotContain("singleMatch", shows[0]);
@@ -102,7 +104,8 @@ public class MatchTests : MatchPlay
 		Assert.DoesNotContain("singleMatch", shows[2]);
 		Assert.Contains("objStartDock", shows[2]);
 		Assert.Contains("lbMsg label=\"No players were found. Please try again.\"", shows[3]);
-		Play.InOrder(server, "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19002", "recv CG_JOIN_GAME_REQ", "recv CG_LEAVE_GAMEROOM_REQ (1174)",
+		// the host's tap on "start with AI" asks at once, before the wait
+		Play.InOrder(server, "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19002", "recv CG_JOIN_GAME_REQ", "(1173), 7 bytes: 01", "recv CG_LEAVE_GAMEROOM_REQ (1174)",
 			"recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-01-04-00-84-00", "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19003");
 	}
 
@@ -247,10 +250,10 @@ public class MatchFriendTests : MatchPlay
 		var (player, server) = Play.Run("d7_team_coin.txt", ToStartDock + "\nclick btnGameStart\nwait 0.5\nshow\nclick coin12/teamCoin\nwait 0.3\nshow" +
 			"\nclick coin12/teamCoin\nwait 0.3\nshow\nclick coin12/teamCoin\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
-		Play.InOrder(shows[0], "coin12\n      teamCoin\n        coin12Owner label=\"\"", "coin15\n      teamCoin\n        coin15Owner label=\"\"");
-		Assert.Contains("coin12Owner label=\"Guest1001\"", shows[1]);
+		Play.InOrder(shows[0], "coin12\n      teamCoin label=\"\"", "coin15\n      teamCoin label=\"\"");
+		Assert.Contains("coin12\n      teamCoin label=\"Guest1001\"", shows[1]);
 		// taken back out, while the partner put the gold coin in
-		Play.InOrder(shows[2], "coin12Owner label=\"\"", "coin15Owner label=\"Friend2002\"");
+		Play.InOrder(shows[2], "coin12\n      teamCoin label=\"\"", "coin15\n      teamCoin label=\"Friend2002\"");
 		Assert.Contains("lbMsg label=\"Friend2002 has already used a team coin.\"", shows[3]);
 		Play.InOrder(server, "(1044), 10 bytes: 84-1D-2C-04", "(1044), 10 bytes: 00-00-00-00");
 		Assert.Equal(2, Play.Count(server, "recv CG_USE_TEAMCOIN"));

@@ -12,13 +12,16 @@ public class ShopTests
 	[Fact]
 	public void B6_TheShopShowsItsTabsFromTheTableWithTheStorePrices()
 	{
-		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick tabCash/tabs\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick cardpackLineup\nclick tabCash/tabs\nshow\nclick terms", Play.ReturningPhone);
 		Play.InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
 			"titleLabel label=\"10-Card Pack\"", "titleLabel label=\"Daily Free Pack\"", "priceLabel label=\"Free\"",
 			"titleLabel label=\"100 Gold\"", "priceLabel label=\"KRW 1,100\"", "priceLabel label=\"KRW 5,500\"");
 		Assert.Contains("event_buy(Clone)", player);
 		Assert.Contains("msg text=\"Guest data is lost if the game is deleted, or the device is changed.\"", player);
 		Assert.Contains("recv CG_IAPNewProductsReq", server);
+		// one tab on at a time; the card packs' line-up, then the terms of the cash tab
+		Assert.Contains("tabGacha\n      tabs toggle=False", Play.Shows(player)[1]);
+		Play.InOrder(player, "[UniWebView] Load https://game.example:443/notice/n9.html", "[UniWebView] Load http://www.studio.example/project8/astc");
 	}
 
 	[Fact]

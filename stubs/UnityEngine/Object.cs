@@ -119,12 +119,13 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
+		// as in Unity, the object itself is always searched; its children only when active, unless includeInactive
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy) yield break;
 			yield return this;
 			foreach (var child in tr.children.ToArray())
-				foreach (var g in child.gameObject.SelfAndDescendants(includeInactive)) yield return g;
+				if (includeInactive || child.gameObject.activeInHierarchy)
+					foreach (var g in child.gameObject.SelfAndDescendants(includeInactive)) yield return g;
 		}
 		Component GetComponentInChildren(Type type, bool includeInactive) => SelfAndDescendants(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);

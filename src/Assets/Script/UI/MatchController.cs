@@ -851,8 +851,8 @@ public class MatchController : MonoBehaviour, ILobbyControl {
 
         for (int i = 0; i < teamCoin.Length; i++)
         {
-            UILabel charName = teamCoin[i].GetComponentInChildren<UILabel>(true);
-            UITexture coin = teamCoin[i].GetComponentInChildren<UITexture>(true);
+            UILabel charName = teamCoin[i].GetComponentInChildren<UILabel>();
+            UITexture coin = teamCoin[i].GetComponentInChildren<UITexture>();
             if (itemId == 0)
             {
                 charName.text = string.Empty;

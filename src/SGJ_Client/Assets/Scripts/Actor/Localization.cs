@@ -24,6 +24,15 @@ public static class Localization
         set { mLanguage = value; }
     }
 
+    public static string[] knownLanguages
+    {
+        get
+        {
+            LoadGeneral();
+            return new List<string>(mGeneral.Keys).ToArray();
+        }
+    }
+
     public static List<string> Countries
     {
         get

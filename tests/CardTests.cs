@@ -149,35 +149,40 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C6_AGeneralAndALordGradeUpToTheNextGrade()
+	public void C6_AGeneralWithAGradeUpCardAndALordGradeUpToTheNextGrade()
 	{
-		var (player, server) = Run("c6_gradeup.txt", Upgrade + "\nclick upgradeTabs/toggle[2]\nwait 0.5\nclick genGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick genGradeUpView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
+		var (player, server) = Run("c6_gradeup.txt", Upgrade + "\nclick upgradeTabs/toggle[2]\nwait 0.5\nclick genGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick genGradeUpView/sourceCardSlot\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genGradeUpView/applyBtn\nwait 5\nshow\nclick subTabs[1]\nwait 0.3\nclick lordGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick lordGradeUpView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick lordGradeUpView/applyBtn\nwait 5\nshow");
 		string[] shows = Play.Shows(player);
-		Assert.Matches("targetCardSlot(\n .*)*?lbNames label=\"Marshal Guan\"(\n .*)*?sourceCardSlot(\n .*)*?lbNames label=\"Marshal Guan\"(\n .*)*?resultCardSlot(\n .*)*?lbNames label=\"Grand Marshal Guan\"", shows[0]);
-		Assert.Contains("price label=\"4,000\"", shows[0]);
+		// the sources: the S grade-up card (item 180) and the same general 151
+		Assert.Matches("row\n +specialCard\n +lbNames label=\"S Grade-up Card\"\n +sprFrame sprite=upgrade_s_frame\n +row\\(Clone\\)\n +genThumb\n +nameLabel label=\"Marshal Guan\"", shows[0]);
+		Assert.Matches("targetCardSlot(\n .*)*?lbNames label=\"Marshal Guan\"(\n .*)*?sourceCardSlot(\n .*)*?lbNames label=\"S Grade-up Card\"(\n .*)*?resultCardSlot(\n .*)*?lbNames label=\"Grand Marshal Guan\"", shows[1]);
+		Assert.Contains("price label=\"4,000\"", shows[1]);
 		byte[] gen = Received(server, "CG_GenCardGradeUpReq").Single();
-		Assert.Equal(new[] { 150L, 151L }, new[] { BitConverter.ToInt64(gen, 0), BitConverter.ToInt64(gen, 8) });
-		Assert.Contains("lbNames label=\"Grand Marshal Guan\"", shows[1]);
-		Assert.Contains("lbNames label=\"High Lord\"", shows[2]);
-		Assert.Contains("price label=\"1,000\"", shows[2]);
+		Assert.Equal(new[] { 150L, 180L }, new[] { BitConverter.ToInt64(gen, 0), BitConverter.ToInt64(gen, 8) });
+		Assert.Contains("lbNames label=\"Grand Marshal Guan\"", shows[2]);
+		Assert.Contains("lbNames label=\"High Lord\"", shows[3]);
+		Assert.Contains("price label=\"1,000\"", shows[3]);
 		byte[] lord = Received(server, "CG_LordCardGradeupReq").Single();
 		Assert.Equal(new[] { 4L, 5L }, new[] { BitConverter.ToInt64(lord, 0), BitConverter.ToInt64(lord, 8) });
-		Assert.Matches("resultCardSlot(\n .*)*?lbNames label=\"High Lord\"", shows[3]);
+		Assert.Matches("resultCardSlot(\n .*)*?lbNames label=\"High Lord\"", shows[4]);
 	}
 
 	[Fact]
-	public void C7_TwoMaxLevelGeneralsOfAGradeMakeANewCard()
+	public void C7_TwoMaxLevelGeneralsOfAGradeMakeANewCard_AndACompositeCardStandsForTheSecond()
 	{
 		var (player, server) = Run("c7_composite.txt", Upgrade + "\nclick upgradeTabs/toggle[1]\nwait 0.5\nclick genCompositeView/targetCardSlot\nwait 0.3\nshow\nclick row[1]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
-			"\nclick genCompositeView/applyBtn\nwait 6\nshow");
+			"\nclick genCompositeView/applyBtn\nwait 6\nshow\nclick genCompositeView/targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow");
 		string[] shows = Play.Shows(player);
-		// the max-level generals below SSS: the S and the two Bs
-		Assert.Matches("nameLabel label=\"Marshal Guan\"(\n .*)*?nameLabel label=\"Captain Zhao\"(\n .*)*?nameLabel label=\"Captain Zhao\"", shows[0]);
+		// the max-level generals below SSS: the S, the two Bs and a C
+		Assert.Matches("nameLabel label=\"Marshal Guan\"(\n .*)*?nameLabel label=\"Captain Zhao\"(\n .*)*?nameLabel label=\"Captain Zhao\"(\n .*)*?nameLabel label=\"Soldier 6\"", shows[0]);
 		Assert.Contains("price label=\"1,000\"", shows[1]);
 		byte[] req = Received(server, "CG_GenCardCompositeReq").Single();
-		Assert.Equal(new[] { 132L, 131L }, new[] { BitConverter.ToInt64(req, 0), BitConverter.ToInt64(req, 8) });
+		Assert.Equal(new[] { 131L, 132L }, new[] { BitConverter.ToInt64(req, 0), BitConverter.ToInt64(req, 8) });
 		Assert.Matches("resultCardSlot(\n .*)*?lbNames label=\"General Ma\"", shows[2]);
+		// the C general with the C composite card (item 181)
+		Assert.Matches("sourceCardSlot(\n .*)*?SpecialCard\\(Clone\\)\n +lbNames label=\"C Composite Card\"\n +sprFrame sprite=compose_c_frame", shows[3]);
+		Assert.Contains("price label=\"500\"", shows[3]);
 	}
 
 	[Fact]

@@ -48,17 +48,34 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void B9_ANewCardPackOpensByDragAndShowsItsCardsByGradeThenTheNextPack_AndOneMoreBuysItAgain()
+	public void B9_CardPacksOpenByDragAndShowTheirCardsByGradeAndLevel_OneMoreBuysAgain_AResultIsShared_ASelectPackOpensAsTheChosenNation()
 	{
 		var (player, server) = Play.Run("b9_cardpack.txt",
-			ToShop + "\nclick shopItem\nclick btnBuy\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nshow\nclick oneMoreTimeBtn\nwait 0.5\ndrag box 0 30\nwait 2.5\nshow\nclick nextBtn\nwait 2.5\nshow\nclick closeBtn\nwait 0.5\nshow",
+			ToShop + "\nclick shopItem\nclick btnBuy\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nshow\nclick oneMoreTimeBtn\nwait 0.5\ndrag box 0 30\nwait 2.5\nshow\nclick nextBtn\nwait 2.5\nshow" +
+			"\nclick goShareButton\nclick closeBtn\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nclick closeBtn\nclick shopItem[4]\nclick btnBuy\nwaitfor btnWei\nclick btnWei\nshow\ndrag box 0 30\nwait 1\nshow\nclick closeBtn\nwait 0.5\nshow",
 			Play.ReturningPhone);
-		Play.InOrder(player, "descLabel label=\"Card Pack\"",
-			"lbNames label=\"General Ma\"\n            sprFrame sprite=lv_a_frame", "gradeAEff", "oneMoreTimePrice label=\"900\"",
-			"lbNames label=\"Soldier 1\"\n            sprFrame sprite=lv_c_frame", "lbNames label=\"Captain Li\"\n            sprFrame sprite=lv_b_frame", "nextBtn",
-			"lbNames label=\"Soldier 4\"", "lbNames label=\"Soldier 7\"", "closeBtn", "descLabel label=\"Card Pack\"");
+		Play.InOrder(player, "descLabel label=\"Card Pack\"", "lbNames label=\"General Ma\"\n            sprFrame sprite=lv_a_frame", "gradeAEff", "oneMoreTimePrice label=\"900\"",
+			"lbNames label=\"Soldier 1\"\n            sprFrame sprite=lv_c_frame", "lbNames label=\"Captain Li\"\n            objLevels\n            sprFrame sprite=lv_b_frame",
+			"lbNames label=\"Marshal Guan\"\n            sprFrame sprite=lv_s_frame", "nextBtn", "lbNames label=\"Soldier 4\"", "lbNames label=\"Soldier 7\"", "closeBtn", "goShareButton",
+			"[Activity] ShareTextWithImage Look at the cards I opened in Roll Dice!", "descLabel label=\"Card Pack\"",
+			"descLabel label=\"Wei Card Pack\"", "btnWei\n          sprSelectTabs sprite=tab_select", "lbNames label=\"Captain Li\"");
+		Assert.DoesNotContain("gachaPopup", Play.Shows(player).Last());
 		Play.InOrder(server, "recv CG_PURCHASE_SHOP_ITEM_REQ", "recv CG_OpenCardPackReq (1474), 14 bytes: F5-01", "recv CG_PURCHASE_SHOP_ITEM_REQ (1624), 10 bytes: E9-03",
-			"recv CG_OpenCardPackReq (1474), 14 bytes: F6-01");
+			"recv CG_OpenCardPackReq (1474), 14 bytes: F6-01", "recv CG_PURCHASE_SHOP_ITEM_REQ (1624), 10 bytes: ED-03",
+			// pack 504 as Wei's pack 30000312
+			"recv CG_OpenSelectCardPackReq (1541), 18 bytes: F8-01-00-00-00-00-00-00-B8-C4-C9-01");
+	}
+
+	[Fact]
+	public void B9_TheTutorialPackHasNoCloseButtonAndPutsItsCardIntoTheDeck()
+	{
+		var (player, server) = Play.Run("b9_tutorial_pack.txt", Play.ToLobby + "\nwaitfor box\ndrag box 0 30\nwait 1\nshow\nclick objUseDeckApply\nwait 0.5\nshow", Play.ReturningPhone);
+		string[] shows = Play.Shows(player);
+		Assert.Matches("lbNames label=\"General Ma\"(\n .*)*?objUseDeckApply", shows[0]);
+		Assert.DoesNotContain("closeBtn", shows[0]);
+		Assert.DoesNotContain("gachaPopup", shows[1]);
+		// deck 1: its first two generals 101 and 102, then the pack's 701 in place of 103
+		Play.Received(server, 1410, "01-00-03-00-00-00-65-00-00-00-00-00-00-00-66-00-00-00-00-00-00-00-BD-02-00-00-00-00-00-00");
 	}
 
 	[Fact]
@@ -101,7 +118,7 @@ public class ShopTests
 	public void TheShopTableReadsEveryColumnAndSplitsTheTabsByProductType()
 	{
 		LoadShopTable();
-		Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, Indexes(ShopItemTable.GetCardPacks()));
+		Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005 }, Indexes(ShopItemTable.GetCardPacks()));
 		Assert.Equal(new[] { 1101, 1102 }, Indexes(ShopItemTable.GetCoinItems()));
 		Assert.Equal(new[] { 1201 }, Indexes(ShopItemTable.GetPeachItems()));
 		Assert.Equal(new[] { 1301, 1302, 1303 }, Indexes(ShopItemTable.GetCashItems(ShopItemInfo.Event_FirstPurchase)));

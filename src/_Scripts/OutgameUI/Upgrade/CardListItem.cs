@@ -1,4 +1,3 @@
-// A card row of the card lists (upgrade, training, deck): shows a general, lord or equipment thumbnail.
 using UnityEngine;
 
 public class CardListItem : cUIScrollListBase
@@ -6,6 +5,7 @@ public class CardListItem : cUIScrollListBase
 	public CardThumbnail genThumb;
 	public LordThumbnail lordThumb;
 	public SocketThumbnail socketThumb;
+	public SpecialCard specialCard;
 	public UITweener twGenSelected;
 	public bool userExperience = false;
 
@@ -18,10 +18,12 @@ public class CardListItem : cUIScrollListBase
 		bool isGen = ItemInfo.IsGenCardItem(item.nItemId);
 		bool isLord = ItemInfo.IsLordCardItem(item.nItemId);
 		bool isSocket = ItemInfo.IsSocketItem(item.nItemId);
+		bool isSpecial = ItemInfo.IsGenSpecialCardItem(item.nItemId);
 
 		NGUITools.SetActive(genThumb.gameObject, isGen);
 		NGUITools.SetActive(lordThumb.gameObject, isLord);
 		NGUITools.SetActive(socketThumb.gameObject, isSocket);
+		NGUITools.SetActive(specialCard.gameObject, isSpecial);
 
 		if (isGen)
 		{
@@ -34,6 +36,11 @@ public class CardListItem : cUIScrollListBase
 		else if (isSocket)
 		{
 			socketThumb.SetInventoryItem(item);
+		}
+		else if (isSpecial)
+		{
+			specialCard.item = item;
+			specialCard.Reload();
 		}
 	}
 

@@ -63,7 +63,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void E21_ANewCharactersFirstMatchIsTheTutorialWhoseMessagesHighlightAndResume()
 	{
-		var (player, server) = Play.Run("e21_tutorial.txt", "wait 6\nclick btnStart\nwait 2\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
+		var (player, server) = Play.Run("e21_tutorial.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
 			+ "\nclick btnNickOk\nwait 9\nshow\nclick NewTutorialMsg(Clone)\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-01-00-85-03", server);
@@ -79,7 +79,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void E21_APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
 	{
-		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwait 2\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
+		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
 			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("tutorialLabel label=\"My lord, welcome to the land! First, pick a general: the stronger one moves first.\"\n      objSelective\n    objExitButton\n    objExitPopup\n      btnExitYes", shows[0]);

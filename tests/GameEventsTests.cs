@@ -77,11 +77,14 @@ public class GameEventsLobbyTests
 	public void E21_APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
 	{
 		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwait 2\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
-			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nshow", Play.ReturningPhone);
+			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("tutorialLabel label=\"My lord, welcome to the land! First, pick a general: the stronger one moves first.\"\n      objSelective\n    objExitButton\n    objExitPopup\n      btnExitYes", shows[0]);
 		Play.InOrder(server, "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI", "recv CG_GetRankingReq");
+		// the lobby of the lord he chose (23000100 at level 1) asks for his mail (CG_GetMailsReq)
+		Play.Received(server, 1412);
 		Assert.Contains("lbNickName label=\"NewGuest\"", shows[1]);
+		Assert.Contains("lbLordName label=\"Sun Quan\"", shows[1]);
 		Assert.DoesNotContain("NewTutorialMsg", shows[1]);
 	}
 

@@ -87,7 +87,7 @@ public class AccountTests
 	public void B22_LobbyChatShowsTheTickerSendsChecksMovesChannelFiltersByCountryAndFollowsLinks()
 	{
 		var (player, server) = Play.Run("b22_chat.txt", Play.ToLobby +
-			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
+			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\nclick item index:0/lbName\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
 			"\nclick countryToggle\nwait 0.3\nshow\nclick item index:1/lbMsg[0]\nclick btnMoveChannel\ntype inputMoveChannel 1000\nshow\ntype inputMoveChannel 77\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		// the ticker has the last message of the player's country, whose revenge link asks to confirm a revenge match
@@ -98,6 +98,8 @@ public class AccountTests
 		Assert.Contains("lbChnlNo label=\"12\"", window);
 		Assert.Contains("countryToggle toggle=True", window);
 		Assert.DoesNotContain("watch my game", window.Substring(0, window.IndexOf("UxManager")));
+		// Lee's name is a link to his deck (CG_GetFriendsCardReq, his charIdx 2003)
+		Play.Received(server, 1464, "D3-07-00-00-00-00-00-00");
 		// sent: only the first; the forbidden word and the over-28 message are refused in the chat as notices
 		Assert.Single(Regex.Matches(server, "recv CG_SendChatChannelNoti"));
 		Assert.Contains(Play.Hex("good game"), server);

@@ -11,14 +11,14 @@ public static class EN
 
     public enum EventType
     {
-        AttendReward = 1,
-        Attendance7 = 2,
-        Purchased = 11
+        AttendReward = CharacterEventState.EVENT_ATTEND,
+        Attendance7 = CharacterEventState.AttendReward_2,
+        Purchased = CharacterEventState.PurchaseCnt
     }
 
     public enum DailyStateType
     {
-        Attend = 1
+        Attend = CharacterDailyState.AttendReward_1
     }
 
     public enum FiverocksPlatformType

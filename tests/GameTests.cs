@@ -270,7 +270,8 @@ public class GameSpellTests
 	[Fact]
 	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
 	{
-		var (player, server) = Play.Run("e8_spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("e8_spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow"
+			+ "\ntap zone11\npress ZoneInfoSelector\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[1]);
@@ -279,6 +280,8 @@ public class GameSpellTests
 		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 36-01-00-00-02-00-00-00-0B-00-00-00-FF-FF-FF-FF-E7-03-00-00", server);
 		Assert.Contains("eff_plague_buff(Clone)", shows[2]);
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[2]);
+		// under the plague the zone's toll is half its 3万
+		Play.InOrder(shows[3], "lbZoneName label=\"Chengdu\"", "lbPriceValue label=\"1万5千\"", "lbBuff label=\"[DA4040]buffdesc_1 50%[-]\"");
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A buff the server put on a zone: shown with its effect from the buff table while it lasts.
 public class ZoneAddBuff
 {
 	public const int RANDOM_BUFF_OWNER = 300;
@@ -49,6 +48,8 @@ public class ZoneAddBuff
 			return;
 		}
 
+		SetTollRate( true );
+
 		if ( nOwner == RANDOM_BUFF_OWNER )
 		{
 			mZoneInfo.AddRandomBuff( info.buffeffect, enZoneHitSound.SoundRandomEff );
@@ -80,6 +81,8 @@ public class ZoneAddBuff
 			return;
 		}
 
+		SetTollRate( false );
+
 		if ( nOwner == RANDOM_BUFF_OWNER )
 		{
 			mZoneInfo.mTile.Remove2DBuffEffect();
@@ -91,6 +94,27 @@ public class ZoneAddBuff
 		{
 			mZoneInfo.Add3DEffectInstantly( info.endeffect, EffectPos );
 		}
+	}
+
+	// the zone's toll rate (percent) is the product of its toll buffs' rates, this one while applied
+	void SetTollRate( bool applied )
+	{
+		if ( type != enBuffType.CharIncRateToll )
+		{
+			return;
+		}
+
+		int rate = applied ? nValue : 100;
+		foreach ( ZoneAddBuff buff in mZoneInfo.GetBuffs() )
+		{
+			if ( buff != this && buff.type == enBuffType.CharIncRateToll )
+			{
+				rate = rate * buff.nValue / 100;
+			}
+		}
+
+		mZoneInfo.mTollRate = rate;
+		mZoneInfo.UpdatePrice();
 	}
 
 	public BuffStr GetDesc()

@@ -282,8 +282,9 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
-	public void F1_TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
+	public async Task F1_TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
 	{
+		var lost = Task.Run(() => Play.Run("f1_lost.txt", SecondRoll + "\nwaitfor result_window(Clone)\nwait 0.5\nshow", Play.ReturningPhone));
 		var (player, server) = Play.Run("f1_result.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nshow\nclick box2\nwait 1\nshow"
 			+ "\nclick btnClose\nwait 3\nshow\nclick rankitem(Clone)/btnFriendInfo\nwait 0.3\nshow\nclick addFriendBtn\nwait 0.3\nclick btnLobby\nwait 2", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -296,6 +297,9 @@ public class GameEventsEndTests
 		Play.InOrder(shows[3], "frienddeck_popup(Clone)", "userName label=\"Rival\"", "sprFlag sprite=KR");
 		Play.InOrder(server, "send GC_END_GAME_NOTI", "recv CG_AddGameFriendsReq (1454), 13 bytes: 05-00-" + Play.Hex("Rival"), "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI");
 		Play.InOrder(player, "scene 3 \"game_stage\" loaded", "scene 2 \"main_lobby\" loaded");
+		// the loser's result (Rival, of another team, won) shows the loss
+		(player, _) = await lost;
+		Assert.Contains("resultLose sprite=result_lose\n    resultWin\n", Shows(player)[0]);
 	}
 
 	[Fact]

@@ -204,7 +204,7 @@ public class AccountTests
 		string lords = After(player, "  collectionController\n");
 		// the lords of grade A: only the guest's own (Cao Cao, 22000100) is marked owned
 		Play.InOrder(lords, "sprTitle sprite=title_lord", "btnA\n      lbGrade label=\"\"\n      sprGrades sprite=btn_lord_current",
-			"lbNames label=\"Liu Bei\"", "sprCreature sprite=22000100", "lbNames label=\"Cao Cao\"\n              lbOptions label=\"\"\n          objHasLord\n        lordRow(Clone)",
+			"lbNames label=\"Liu Bei\"", "sprCreature sprite=22000100", "lbNames label=\"Cao Cao\"\n              lbOptions label=\"Deck cost +10\"\n          objHasLord\n        lordRow(Clone)",
 			"lbNames label=\"Lord of Wu\"", "lbNames label=\"Sun Quan\"");
 		Assert.Single(Regex.Matches(lords.Substring(0, lords.IndexOf("objControllers")), "objHasLord"));
 		Assert.Contains("lordPopup\n      objLordDock\n        LordCard(Clone)", After(lords, "  collectionController\n"));

@@ -281,7 +281,7 @@ public class GameSpellTests
 		Assert.Contains("eff_plague_buff(Clone)", shows[2]);
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[2]);
 		// under the plague the zone's toll is half its 3万
-		Play.InOrder(shows[3], "lbZoneName label=\"Chengdu\"", "lbPriceValue label=\"1万5千\"", "lbBuff label=\"[DA4040]buffdesc_1 50%[-]\"");
+		Play.InOrder(shows[3], "lbZoneName label=\"Chengdu\"", "lbPriceValue label=\"1万5千\"", "lbBuff label=\"[DA4040]Toll 50%[-]\"");
 	}
 
 	[Fact]

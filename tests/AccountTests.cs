@@ -98,7 +98,7 @@ public class AccountTests
 	public void B22_LobbyChatShowsTheTickerSendsChecksMovesChannelFiltersByCountryAndFollowsLinks()
 	{
 		var (player, server) = Play.Run("b22_chat.txt", Play.ToLobby +
-			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
+			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\nclick item index:0/lbName\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
 			"\nclick countryToggle\nwait 0.3\nshow\nclick item index:1/lbMsg[0]\nclick btnMoveChannel\ntype inputMoveChannel 1000\nshow\ntype inputMoveChannel 77\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		// the ticker has the last message of the player's country, whose revenge link asks to confirm a revenge match
@@ -109,6 +109,8 @@ public class AccountTests
 		Assert.Contains("lbChnlNo label=\"12\"", window);
 		Assert.Contains("countryToggle toggle=True", window);
 		Assert.DoesNotContain("watch my game", window.Substring(0, window.IndexOf("UxManager")));
+		// Lee's name is a link to his deck (CG_GetFriendsCardReq, his charIdx 2003)
+		Play.Received(server, 1464, "D3-07-00-00-00-00-00-00");
 		// sent: only the first; the forbidden word and the over-28 message are refused in the chat as notices
 		Assert.Single(Regex.Matches(server, "recv CG_SendChatChannelNoti"));
 		Assert.Contains(Play.Hex("good game"), server);
@@ -203,8 +205,8 @@ public class AccountTests
 		var (player, _) = Play.Run("b27_level_up.txt",
 			Play.ToLobby + "\nwait 0.5\nshow\nwait 2\nshow\nclick btnCurrLevelUpControllerClose\nwait 0.3\nshow", Play.ReturningPhone);
 		Assert.Contains("objControllers\n    Lord_levelUp(Clone)", player);
-		Play.InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 4.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     400 Coins\"\n    lbRewardDesc label=\"Deck cost +1\"",
-			"levelupController\n    lbTitle label=\"Level 5 reward\"\n    sprItem\n      cash_2(Clone)\n    lbRewardName label=\"5 Gold\"\n    lbRewardDesc label=\"+Deck cost 1\"");
+		Play.InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 59.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     5900 Coins\"\n    lbRewardDesc label=\"Deck cost +2\"",
+			"levelupController\n    lbTitle label=\"Level 60 reward\"\n    sprItem\n      cash_2(Clone)\n    lbRewardName label=\"60 Gold\"\n    lbRewardDesc label=\"+Deck cost 2\"");
 	}
 
 	[Fact]
@@ -215,7 +217,7 @@ public class AccountTests
 		string lords = After(player, "  collectionController\n");
 		// the lords of grade A: only the guest's own (Cao Cao, 22000100) is marked owned
 		Play.InOrder(lords, "sprTitle sprite=title_lord", "btnA\n      lbGrade label=\"\"\n      sprGrades sprite=btn_lord_current",
-			"lbNames label=\"Liu Bei\"", "sprCreature sprite=22000100", "lbNames label=\"Cao Cao\"\n              lbOptions label=\"\"\n          objHasLord\n        lordRow(Clone)",
+			"lbNames label=\"Liu Bei\"", "sprCreature sprite=22000100", "lbNames label=\"Cao Cao\"\n              lbOptions label=\"Deck cost +10\"\n          objHasLord\n        lordRow(Clone)",
 			"lbNames label=\"Lord of Wu\"", "lbNames label=\"Sun Quan\"");
 		Assert.Single(Regex.Matches(lords.Substring(0, lords.IndexOf("objControllers")), "objHasLord"));
 		Assert.Contains("lordPopup\n      objLordDock\n        LordCard(Clone)", After(lords, "  collectionController\n"));

@@ -80,11 +80,14 @@ public class GameEventsLobbyTests
 	public void E21_APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
 	{
 		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
-			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nshow", Play.ReturningPhone);
+			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("tutorialLabel label=\"My lord, welcome to the land! First, pick a general: the stronger one moves first.\"\n      objSelective\n    objExitButton\n    objExitPopup\n      btnExitYes", shows[0]);
 		Play.InOrder(server, "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI", "recv CG_GetRankingReq");
+		// the lobby of the lord he chose (23000100 at level 1) asks for his mail (CG_GetMailsReq)
+		Play.Received(server, 1412);
 		Assert.Contains("lbNickName label=\"NewGuest\"", shows[1]);
+		Assert.Contains("lbLordName label=\"Sun Quan\"", shows[1]);
 		Assert.DoesNotContain("NewTutorialMsg", shows[1]);
 	}
 
@@ -289,8 +292,9 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
-	public void F1_TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
+	public async Task F1_TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
 	{
+		var lost = Task.Run(() => Play.Run("f1_lost.txt", SecondRoll + "\nwaitfor result_window(Clone)\nwait 0.5\nshow", Play.ReturningPhone));
 		var (player, server) = Play.Run("f1_result.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nshow\nclick box2\nwait 1\nshow"
 			+ "\nclick btnClose\nwait 3\nshow\nclick rankitem(Clone)/btnFriendInfo\nwait 0.3\nshow\nclick addFriendBtn\nwait 0.3\nclick btnLobby\nwait 2", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -303,6 +307,9 @@ public class GameEventsEndTests
 		Play.InOrder(shows[3], "frienddeck_popup(Clone)", "userName label=\"Rival\"", "sprFlag sprite=KR");
 		Play.InOrder(server, "send GC_END_GAME_NOTI", "recv CG_AddGameFriendsReq (1454), 13 bytes: 05-00-" + Play.Hex("Rival"), "recv CG_LEAVE_GAMEROOM_REQ", "send GC_LEAVE_GAMEROOM_NOTI");
 		Play.InOrder(player, "scene 3 \"game_stage\" loaded", "scene 2 \"main_lobby\" loaded");
+		// the loser's result (Rival, of another team, won) shows the loss
+		(player, _) = await lost;
+		Assert.Contains("resultLose sprite=result_lose\n    resultWin\n", Shows(player)[0]);
 	}
 
 	[Fact]

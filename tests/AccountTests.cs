@@ -132,7 +132,7 @@ public class AccountTests
 	public void B23_ARoyalSealBoxNeedsEnoughSealsAndShowsWhatCameOut()
 	{
 		var (player, server) = Play.Run("b23_royal_seal.txt",
-			Play.ToLobby + "\nclick btnRoyalSeal\nwait 0.5\nshow\nclick btnBox3\nclick btnBox2\nwait 0.5\nshow\nclick btnResultClose\nshow\nclick btnRoyalSealHelp\nshow", Play.ReturningPhone);
+			Play.ToLobby + "\nclick btnRoyalSeal\nwait 0.5\nshow\nclick btnBox3\nclick btnBox2\nwait 0.5\nshow\nclick btnResultClose\nshow\nclick btnRoyalSealHelp\nshow\nkey Escape\nwait 0.2\nshow", Play.ReturningPhone);
 		Assert.Contains("currentRSLabel label=\"X2\"\n    btnRoyalSealBack\n    rsItemView\n      btnBox1\n      btnBox2\n      btnBox3\n        impossibles\n      btnBox4\n        impossibles", player);
 		// box 3 needs 3 seals: refused; box 2 is asked for by its index
 		Assert.Single(Regex.Matches(server, "recv CG_PurchaseBoxGachaponReq"));
@@ -142,6 +142,9 @@ public class AccountTests
 		Assert.Contains("    rsItemView\n      btnBox1", After(result, "royalSealController\n"));
 		// the help: each box's coins, gold, peaches and cards
 		Assert.Contains("popupHelp\n      items label=\"100~300\n0\n1~2\n", Play.Shows(player)[3]);
+		// over the list, which the back key brings back
+		Assert.DoesNotContain("rsItemView", Play.Shows(player)[3]);
+		Assert.Contains("btnRoyalSealBack\n    rsItemView\n      btnBox1", Play.Shows(player)[4]);
 	}
 
 	[Fact]
@@ -207,6 +210,7 @@ public class AccountTests
 		Assert.Contains("objControllers\n    Lord_levelUp(Clone)", player);
 		Play.InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 59.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     5900 Coins\"\n    lbRewardDesc label=\"Deck cost +2\"",
 			"levelupController\n    lbTitle label=\"Level 60 reward\"\n    sprItem\n      cash_2(Clone)\n    lbRewardName label=\"60 Gold\"\n    lbRewardDesc label=\"+Deck cost 2\"");
+		Assert.Contains("btnLevelUpControllerClose\n    topTitle label=\"Next level\"", player);
 	}
 
 	[Fact]

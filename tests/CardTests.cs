@@ -25,7 +25,7 @@ public class CardTests
 	public void C1_TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
 	{
 		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nclick saveBtn\nwait 0.5\nshow" +
-			"\nkey Escape\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1" +
+			"\nclick notiPopup/btnOk\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1" +
 			"\nclick btnChangeGeneral\nclick sortGradeBtn\nclick btnGradeSort\nkey Escape\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow");
 		string[] shows = Play.Shows(player);
 		// 20 generals of cost 1, less the lord's 10, against Lv 3's max cost
@@ -39,6 +39,7 @@ public class CardTests
 		Assert.Contains("titleLabel label=\"The deck costs more than you can field.\"", shows[2]);
 		// the S general, last by grade, makes way for a spare C general, and the deck is saved
 		Assert.Contains("costLabel label=\"[FFDB71]10[-]/14\"", shows[3]);
+		Assert.DoesNotContain("notiPopup", shows[3]);
 		byte[] save = Received(server, "CG_UpdateCardSlotReq").Single();
 		Assert.Equal(1, BitConverter.ToUInt16(save, 0));
 		long[] uids = Uids(save, 2);

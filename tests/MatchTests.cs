@@ -95,7 +95,7 @@ public class MatchTests : MatchPlay
 	public void D2_NoTicketCancelAndNoPlayerEndTheWait()
 	{
 		var (player, server) = Play.Run("d2_match_errors.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow\nclick btnOk" +
-			"\nclick btnGameStart\nwait 0.5\nshow\nclick btnStartWithAI\nclick cancelBtn\nwait 0.5\nshow\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
+			"\nclick btnGameStart\nwait 0.5\nshow\nclick btnStartWithAI\nclick cancelBtn\nwait 0.5\nshow\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("lbMsg label=\"You have no peach left to play a match.\"", shows[0]);
 		Assert.DoesNotContain("singleMatch", shows[0]);
@@ -103,10 +103,15 @@ public class MatchTests : MatchPlay
 		// cancelled: the room is left and the match window is back
 		Assert.DoesNotContain("singleMatch", shows[2]);
 		Assert.Contains("objStartDock", shows[2]);
+		// the window is reset to the team mode alone; a tap on 2 players turns it off, and the start asks for 2 players
+		Assert.Contains("modeTeam\n        playModes toggle=True", shows[2]);
+		Assert.Single(Regex.Matches(shows[2], "playModes toggle=True"));
+		Assert.Contains("mode2P\n        playModes toggle=True", shows[3]);
+		Assert.Single(Regex.Matches(shows[3], "playModes toggle=True"));
 		Assert.Contains("lbMsg label=\"No players were found. Please try again.\"", shows[3]);
 		// the host's tap on "start with AI" asks at once, before the wait
 		Play.InOrder(server, "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19002", "recv CG_JOIN_GAME_REQ", "(1173), 7 bytes: 01", "recv CG_LEAVE_GAMEROOM_REQ (1174)",
-			"recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-01-04-00-84-00", "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19003");
+			"recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-02-00-66-00", "send GC_READY_GAME_NOTI (1170), 14 bytes: int:19003");
 	}
 
 	[Fact]

@@ -4,8 +4,8 @@
 // part, kept out of the scene, built from <root>/<path>.prefab (nothing without it), read by Description as a scene's table is (stubs/UnityPlayer/Scenes.cs).
 // The format, a line an object: "path: Word, Word" makes an object named after the path's last part, a child of the object declared above at the rest of the
 // path (a prefab's line without "path:" is about the prefab itself). A word is a component type by its name ("UIButton", "Animation"), "inactive" (starts
-// hidden), "#Tag", "layer=N", or "Type.field=value", an inspector value of the last such component (a vector "x y z", a string array split by ";";
-// in a scene, None leaves an object field empty, with no placeholder).
+// hidden), "#Tag", "layer=N", or "Type.field=value", an inspector value of the last such component (a vector "x y z", a string array split by ";",
+// "@other/path" for an object field the object declared at other/path; in a scene, None leaves an object field empty, with no placeholder).
 // "-> Script.Method" after a word wires that word's component (else the object's first that can be) to Method of the nearest such script: on the object,
 // above it, else anywhere in the prefab or scene: NGUI's onClick, onSubmit, onChange or onFinished list, uGUI's button click, input field end of editing or
 // toggle change; more words "Script.Method" after it add calls in turn.
@@ -139,7 +139,7 @@ namespace UnityEngine
 					last = null;
 					if (word == "inactive") go.SetActive(false);
 					else if (word.StartsWith("#")) go.tag = word.Substring(1);
-					else if (word.Contains('=')) last = SetField(go, word);
+					else if (word.Contains('=')) last = SetField(go, word, built);
 					else if (TypeNamed(word) is Type type) last = go.AddComponent(type);
 					else Debug.LogError(source + ": no component type " + word);
 					if (item.Length > 1) wires.Add((go, last, item[1].Trim()));
@@ -160,14 +160,14 @@ namespace UnityEngine
 		}
 
 		// "Type.field=value": an inspector value of the last such component on the object; "layer=N" the object's layer
-		static Component SetField(GameObject go, string word)
+		static Component SetField(GameObject go, string word, Dictionary<string, GameObject> built)
 		{
 			string[] kv = word.Split('=', 2), tf = kv[0].Split('.');
 			if (tf[0] == "layer") { go.layer = int.Parse(kv[1]); return null; }
 			var c = go.GetComponents<Component>().Last(c => c.GetType().Name == tf[0]);
 			var f = c.GetType().GetField(tf[1], Fields);
 			if (kv[1] == "None") PlayerLoopHost.LeftNone.Add((c, tf[1]));
-			else f.SetValue(c, Convert(kv[1], f.FieldType));
+			else f.SetValue(c, kv[1].StartsWith("@") ? built[kv[1].Substring(1)] : Convert(kv[1], f.FieldType));
 			return c;
 		}
 

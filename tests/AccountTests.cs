@@ -206,7 +206,7 @@ public class AccountTests
 			Play.ToLobby + "\nwait 0.5\nshow\nwait 2\nshow\nclick btnCurrLevelUpControllerClose\nwait 0.3\nshow", Play.ReturningPhone);
 		Assert.Contains("objControllers\n    Lord_levelUp(Clone)", player);
 		Play.InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 59.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     5900 Coins\"\n    lbRewardDesc label=\"Deck cost +2\"",
-			"levelupController\n    lbTitle label=\"Level 60 reward\"\n    sprItem\n      cash_2(Clone)\n    lbRewardName label=\"60 Gold\"\n    lbRewardDesc label=\"+Deck cost 2\"");
+			"levelupController\n    lbTitle label=\"Level 60 reward\"\n    sprItem\n      cash_2(Clone)\n    lbRewardName label=\"60 Gold\"\n    lbRewardDesc label=\"+2 deck cost\"");
 	}
 
 	[Fact]

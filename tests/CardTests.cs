@@ -79,6 +79,7 @@ public class CardTests
 		byte[] equip = Received(server, "CG_SocketEquipReq").Single();
 		Assert.Equal(140, BitConverter.ToInt64(equip, 0));
 		Assert.Equal(300, BitConverter.ToInt64(equip, 8));
+		Assert.Contains("helpLabel label=\"Pick a general, then an equipment card.\"", player);
 		// equipped: the socket shows on the general with its option, and it can come off
 		Assert.Contains("lbSourceDesc label=\"Attack +1\"\n      unEquipBtn", shows[0]);
 		Assert.Contains("titleLabel label=\"Take the equipment off for 300 coin?\"", shows[1]);

@@ -115,7 +115,7 @@ public class FriendsTests
 	{
 		// a guest's phone where notifications were switched off before: the switch turns them back on; the guest's id is copied
 		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nshow\nclick btnNotification\nclick btnRecommend\nclick btnGameTip\nwait 0.2\nshow\nclick btnCopyId\nwait 0.3"
-			+ "\nclick Korean\nclick btnOptionClose\nwait 0.5\nkey Escape\nwait 0.3\nshow",
+			+ "\nclick Korean\nshow\nclick btnOptionClose\nwait 0.5\nkey Escape\nwait 0.3\nshow",
 			Play.ReturningPhone + "isGuest\ts\ttrue\nNotificationYN\ti\t0\n");
 		// the check marks: first as the phone kept them, then switched
 		Play.InOrder(player, "notiCheck\n", "recommendCheck sprite=", "gameTipCheck sprite=", "notiCheck sprite=", "recommendCheck\n", "gameTipCheck\n");
@@ -123,9 +123,10 @@ public class FriendsTests
 		Assert.Contains("[Activity] CopyText guest-1001", player);
 		Play.Received(server, 1507, "01");
 		Assert.Equal(1, Play.Count(server, "(1507)"));
-		// the languages of the localisation, the phone's one chosen; Korean picked, the lobby speaks it
+		// the languages of the localisation, the phone's one chosen; Korean picked, the open window and the lobby speak it
 		Play.InOrder(player, "Language(Clone)\n        grid\n          English label=\"English\" toggle=False\n          Korean label=\"Korean\" toggle=False\n          Japanese label=\"Japanese\" toggle=True");
-		Assert.Contains("lbQuit label=\"게임을 종료하시겠습니까?\"", Play.Shows(player)[2]);
+		Play.InOrder(player, "lbOptionTitle label=\"Options\"", "lbOptionTitle label=\"옵션\"");
+		Assert.Contains("lbQuit label=\"게임을 종료하시겠습니까?\"", Play.Shows(player)[3]);
 	}
 
 	[Fact]

@@ -109,7 +109,7 @@ public class GameTests
 	{
 		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 6\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
-		Assert.Contains("descLabel label=\"Fight for this zone?\"", shows[0]);
+		Play.InOrder(shows[0], "descLabel label=\"Fight for Chengdu?\"", "remainLabel label=\"179万 left after buying\"");
 		Assert.Contains("[AudioSource] Channel (audioClip) plays audioClip", player);
 		Assert.Contains("recv CG_BUY_ZONEBATTLE_REQ (1150), 7 bytes: 01", server);
 		Assert.Contains("recv CG_START_BATTLE_REQ (1122), 14 bytes: 0B-00-00-00-04-00-00-00", server);

@@ -602,11 +602,12 @@ namespace UnityPlayer
 				"LobbyStage/gameCenterPopup: GameCenterPopupBhv, inactive",
 				"LobbyStage/gameCenterPopup/btnLeaderboard: UIButton -> GameCenterPopupBhv.OnLeaderboardPressed",
 				"LobbyStage/gameCenterPopup/btnAchievement: UIButton -> GameCenterPopupBhv.OnAchievementPressed",
-				// options (B16-B18): the switches, the coupon button, the country list and its confirmation
+				// options (B16-B18): the title, the switches, the coupon button, the country list and its confirmation
 				"LobbyStage/mainController/btnOption: UIButton -> MainController.OnOptionBtnPressed",
 				"LobbyStage/optionController: OptionController, inactive",
 				"LobbyStage/optionController/fade: TweenAlpha",
 				"LobbyStage/optionController/btnOptionClose: UIButton -> OptionController.OnBackButtonPressed",
+				"LobbyStage/optionController/lbOptionTitle: UILabel, UILocalize, UILocalize.key=oui_option_title",
 				"LobbyStage/optionController/btnNotification: UIButton -> OptionController.OnNotificationBtnPressed",
 				"LobbyStage/optionController/btnNotification/notiCheck: UISprite",
 				"LobbyStage/optionController/btnRecommend: UIButton -> OptionController.OnRecommendBtnPressed",

@@ -19,7 +19,12 @@ public static class Localization
     public static string language
     {
         get { return mLanguage; }
-        set { mLanguage = value; }
+        set
+        {
+            mLanguage = value;
+            foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+                go.SendMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     public static string[] knownLanguages

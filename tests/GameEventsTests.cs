@@ -101,7 +101,7 @@ public class GameEventsLobbyTests
 		Assert.Equal(2, Play.Count(server, "recv CG_ObserveRoomReq (1031), 11 bytes: 03-00-" + Play.Hex("Lee")));
 		Play.InOrder(server, "send GC_OBSERVE_ROOM_RES (1055), 7 bytes: bool:true", "recv CG_ObserveGameReq");
 		Assert.Contains("game_chat_controller(Clone)\n    lbChat label=\"Choi : Lee will win this\"", shows[1]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Play.InOrder(shows[1], "nameLabel label=\"Park\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 13\"",
 			"nameLabel label=\"Lee\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 3\"");
 		Assert.Contains("recv CG_SendChatObserverNoti (1314), 17 bytes: 09-00-" + Play.Hex("go Lee go"), server);
@@ -116,8 +116,8 @@ public class GameEventsLobbyTests
 		Assert.DoesNotContain("main_lobby", player);
 		string board = Shows(player).Last();
 		Assert.Contains("roundLabel label=\"2\"", board);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", board);
-		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_2", board);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", board);
+		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_2", board);
 		for (int i = 1; i <= 4; i++)
 			Assert.Contains($"handCard{i}\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier {i + 2}\"", board);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", board);
@@ -244,6 +244,7 @@ public class GameEventsEndTests
 		Play.InOrder(shows[0], "Forgive_Popup(Clone)", "descLabel label=\"[000000]Rival[-] cannot pay. Punish or let go?\"", "killBtnLabel label=\"Punish\"", "killMoneyLabel label=\"200万\"", "forgiveBtnLabel label=\"Let go\"");
 		Assert.Contains("recv CG_FORGIVE_BANKRUPT_REQ (1153), 7 bytes: 00", server);
 		Assert.DoesNotContain("Forgive_Popup", shows[1]);
+		Assert.Contains("lbTip label=\"You punished the bankrupt lord.\"", shows[1]);
 		Assert.Contains("lbMsg label=\"[000000]Rival[-] is bankrupt: [000000]Guest1001[-] takes all he had.\"", shows[1]);
 		Assert.Contains("lbMsg label=\"[000000]Guest1001[-] punishes [000000]Rival[-].\"", shows[1]);
 
@@ -318,6 +319,9 @@ public class GameEventsEndTests
 		var (player, server) = Play.Run("f2_bankrupt_result.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 2\nshow\nclick btn_lobby\nwait 0.5\nshow\nclick btnLobby\nwait 2", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("btn_lobby\n      lbLobby label=\"Lobby\"", shows[0]);
+		// he is the bankrupt one: Rival takes all he had
+		Assert.Contains("lbTip label=\"You are bankrupt: all you had is taken.\"", shows[0]);
+		Assert.Contains("lbMsg label=\"[000000]Guest1001[-] is bankrupt: [000000]Rival[-] takes all he had.\"", shows[0]);
 		Play.InOrder(shows[1], "result_bankrupt_window(Clone)\n    objRankDock\n      myrankitem(Clone)", "sprRank sprite=result_no2", "lbName label=\"Guest1001\"",
 			"lbRp label=\"150\"", "lbMoney label=\"80\"");
 		Play.InOrder(server, "recv CG_BANKRUPT_REQ", "send GC_REWARD_BANKRUPT_NOTI", "recv CG_LEAVE_GAMEROOM_REQ");

@@ -70,7 +70,7 @@ public class GameTests
 		var shows = Play.Shows(player);
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", shows[1]);
 		string hand = shows[1].Substring(shows[1].IndexOf("Card_decks(Clone)"));
 		hand = hand.Substring(0, hand.IndexOf("\nLeftTop"));
@@ -87,7 +87,7 @@ public class GameTests
 		Play.InOrder(shows[0], "CardDecks_occupy(Clone)", "lbCity label=\"Chenliu\"", "objOccupyOnlyZone\n      lbMoneyOnlyZone label=\"7P\"\n      btnOccupy\n      btnPass");
 		Assert.Contains("recv CG_OCCUPY_ONLY_ZONE_REQ (1176)", server);
 		Assert.DoesNotContain("CardDecks_occupy", shows[1]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Assert.Contains("goldLabel label=\"193P\"", shows[1]);
 	}
 
@@ -102,6 +102,8 @@ public class GameTests
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  197万\"\n    goldLabel label=\"191P\"", shown);
 		Assert.Contains("bgRank sprite=rank_r\n    frame sprite=\n    photo sprite=22000100_s\n    sprLordGrade sprite=lord_lv_a\n    rank sprite=rank_na_02", shown);
 		Assert.Contains("BattleChoice_popup(Clone)", shown);
+		// the Rival's zone shows its toll on the board
+		Assert.Matches("zone11\n(      .*\n)*      priceObj label=\"3P\"", shown);
 	}
 
 	[Fact]
@@ -135,7 +137,7 @@ public class GameBattleTests
 		Assert.Contains("goBattle", shows[2]);
 		Assert.Contains("lbTip label=\"Your defence held: the zone is still yours.\"", shows[2]);
 		Assert.DoesNotContain("goBattle", shows[3]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[3]);
+		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[3]);
 	}
 
 	[Fact]
@@ -151,7 +153,7 @@ public class GameBattleTests
 		Assert.Contains("lbNames label=\"Soldier 3\"\n          lbAtt label=\"10\"\n          lbDef label=\"13\"", shows[1]);
 		Assert.Contains("recv CG_START_SUDDENATTACK_REQ (1189), 10 bytes: 03-00-00-00", server);
 		Assert.DoesNotContain("goBattle", shows[2]);
-		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      priceObj\n      sprColor sprite=zone_color_1", shows[2]);
+		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[2]);
 	}
 
 	[Fact]
@@ -292,6 +294,9 @@ public class GameSpellTests
 		// sender, spellid 310, targetchar 2 (the zone's owner), targetzone 11, targetzone2 -1, targetcard 999
 		Assert.Contains("recv CG_USE_SPELL_REQ (1097), 26 bytes: 36-01-00-00-02-00-00-00-0B-00-00-00-FF-FF-FF-FF-E7-03-00-00", server);
 		Assert.Contains("eff_plague_buff(Clone)", shows[2]);
+		// the board's toll of 3万 is halved too (1万5千: 1P in the board's short form)
+		Assert.Matches("zone11\n(      .*\n)*      priceObj label=\"3P\"", shows[1]);
+		Assert.Matches("zone11\n(      .*\n)*      priceObj label=\"1P\"", shows[2]);
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[2]);
 		// under the plague the zone's toll is half its 3万
 		Play.InOrder(shows[3], "lbZoneName label=\"Chengdu\"", "lbPriceValue label=\"1万5千\"", "lbBuff label=\"[DA4040]Toll 50%[-]\"");

@@ -202,8 +202,9 @@ public class GameEventsBoardTests
 	}
 
 	[Fact]
-	public void E23_TheBoardsNewsShowMissionsAbilityHonourCoinMapAndTakeTheQuest()
+	public async Task E23_TheBoardsNewsShowMissionsAbilityHonourCoinMapFortressSupportSocketsAndTakeTheQuest()
 	{
+		var fortress = Task.Run(() => Play.Run("e23_fortress_sockets.txt", FirstRoll + "\nwaitfor Zone_support(Clone)\nshow", Play.ReturningPhone));
 		var (player, server) = Play.Run("e23_board_notices.txt", FirstRoll + "\nwaitfor honor_trail(Clone)\nshow\nwaitfor lvEffObj(Clone)\nshow\nwait 1.5", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(player, "[Notice] Mission: hold a zone of Wu before round 5!", "BGMPlayer(s) plays bgm_coinmap", "[Notice] Mission cleared!");
@@ -215,6 +216,17 @@ public class GameEventsBoardTests
 		Assert.Matches("honorBhv\n(      .*\n)*      lvLabel label=\"14万\"\n      lvEffObj\\(Clone\\)", shows[1]);
 		Assert.DoesNotContain("Exception", player);
 		Play.InOrder(server, "send GC_START_EVENTQUEST_NOTI", "recv CG_USE_EVENTQUEST_REQ (1132), 7 bytes: 01", "send GC_END_MISSION_NOTI");
+
+		// on the support zone: its tip and troops, the support shown on the fortress (zone 7); both sockets sound, the ambush one shows too
+		(player, server) = await fortress;
+		shows = Shows(player);
+		Assert.Contains("lbTip label=\"Support your fortress to raise its toll.\"", shows[0]);
+		Assert.Matches("zone05\n(      .*\n)*      objFortSupport\n(      .*\n)*      new_troops_lt\\(Clone\\)", shows[0]);
+		Assert.Matches("zone07\n(      .*\n)*      sprColor sprite=zone_yose_color_0", shows[0]);
+		Assert.Contains("Zone_support(Clone)", shows[0]);
+		Assert.Contains("item_active_zone(Clone)", shows[0]);
+		Assert.Equal(2, Regex.Matches(player, "plays socketActivated").Count);
+		Assert.DoesNotContain("Exception", player);
 	}
 }
 

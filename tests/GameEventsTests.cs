@@ -101,7 +101,7 @@ public class GameEventsLobbyTests
 		Assert.Equal(2, Play.Count(server, "recv CG_ObserveRoomReq (1031), 11 bytes: 03-00-" + Play.Hex("Lee")));
 		Play.InOrder(server, "send GC_OBSERVE_ROOM_RES (1055), 7 bytes: bool:true", "recv CG_ObserveGameReq");
 		Assert.Contains("game_chat_controller(Clone)\n    lbChat label=\"Choi : Lee will win this\"", shows[1]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("zone07\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Play.InOrder(shows[1], "nameLabel label=\"Park\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 13\"",
 			"nameLabel label=\"Lee\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 3\"");
 		Assert.Contains("recv CG_SendChatObserverNoti (1314), 17 bytes: 09-00-" + Play.Hex("go Lee go"), server);
@@ -116,8 +116,8 @@ public class GameEventsLobbyTests
 		Assert.DoesNotContain("main_lobby", player);
 		string board = Shows(player).Last();
 		Assert.Contains("roundLabel label=\"2\"", board);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", board);
-		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_2", board);
+		Assert.Contains("zone07\n      nameOccupyObj\n      sprColor sprite=zone_color_1", board);
+		Assert.Contains("zone11\n      nameOccupyObj\n      sprColor sprite=zone_color_2", board);
 		for (int i = 1; i <= 4; i++)
 			Assert.Contains($"handCard{i}\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier {i + 2}\"", board);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", board);
@@ -194,7 +194,7 @@ public class GameEventsBoardTests
 		Play.InOrder(shows[0], "zoneInfoWindow\n    info\n      lbZoneName label=\"Hanzhong\"", "sprNation sprite=nation_oh", "lbPlayerName label=\"None\"", "lbPriceBuy label=\"7万\"", "btnRecommend");
 		Assert.Contains("recv CG_RECOMM_ZONE_REQ (1179), 10 bytes: 0C-00-00-00", server);
 		Assert.DoesNotContain("zoneInfoWindow", shows[1]);
-		Assert.Contains("zone12\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_0\n      sprRace sprite=nation_oh\n      objRecommend", shows[1]);
+		Assert.Contains("zone12\n      nameOccupyObj\n      sprColor sprite=zone_color_0\n      sprRace sprite=nation_oh\n      objRecommend", shows[1]);
 		Assert.Contains("chatLabel label=\"Let us take Hanzhong!\"", shows[1]);
 		Assert.Contains("LordCard(Clone)", shows[1]);
 		Assert.Contains("lbNames label=\"Lord of Wu\"", shows[1]);
@@ -249,7 +249,7 @@ public class GameEventsEndTests
 		Play.InOrder(shows[2], "lackLabel label=\"0\"", "balanceLabel label=\"5千\"");
 		Assert.Contains("recv CG_SELL_ZONE_REQ (1184), 18 bytes: 02-00-00-00-01-00-00-00-07-00-00-00", server);
 		Assert.DoesNotContain("HandOverSelector", shows[3]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_0", shows[3]);
+		Assert.Contains("zone07\n      nameOccupyObj\n      sprColor sprite=zone_color_0", shows[3]);
 
 		(player, server) = await punish;
 		shows = Shows(player);

@@ -21,6 +21,7 @@ public class GameTests
 		string board = Play.Shows(player).Last();
 		Assert.Contains("redwall(Clone)", board);
 		Assert.Contains("zone19", board);
+		Assert.Contains("tfLeftEdge\n      nameObj label=\"Xuchang\"\n    zone07", board);
 		Assert.Equal(2, board.Split("char0001(Clone)").Length - 1);
 		Assert.Contains("PlayerInfoRightBottom(Clone)\n    nameLabel label=\"Guest1001\"", board);
 		Assert.Contains("PlayerInfoLeftTop(Clone)\n    nameLabel label=\"Rival\"", board);
@@ -70,7 +71,7 @@ public class GameTests
 		var shows = Play.Shows(player);
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("zone07\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  200万\"\n    goldLabel label=\"194P\"", shows[1]);
 		string hand = shows[1].Substring(shows[1].IndexOf("Card_decks(Clone)"));
 		hand = hand.Substring(0, hand.IndexOf("\nLeftTop"));
@@ -87,7 +88,7 @@ public class GameTests
 		Play.InOrder(shows[0], "CardDecks_occupy(Clone)", "lbCity label=\"Chenliu\"", "objOccupyOnlyZone\n      lbMoneyOnlyZone label=\"7P\"\n      btnOccupy\n      btnPass");
 		Assert.Contains("recv CG_OCCUPY_ONLY_ZONE_REQ (1176)", server);
 		Assert.DoesNotContain("CardDecks_occupy", shows[1]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
+		Assert.Contains("zone07\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[1]);
 		Assert.Contains("goldLabel label=\"193P\"", shows[1]);
 	}
 
@@ -137,7 +138,7 @@ public class GameBattleTests
 		Assert.Contains("goBattle", shows[2]);
 		Assert.Contains("lbTip label=\"Your defence held: the zone is still yours.\"", shows[2]);
 		Assert.DoesNotContain("goBattle", shows[3]);
-		Assert.Contains("zone07\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[3]);
+		Assert.Contains("zone07\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[3]);
 	}
 
 	[Fact]
@@ -153,7 +154,7 @@ public class GameBattleTests
 		Assert.Contains("lbNames label=\"Soldier 3\"\n          lbAtt label=\"10\"\n          lbDef label=\"13\"", shows[1]);
 		Assert.Contains("recv CG_START_SUDDENATTACK_REQ (1189), 10 bytes: 03-00-00-00", server);
 		Assert.DoesNotContain("goBattle", shows[2]);
-		Assert.Contains("zone11\n      nameObj\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[2]);
+		Assert.Contains("zone11\n      nameOccupyObj\n      sprColor sprite=zone_color_1", shows[2]);
 	}
 
 	[Fact]

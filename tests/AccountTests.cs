@@ -72,7 +72,7 @@ public class AccountTests
 		const string close = "\nwaitfor goFrame\nclick goFrame/Close";
 		var (player, _) = Play.Run("b19_account.txt", "waitfor toggleNotice\nshow\nclick toggleNotice\nclick goFrame/Close\nwaitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2\nclick btnOption\nwait 0.5"
 			+ "\nclick btnCS\nwaitfor goFrame\nshow\nclick goFrame/Close\nclick btnPrivacy" + close + "\nclick btnUseTerms" + close + "\nclick btnOptionCommunity" + close
-			+ "\nclick btnOptionClose\nclick btnNotice" + close + "\nclick btnOption\nwait 0.5\nclick objLogout\nclick btnLogoutOk\nwait 3",
+			+ "\nclick btnOptionClose\nclick btnNotice\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow\nclick btnOption\nwait 0.5\nclick objLogout\nclick btnLogoutOk\nwait 3",
 			google + "LastNoticeDate\ts\t2026-01-01\n");
 		var shows = Play.Shows(player);
 		// the notice of the day loads at the title: its frame with "not today", ticked
@@ -88,6 +88,8 @@ public class AccountTests
 			"[UniWebView] Load http://www.studio.example/dice/use-policy",
 			"[UniWebView] Load http://www.google.com",
 			"[UniWebView] Load https://game.example/notice/?");
+		// the back key closes only the notice's page
+		Assert.DoesNotMatch("goFrame|Quit the game", shows[2]);
 		// back at the title after logging out, the notice ticked today does not load again
 		string title = After(lobby, "scene 1 \"title\" loaded");
 		Assert.Contains("AccountName created", title);

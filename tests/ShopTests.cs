@@ -13,7 +13,7 @@ public class ShopTests
 	[Fact]
 	public void B6_TheShopShowsItsTabsFromTheTableWithTheStorePrices()
 	{
-		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick cardpackLineup\nclick tabCash/tabs\nshow\nclick terms", Play.ReturningPhone);
+		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick cardpackLineup\nclick shopController/topView/btnCashPlus\nshow\nclick terms\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
 			"titleLabel label=\"10-Card Pack\"", "titleLabel label=\"Daily Free Pack\"", "priceLabel label=\"Free\"",
 			"titleLabel label=\"100 Gold\"", "priceLabel label=\"KRW 1,100\"", "priceLabel label=\"KRW 5,500\"");
@@ -23,6 +23,9 @@ public class ShopTests
 		// one tab on at a time; the card packs' line-up, then the terms of the cash tab
 		Assert.Contains("tabGacha\n      tabs toggle=False", Play.Shows(player)[1]);
 		Play.InOrder(player, "[UniWebView] Load https://game.example:443/notice/n9.html", "[UniWebView] Load http://www.studio.example/project8/astc");
+		// the top bar's peaches and gold plus button (the cash tab), the tabs' labels; the back key closes only the legal notice's page
+		Play.InOrder(player, "peaches sprite=icon_peach", "tabCash\n      tabs toggle=True\n      tabLabels label=\"Gold\"");
+		Assert.DoesNotMatch("goFrame|mainController", Play.Shows(player)[2]);
 	}
 
 	[Fact]
@@ -60,7 +63,7 @@ public class ShopTests
 			Play.ReturningPhone);
 		Play.InOrder(player, "descLabel label=\"Card Pack\"", "lbNames label=\"General Ma\"\n            sprFrame sprite=lv_a_frame", "gradeAEff", "oneMoreTimePrice label=\"900\"",
 			"lbNames label=\"Soldier 1\"\n            sprFrame sprite=lv_c_frame", "lbNames label=\"Captain Li\"\n            objLevels\n            sprFrame sprite=lv_b_frame",
-			"lbNames label=\"Marshal Guan\"\n            sprFrame sprite=lv_s_frame", "nextBtn", "lbNames label=\"Soldier 4\"", "lbNames label=\"Soldier 7\"", "closeBtn", "goShareButton",
+			"lbNames label=\"Marshal Guan\"\n            sprFrame sprite=lv_s_frame", "nextBtn", "lbNames label=\"Soldier 4\"", "lbNames label=\"High Lord\"", "lbNames label=\"Steel Armor\"", "lbNames label=\"Soldier 7\"", "closeBtn", "goShareButton",
 			"[Activity] ShareTextWithImage Look at the cards I opened in Roll Dice!", "descLabel label=\"Card Pack\"",
 			"descLabel label=\"Wei Card Pack\"", "btnWei\n          sprSelectTabs sprite=tab_select", "lbNames label=\"Captain Li\"");
 		Assert.DoesNotContain("gachaPopup", Play.Shows(player).Last());

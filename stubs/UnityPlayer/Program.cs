@@ -88,7 +88,7 @@ namespace UnityPlayer
 								case "wait": waitUntil = now + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture); break;
 								case "waitfor": waitFor = rest; waitUntil = now + 30; break;
 								case "show": Show(); break;
-								case "key": PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
+								case "key": if (rest != "Escape" || !UniWebView.TakeBackKey()) PlayerLoopHost.PressKey(Enum.Parse<KeyCode>(rest)); break;
 								case "pause": PlayerLoopHost.ApplicationPause(true); break;
 								case "resume": PlayerLoopHost.ApplicationPause(false); break;
 								case "drag": Drag(rest); break;

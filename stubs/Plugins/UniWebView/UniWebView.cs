@@ -1,6 +1,8 @@
 // Stand-in for UniWebView (onevcat) 2.x: the web view component; Load (or Reload) logs the url and then, with the frame's Invoke calls, finishes loading it as an empty page
-// (no page can be had here), raising OnLoadComplete; it shows nothing, and no message, key or close event is ever raised.
+// (no page can be had here), raising OnLoadComplete; it shows nothing. While a page is shown, the phone's back key goes to it (TakeBackKey, which the player asks
+// first) and is reported by OnReceivedKeyCode with Android's KEYCODE_BACK, 4; no message or close event is ever raised.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UniWebView : MonoBehaviour
@@ -20,6 +22,17 @@ public class UniWebView : MonoBehaviour
 	public UniWebViewEdgeInsets insets;
 
 	string url;
+	static readonly List<UniWebView> shown = new List<UniWebView>();
+
+	// the back key: taken by the page shown last, if any
+	public static bool TakeBackKey()
+	{
+		var view = shown.FindLast(v => v);
+		if (view == null) return false;
+		if (view.OnReceivedKeyCode != null)
+			view.OnReceivedKeyCode(view, 4);
+		return true;
+	}
 
 	public void Load(string aUrl)
 	{
@@ -47,6 +60,8 @@ public class UniWebView : MonoBehaviour
 	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction)
 	{
 		Debug.Log("[UniWebView] Show " + url);
+		shown.Remove(this);
+		shown.Add(this);
 		if (finishAction != null)
 			finishAction();
 	}
@@ -54,6 +69,7 @@ public class UniWebView : MonoBehaviour
 	public void Hide(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction)
 	{
 		Debug.Log("[UniWebView] Hide " + url);
+		shown.Remove(this);
 		if (finishAction != null)
 			finishAction();
 	}

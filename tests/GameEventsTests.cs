@@ -173,7 +173,7 @@ public class GameEventsBoardTests
 	[Fact]
 	public void E17_APhraseAndAnEmoteShowInThePlayersBubbles()
 	{
-		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 0.5\nshow"
+		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 1.5\nshow"
 			+ "\nclick btnChatSelect\nclick chatLuck\nclick btnChatSelect\nclick chatSmile\nwait 0.5", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "chatSelect", "chatHello\n      textLabel label=\"Greetings!\"", "chatLuck\n      textLabel label=\"Good luck!\"", "chatSmile\n      emoticonSpr sprite=emo_smile");
@@ -221,7 +221,7 @@ public class GameEventsBoardTests
 		(player, server) = await fortress;
 		shows = Shows(player);
 		Assert.Contains("lbTip label=\"Support your fortress to raise its toll.\"", shows[0]);
-		Assert.Matches("zone05\n(      .*\n)*      objFortSupport\n(      .*\n)*      new_troops_lt\\(Clone\\)", shows[0]);
+		Assert.Matches("zone05\n(      .*\n)*      objFortSupport\n(      .*\n)*      nameObj label=\"Supply\nCamp\"\n(      .*\n)*      new_troops_lt\\(Clone\\)", shows[0]);
 		Assert.Matches("zone07\n(      .*\n)*      sprColor sprite=zone_yose_color_0", shows[0]);
 		Assert.Contains("Zone_support(Clone)", shows[0]);
 		Assert.Contains("item_active_zone(Clone)", shows[0]);

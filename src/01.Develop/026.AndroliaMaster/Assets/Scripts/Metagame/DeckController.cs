@@ -354,7 +354,7 @@ public class DeckController : MonoBehaviour, ILobbyControl
             AccountSystem.Instance.TrackUserFunnel( "OpenDeck" );
 
             System.Collections.Generic.List<long> l = AccountSystem.User.invUpdatedGenCards;
-            for (int i = 0; i < thumbnails.Length; i++)
+            for (int i = 0; i < thumbnails.Length && i < deckCards.Count; i++)
             {
                 foreach (long uid in l)
                 {
@@ -739,15 +739,15 @@ public class DeckController : MonoBehaviour, ILobbyControl
         if (deckState == DeckState.General)
         {
             InitThumbnails();
-            cardListView.SetCardList(AccountSystem.User.GetInventoryCards(false, (ushort) 0));
+            cardListView.SetCardList(AccountSystem.User.GetInventoryCards(false, currentDeckNumber));
 
             TapjoyUnity.Tapjoy.TrackEvent("Action", "Deck", "Rollback", "General", 0L);
         }
         else if (deckState == DeckState.Lord)
         {
-            lordCard = AccountSystem.User.GetCurrentLordCardAsList(0);
+            lordCard = AccountSystem.User.GetCurrentLordCardAsList(currentDeckNumber);
             lordDetailView.SetLord(lordCard[0]);
-            cardListView.SetCardList(AccountSystem.User.GetInventoryLordCards(false, 0));
+            cardListView.SetCardList(AccountSystem.User.GetInventoryLordCards(false, currentDeckNumber));
             RefreshCostLabel();
 
             TapjoyUnity.Tapjoy.TrackEvent("Action", "Deck", "Rollback", "Lord", 0L);

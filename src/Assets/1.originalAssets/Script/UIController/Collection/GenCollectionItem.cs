@@ -29,6 +29,7 @@ public class GenCollectionItem : cUIScrollListBase {
 				if(AccountSystem.User.HasGenCardItem(cards[i].cardId)) {
 					cardThumbnails[i].SetGray(false);
 					objHasCards[i].SetActive(true);
+					objNewSockets[i].SetActive(false);
 				}
 				else {
 					cardThumbnails[i].SetGray(true);
@@ -53,6 +54,9 @@ public class GenCollectionItem : cUIScrollListBase {
 
 		if(bLastItem) {
 			objEndLine.SetActive(true);
+		}
+		else {
+			objEndLine.SetActive(false);
 		}
 	}
 

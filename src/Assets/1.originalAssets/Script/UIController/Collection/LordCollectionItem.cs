@@ -40,6 +40,7 @@ public class LordCollectionItem : cUIScrollListBase {
 		if (AccountSystem.User.HasLordCardItem(info.LordCardId)) {
 			lordCard.SetGray(false);
 			objHasLord.SetActive(true);
+			objNewLord.SetActive(false);
 		} else {
 			lordCard.SetGray(true);
 			objHasLord.SetActive(false);

@@ -28,6 +28,7 @@ public class SocketCollectionItem : cUIScrollListBase {
 				if(AccountSystem.User.HasSocketCardItem(cards[i].socketId)) {
 					socketThumbnails[i].SetGray(false);
 					objHasSockets[i].SetActive(true);
+					objNewSockets[i].SetActive(false);
 				}
 				else {
 					socketThumbnails[i].SetGray(true);
@@ -54,6 +55,9 @@ public class SocketCollectionItem : cUIScrollListBase {
 
 		if(bLastItem) {
 			objEndLine.SetActive(true);
+		}
+		else {
+			objEndLine.SetActive(false);
 		}
 	}
 

@@ -789,7 +789,7 @@ public class SpellFlood: Spell
     public SpellFlood(int id, string strName, int nValue, int nValue2, enSpellUseType useType, enSpellScope target, enSpellTarget targetType)
         : base(id, strName, nValue, nValue2, useType, target, targetType)
     {
-        mType = enSpellType.Fire;
+        mType = enSpellType.Flood;
     }
 
     public override bool CanUse(int charId)

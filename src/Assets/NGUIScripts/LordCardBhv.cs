@@ -54,7 +54,7 @@ public class LordCardBhv : MonoBehaviour {
 			for (int i=0; i<lbNames.Length; i++) {
 				lbNames[i].gameObject.SetActive(false);
 			}
-			if( lbNames.Length < (int)lordInfo.Grade ){
+			if( lbNames.Length <= (int)lordInfo.Grade ){
 				//SS나 S급 이외의 이름표시
 				lbNames[0].gameObject.SetActive(true);
 				lbNames[0].text = lordInfo.LordName;
@@ -120,13 +120,13 @@ public class LordCardBhv : MonoBehaviour {
 	public void SetLevelUp()
 	{
 		LordCardInfo nextInfo = LordCardTable.Get(lordInfo.LordCardId, lordInfo.Level+1);
-		if (lordInfo.OptionCount != nextInfo.OptionCount) 
+		if (nextInfo != null && lordInfo.OptionCount != nextInfo.OptionCount) 
 		{
 			optEff.SetActive(true);
 			optEff.transform.localPosition = lbOptions[nextInfo.OptionCount-1].transform.localPosition;
 		}
 
-		for (int i=0; i<lordInfo.OptionCount; ++i) 
+		for (int i=0; nextInfo != null && i<lordInfo.OptionCount; ++i) 
 		{
 			if (lordInfo.GetDesc(i) != nextInfo.GetDesc(i)) {
 				lvEff.SetActive(true);

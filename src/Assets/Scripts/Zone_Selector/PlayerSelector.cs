@@ -37,7 +37,7 @@ public class PlayerSelector : MonoBehaviour
 		for (int i = 0; i < nCharacterCount; ++i) 
 		{
 			Character character = GameContext.gameStage.GetCharacterByIndex(i);
-			if (character.LocalCharacter)
+			if (character.LocalCharacter && !IncludeLocalPlayer)
 				continue;
 			
 			GameObject creatureObj = character.GetUIObject();
@@ -69,7 +69,7 @@ public class PlayerSelector : MonoBehaviour
 		for (int i = 0; i < nCharacterCount; ++i) 
 		{
 			Character character = GameContext.gameStage.GetCharacterByIndex(i);
-			if (character.LocalCharacter)
+			if (character.LocalCharacter && !IncludeLocalPlayer)
 				continue;
 			
 			GameObject creatureObj = character.GetUIObject();

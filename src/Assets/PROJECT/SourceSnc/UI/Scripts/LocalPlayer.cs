@@ -286,7 +286,7 @@ public class LocalPlayer : MonoBehaviour
     public void OpenCharSelector(Spell spell)
     {
 
-        if (spell.mUserScope != enSpellScope.Other)
+        if (spell.mUserScope != enSpellScope.Other && spell.mUserScope != enSpellScope.OneInAll)
             return;
 
         GameObject dlgObj = GameObject.Instantiate(Resources.Load("game/PlayerSelector") as GameObject) as GameObject;

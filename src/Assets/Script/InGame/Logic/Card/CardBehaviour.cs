@@ -123,7 +123,7 @@ public class CardBehaviour : MonoBehaviour
 			objAttWarning.SetActive(false);
 
 	        for (int i = 0; i < lbNames.Length; ++i) lbNames[i].gameObject.SetActive(false);
-	        if (lbNames.Length < (int)cardInfo.grade)
+	        if (lbNames.Length <= (int)cardInfo.grade)
 	        {
 	            lbNames[0].gameObject.SetActive(true);
 	            lbNames[0].text = cardInfo.cardName;
@@ -552,6 +552,11 @@ public class CardBehaviour : MonoBehaviour
 
             yield return StartCoroutine(request);
             mPortraitAtlas = request.GetAsset<GameObject>().GetComponent<UIAtlas>();
+        }
+
+        if (!string.IsNullOrEmpty(portraitSpr) && (race != portraitRace || atlasName != portraitAtlas || sprName != portraitSpr))
+        {
+            yield break;
         }
 
         spr.atlas = mPortraitAtlas;

@@ -428,6 +428,20 @@ public class OpenEventMissionBhv : MonoBehaviour, ILobbyModal
             lb_open = Util.AddChildLocal(AttendRewardDocks[1], Resources.Load("event/open/lb_reward") as GameObject);
             lb_open.GetComponent<UILabel>().text = Localization.GetNotice("notice_openevent_attend_reward");
         }
+        else if (attend < 7)
+        {
+            GameObject lb_open = Util.AddChildLocal(AttendRewardDocks[0], Resources.Load("event/open/lb_open") as GameObject);
+            lb_open.GetComponent<UILabel>().text = Localization.GetNotice("notice_openevent_day6");
+
+            lb_open = Util.AddChildLocal(AttendRewardDocks[1], Resources.Load("event/open/lb_open") as GameObject);
+            lb_open.GetComponent<UILabel>().text = Localization.GetNotice("notice_openevent_day7");
+
+            lb_open = Util.AddChildLocal(AttendRewardDocks[0], Resources.Load("event/open/lb_reward") as GameObject);
+            lb_open.GetComponent<UILabel>().text = Localization.GetNotice("notice_openevent_attend_reward");
+
+            lb_open = Util.AddChildLocal(AttendRewardDocks[1], Resources.Load("event/open/lb_reward") as GameObject);
+            lb_open.GetComponent<UILabel>().text = Localization.GetNotice("notice_openevent_attend_reward");
+        }
         else
         {
             GameObject lb_open = Util.AddChildLocal(AttendRewardDocks[0], Resources.Load("event/open/lb_open") as GameObject);

@@ -256,7 +256,7 @@ public class UpgradeBhv : UISeqControl
     {
         if (Application.platform == UnityEngine.RuntimePlatform.Android)
         {
-            if (Input.GetKeyDown(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape) && exitButtonObj.activeSelf)
             {
                 OnExitButton();
             }

@@ -233,6 +233,7 @@ public class ZoneInfoWindowBhv : MonoBehaviour
                 lbPlayerName.text = Localization.Get("ui_zoneinfodlg3");
 
                 lbPriceValue.text = Localization.Get("ui_zoneinfodlg3");
+                objPriceBuy.SetActive(true);
                 lbPriceBuy.text = Util.DisplayMoney(zoneInfo.ConstructMoney());
             }
             else

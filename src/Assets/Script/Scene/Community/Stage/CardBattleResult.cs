@@ -346,16 +346,14 @@ public class CardBattleResult : UISeqControl
         objAttApearEff[(int)attackCard.Grade].SetActive(true);
         attack.GetComponent<Animation>().Play("attack_in_05");
         attName.text = attacker.Name;
-        if (attackIsLocal)
-            localAttackSpr.enabled = true;
+        localAttackSpr.enabled = attackIsLocal;
 
         defCardBhv.SetCard(defenseCard);
         defense.SetActive(true);
         objDefApearEff[(int)defenseCard.Grade].SetActive(true);
         defense.GetComponent<Animation>().Play("defense_in_05");
         defName.text = defender.Name;
-        if (defenseIsLocal)
-            localDefenseSpr.enabled = true;
+        localDefenseSpr.enabled = defenseIsLocal;
 
         ShowTip();
         //최초 카드상황 표시

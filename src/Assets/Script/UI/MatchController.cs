@@ -106,7 +106,7 @@ public class MatchController : MonoBehaviour, ILobbyControl {
 		OnClickedCloseMatchFriend();
 	}
 
-	void OnDestory()
+	void OnDestroy()
 	{
 		mapSelect.UnLoadMap();
 

@@ -721,11 +721,11 @@ public class TrainingSlot : MonoBehaviour
 	{	
 		if(MainConfig.BUNDLE_TYPE == RollBundle.SD)
 		{
-			Util.AddChildLocal(gameObject,Resources.Load<GameObject>(string.Format("training/sd/{0}",strBG)));
+			objSlotBG = Util.AddChildLocal(gameObject,Resources.Load<GameObject>(string.Format("training/sd/{0}",strBG)));
 		}
 		else
 		{
-			Util.AddChildLocal(gameObject,Resources.Load<GameObject>(string.Format("training/{0}",strBG)));
+			objSlotBG = Util.AddChildLocal(gameObject,Resources.Load<GameObject>(string.Format("training/{0}",strBG)));
 		}
 	}
 }

@@ -13,6 +13,7 @@ public class AudioPlayer : SceneSingleton<AudioPlayer> {
     private Stack<AudioSource> idleChannels = new Stack<AudioSource>();
     private List<AudioSource> busyChannels = new List<AudioSource>();
     private List<AudioSource> purgedChannels = new List<AudioSource>();
+    private bool paused = false;
 
     public AudioSource Play(AudioClip clip, Transform target, PlayMode playMode = PlayMode.Once) {
         AudioSource channel = AllocateChannel();
@@ -53,12 +54,14 @@ public class AudioPlayer : SceneSingleton<AudioPlayer> {
     }
 
     public void Pause() {
+        paused = true;
         foreach (AudioSource channel in busyChannels) {
             channel.Pause();
         }
     }
 
     public void Resume() {
+        paused = false;
         foreach (AudioSource channel in busyChannels) {
             channel.Play();
         }
@@ -79,7 +82,8 @@ public class AudioPlayer : SceneSingleton<AudioPlayer> {
         float accumTime = 0f;
 
         AudioSource channel = null;
-        foreach (AudioSource c in busyChannels) {
+        for (int i = busyChannels.Count - 1; i >= 0; i--) {
+            AudioSource c = busyChannels[i];
             if (c.clip == clip) {
                 channel = c;
                 break;
@@ -123,7 +127,7 @@ public class AudioPlayer : SceneSingleton<AudioPlayer> {
 
     private void Update() {
         foreach (AudioSource channel in busyChannels) {
-            if (!channel.isPlaying) {
+            if (!paused && !channel.isPlaying) {
                 purgedChannels.Add(channel);
             }
         }

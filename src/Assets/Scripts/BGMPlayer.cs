@@ -131,6 +131,7 @@ public class BGMPlayer : AppSingleton<BGMPlayer>
 
         _soundBGM.Stop();
         _soundBGM.clip = null;
+        _currentMusic = string.Empty;
 
         AssetBundleManager.UnloadAssetBundle("bgm");
     }

@@ -132,7 +132,7 @@ public class FriendDeckPopupView : MonoBehaviour, ILobbyModal
 
     public void SetFriendInfo(ResultCharInfo info)
     {
-        if(info.characterIdx <= 0) canInvite = false;
+        canInvite = info.characterIdx > 0;
 
         if (CheckFriends(info.charName))
         {

@@ -2858,6 +2858,13 @@ public class GameStage : MonoBehaviour
             res.targetchar = packet.targetchar;
             res.targetzone = packet.targetzone;
             res.targetzone2 = packet.targetzone2;
+
+            Spell spellUse = SpellTable.Get(packet.spellid);
+
+            if (spellUse != null)
+            {
+                spellUse.OnUse(res);
+            }
         }
         else
         {
@@ -4777,7 +4784,7 @@ public class GameStage : MonoBehaviour
     private string ReplaceCharToken(string template)
     {
         System.Text.RegularExpressions.Regex rx =
-            new System.Text.RegularExpressions.Regex(@"\<char:([^}]+)>");
+            new System.Text.RegularExpressions.Regex(@"\<char:([^>]+)>");
 
         string result = rx.Replace(template, new System.Text.RegularExpressions.MatchEvaluator(m =>
         {
@@ -4785,6 +4792,10 @@ public class GameStage : MonoBehaviour
             {
                 int charId = int.Parse(m.Groups[1].Value);
                 Character chr = GetCharacter( charId );
+                if (chr == null)
+                {
+                    return string.Empty;
+                }
                 string strColored = Util.GetColoredLabelString(chr.Name, chr.PlayerColor);
                 
                 return strColored;
@@ -5340,6 +5351,11 @@ public class GameStage : MonoBehaviour
 		}
 
         mapInfo.round.DisplayRound(mMaxTurn);
+
+        while ( GameContext.localCharacter == null )
+        {
+            yield return null;
+        }
 
         if (mCurrentTurn > 10 && GameDefine.IsWeeklyDungeon(currentMapId))
         {

@@ -156,6 +156,7 @@ public class ClientAuthSystem : AppSingleton<ClientAuthSystem> {
                     if (result) {
                         AccountType = (ushort)eAccountType.Apple;
                         AccountName = string.Format("VSG_{0}", Social.localUser.id);
+                        _authStep = enAuthStep.SocialAuthed;
 
                         if (callback != null) {
                             callback(true);

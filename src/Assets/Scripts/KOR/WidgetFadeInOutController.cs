@@ -21,6 +21,8 @@ public class WidgetFadeInOutController : MonoBehaviour
         }
         else
         {
+            this.initialAlpha = 1f;
+            this.finalAlpha = 1f;
             widget.alpha = 1f;
         }
     }
@@ -36,6 +38,8 @@ public class WidgetFadeInOutController : MonoBehaviour
         }
         else
         {
+            this.initialAlpha = 0f;
+            this.finalAlpha = 0f;
             widget.alpha = 0f;
         }
     }

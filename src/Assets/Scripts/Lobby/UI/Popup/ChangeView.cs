@@ -185,6 +185,8 @@ public class ChangeView : MonoBehaviour
 	public void OnCancelButtonPressed()
 	{
 		RollbackThumbnails();
+		lordCard.Clear();
+		lordCard.Add(AccountSystem.User.GetCurrentLordCard(0));
 		SetThumbState(ThumbnailState.None);
 	}
 

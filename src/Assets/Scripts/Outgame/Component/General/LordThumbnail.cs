@@ -116,6 +116,7 @@ public class LordThumbnail : MonoBehaviour
 		if (item == null)
 		{
 			this.invItem = null;
+			this.Reload();
 			return;
 		}
 		this.invItem = item;

@@ -89,6 +89,8 @@ public class InfoView : MonoBehaviour
 
         desc.text = card.story;
 
+        btnStarting.isEnabled = true;
+
         if(mInvItem.nSlotId == 2)
         {
             lbStarting.text = Localization.Get("oui_deck_general_unstarting_btn");

@@ -158,6 +158,7 @@ public class LeaderboardController : MonoBehaviour, ILobbyControl
     public void SetMyInfo(GC_GetRankingRes pkt)
     {
         isReceivedNormal = true;
+        percentLabel.enabled = true;
         if (!gameObject.activeInHierarchy)
         {
             LobbyStage.Instance.ActiveLoadingPopup(false);

@@ -51,6 +51,7 @@ public class NotiPopupBhv : MonoBehaviour, ILobbyModal {
 		lbMsg.text = desc;
 		lbButton.text = btnname;
 		durationTime = duration;
+		_closeCallback = null;
 		gameObject.SetActive(true);
 	}
 	public void SetDesc2(string desc, string btnname, OnNotiPopupClosed callback)

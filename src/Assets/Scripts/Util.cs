@@ -819,7 +819,7 @@ public class Util
     {
         ChatCardLink chatStr = new ChatCardLink();
 
-        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<item:([^}]+)>");
+        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<item:([^>]+)>");
         chatStr.msg = regEx.Replace(template, (match) =>
             {
                 string first = match.Groups[1].Value;
@@ -827,8 +827,12 @@ public class Util
                 if (splits.Length != 2)
                     return string.Empty;
 
-                chatStr.cardId = int.Parse(splits[0]);
-                chatStr.cardLv = int.Parse(splits[1]);
+                int cardId, cardLv;
+                if (!int.TryParse(splits[0], out cardId) || !int.TryParse(splits[1], out cardLv))
+                    return string.Empty;
+
+                chatStr.cardId = cardId;
+                chatStr.cardLv = cardLv;
 
                 string cardName = Localization.GetCard(splits[0]).Replace("  ", string.Empty);
                 if (ItemInfo.IsLordCardItem(chatStr.cardId))
@@ -846,7 +850,7 @@ public class Util
     {
         ChatUserLink chatStr = new ChatUserLink();
 
-        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<user:([^}]+)>");
+        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<user:([^>]+)>");
         chatStr.msg = regEx.Replace(template, (match) =>
             {
                 if (match.Success == true)
@@ -862,7 +866,7 @@ public class Util
     {
         ChatObserverLink chatStr = new ChatObserverLink();
 
-        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<observer:([^}]+)>");
+        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<observer:([^>]+)>");
         chatStr.msg = regEx.Replace(template, (match) =>
             {
                 if (match.Success == true)
@@ -878,7 +882,7 @@ public class Util
     {
         ChatRevengeLink chatStr = new ChatRevengeLink();
 
-        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<revenge:([^}]+)>");
+        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<revenge:([^>]+)>");
         chatStr.msg = regEx.Replace(template, (match) =>
             {
                 if (match.Success == true)
@@ -925,7 +929,7 @@ public class Util
     {
         string result;
 
-        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<league:([^}]+)>");
+        System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(@"\<league:([^>]+)>");
         result = regEx.Replace(template, (match) =>
             {
                 string first = match.Groups[1].Value;

@@ -41,7 +41,7 @@ public class AppSingleton<T>:MonoBehaviour
 					// Prefab을 등록하면 자동으로 읽도록 한다.
 					bool  IsDefined = Attribute.IsDefined(typeof(T), typeof(PrefabAttribute));
 
-					if (IsDefined) {
+					if (IsDefined && _instance == null) {
 						// Hard Link로 작업한다.
 						PrefabAttribute prefabAttribute = (PrefabAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PrefabAttribute));
 						string path = prefabAttribute.Name;

@@ -122,6 +122,9 @@ public class ZoneInfoSelector : MonoBehaviour {
             zoneInfo.Add3DEffectInstantly("game/touch_select", enZoneEffectPos.SelectPos);
 		}
 
+		if (zoneInfo == null)
+			return;
+
 		zoneInfoWindow.zoneId = zoneInfo.mZoneId;
 		zoneInfoWindow.Open();
 	}

@@ -155,6 +155,9 @@ public class ChatItem : cUIScrollListBase
             if (ItemInfo.IsValid(cardId) == true)
             {
                 hasMsgItemLink = true;
+                hasMsgNameLink = false;
+                hasMsgObserverLink = false;
+                hasMsgRevengeLink = false;
             }
             else
             {

@@ -89,6 +89,9 @@ public class ChatLobbyController : MonoBehaviour
         else
         {
             hasMsgItemLink = true;
+            hasMsgNameLink = false;
+            hasMsgObserverLink = false;
+            hasMsgRevengeLink = false;
         }
 
         string finalMessage = string.Empty;

@@ -221,7 +221,7 @@ public class ShopItemEntity : cUIScrollListBase {
 				yield return new WaitForSeconds( 1.0f );
 			}
 
-			StartCoroutine( SetRemainTime( midnight ) );
+			remainTimeCoroutine = StartCoroutine( SetRemainTime( midnight ) );
 		} else {
 			btnItem.enabled = true;
 			priceLabel.text = Localization.Get( "oui_shop_free" );

@@ -96,7 +96,7 @@ public class ForbiddenTable
         var words = sentence.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         var forbiddenWords = from x in words
                              from y in mForbiddenWords
-                             where x.StartsWith(y)
+                             where x.StartsWith(y, StringComparison.OrdinalIgnoreCase)
                              select x;
         return forbiddenWords.Count() > 0 ? true : false;
     }

@@ -26,7 +26,7 @@ public class KakaoFriendListItem : cUIScrollListBase
 		if( null == friendInfo ) return;
 		
 		LordCardInfo lordInfo = LordCardTable.Get(friendInfo.nLordCard, 0);
-		lordImg.spriteName = lordInfo.Spr;
+		lordImg.spriteName = ( null != lordInfo ) ? lordInfo.Spr : string.Empty;
 
 		friendImg.mainTexture = AccountSystem.Instance.GetProfilePicWithUserId( friendInfo.szSiteUserId );
 

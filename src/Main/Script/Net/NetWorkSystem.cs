@@ -267,6 +267,7 @@ public class NetworkSystem : AppSingleton<NetworkSystem>
 
 	public void OnConnectFailed(string errMsg)
 	{
+		mState = enNetworkState.DisConnected;
 		StartCoroutine(Reconnect_Coroutine(2.0f));
 	}
 

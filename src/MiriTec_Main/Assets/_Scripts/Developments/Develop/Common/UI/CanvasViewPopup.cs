@@ -326,6 +326,10 @@ public class CanvasViewPopup : Singleton<CanvasViewPopup>
 					HideUICamera ();
 				}
 			}
+		} else if (_bLoadRequest) {
+			_bLoadRequest = false;
+			if (BasePopup<LoadingPopup>.IsOpen)
+				BasePopup<LoadingPopup>.Close ();
 		}
 	}
 
@@ -347,7 +351,7 @@ public class CanvasViewPopup : Singleton<CanvasViewPopup>
 
 		if (message.path.Equals("www.facebook.com"))
 		{
-			FB.ShareLink(new System.Uri(sb.ToString()), string.Empty, string.Empty);
+			FB.ShareLink(new System.Uri(string.Format("https://{0}?{1}", message.path, sb.ToString().TrimStart('&'))), string.Empty, string.Empty);
 			return;
 		}
 		else if (message.rawMessage.Contains("uniwebview://msg/text"))

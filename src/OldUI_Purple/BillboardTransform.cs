@@ -15,7 +15,7 @@ public class BillboardTransform : MonoBehaviour
             transform.rotation = Camera.main.transform.rotation;
             Vector3 axis = Vector3.Cross(transform.up, Vector3.up);
             float angle = Vector3.Angle(transform.up, Vector3.up);
-            transform.Rotate(axis, -angle);
+            transform.Rotate(axis, angle, Space.World);
         }
 
         if (flipSide)

@@ -8,6 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum Space { World, Self }
 
 	public class Object
 	{
@@ -235,6 +236,11 @@ namespace UnityEngine
 		public Vector3 forward => rotation * Vector3.forward;
 		public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
 		public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			if (relativeTo == Space.Self) Rotate(axis, angle);
+			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+		}
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public Transform root => parentT == null ? this : parentT.root;

@@ -16,6 +16,7 @@ public class GetRewardView : MonoBehaviour {
 		}
 
 		bool clear = false;
+		bool rewarded = false;
 
 		foreach(RankResult result in results)
 		{
@@ -24,7 +25,7 @@ public class GetRewardView : MonoBehaviour {
 				ranks[result.nLeague - 1].text = "-";
 				amounts[result.nLeague - 1].text = "-";
 
-				clear = true;
+				clear = !rewarded;
 			}
 			else 
 			{
@@ -39,6 +40,7 @@ public class GetRewardView : MonoBehaviour {
 					amounts[result.nLeague - 1].text = GetRewardAmountWithPer(result);
 				}
 
+				rewarded = true;
 				clear = false;
 			}
 

@@ -9,7 +9,7 @@ public class DragDropCard : UIDragDropItem
     }
     public CardType cardType = CardType.Slot;
     public int cardSlotId = 0;
-    public double cardUid = -1;
+    public long cardUid = -1;
     private Vector3 initialPosition;
     private Transform initialParent;
     protected override void Start()
@@ -36,7 +36,7 @@ public class DragDropCard : UIDragDropItem
                     {
                         int oppcardId = oppBehaviour.cardId;
                         int oppcardLevel = oppBehaviour.cardLevel;
-                        double oppcardUid = obj.GetComponent<DragDropCard>().cardUid;
+                        long oppcardUid = obj.GetComponent<DragDropCard>().cardUid;
 
                         oppBehaviour.SetCardId(behaviour.cardId, behaviour.cardLevel);
                         obj.GetComponent<DragDropCard>().cardUid = cardUid;
@@ -61,7 +61,7 @@ public class DragDropCard : UIDragDropItem
                 CardBehaviour behaviour = GetComponentInChildren<CardBehaviour>();
 
                 CardListEntryView entryView = NGUITools.FindInParents<CardListEntryView>(obj);
-                entryView.AddCardAtPosition(obj.transform.localPosition.x - 10, behaviour.cardId, behaviour.cardLevel, long.Parse(cardUid.ToString()));
+                entryView.AddCardAtPosition(obj.transform.localPosition.x - 10, behaviour.cardId, behaviour.cardLevel, cardUid);
 
                 GetComponentInChildren<CardBehaviour>().SetCardId(-1, 0);
                 GetComponent<DragDropCard>().cardUid = -1;

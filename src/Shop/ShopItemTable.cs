@@ -182,14 +182,17 @@ public class ShopItemTable
             info.dpIdx = Convert.ToInt32(columns[i++]);
             info.boxSpr = Convert.ToString(columns[i++]);
             info.eventState = Convert.ToInt32(columns[i++]);
-            info.eventSpr = columns[i++];
+            info.eventSpr = columns.size > 17 ? columns[i++] : string.Empty;
             if( info.eventSpr == "0" )
                 info.eventSpr = string.Empty;
-            info.gachaTitle = columns[i++];
-            info.addSpr = columns[i++].Trim();
+            if( columns.size > 18 )
+                info.gachaTitle = columns[i++];
+            if( columns.size > 19 )
+                info.addSpr = columns[i++].Trim();
             if( info.addSpr == "0" )
                 info.addSpr = string.Empty;
-            info.cutSpr = columns[i++].Trim();
+            if( columns.size > 20 )
+                info.cutSpr = columns[i++].Trim();
             if( info.cutSpr == "0" )
                 info.cutSpr = string.Empty;
         }

@@ -29,7 +29,7 @@ public class AcceptFriendListItem : cUIScrollListBase
 		if (info.nLordCard != 0)
 		{
 			LordCardInfo lordInfo = LordCardTable.Get(info.nLordCard, 0);
-			lordImg.spriteName = lordInfo.Spr;
+			lordImg.spriteName = ( null != lordInfo ) ? lordInfo.Spr : string.Empty;
 		}
 		nickname.text = info.szCharacterName;
 		

@@ -38,7 +38,7 @@ public class FriendCardItem : cUIScrollListBase
 		if ( ItemInfo.IsValid(friendCardInfo.lordCard) )
 		{
 			LordCardInfo lordInfo = LordCardTable.Get(friendCardInfo.lordCard, 0);
-			sprLord.spriteName = lordInfo.Spr;
+			sprLord.spriteName = ( null != lordInfo ) ? lordInfo.Spr : string.Empty;
 		}
 		
 		userName.text = friendCardInfo.szCharacterName;

@@ -120,6 +120,7 @@ public class SocketThumbnail : cUIScrollListBase
 		if (item == null)
 		{
 			this.invItem = null;
+			this.Reload();
 			return;
 		}
 		this.invItem = item;

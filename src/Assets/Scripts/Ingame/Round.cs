@@ -18,7 +18,7 @@ public class Round : MonoBehaviour
         StartCoroutine(Blend_Coroutine());
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         GetComponent<Renderer>().sharedMaterial.SetFloat("_Blend", 1f);
     }

@@ -138,7 +138,7 @@ public class DeckController : MonoBehaviour, ILobbyControl
         packet.SendPacket();
     }
 
-    private void OnDestory()
+    private void OnDestroy()
     {
         _instance = null;
     }

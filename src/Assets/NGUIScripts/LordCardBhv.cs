@@ -186,6 +186,8 @@ public class LordCardBhv : MonoBehaviour {
 			yield return StartCoroutine(request);
 			portraitAtlas = request.GetAsset<GameObject>().GetComponent<UIAtlas>();
 		}
+		if( !string.IsNullOrEmpty( this.portraitSpr ) && ( race != this.portraitRace || atlasName != this.portraitAtlas || sprName != this.portraitSpr ) )
+			yield break;
 		spr.atlas = portraitAtlas;
 		spr.spriteName = sprName;
 	}

@@ -304,6 +304,11 @@ public class CardThumbnail : cUIScrollListBase
 			portraitAtlas = request.GetAsset<GameObject>().GetComponent<UIAtlas>();
 		}
 
+		if (!string.IsNullOrEmpty(this.portraitSpr) && (race != this.portraitRace || atlasName != this.portraitAtlas || sprName != this.portraitSpr))
+		{
+			yield break;
+		}
+
 		spr.atlas = portraitAtlas;
 		spr.spriteName = sprName;
 	}

@@ -44,7 +44,7 @@ public class SocketCardBhv : MonoBehaviour
 			for(int i=0; i<lbNames.Length; ++i)
 				lbNames[i].gameObject.SetActive(false);
 
-			if(lbNames.Length < (int)socketCard.Grade)
+			if(lbNames.Length <= (int)socketCard.Grade)
 			{
 				lbNames[0].gameObject.SetActive(true);
 				lbNames[0].text = socketCard.Name;

@@ -179,6 +179,15 @@ public class ConnectionTests
 	}
 
 	[Fact]
+	public void AGameServerThatCannotBeReachedOnceIsTriedAgainThroughTheAuthServer()
+	{
+		var (player, server) = Play.Run("game_server_unreachable_once.txt", "wait 6\nclick btnStart\nwait 5\nshow", Play.ReturningPhone);
+		Assert.Equal(2, Play.Count(server, "[auth] recv CA_VALIDATE_AUTH_REQ"));
+		Play.InOrder(server, "[game] recv CG_CHECK_AUTH_REQ", "send GC_MOVE_LOGIN_USER_NOTI");
+		Assert.Contains("lbNickName label=\"Guest1001\"", player);
+	}
+
+	[Fact]
 	public void G6_AForcedLogoutSendsThePlayerBackToTheTitleToSignInAgain()
 	{
 		var (player, server) = Play.Run("g6_forced_logout.txt", "wait 6\nclick btnStart\nwait 3\nshow\nclick btnStart\nwait 1.5", Play.ReturningPhone);

@@ -72,6 +72,48 @@ public class CardTests
 	}
 
 	[Fact]
+	public void ADeckWithFewerCardsThanSlotsOpensAfterNewCards()
+	{
+		// the tutorial pack's general goes into the 3-card deck and the save's answer names it as updated; then the deck opens
+		var (player, _) = Run("small_deck_updated.txt", "\nwaitfor box\ndrag box 0 30\nwait 1\nclick objUseDeckApply\nwait 0.5" + Deck + "\nshow");
+		string show = Play.Shows(player).Single();
+		Assert.Contains("deckNumber label=\"Deck 1/6\"", show);
+		Assert.DoesNotContain("ArgumentOutOfRangeException", player);
+		// opened: the lobby's blocking sprite is off again
+		Assert.DoesNotContain("\n  deactiveSpr\n", show);
+	}
+
+	[Fact]
+	public void RevertingALordChangeInASavedDeckGoesBackToThatDecksLord()
+	{
+		var (player, server) = Run("saved_deck_lord.txt", Deck + "\nclick nextDeckButton\nwait 0.2\nclick btnChangeLord\nwait 0.5\nclick row[1]\nwait 0.3\nshow" +
+			"\nclick revertBtn\nwait 0.3\nshow\nclick saveBtn\nwait 0.5");
+		string[] shows = Play.Shows(player);
+		// deck 2 (saved deck 1) has Lord of Wu; Cao Cao is picked, then the change is reverted and the deck saved
+		Assert.Contains("deckNumber label=\"Deck 2/6\"", shows[0]);
+		Assert.Matches("lordDetailView(\n .*)*?lbNames label=\"Cao Cao\"", shows[0]);
+		Assert.Matches("lordDetailView(\n .*)*?lbNames label=\"Lord of Wu\"", shows[1]);
+		byte[] save = Received(server, "CG_UpdateDeckNumberReq").Single();
+		Assert.Equal(1, save[0]);
+		Assert.Equal(1, BitConverter.ToUInt16(save, 1));
+		Assert.Equal(new[] { 2L }, Uids(save, 3));
+	}
+
+	[Fact]
+	public void AStarterComesOffAfterTheInfoViewShowedANonStarter()
+	{
+		var (player, server) = Run("deck_starters.txt", Deck + "\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nshow\nclick btnStarting\nwait 0.3\nclick btnBack\nwait 0.3" +
+			"\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick btnStarting\nwait 0.5");
+		string[] shows = Play.Shows(player);
+		// five already start, so the last general, Soldier 9, cannot; the view's card shows his portrait
+		Assert.Matches("infoView(\n .*)*?lbStarting label=\"Starting\"(\n .*)*?sprCreature sprite=10000109(\n .*)*?lbNames label=\"Soldier 9\"", shows[0]);
+		// the first general, a starter, comes off the starting five (slot 1); nothing else was sent
+		Assert.Matches("infoView(\n .*)*?lbStarting label=\"Not starting\"(\n .*)*?sprCreature sprite=10000101\n", shows[1]);
+		Play.Received(server, 1561, "01-00-65-00-00-00-00-00-00-00");
+		Assert.Equal(1, Play.Count(server, "(1561)"));
+	}
+
+	[Fact]
 	public void C3_ASocketIsEquippedAndItsUnequipRefusedForWantOfCoin()
 	{
 		var (player, server) = Run("c3_socket.txt", Deck + "\nclick btnEquipSocket\nwait 0.5\nclick row[2]\nwait 0.3\nclick sourceCardSlot\nwait 0.3\nclick row[1]\nwait 0.3\nclick equipBtn\nwait 1\nshow" +

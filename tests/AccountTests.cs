@@ -131,6 +131,14 @@ public class AccountTests
 	}
 
 	[Fact]
+	public void ATickerCardLinkAfterARevengeLinkDoesNotAskForARevenge()
+	{
+		var (player, _) = Play.Run("ticker_card_link.txt", Play.ToLobby + "\nwait 1\nclick chatLobbyController\nshow", Play.ReturningPhone);
+		Assert.Contains("chatLobbyController\n    lbMsg label=\"[201812]Lee : [6D3113]Soldier 1[-]\"", player);
+		Assert.DoesNotContain("Take your revenge in a 1:1 match?", Play.Shows(player)[0]);
+	}
+
+	[Fact]
 	public void B23_ARoyalSealBoxNeedsEnoughSealsAndShowsWhatCameOut()
 	{
 		var (player, server) = Play.Run("b23_royal_seal.txt",
@@ -285,6 +293,7 @@ public class AccountTests
 		ForbiddenTable.Init();
 		ForbiddenTable.ReadWords(Resources.Load("forbidden/forbidden_words", typeof(TextAsset)) as TextAsset);
 		Assert.True(ForbiddenTable.HasForbiddenWord("you  idiots"));
+		Assert.True(ForbiddenTable.HasForbiddenWord("You IDIOTS"));
 		Assert.False(ForbiddenTable.HasForbiddenWord("anidiot"));
 
 		var observer = Util.ReplaceObserverToken("<observer:watch my game>");
@@ -293,5 +302,10 @@ public class AccountTests
 		Assert.False(Util.ReplaceRevengeToken("hi all").link);
 		var user = Util.ReplaceUserToken("from <user:Kim>");
 		Assert.Equal(("from Kim", true), (user.msg, user.link));
+		// each token ends at its own '>', so two tokens in a message stay apart
+		Assert.Equal("Kim and Lee", Util.ReplaceUserToken("<user:Kim> and <user:Lee>").msg);
+		var card = Util.ReplaceItemToken("<item:10000101,1> for <user:Kim>");
+		Assert.Equal((10000101, 1), (card.cardId, card.cardLv));
+		Assert.EndsWith("[-] for <user:Kim>", card.msg);
 	}
 }

@@ -99,6 +99,8 @@ public class FriendsTests
 		Assert.Equal(2, Play.Count(shows[2], "rankRow(Clone)"));
 		Assert.Equal(25, Play.Count(shows[3], "rankRow(Clone)"));
 		Assert.Equal(3, Play.Count(shows[4], "rankRow(Clone)"));
+		// back on the Lord tab from the friends board, the percentile shows again
+		Assert.Contains("percentLabel label=\"28%\"", shows[3]);
 		// the platform board: not signed in, so nothing opens and the popup closes
 		Assert.DoesNotContain("gameCenterPopup", shows[6]);
 		Play.Received(server, 1468, "01-00-01-00-00-00-00-00-00-00-14-00-00-00-00-00-00-00");
@@ -108,6 +110,13 @@ public class FriendsTests
 		Play.Received(server, 1470);
 		// a ranked player's deck: Kang's
 		Play.Received(server, 1464, "89-13-00-00-00-00-00-00");
+	}
+
+	[Fact]
+	public void TheRewardIsClaimedWhenAnEarlierLeagueRankedAndTheLastHadNoScore()
+	{
+		var (_, server) = Play.Run("reward_one_league_of_two.txt", Play.ToLobby + "\nclick btnLeaderBoard\nwait 1\nclick tabGetReward/tabs\nwait 0.2\nclick getRewardBtn\nwait 0.5", Play.ReturningPhone);
+		Play.Received(server, 1472);
 	}
 
 	[Fact]

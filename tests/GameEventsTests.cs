@@ -106,6 +106,7 @@ public class GameEventsLobbyTests
 			"nameLabel label=\"Lee\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 3\"");
 		Assert.Contains("recv CG_SendChatObserverNoti (1314), 17 bytes: 09-00-" + Play.Hex("go Lee go"), server);
 		Assert.Contains("lbChat label=\"Choi : Lee will win this\nGuest1001 : go Lee go\"", shows[2]);
+		Assert.DoesNotContain("at GameStage.LoadMap", player);
 	}
 
 	[Fact]

@@ -185,6 +185,14 @@ public class GameBattleTests
 	}
 
 	[Fact]
+	public void TheBackKeyLeavesTheTutorialsBuildUpWithoutAnExitButtonOpen()
+	{
+		var (player, server) = Play.Run("levelup_tutorial.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nkey Escape\nwait 1\nshow", Play.ReturningPhone);
+		Assert.DoesNotContain("recv CG_LEVUP_ZONE_REQ", server);
+		Assert.Contains("cityName label=\"Chenliu\"", Play.Shows(player)[0]);
+	}
+
+	[Fact]
 	public void TheZonesCardIsSwappedForAHandCard()
 	{
 		var (player, server) = Play.Run("e5_swap.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);

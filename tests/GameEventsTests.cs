@@ -327,6 +327,15 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
+	public void ARivalLookedAtAfterAnAILordIsStillAskedAsAFriend()
+	{
+		var (player, server) = Play.Run("result_ai_and_human.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nclick box2\nwait 1\nclick btnClose\nwait 3"
+			+ "\nclick rankitem/btnFriendInfo[0]\nwait 0.3\nclick rankitem/btnFriendInfo[1]\nwait 0.3\nshow\nclick addFriendBtn\nwait 0.3", Play.ReturningPhone);
+		Assert.Contains("userName label=\"Rival\"", Shows(player)[0]);
+		Assert.Contains("recv CG_AddGameFriendsReq (1454), 13 bytes: 05-00-" + Play.Hex("Rival"), server);
+	}
+
+	[Fact]
 	public void F2_ABankruptLordLeavesWithHisOwnResult()
 	{
 		var (player, server) = Play.Run("f2_bankrupt_result.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 2\nshow\nclick btn_lobby\nwait 0.5\nshow\nclick btnLobby\nwait 2", Play.ReturningPhone);

@@ -295,7 +295,7 @@ public class GameSpellTests
 	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
 	{
 		var (player, server) = Play.Run("e8_spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow"
-			+ "\ntap zone11\npress ZoneInfoSelector\nwait 0.3\nshow", Play.ReturningPhone);
+			+ "\ntap zone11\npress ZoneInfoSelector\nwait 0.3\nshow\nwait 2.5\ntap zone07\npress ZoneInfoSelector\nwait 0.3\nshow\nwait 2.5\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[1]);
@@ -309,6 +309,10 @@ public class GameSpellTests
 		Assert.DoesNotContain("ZoneSelector(Clone)\n    descLabel", shows[2]);
 		// under the plague the zone's toll is half its 3万
 		Play.InOrder(shows[3], "lbZoneName label=\"Chengdu\"", "lbPriceValue label=\"1万5千\"", "lbBuff label=\"[DA4040]Toll 50%[-]\"");
+		// his own zone's window has no price to buy; an empty zone's, opened after it, shows its construct price again
+		Assert.Contains("lbZoneName label=\"Chenliu\"", shows[4]);
+		Assert.DoesNotContain("lbPriceBuy", shows[4]);
+		Play.InOrder(shows[5], "zoneInfoWindow\n    info\n      lbZoneName label=\"Hanzhong\"", "lbPriceBuy label=\"7万\"");
 	}
 
 	[Fact]

@@ -106,6 +106,7 @@ public class GameEventsLobbyTests
 			"nameLabel label=\"Lee\"", "objHand\n      hand1\n        MiniCard(Clone)", "nameLabel label=\"Soldier 3\"");
 		Assert.Contains("recv CG_SendChatObserverNoti (1314), 17 bytes: 09-00-" + Play.Hex("go Lee go"), server);
 		Assert.Contains("lbChat label=\"Choi : Lee will win this\nGuest1001 : go Lee go\"", shows[2]);
+		Assert.DoesNotContain("at GameStage.LoadMap", player);
 	}
 
 	[Fact]
@@ -323,6 +324,15 @@ public class GameEventsEndTests
 		// the loser's result (Rival, of another team, won) shows the loss
 		(player, _) = await lost;
 		Assert.Contains("resultLose sprite=result_lose\n    resultWin\n", Shows(player)[0]);
+	}
+
+	[Fact]
+	public void ARivalLookedAtAfterAnAILordIsStillAskedAsAFriend()
+	{
+		var (player, server) = Play.Run("result_ai_and_human.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nclick box2\nwait 1\nclick btnClose\nwait 3"
+			+ "\nclick rankitem/btnFriendInfo[0]\nwait 0.3\nclick rankitem/btnFriendInfo[1]\nwait 0.3\nshow\nclick addFriendBtn\nwait 0.3", Play.ReturningPhone);
+		Assert.Contains("userName label=\"Rival\"", Shows(player)[0]);
+		Assert.Contains("recv CG_AddGameFriendsReq (1454), 13 bytes: 05-00-" + Play.Hex("Rival"), server);
 	}
 
 	[Fact]

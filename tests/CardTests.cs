@@ -86,7 +86,7 @@ public class CardTests
 	[Fact]
 	public void RevertingALordChangeInASavedDeckGoesBackToThatDecksLord()
 	{
-		var (player, server) = Run("saved_deck_lord.txt", Deck + "\nclick nextDeckButton\nwait 0.2\nclick btnChangeLord\nwait 0.5\nclick row[1]\nwait 0.3\nshow" +
+		var (player, server) = Run("saved_deck_lord.txt", "\nwait 1" + Deck + "\nclick nextDeckButton\nwait 0.2\nclick btnChangeLord\nwait 0.5\nclick row[1]\nwait 0.3\nshow" +
 			"\nclick revertBtn\nwait 0.3\nshow\nclick saveBtn\nwait 0.5");
 		string[] shows = Play.Shows(player);
 		// deck 2 (saved deck 1) has Lord of Wu; Cao Cao is picked, then the change is reverted and the deck saved
@@ -102,7 +102,7 @@ public class CardTests
 	[Fact]
 	public void AStarterComesOffAfterTheInfoViewShowedANonStarter()
 	{
-		var (player, server) = Run("deck_starters.txt", Deck + "\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nshow\nclick btnStarting\nwait 0.3\nclick btnBack\nwait 0.3" +
+		var (player, server) = Run("deck_starters.txt", "\nwait 1" + Deck + "\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nshow\nclick btnStarting\nwait 0.3\nclick btnBack\nwait 0.3" +
 			"\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick btnStarting\nwait 0.5");
 		string[] shows = Play.Shows(player);
 		// five already start, so the last general, Soldier 9, cannot; the view's card shows his portrait

@@ -19,7 +19,7 @@ public class AccountTests
 	const string Options = Play.ToLobby + "\nclick btnOption\nwait 0.5";
 
 	[Fact]
-	public void B19_LinkingAGuestFailsAsTheSignInServicesAreNotReachedAndDeletingIsHidden()
+	public void LinkingAGuestFailsAsTheSignInServicesAreNotReachedAndDeletingIsHidden()
 	{
 		var (player, server) = Play.Run("b19_account.txt",
 			Options + "\nshow\nclick objConnAccount\nclick btnConnOk\nclick btnGoogleLogin\nwait 0.3\nshow\nclick objConnAccount\nclick btnConnOk\nclick btnAppleLogin\nwait 0.3\nshow",
@@ -37,7 +37,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B19_ALinkedAccountLogsOutBackToTheTitleWhichSignsInAFreshGuest()
+	public void ALinkedAccountLogsOutBackToTheTitleWhichSignsInAFreshGuest()
 	{
 		string google = Play.ReturningPhone.Replace("LastAccountType\ti\t98", "LastAccountType\ti\t2").Replace("guest-1001", "VSG_g1001");
 		var (player, _) = Play.Run("b19_account.txt", Options + "\nshow\nclick objLogout\nclick btnLogoutOk\nwait 3", google);
@@ -46,7 +46,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B20_ATransferCodeRegisteredInTheOptionsSignsInAnotherPhoneAtTheTitle()
+	public void ATransferCodeRegisteredInTheOptionsSignsInAnotherPhoneAtTheTitle()
 	{
 		var (player, server) = Play.Run("b20_transfer.txt",
 			Options + "\nclick goTransfer\nclick btnTransferConfirmOk\ntype inputTransferRegPwd1 pw1234\ntype inputTransferRegPwd2 pw9999\nclick buttonTransferReg\nshow\ntype inputTransferRegPwd2 pw1234\nclick buttonTransferReg\nwait 0.5\nshow",
@@ -66,7 +66,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B21_TheDailyNoticeWaitsForTomorrowOnceTickedAndThePagesOpenTheirAddresses()
+	public void TheDailyNoticeWaitsForTomorrowOnceTickedAndThePagesOpenTheirAddresses()
 	{
 		string google = Play.ReturningPhone.Replace("LastAccountType\ti\t98", "LastAccountType\ti\t2").Replace("guest-1001", "VSG_g1001");
 		const string close = "\nwaitfor goFrame\nclick goFrame/Close";
@@ -97,7 +97,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B22_LobbyChatShowsTheTickerSendsChecksMovesChannelFiltersByCountryAndFollowsLinks()
+	public void LobbyChatShowsTheTickerSendsChecksMovesChannelFiltersByCountryAndFollowsLinks()
 	{
 		var (player, server) = Play.Run("b22_chat.txt", Play.ToLobby +
 			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\nclick item index:0/lbName\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
@@ -139,7 +139,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B23_ARoyalSealBoxNeedsEnoughSealsAndShowsWhatCameOut()
+	public void ARoyalSealBoxNeedsEnoughSealsAndShowsWhatCameOut()
 	{
 		var (player, server) = Play.Run("b23_royal_seal.txt",
 			Play.ToLobby + "\nclick btnRoyalSeal\nwait 0.5\nshow\nclick btnBox3\nclick btnBox2\nwait 0.5\nshow\nclick btnResultClose\nshow\nclick btnRoyalSealHelp\nshow\nkey Escape\nwait 0.2\nshow", Play.ReturningPhone);
@@ -158,7 +158,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B24_ACrossPromotionCodeTellsEachRefusalThenListsTheCouponOnceTaken()
+	public void ACrossPromotionCodeTellsEachRefusalThenListsTheCouponOnceTaken()
 	{
 		string actions = Play.ToLobby + "\nclick btnSpecial\nwait 0.3\nshow";
 		foreach (var code in new[] { "P0", "P1", "P3", "P4", "P10", "OK" })
@@ -178,7 +178,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B25_FragmentsExchangeForASpecialCardOnlyWhenThereAreEnough()
+	public void FragmentsExchangeForASpecialCardOnlyWhenThereAreEnough()
 	{
 		var (player, server) = Play.Run("b25_exchange.txt",
 			Play.ToLobby + "\nwait 0.5\nclick btnExchange\nwait 0.3\nclick gradeupSS/gradeupButton[0]\nclick gradeupS/gradeupButton[0]\nwait 0.2\nshow\nclick btnExchangeOk\nwait 0.5\nshow",
@@ -196,7 +196,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B26_TheWeeklyDungeonShowsTodaysMapAndRewardByLeagueAndStartsItsGame()
+	public void TheWeeklyDungeonShowsTodaysMapAndRewardByLeagueAndStartsItsGame()
 	{
 		var (player, server) = Play.Run("b26_weekly_dungeon.txt",
 			Play.ToLobby + "\nwait 0.5\nclick btnWeeklyDungeon\nwait 1.2\nclick leagueKing\nwait 0.2\nshow\nclick btnWeeklyStart\nwait 3", Play.ReturningPhone);
@@ -213,7 +213,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B27_ALevelUpInTheLobbyCongratulatesThenShowsThisLevelsRewardThenTheNext()
+	public void ALevelUpInTheLobbyCongratulatesThenShowsThisLevelsRewardThenTheNext()
 	{
 		var (player, _) = Play.Run("b27_level_up.txt",
 			Play.ToLobby + "\nwait 0.5\nshow\nwait 2\nshow\nclick btnCurrLevelUpControllerClose\nwait 0.3\nshow", Play.ReturningPhone);
@@ -224,7 +224,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void B28_TheCollectionBookListsEachTabByGradeWithOwnedCardsMarked()
+	public void TheCollectionBookListsEachTabByGradeWithOwnedCardsMarked()
 	{
 		var (player, _) = Play.Run("b19_account.txt",
 			Play.ToLobby + "\nclick btnCollection\nwait 1.2\nclick btnA\nwait 0.3\nshow\nclick lordRow[1]\nwait 0.2\nshow\nkey Escape\nclick btnRight\nwait 0.3\nshow", Play.ReturningPhone);
@@ -244,7 +244,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void G1_TheSoundSlidersAndSwitchesStartFromTheSavedVolumesAndSetTheMusic()
+	public void TheSoundSlidersAndSwitchesStartFromTheSavedVolumesAndSetTheMusic()
 	{
 		string saved = Play.ReturningPhone + "bgm_volume\tf\t0.5\nFX Volume\tf\t0\n";
 		var (player, _) = Play.Run("b19_account.txt",
@@ -261,7 +261,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void G2_MusicFollowsTheScenesAndEffectsPlayAtTheEffectsVolume()
+	public void MusicFollowsTheScenesAndEffectsPlayAtTheEffectsVolume()
 	{
 		var (player, _) = Play.Run("e1_board.txt", GameTests.ToGame + "\nclick card1\nwait 2", Play.ReturningPhone + "FX Volume\tf\t0.4\n");
 		Play.InOrder(player, "scene 1 \"title\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_title (loop)",

@@ -22,7 +22,7 @@ public class CardTests
 	static long[] Uids(byte[] payload, int offset) => Enumerable.Range(0, BitConverter.ToInt32(payload, offset)).Select(i => BitConverter.ToInt64(payload, offset + 4 + 8 * i)).ToArray();
 
 	[Fact]
-	public void C1_TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
+	public void TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
 	{
 		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nclick saveBtn\nwait 0.5\nshow" +
 			"\nclick notiPopup/btnOk\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1" +
@@ -52,7 +52,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C2_ASavedDeckIsAppliedUnlessIncompleteOrInTraining()
+	public void ASavedDeckIsAppliedUnlessIncompleteOrInTraining()
 	{
 		var (player, server) = Run("c1_deck.txt", Deck + "\nclick nextDeckButton\nwait 0.2\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow" +
 			"\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow\nclick prevDeckButton\nwait 0.2\nclick prevDeckButton\nwait 0.2\nclick deckApplyButton\nwait 1.5\nshow");
@@ -114,7 +114,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C3_ASocketIsEquippedAndItsUnequipRefusedForWantOfCoin()
+	public void ASocketIsEquippedAndItsUnequipRefusedForWantOfCoin()
 	{
 		var (player, server) = Run("c3_socket.txt", Deck + "\nclick btnEquipSocket\nwait 0.5\nclick row[2]\nwait 0.3\nclick sourceCardSlot\nwait 0.3\nclick row[1]\nwait 0.3\nclick equipBtn\nwait 1\nshow" +
 			"\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick unEquipBtn\nwait 0.3\nshow\nclick confirmPopup/applyBtn\nwait 1\nshow");
@@ -131,7 +131,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C4_AtMostFourteenCardsAreSoldWithTheRefundPreviewed()
+	public void AtMostFourteenCardsAreSoldWithTheRefundPreviewed()
 	{
 		string fifteen = string.Concat(Enumerable.Repeat("\nclick row[0]\nwait 0.1", 15));
 		var (player, server) = Run("c4_sell.txt", Deck + "\nclick btnSellCards\nwait 0.5" + fifteen + "\nshow\nclick btnSell\nwait 1\nshow");
@@ -146,7 +146,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C5_AGeneralLevelsUpWithMaterialsAtTheirPrice()
+	public void AGeneralLevelsUpWithMaterialsAtTheirPrice()
 	{
 		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nshow" +
 			"\nclick upgradeView/applyBtn\nwait 2\nshow");
@@ -164,7 +164,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C5_ALevelUpShortOfCoinOffersTheShop()
+	public void ALevelUpShortOfCoinOffersTheShop()
 	{
 		var (player, _) = Run("c5_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3" +
 			"\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nclick upgradeView/applyBtn\nwait 0.5\nshow\nclick confirmPopup/applyBtn\nwait 1.5\nshow");
@@ -176,7 +176,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C5_ALordAndASocketLevelUp()
+	public void ALordAndASocketLevelUp()
 	{
 		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick subTabs[1]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[2]\nwait 0.3\nshow" +
 			"\nclick upgradeView/applyBtn\nwait 9\nclick subTabs[2]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick upgradeView/applyBtn\nwait 2\nshow");
@@ -197,7 +197,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C6_AGeneralWithAGradeUpCardAndALordGradeUpToTheNextGrade()
+	public void AGeneralWithAGradeUpCardAndALordGradeUpToTheNextGrade()
 	{
 		var (player, server) = Run("c6_gradeup.txt", Upgrade + "\nclick upgradeTabs/toggle[2]\nwait 0.5\nclick genGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick genGradeUpView/sourceCardSlot\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genGradeUpView/applyBtn\nwait 5\nshow\nclick subTabs[1]\nwait 0.3\nclick lordGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick lordGradeUpView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick lordGradeUpView/applyBtn\nwait 5\nshow");
@@ -217,7 +217,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C7_TwoMaxLevelGeneralsOfAGradeMakeANewCard_AndACompositeCardStandsForTheSecond()
+	public void TwoMaxLevelGeneralsOfAGradeMakeANewCard_AndACompositeCardStandsForTheSecond()
 	{
 		var (player, server) = Run("c7_composite.txt", Upgrade + "\nclick upgradeTabs/toggle[1]\nwait 0.5\nclick genCompositeView/targetCardSlot\nwait 0.3\nshow\nclick row[1]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genCompositeView/applyBtn\nwait 6\nshow\nclick genCompositeView/targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow");
@@ -234,7 +234,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C8_ASocketIsExtractedFromAGeneralAndItsLevelsShown()
+	public void ASocketIsExtractedFromAGeneralAndItsLevelsShown()
 	{
 		var (player, server) = Run("c8_extract.txt", Upgrade + "\nclick upgradeTabs/toggle[3]\nwait 0.5\nclick socketExtractView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3" +
 			"\nclick socketExtractView/applyBtn\nwait 3\nclick socketExtractView/resultCardSlot\nwait 0.5\nshow");
@@ -246,7 +246,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C9_ATrainingRunsIsCollectedAndAnotherStarts()
+	public void ATrainingRunsIsCollectedAndAnotherStarts()
 	{
 		var (player, server) = Run("c9_training.txt", "\nclick btnTraining\nwait 1\nshow\nwait 7\nclick slot1/slotObj/btnSlot\nwait 7\nshow" +
 			"\nclick slot1/slotObj/btnSlot\nwait 0.3\nclick row[6]\nwait 0.5\nclick slot1/slotObj/btnTrain\nwait 0.3\nshow\nclick trainingTypes[1]\nwait 0.3\nshow\nclick btnConfirm\nwait 1\nshow");
@@ -270,7 +270,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void C10_StoryStagesShowTheirMarksAndOneStarts()
+	public void StoryStagesShowTheirMarksAndOneStarts()
 	{
 		var (player, server) = Run("c10_story.txt", "\nclick btnJeaya\nwait 3\nshow\nclick items[2]\nwait 0.5\nshow\nclick btnStart\nwait 1");
 		string[] shows = Play.Shows(player);

@@ -9,7 +9,7 @@ public class FriendsTests
 	const string ToRequests = ToFriends + "\nclick tabRequests/tabs\nwait 0.5";
 
 	[Fact]
-	public void B11_TheFriendsTabListsFriendsAndSendsGiftsTakesRoyalSealsAndDeletes()
+	public void TheFriendsTabListsFriendsAndSendsGiftsTakesRoyalSealsAndDeletes()
 	{
 		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nshow\nclick btnSortName\nclick btnSortName\nwait 0.2\nshow\nclick btnSortVisit\nwait 0.2\nshow\nclick giftBtn\nclick sendAllButton\nclick royalSealBtn\nwait 0.5\nshow" +
 			"\nclick deleteBtn[1]\nwait 0.2\nshow\nclick btnDeleteOk\nwait 0.5\nshow\nclick deleteBtn\nclick btnDeleteOk\nwait 0.5\nshow", Play.ReturningPhone);
@@ -31,7 +31,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B12_FindingPlayersAndSendingRequestsShowsEachAnswer()
+	public void FindingPlayersAndSendingRequestsShowsEachAnswer()
 	{
 		string add = "\nwait 0.3\nshow";
 		var (player, server) = Play.Run("b11_friends.txt", ToRequests + "\nshow\ntype searchInput Frank\nclick btnSearch\nwait 0.3\nclick addFreidnBtn" + add +
@@ -49,7 +49,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B13_ReceivedRequestsShowOnTheBadgeAndAreAcceptedOrRejected()
+	public void ReceivedRequestsShowOnTheBadgeAndAreAcceptedOrRejected()
 	{
 		var (player, server) = Play.Run("b11_friends.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick btnFriend\nwait 1.5\nclick tabRequests/tabs\nwait 0.5" +
 			"\nclick btnAccept\nwait 0.3\nclick btnAccept\nwait 0.3\nshow\nclick btnReject[1]\nwait 0.3\nshow", Play.ReturningPhone);
@@ -65,7 +65,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B14_AFriendsDeckShowsTheLordTwentyCardsLeagueAndCountry()
+	public void AFriendsDeckShowsTheLordTwentyCardsLeagueAndCountry()
 	{
 		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nclick friendCardBtn\nwait 0.5\nshow\nclick addFriendBtn\nclick btnBattleFriend\nwait 0.3",
 			Play.ReturningPhone);
@@ -82,7 +82,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B15_LeaderboardsByLeagueAndPageTheFriendsBoardRewardTiersAndTheClaim()
+	public void LeaderboardsByLeagueAndPageTheFriendsBoardRewardTiersAndTheClaim()
 	{
 		var (player, server) = Play.Run("b15_leaderboard.txt", Play.ToLobby + "\nclick btnLeaderBoard\nwait 2\nshow\nclick deckBtn\nwait 0.3\nclick btnDeckClose\nclick tabGetReward/tabs\nwait 0.2\nshow" +
 			"\nclick getRewardBtn\nwait 0.5\nclick tabFriend/tabs\nwait 0.8\nshow\nclick tabLord/tabs\nwait 0.8\nshow\nclick tabKing/tabs\nwait 0.8\nshow" +
@@ -120,7 +120,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B16_OptionSwitchesStartFromPlayerPrefsAndTheNotificationOneGoesToTheServer()
+	public void OptionSwitchesStartFromPlayerPrefsAndTheNotificationOneGoesToTheServer()
 	{
 		// a guest's phone where notifications were switched off before: the switch turns them back on; the guest's id is copied
 		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nshow\nclick btnNotification\nclick btnRecommend\nclick btnGameTip\nwait 0.2\nshow\nclick btnCopyId\nwait 0.3"
@@ -139,7 +139,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B17_ACouponShorterThan16IsRefusedAndAGoodOneShowsTheServersMessage()
+	public void ACouponShorterThan16IsRefusedAndAGoodOneShowsTheServersMessage()
 	{
 		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick couponObj\nwait 0.2" +
 			"\ntype code1/inputCoupon ABCD\ntype code2/inputCoupon EFGH\nclick btnUseCoupon\nwait 0.3\nshow\nclick OK" +
@@ -152,7 +152,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B18_ThePickedCountryIsSentAndTheFlagFollowsTheServer()
+	public void ThePickedCountryIsSentAndTheFlagFollowsTheServer()
 	{
 		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick btnCountry\nwait 0.2\nshow" +
 			"\nclick countryRow[2]\nwait 0.2\nshow\nclick btnCountryOk\nwait 0.5\nclick btnOptionClose\nwait 0.3\nshow", Play.ReturningPhone);
@@ -163,7 +163,7 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void B11_DuringTheInviteEventTheInviteTabOpensFirstAndSharesTheInviteLink()
+	public void DuringTheInviteEventTheInviteTabOpensFirstAndSharesTheInviteLink()
 	{
 		var (player, _) = Play.Run("b11_invite.txt", Play.ToLobby + "\nwait 1\nclick btnFriend\nwait 1.5\nshow\nclick btnInvite\nwait 0.2", Play.ReturningPhone);
 		Play.InOrder(player, "tabInvite\n      tabs toggle=True", "inviteFriendView\n      btnInvite\n      inviteCount label=\"Friends invited: 0\"",

@@ -23,7 +23,7 @@ static class GameEvents
 public class GameEventsLobbyTests
 {
 	[Fact]
-	public void F3_AGameFinishedWhileAwayShowsItsResultInTheLobbyUntilClosed()
+	public void AGameFinishedWhileAwayShowsItsResultInTheLobbyUntilClosed()
 	{
 		var (player, server) = Play.Run("f3_last_play.txt", Play.ToLobby + "\nshow\nclick btnExit\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -36,7 +36,7 @@ public class GameEventsLobbyTests
 	}
 
 	[Fact]
-	public void E21_TheLobbyGuidanceLocksTheMatchLeadsToTheDeckAndCanBeSkipped()
+	public void TheLobbyGuidanceLocksTheMatchLeadsToTheDeckAndCanBeSkipped()
 	{
 		var (player, server) = Play.Run("e21_lobby_guidance.txt", Play.ToLobby + "\nshow\nclick objDlg\nwait 1.2\nshow\nclick btnDeck\nwait 0.5\nshow\nclick confirmRedPopup/applyBtn\nwait 0.5\nshow",
 			Play.ReturningPhone);
@@ -61,7 +61,7 @@ public class GameEventsLobbyTests
 	}
 
 	[Fact]
-	public void E21_ANewCharactersFirstMatchIsTheTutorialWhoseMessagesHighlightAndResume()
+	public void ANewCharactersFirstMatchIsTheTutorialWhoseMessagesHighlightAndResume()
 	{
 		var (player, server) = Play.Run("e21_tutorial.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
 			+ "\nclick btnNickOk\nwait 9\nshow\nclick NewTutorialMsg(Clone)\nwait 1\nshow", Play.ReturningPhone);
@@ -77,7 +77,7 @@ public class GameEventsLobbyTests
 	}
 
 	[Fact]
-	public void E21_APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
+	public void APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
 	{
 		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
 			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nwait 2\nshow", Play.ReturningPhone);
@@ -92,7 +92,7 @@ public class GameEventsLobbyTests
 	}
 
 	[Fact]
-	public void E19_AChatLinkWatchesTheGameWithItsHandsAndTheObserversChat()
+	public void AChatLinkWatchesTheGameWithItsHandsAndTheObserversChat()
 	{
 		var (player, server) = Play.Run("e19_observe.txt", Play.ToLobby + "\nwait 1\nclick chatLobbyController\nwait 0.5\nshow\nclick btnOk\nclick chatLobbyController\nwait 5\nshow"
 			+ "\ntype inputChat go Lee go\nwait 0.5\nshow", Play.ReturningPhone);
@@ -110,7 +110,7 @@ public class GameEventsLobbyTests
 	}
 
 	[Fact]
-	public void E20_SigningInDuringARunningGameRejoinsItAsItStands()
+	public void SigningInDuringARunningGameRejoinsItAsItStands()
 	{
 		var (player, server) = Play.Run("e20_rejoin.txt", "wait 6\nclick btnStart\nwait 8\nshow", Play.ReturningPhone);
 		Play.InOrder(server, "send GC_INTRUDE_GAME_NOTI", "recv CG_IntrudeGameReq", "send GC_SYNC_GAME_NOTI");
@@ -130,7 +130,7 @@ public class GameEventsLobbyTests
 public class GameEventsBoardTests
 {
 	[Fact]
-	public void E12_TheArenaFightsTheCardsAndTheWinnerPicksARewardZone()
+	public void TheArenaFightsTheCardsAndTheWinnerPicksARewardZone()
 	{
 		var (player, server) = Play.Run("e12_arena.txt", SecondRoll + "\nwait 4\nshow\nclick handCard1\nwaitfor cardPos3\nshow\nwait 8\nshow\ntap zone07\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -146,7 +146,7 @@ public class GameEventsBoardTests
 	}
 
 	[Fact]
-	public void E13_TheAltarAsksForAWindAndTheChosenWindBlows()
+	public void TheAltarAsksForAWindAndTheChosenWindBlows()
 	{
 		var (player, server) = Play.Run("e13_altar.txt", FirstRoll + "\nwait 3\nshow\nclick btnNorthWest\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -159,7 +159,7 @@ public class GameEventsBoardTests
 	}
 
 	[Fact]
-	public void E14_AStakedGeneralIsTradedForARecruit()
+	public void AStakedGeneralIsTradedForARecruit()
 	{
 		var (player, server) = Play.Run("e14_gamble.txt", FirstRoll + "\nwait 4\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -172,7 +172,7 @@ public class GameEventsBoardTests
 	}
 
 	[Fact]
-	public void E17_APhraseAndAnEmoteShowInThePlayersBubbles()
+	public void APhraseAndAnEmoteShowInThePlayersBubbles()
 	{
 		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 1.5\nshow"
 			+ "\nclick btnChatSelect\nclick chatLuck\nclick btnChatSelect\nclick chatSmile\nwait 0.5", Play.ReturningPhone);
@@ -187,7 +187,7 @@ public class GameEventsBoardTests
 	}
 
 	[Fact]
-	public void E18_AZoneIsInspectedAndRecommendedAndALordCardPeeked()
+	public void AZoneIsInspectedAndRecommendedAndALordCardPeeked()
 	{
 		var (player, server) = Play.Run("e18_zone_info.txt", FirstRoll + "\nwait 3\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow\nclick btnRecommend\nwait 0.3"
 			+ "\nclick PlayerInfoLeftTop(Clone)/btnPlayerInfo\nwait 0.3\nshow\nwait 1.5\nshow", Play.ReturningPhone);
@@ -203,7 +203,7 @@ public class GameEventsBoardTests
 	}
 
 	[Fact]
-	public async Task E23_TheBoardsNewsShowMissionsAbilityHonourCoinMapFortressSupportSocketsAndTakeTheQuest()
+	public async Task TheBoardsNewsShowMissionsAbilityHonourCoinMapFortressSupportSocketsAndTakeTheQuest()
 	{
 		var fortress = Task.Run(() => Play.Run("e23_fortress_sockets.txt", FirstRoll + "\nwaitfor Zone_support(Clone)\nshow", Play.ReturningPhone));
 		var (player, server) = Play.Run("e23_board_notices.txt", FirstRoll + "\nwaitfor honor_trail(Clone)\nshow\nwaitfor lvEffObj(Clone)\nshow\nwait 1.5", Play.ReturningPhone);
@@ -235,7 +235,7 @@ public class GameEventsBoardTests
 public class GameEventsEndTests
 {
 	[Fact]
-	public async Task E15_ALordShortOfMoneySellsZonesOrGoesBankruptAndIsPunishedOrForgiven()
+	public async Task ALordShortOfMoneySellsZonesOrGoesBankruptAndIsPunishedOrForgiven()
 	{
 		var sell = Task.Run(() => Play.Run("e15_sell_zones.txt", SecondRoll + "\nwait 4\nshow\ntap zone07\nwait 0.3\nshow\ntap zone07\nwait 0.3\nclick btnAuto\nwait 0.3\nshow\nclick btnComplete\nwait 1\nshow", Play.ReturningPhone));
 		var punish = Task.Run(() => Play.Run("e15_forgive.txt", SecondRoll + "\nwait 7\nshow\nclick killButton\nwait 2\nshow", Play.ReturningPhone));
@@ -271,7 +271,7 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
-	public void E16_AMonopolyIsAnnouncedAndTheOwnerStops()
+	public void AMonopolyIsAnnouncedAndTheOwnerStops()
 	{
 		var (player, server) = Play.Run("e16_gostop.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nshow\nclick stopButton\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
@@ -284,7 +284,7 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
-	public async Task E22_GivingUpAWeeklyDungeonOrBeingPutOutLeavesForTheLobby()
+	public async Task GivingUpAWeeklyDungeonOrBeingPutOutLeavesForTheLobby()
 	{
 		var giveUp = Task.Run(() => Play.Run("e22_give_up.txt", "wait 6\nclick btnStart\nwait 8\nshow\nclick btn_lobby\nwait 0.3\nshow\nclick btnNo\nwait 0.3\nshow"
 			+ "\nclick btn_lobby\nclick btnYes\nwait 2\nshow", Play.ReturningPhone));
@@ -306,7 +306,7 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
-	public async Task F1_TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
+	public async Task TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
 	{
 		var lost = Task.Run(() => Play.Run("f1_lost.txt", SecondRoll + "\nwaitfor result_window(Clone)\nwait 0.5\nshow", Play.ReturningPhone));
 		var (player, server) = Play.Run("f1_result.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nshow\nclick box2\nwait 1\nshow"
@@ -336,7 +336,7 @@ public class GameEventsEndTests
 	}
 
 	[Fact]
-	public void F2_ABankruptLordLeavesWithHisOwnResult()
+	public void ABankruptLordLeavesWithHisOwnResult()
 	{
 		var (player, server) = Play.Run("f2_bankrupt_result.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 2\nshow\nclick btn_lobby\nwait 0.5\nshow\nclick btnLobby\nwait 2", Play.ReturningPhone);
 		var shows = Shows(player);

@@ -81,7 +81,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void E4_TheZoneOfferedAloneIsTakenWithTheOccupyButton()
+	public void TheZoneOfferedAloneIsTakenWithTheOccupyButton()
 	{
 		var (player, server) = Play.Run("e4_occupy_only.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick btnOccupy\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
@@ -158,7 +158,7 @@ public class GameBattleTests
 	}
 
 	[Fact]
-	public void E7_ATribeZoneIsFoughtForAndTaken()
+	public void ATribeZoneIsFoughtForAndTaken()
 	{
 		var (player, server) = Play.Run("e7_tribe.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 6\nclick occupyButton\nwait 3\nshow\nclick handCard3\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);

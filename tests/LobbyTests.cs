@@ -5,7 +5,7 @@ using Xunit;
 public class LobbyTests
 {
 	[Fact]
-	public void B1_TheLobbyShowsTheAccountRefillsADuePeachAndTheBackKeyClosesThenAsksToQuit()
+	public void TheLobbyShowsTheAccountRefillsADuePeachAndTheBackKeyClosesThenAsksToQuit()
 	{
 		var (player, server) = Play.Run("b1_lobby.txt", Play.ToLobby + "\nwait 1\nshow\nwait 5\nshow\nclick btnLavaDice\nwait 0.3\nshow"
 			+ "\nclick btnGoldPlus\nwait 1\nshow\nclick btnShopBack\nwait 1\nclick btnPeachPlus\nwait 1\nshow\nclick btnShopBack\nwait 1"
@@ -32,7 +32,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void B2_TheServersNoticesShowAndItsRestrictionPopupTakesTheBackKey()
+	public void TheServersNoticesShowAndItsRestrictionPopupTakesTheBackKey()
 	{
 		var (player, _) = Play.Run("b2_notices.txt", Play.ToLobby + "\nwait 1\nshow\nkey Escape\nwait 0.3\nshow\nclick btnMail\nwait 0.3\nkey Escape\nwait 1.6\nshow",
 			Play.ReturningPhone);
@@ -46,7 +46,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void B3_TheMailboxTakesAllThenOneAndShowsWhenFriendshipIsFull()
+	public void TheMailboxTakesAllThenOneAndShowsWhenFriendshipIsFull()
 	{
 		var (player, server) = Play.Run("b3_mail.txt", Play.ToLobby + "\nclick btnMail\nwait 0.3\nshow\nclick btnGetAll\nwait 0.5\nshow"
 			+ "\nclick mail/btnAccept[1]\nwait 0.5\nshow\nclick mail/btnAccept[0]\nwait 0.5\nshow", Play.ReturningPhone);
@@ -68,7 +68,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void B4_MissionsShowTheirProgressAndAClaimReloadsThem()
+	public void MissionsShowTheirProgressAndAClaimReloadsThem()
 	{
 		var (player, server) = Play.Run("b4_missions.txt", Play.ToLobby + "\nclick btnMission\nwait 0.5\nshow\nclick mission/btnGetReward[0]\nwait 0.5\nshow"
 			+ "\nclick getRewardBtn\nwait 0.5\nshow\nclick tabs[1]\nwait 0.3\nshow", Play.ReturningPhone);
@@ -88,7 +88,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void B5_TheOpenEventThenTheAttendancePagesOpenOnEntryAndCloseOnATap()
+	public void TheOpenEventThenTheAttendancePagesOpenOnEntryAndCloseOnATap()
 	{
 		var (player, _) = Play.Run("b5_events.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick open_event_mission(Clone)\nwait 0.3\nshow"
 			+ "\nclick event_attend(Clone)\nwait 0.3\nshow\nclick event_attend7(Clone)\nwait 0.3\nshow", Play.ReturningPhone);
@@ -106,7 +106,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void B5_TheAttendancePageOpensOncePerServerDay()
+	public void TheAttendancePageOpensOncePerServerDay()
 	{
 		var (player, _) = Play.Run("b5_events.txt", Play.ToLobby + "\nwait 0.5\nclick open_event_mission(Clone)\nwait 1\nshow",
 			Play.ReturningPhone + "AttendPageOpenedDate\ts\t" + new DateTime(2026, 12, 10).ToShortDateString() + "\n");

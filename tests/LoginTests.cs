@@ -14,7 +14,7 @@ static class Login
 public class LoginTests
 {
 	[Fact]
-	public void A1_TheSplashAsksForStorageThenOpensTheTitleAndSchedulesComebackReminders()
+	public void TheSplashAsksForStorageThenOpensTheTitleAndSchedulesComebackReminders()
 	{
 		// the patch number comes from the bundle_no.txt beside the server list
 		string remote = Directory.CreateTempSubdirectory("remote").FullName;
@@ -28,7 +28,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void A2_TheTitleTurnsAwayAPhoneOutsideJapanOrTaiwanAndWaitsForANetwork()
+	public void TheTitleTurnsAwayAPhoneOutsideJapanOrTaiwanAndWaitsForANetwork()
 	{
 		var (player, _) = Play.Run(null, "wait 3\nshow\nclick OK\nwait 1", "AndroidPermission.Storage\ti\t1\n", "Application.systemLanguage = English");
 		Play.InOrder(player, "scene 1 \"title\" loaded", "msg text=\"This game is not available in your region.\"", "Application.Quit");
@@ -41,7 +41,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void A3_WithoutPlatformSignInAFreshPhoneSignsInAsAGuest()
+	public void WithoutPlatformSignInAFreshPhoneSignsInAsAGuest()
 	{
 		var (player, server) = Play.Run("guest_to_lobby.txt", Login.FreshToStart + "\nclick btnStart\nwait 1.5");
 		Play.InOrder(player, "[SocialManager] Init, signed in : False", "AccountName created", "SendServerAuth AccountType 98");
@@ -51,7 +51,7 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void A4_TheFirstStartDownloadsTheDataWithProgressThenOffersTheStartButton()
+	public void TheFirstStartDownloadsTheDataWithProgressThenOffersTheStartButton()
 	{
 		var (player, _) = Play.Run(null, "wait 3\nclick Agree\nwait 1\nclick Agree\nwait 1\nshow\nclick btnOk\nwait 0.1\nshow\nwait 3\nshow");
 		Play.InOrder(player, "lbMsg label=\"Game data will now be downloaded.\"", "Start Download",
@@ -64,7 +64,7 @@ public class LoginTests
 public class LoginServerTests
 {
 	[Fact]
-	public void A5_ATransferCodeSignsTheAccountInThroughTheAuthServer()
+	public void ATransferCodeSignsTheAccountInThroughTheAuthServer()
 	{
 		var (player, server) = Play.Run("a5_transfer.txt",
 			"wait 6\nclick btnTransfer\nwait 0.3\nshow\ntype inputTransferCode ab12cd\ntype inputTransferPwd secret\nclick buttonStart\nwait 2\nshow", Play.ReturningPhone);
@@ -78,7 +78,7 @@ public class LoginServerTests
 	}
 
 	[Fact]
-	public void A5_TheServerListSendsAnOldVersionToTheStoreAndClosesAServiceWithNoServerOn()
+	public void TheServerListSendsAnOldVersionToTheStoreAndClosesAServiceWithNoServerOn()
 	{
 		string remote = Directory.CreateTempSubdirectory("remote").FullName;
 		string settings = "MainConfig.urlPrefix = file://" + remote + "/";
@@ -97,7 +97,7 @@ public class LoginServerTests
 	}
 
 	[Fact]
-	public void A6_TheGameServerHandshakeLoadsTheAccount()
+	public void TheGameServerHandshakeLoadsTheAccount()
 	{
 		var (player, server) = Play.Run("guest_to_lobby.txt", "wait 6\nclick btnStart\nwait 1", Play.ReturningPhone);
 		Play.InOrder(server, "[auth] recv CA_CHECK_GUID_REQ", Play.Hex("rolldice-packet"), "[auth] send AC_VALIDATE_AUTH_RES",
@@ -109,7 +109,7 @@ public class LoginServerTests
 	}
 
 	[Fact]
-	public void A6_ADroppedAccountIsToldSoAndIsNotLoaded()
+	public void ADroppedAccountIsToldSoAndIsNotLoaded()
 	{
 		var (player, server) = Play.Run("a6_account_drop.txt", "wait 6\nclick btnStart\nwait 1\nshow", Play.ReturningPhone);
 		Assert.Contains("lbMsg label=\"Your account has been deleted.\"", player);
@@ -119,7 +119,7 @@ public class LoginServerTests
 	}
 
 	[Fact]
-	public void A7_ANewAccountChoosesALordAndANicknameAndStartsItsFirstMatch()
+	public void ANewAccountChoosesALordAndANicknameAndStartsItsFirstMatch()
 	{
 		var (player, server) = Play.Run("new_account.txt",
 			"wait 6\nclick btnStart\nwaitfor cuts\nshow\nwaitfor btnOh\nclick btnOh\nwait 0.5\nshow\nclick btnSelectLord\nwait 0.3\n" +
@@ -142,7 +142,7 @@ public class LoginServerTests
 	}
 
 	[Fact]
-	public void A8_TheLobbyShowsTheAccountsNicknameLevelLordAndCurrencies()
+	public void TheLobbyShowsTheAccountsNicknameLevelLordAndCurrencies()
 	{
 		var (player, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "LobbyStage\n  mainController",
@@ -156,7 +156,7 @@ public class LoginServerTests
 public class ConnectionTests
 {
 	[Fact]
-	public void G5_TheHeartbeatGoesOnWhicheverConnectionIsOpen()
+	public void TheHeartbeatGoesOnWhicheverConnectionIsOpen()
 	{
 		var (_, server) = Play.Run("g5_auth_heartbeat.txt", "wait 6\nclick btnStart\nwait 2.5", Play.ReturningPhone);
 		Assert.True(Play.Count(server, "[auth] recv CA_HEARTBEAT_REQ") >= 2, server);
@@ -168,7 +168,7 @@ public class ConnectionTests
 	}
 
 	[Fact]
-	public void G6_WhenTheGameServerDropsTheGameSignsInAgain()
+	public void WhenTheGameServerDropsTheGameSignsInAgain()
 	{
 		var (player, server) = Play.Run("g6_connection_loss.txt", Play.ToLobby + "\nwait 2\nshow\nwait 10", Play.ReturningPhone);
 		Play.InOrder(server, "[game] closing the connection", "[auth] client connected", "[auth] recv CA_VALIDATE_AUTH_REQ",
@@ -188,7 +188,7 @@ public class ConnectionTests
 	}
 
 	[Fact]
-	public void G6_AForcedLogoutSendsThePlayerBackToTheTitleToSignInAgain()
+	public void AForcedLogoutSendsThePlayerBackToTheTitleToSignInAgain()
 	{
 		var (player, server) = Play.Run("g6_forced_logout.txt", "wait 6\nclick btnStart\nwait 3\nshow\nclick btnStart\nwait 1.5", Play.ReturningPhone);
 		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "npaLogin\n      btnStart", "OnConnect AuthServer");
@@ -197,7 +197,7 @@ public class ConnectionTests
 	}
 
 	[Fact]
-	public void G6_APhonePutAwayDuringAGameLetsGoAndRejoinsTheGameWhenBack()
+	public void APhonePutAwayDuringAGameLetsGoAndRejoinsTheGameWhenBack()
 	{
 		var (player, server) = Play.Run("g6_game_pause.txt", GameTests.ToGame + "\nclick card1\nwait 3\npause\nwait 1\nresume\nwait 10\nshow", Play.ReturningPhone);
 		Play.InOrder(server, "recv CG_GET_FIRST_TURN_REQ", "[game] client closed the connection", "[auth] client connected",
@@ -206,7 +206,7 @@ public class ConnectionTests
 	}
 
 	[Fact]
-	public void G8_TheLobbyFollowsTheAccountStateTheServerSends()
+	public void TheLobbyFollowsTheAccountStateTheServerSends()
 	{
 		var (player, _) = Play.Run("g8_state_sync.txt", "wait 6\nclick btnStart\nwait 1\nshow\nwait 2\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"",
@@ -217,7 +217,7 @@ public class ConnectionTests
 public class UnreachableServerTests
 {
 	[Fact]
-	public void G6_AnAuthServerThatCannotBeReachedSendsThePlayerBackToTheTitleAfterThreeRetries()
+	public void AnAuthServerThatCannotBeReachedSendsThePlayerBackToTheTitleAfterThreeRetries()
 	{
 		var (player, _) = Play.Run(null, "wait 6\nclick btnStart\nwait 29\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "OnConnectFailed", "Auth ReConnect 1", "Auth ReConnect 2", "Auth ReConnect 3", "Auth ReConnect 4",
@@ -235,7 +235,7 @@ public class LoginDataTests
 	}
 
 	[Fact]
-	public void G3_LocalisationReadsTheLanguageColumnTheDownloadedCardNamesAndTheMoneyFormat()
+	public void LocalisationReadsTheLanguageColumnTheDownloadedCardNamesAndTheMoneyFormat()
 	{
 		Localization.LoadCSV(Resources.Load("xml/Localization_general", typeof(TextAsset)) as TextAsset, false);
 		Localization.LoadCardCSV(Resources.Load("xml/Localization_card", typeof(TextAsset)) as TextAsset);
@@ -266,7 +266,7 @@ public class LoginDataTests
 	}
 
 	[Fact]
-	public void G4_TheShippedTablesLoadInTheOrderTheLoginLoadsThem()
+	public void TheShippedTablesLoadInTheOrderTheLoginLoadsThem()
 	{
 		// the login's own table loading, up to its first wait (the forbidden-word bundles)
 		var initGameRule = (System.Collections.IEnumerator)typeof(AccountSystem).GetMethod("InitGameRule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(AppSingleton<AccountSystem>.Instance, null);
@@ -287,7 +287,7 @@ public class LoginDataTests
 public class LongPauseTests
 {
 	[Fact]
-	public void G6_BackFromMoreThanFiveMinutesAwayTheLobbySignsInAgain()
+	public void BackFromMoreThanFiveMinutesAwayTheLobbySignsInAgain()
 	{
 		// the pause is timed by the wall clock, so the test waits it out: its own class, to run beside the others
 		var (player, server) = Play.Run("guest_to_lobby.txt", Play.ToLobby + "\npause\nwait 301\nresume\nwait 3\nshow", Play.ReturningPhone);

@@ -15,7 +15,7 @@ public abstract class MatchPlay
 public class MatchTests : MatchPlay
 {
 	[Fact]
-	public void D1_TheMatchWindowGatesLeaguesByLevelAndLeagueAndSendsTheChosenMapAndMode()
+	public void TheMatchWindowGatesLeaguesByLevelAndLeagueAndSendsTheChosenMapAndMode()
 	{
 		var (player, server) = Play.Run("d1_match_window.txt", ToMatch + "\nshow\nclick btnLeagueKing\nshow\nclick btnWarnClose1\nclick btnLeagueLord" +
 			"\nclick btnRedWall\nwait 0.2\nshow\nclick btnUnification\nwait 0.2\nshow\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
@@ -35,7 +35,7 @@ public class MatchTests : MatchPlay
 	}
 
 	[Fact]
-	public void D1_AKingLeaguePlayerIsKeptToTheirLeagueAndMayPlayTheRedWall()
+	public void AKingLeaguePlayerIsKeptToTheirLeagueAndMayPlayTheRedWall()
 	{
 		var (player, server) = Play.Run("d1_king_league.txt", ToMatch + "\nclick btnLeagueLord\nshow\nclick btnWarnClose2\nclick btnLeagueEmperor\nshow" +
 			"\nclick btnWarnClose1\nclick btnLeagueKing\nwait 0.2\nshow\nclick btnRedWall\nclick mode3P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
@@ -50,7 +50,7 @@ public class MatchTests : MatchPlay
 	}
 
 	[Fact]
-	public void D1_WithNoPeachTheMatchButtonOffersTheShop()
+	public void WithNoPeachTheMatchButtonOffersTheShop()
 	{
 		var (player, server) = Play.Run("d1_no_peach.txt", Play.ToLobby + "\nclick btnMatch\nwait 0.5\nshow\nclick cancelBtn\nwait 1.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
@@ -61,7 +61,7 @@ public class MatchTests : MatchPlay
 	}
 
 	[Fact]
-	public void D2_APublicMatchFillsTheWaitingRoomCountsDownAndLoadsTheGameStage()
+	public void APublicMatchFillsTheWaitingRoomCountsDownAndLoadsTheGameStage()
 	{
 		var (player, server) = Play.Run("d2_match_to_game.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 2\nshow\nwait 6\nshow",
 			Play.ReturningPhone);
@@ -76,7 +76,7 @@ public class MatchTests : MatchPlay
 	}
 
 	[Fact]
-	public void D2_AHostWaitingAloneStartsWithAIAfterTheWait()
+	public void AHostWaitingAloneStartsWithAIAfterTheWait()
 	{
 		var (player, server) = Play.Run("d2_start_with_ai.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 1\nshow\nwait 21.5\nshow\nwait 6",
 			Play.ReturningPhone);
@@ -92,7 +92,7 @@ public class MatchTests : MatchPlay
 	}
 
 	[Fact]
-	public void D2_NoTicketCancelAndNoPlayerEndTheWait()
+	public void NoTicketCancelAndNoPlayerEndTheWait()
 	{
 		var (player, server) = Play.Run("d2_match_errors.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow\nclick btnOk" +
 			"\nclick btnGameStart\nwait 0.5\nshow\nclick btnStartWithAI\nclick cancelBtn\nwait 0.5\nshow\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
@@ -152,7 +152,7 @@ public class MatchTests : MatchPlay
 public class MatchFriendTests : MatchPlay
 {
 	[Fact]
-	public void D3_AFriendRoomInvitesSwitchesModeStartsAndGoesBackToSolo()
+	public void AFriendRoomInvitesSwitchesModeStartsAndGoesBackToSolo()
 	{
 		var (player, server) = Play.Run("d3_friend_room.txt", ToStartDock + "\nclick withFriend/playWiths\nwait 0.5\nshow" +
 			"\nclick slot2/roomFriendList/objInvite/btnInvite\nwait 0.3\nclick btnSendInvite\nwait 0.3\nclick applyBtn\nwait 0.5\nshow" +
@@ -179,7 +179,7 @@ public class MatchFriendTests : MatchPlay
 	}
 
 	[Fact]
-	public void D4_ADeclinedInvitationTellsTheServer()
+	public void ADeclinedInvitationTellsTheServer()
 	{
 		var (player, server) = Play.Run("d4_invite.txt", Play.ToLobby + "\nshow\nclick btnInviteCancel\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
@@ -190,7 +190,7 @@ public class MatchFriendTests : MatchPlay
 	}
 
 	[Fact]
-	public void D4_AnAcceptedInvitationSignsInAgainAndEntersTheRoom()
+	public void AnAcceptedInvitationSignsInAgainAndEntersTheRoom()
 	{
 		var (player, server) = Play.Run("d4_invite.txt", Play.ToLobby + "\nclick btnInviteOk\nwait 6\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
@@ -204,7 +204,7 @@ public class MatchFriendTests : MatchPlay
 	}
 
 	[Fact]
-	public void D5_AChallengeFromAFriendsDeckOpensTheMapChoiceAndPlaysTheDuel()
+	public void AChallengeFromAFriendsDeckOpensTheMapChoiceAndPlaysTheDuel()
 	{
 		var (player, server) = Play.Run("d5_challenge.txt", Play.ToLobby + "\nclick btnFriend\nwait 1.5\nclick friendCardBtn\nwait 1\nclick fightFriendBtn\nwait 0.3\nshow" +
 			"\nclick applyBtn\nwait 3.5\nshow\nclick btnLeagueLord\nclick btnUnification\nwait 7", Play.ReturningPhone);
@@ -217,7 +217,7 @@ public class MatchFriendTests : MatchPlay
 	}
 
 	[Fact]
-	public void D5_ARevengeLinkInTheChatPlaysTheRevengeAgainstItsSender()
+	public void ARevengeLinkInTheChatPlaysTheRevengeAgainstItsSender()
 	{
 		var (player, server) = Play.Run("d5_revenge.txt", Play.ToLobby + "\nwait 0.5\nclick chatLobbyController\nwait 0.3\nshow\nclick applyBtn\nwait 3.5" +
 			"\nclick btnLeagueLord\nclick btnUnification\nwait 1", Play.ReturningPhone);
@@ -228,7 +228,7 @@ public class MatchFriendTests : MatchPlay
 	}
 
 	[Fact]
-	public void D6_AFriendsCardIsTakenThenCoolsDownAndASpellCardIsBoughtOnceThereIsCoin()
+	public void AFriendsCardIsTakenThenCoolsDownAndASpellCardIsBoughtOnceThereIsCoin()
 	{
 		var (player, server) = Play.Run("d6_loadout.txt", ToStartDock + "\nclick friendCardDock\nwait 0.5\nshow\nclick objSelectBtn\nwait 0.3\nshow" +
 			"\nclick btnUseFriendCard\nwait 0.5\nshow\nclick friendCardDock\nwait 0.5\nshow\nclick btnCloseFriendCard\nclick itemCardDock\nclick btnBuyItemCard\nwait 0.5\nshow" +
@@ -250,7 +250,7 @@ public class MatchFriendTests : MatchPlay
 	}
 
 	[Fact]
-	public void D7_TeamCoinsShowTheirOwnerAndAPartnersCoinBarsMine()
+	public void TeamCoinsShowTheirOwnerAndAPartnersCoinBarsMine()
 	{
 		var (player, server) = Play.Run("d7_team_coin.txt", ToStartDock + "\nclick btnGameStart\nwait 0.5\nshow\nclick coin12/teamCoin\nwait 0.3\nshow" +
 			"\nclick coin12/teamCoin\nwait 0.3\nshow\nclick coin12/teamCoin\nwait 0.3\nshow", Play.ReturningPhone);

@@ -11,7 +11,7 @@ public class ShopTests
 	const string ToShop = Play.ToLobby + "\nclick btnShop\nwait 1.5";
 
 	[Fact]
-	public void B6_TheShopShowsItsTabsFromTheTableWithTheStorePrices()
+	public void TheShopShowsItsTabsFromTheTableWithTheStorePrices()
 	{
 		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick cardpackLineup\nclick shopController/topView/btnCashPlus\nshow\nclick terms\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
@@ -29,7 +29,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void B7_BuyingWithGameCurrencyChecksTheBalanceAndShowsEachAnswer()
+	public void BuyingWithGameCurrencyChecksTheBalanceAndShowsEachAnswer()
 	{
 		string buyFirst = "\nclick shopItem\nclick btnBuy\nwait 0.3\nshow";
 		var (player, server) = Play.Run("b6_shop.txt",
@@ -43,7 +43,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void B8_ARealMoneyItemAndRestoreGoThroughTheStoreWhichLeavesThemUnpaid()
+	public void ARealMoneyItemAndRestoreGoThroughTheStoreWhichLeavesThemUnpaid()
 	{
 		var (player, server) = Play.Run("b6_shop.txt",
 			ToShop + "\nclick tabCash/tabs\nclick shopItem\nwait 0.2\nshow\nclick btnBuy\nwait 0.5\nclick btnRestore\nwait 0.5\nshow",
@@ -55,7 +55,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void B9_CardPacksOpenByDragAndShowTheirCardsByGradeAndLevel_OneMoreBuysAgain_AResultIsShared_ASelectPackOpensAsTheChosenNation()
+	public void CardPacksOpenByDragAndShowTheirCardsByGradeAndLevel_OneMoreBuysAgain_AResultIsShared_ASelectPackOpensAsTheChosenNation()
 	{
 		var (player, server) = Play.Run("b9_cardpack.txt",
 			ToShop + "\nclick shopItem\nclick btnBuy\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nshow\nclick oneMoreTimeBtn\nwait 0.5\ndrag box 0 30\nwait 2.5\nshow\nclick nextBtn\nwait 2.5\nshow" +
@@ -74,7 +74,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void B9_TheTutorialPackHasNoCloseButtonAndPutsItsCardIntoTheDeck()
+	public void TheTutorialPackHasNoCloseButtonAndPutsItsCardIntoTheDeck()
 	{
 		var (player, server) = Play.Run("b9_tutorial_pack.txt", Play.ToLobby + "\nwaitfor box\ndrag box 0 30\nwait 1\nshow\nclick objUseDeckApply\nwait 0.5\nshow", Play.ReturningPhone);
 		string[] shows = Play.Shows(player);
@@ -86,7 +86,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void B10_ANicknameChangeIsCheckedPricedSentAndShownOnTheProfile()
+	public void ANicknameChangeIsCheckedPricedSentAndShownOnTheProfile()
 	{
 		var (player, server) = Play.Run("b10_nickname.txt",
 			ToShop + "\nclick tabEtc/tabs\nclick shopItem\nwait 0.3\nclick btnNickOk\nshow\nclick btnNickBack" +
@@ -99,7 +99,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G7_PlacementsAreRequestedAndHaveNoContent()
+	public void PlacementsAreRequestedAndHaveNoContent()
 	{
 		var (player, server) = Play.Run("g7_offers.txt", ToShop + "\nclick tabGold/tabs\nclick shopItem\nclick btnBuy\nwait 0.5", Play.ReturningPhone);
 		Play.InOrder(player, "[Tapjoy] RequestContent EnterLobby", "HandleOnPlacementRequestFailure(EnterLobby",

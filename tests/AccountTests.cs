@@ -1,5 +1,5 @@
-// Jobs B19–B28 (account, transfer code, web pages, lobby chat, royal seals, cross promotion, fragment exchange, weekly dungeon,
-// level-up, collection book) and G1–G2 (sound settings, music and effects), played as a person would; then the rules they rest on.
+// The account, transfer code, web pages, lobby chat, royal seals, cross promotion, fragment exchange, weekly dungeon,
+// level-up, collection book, sound settings, music and effects, played as a person would; then the rules they rest on.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -272,7 +272,7 @@ public class AccountTests
 			"[AudioSource] currentVoice plays gameStart once at volume 0.4", "[AudioSource] currentVoice plays sequence once at volume 0.4");
 	}
 
-	// ---- the rules these jobs rest on
+	// ---- the rules these rest on
 
 	static void LoadTables()
 	{

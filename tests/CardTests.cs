@@ -1,4 +1,4 @@
-// Jobs C1-C10: decks, sockets, selling, upgrades, training and story mode, through the player and the server stand-in; then the rules they rest on.
+// Decks, sockets, selling, upgrades, training and story mode, through the player and the server stand-in; then the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -8,18 +8,18 @@ using static GameEvents;
 
 static class GameEvents
 {
-	// from the lobby to the local player's first roll of a 2-player game (jobsE's e1_board.txt: GameTests' ToFirstTurn, then the dice held)
+	// from the lobby to the local player's first roll of a 2-player game (e1_board.txt: GameTests' ToFirstTurn, then the dice held)
 	public const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
 	public const string Roll = "\npress rollDiceButton\nwait 0.5\nrelease rollDiceButton";
 	public const string FirstRoll = ToGame + "\nclick card1\nwait 5" + Roll;
-	// E4's occupation of zone 7 played out, round 2's dice up, rolled
+	// the occupation of zone 7 played out as in e4_occupy.txt, round 2's dice up, rolled
 	public const string SecondRoll = FirstRoll + "\nwait 4\nclick handCard1\nwait 8" + Roll;
 
 	// Each `show`, as the player printed it
 	public static List<string> Shows(string player) => Play.Shows(player).ToList();
 }
 
-// The lobby parts: a result from away (F3), the guidance (E21), watching (E19), rejoining (E20) and the tutorial match (E21).
+// The lobby parts: a result from away, the guidance, watching, rejoining and the tutorial match.
 public class GameEventsLobbyTests
 {
 	[Fact]
@@ -126,7 +126,7 @@ public class GameEventsLobbyTests
 	}
 }
 
-// Events on the board: arena (E12), altar (E13), recruiting (E14), chat (E17), a zone looked at (E18), news (E23).
+// Events on the board: arena, altar, recruiting, chat, a zone looked at, news.
 public class GameEventsBoardTests
 {
 	[Fact]
@@ -231,7 +231,7 @@ public class GameEventsBoardTests
 	}
 }
 
-// The end of a lord or a game: bankruptcy (E15), go or stop (E16), leaving (E22), results (F1, F2).
+// The end of a lord or a game: bankruptcy, go or stop, leaving, results.
 public class GameEventsEndTests
 {
 	[Fact]

@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// E1-E11: a two-player game from the match (jobsD's d2_match_to_game.txt) through its first turns, and the rules they rest on.
+// A two-player game from the match (d2_match_to_game.txt) through its first turns, and the rules they rest on.
 public class GameTests
 {
-	// from the lobby: a public 2-player match on Unification, which the server starts at once (D2)
+	// from the lobby: a public 2-player match on Unification, which the server starts at once (as in d2_match_to_game.txt)
 	internal const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
 	// the first-turn card tapped, the first-turn result played out: the dice button is up
 	internal const string ToFirstTurn = ToGame + "\nclick card1\nwait 5";

@@ -1,4 +1,4 @@
-// Jobs A1–A8 (start, sign-in, login, lobby entry) and G3–G6, G8 (localisation, tables, heartbeat, connection loss, account state), played as a person would.
+// Start, sign-in, login, lobby entry, localisation, tables, heartbeat, connection loss and account state, played as a person would.
 using System;
 using System.IO;
 using System.Linq;

@@ -11,7 +11,7 @@ public abstract class MatchPlay
 	protected const string ToStartDock = ToMatch + "\nclick btnLeagueLord\nclick btnUnification\nwait 0.2";
 }
 
-// D1, D2: the match window and a public match; the rules under them
+// The match window and a public match; the rules under them
 public class MatchTests : MatchPlay
 {
 	[Fact]
@@ -70,7 +70,7 @@ public class MatchTests : MatchPlay
 			"count sprite=result_no");
 		Assert.Contains("UnityPlayer: scene 3 \"game_stage\" loaded", player);
 		Assert.Contains("\nGameStage\n", shows[1]);
-		// the team coins, hidden in a 2-player room, still take their owners (D7)
+		// the team coins, hidden in a 2-player room, still take their owners (as in d7_team_coin.txt)
 		Assert.DoesNotContain("NullReferenceException", player);
 		Play.InOrder(server, "recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-02-00-66-00", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES (1188)");
 	}
@@ -148,7 +148,7 @@ public class MatchTests : MatchPlay
 	}
 }
 
-// D3-D7: playing with friends, invitations, challenges, the loadout and team coins
+// Playing with friends, invitations, challenges, the loadout and team coins
 public class MatchFriendTests : MatchPlay
 {
 	[Fact]

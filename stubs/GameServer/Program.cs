@@ -4,7 +4,7 @@
 //
 // The scenario is plain text, one statement a line; '#' starts a comment, blank lines are skipped:
 //
-//   include FILE             reads another scenario file (beside this one) in its place, e.g. the sign-in of another job
+//   include FILE             reads another scenario file (beside this one) in its place, e.g. another scenario's sign-in
 //   connect auth|game        starts the block sent to a client as soon as it connects to that server
 //   on PACKET                starts the block sent back when a client sends PACKET: a member of the game's protocol
 //                            enums (CA_CHECK_GUID_REQ, GAProtocol.CG_CHECK_AUTH_REQ), a client packet class of the game

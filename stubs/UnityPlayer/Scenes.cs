@@ -138,7 +138,7 @@ namespace UnityPlayer
 				"LobbyStage/mainController/topView/peaches: UISprite, UISprite.mSpriteName=icon_peach",
 				"LobbyStage/loadingPopup: inactive",
 				"LobbyStage/deactiveSpr: inactive",
-				// the lobby's main screen, its quit and message popups, mail, missions and the event pages (B1-B5)
+				// the lobby's main screen, its quit and message popups, mail, missions and the event pages
 				"LobbyStage/quitPopup/lbQuit: UILabel, UILocalize, UILocalize.key=oui_quit_popup_desc",
 				"LobbyStage/quitPopup/btnQuit: UIButton -> LobbyStage.OnQuitButtonPressed",
 				"LobbyStage/notiPopup: NotificationPopupBhv, inactive",
@@ -191,7 +191,7 @@ namespace UnityPlayer
 				"LobbyStage/missionController/completeObj:",
 				"LobbyStage/missionController/completeObj/getRewardBtn: UIButton -> MissionController.OnCompleteRewardPressed",
 				"LobbyStage/mainController/btnShop: UIButton -> MainController.OnShopBtnPressed",
-				// the shop (B6-B8, B10): tabs, rows of ShopItemTable, the buy popup; the card pack view (B9)
+				// the shop: tabs, rows of ShopItemTable, the buy popup; the card pack view
 				"LobbyStage/shopController: ShopController, TweenPosition, inactive -> ShopController.OnTweenFinished",
 				"LobbyStage/shopController/topView: TopView",
 				"LobbyStage/shopController/topView/peaches: UISprite, UISprite.mSpriteName=icon_peach",
@@ -428,7 +428,7 @@ namespace UnityPlayer
 				"LobbyStage/gachaPopup/resultObj/oneMoreTimeBtn/oneMoreTimePrice: UILabel",
 				"LobbyStage/gachaPopup/resultObj/objUseDeckApply: UIButton, inactive -> GachaResultView.OnUseDeckApplyPressed",
 				"LobbyStage/gachaPopup/resultObj/goShareButton: UIButton, UIShareButton, UIShareButton.localizationKey=oui_share_gacha_msg, inactive -> UIShareButton.OnSharePressed",
-				// the match window (D1-D7): MatchController with its map select, waiting rooms, friend room, loadout and team coins
+				// the match window: MatchController with its map select, waiting rooms, friend room, loadout and team coins
 				"LobbyStage/mainController/btnMatch: UIButton, UserExperience, UserExperience.uxId=107 -> LobbyStage.OnMatchButtonPressed",
 				"LobbyStage/mainController/btnMatch/objGlowLock: inactive",
 				"LobbyStage/matchController: MatchController, inactive",
@@ -589,7 +589,7 @@ namespace UnityPlayer
 				"LobbyStage/matchInvitePopup/lbTitle: UILabel",
 				"LobbyStage/matchInvitePopup/btnInviteOk: UIButton -> MatchInvitePopup.OnClickedOk",
 				"LobbyStage/matchInvitePopup/btnInviteCancel: UIButton -> MatchInvitePopup.OnClickedCancel",
-				// friends (B11-B14): tabs, the friend / request / recommendation lists with their row templates, the delete confirm, a player's deck
+				// friends: tabs, the friend / request / recommendation lists with their row templates, the delete confirm, a player's deck
 				"LobbyStage/mainController/btnFriend: UIButton -> MainController.OnFriendBtnPressed",
 				"LobbyStage/friendController: FriendController, TweenPosition, inactive -> FriendController.OnTweenFinished",
 				"LobbyStage/friendController/btnFriendBack: UIButton -> FriendController.OnBackButtonPressed",
@@ -667,7 +667,7 @@ namespace UnityPlayer
 				"LobbyStage/friendDeckPopup/thumbObjs:",
 				"LobbyStage/friendDeckPopup/thumbObjs:",
 				"LobbyStage/friendDeckPopup/thumbObjs:",
-				// leaderboards (B15): league tabs and the friends tab, the ranking rows, reward tiers and the weekly reward claim
+				// leaderboards: league tabs and the friends tab, the ranking rows, reward tiers and the weekly reward claim
 				"LobbyStage/mainController/btnLeaderBoard: UIButton -> MainController.OnLeaderBoardBtnPressed",
 				"LobbyStage/leaderboardController: LeaderboardController, TweenPosition, inactive -> LeaderboardController.OnTweenFinished",
 				"LobbyStage/leaderboardController/btnRankBack: UIButton -> LeaderboardController.OnBackButtonPressed",
@@ -714,7 +714,7 @@ namespace UnityPlayer
 				"LobbyStage/gameCenterPopup: GameCenterPopupBhv, inactive",
 				"LobbyStage/gameCenterPopup/btnLeaderboard: UIButton -> GameCenterPopupBhv.OnLeaderboardPressed",
 				"LobbyStage/gameCenterPopup/btnAchievement: UIButton -> GameCenterPopupBhv.OnAchievementPressed",
-				// options (B16-B18): the title, the switches, the coupon button, the country list and its confirmation
+				// options: the title, the switches, the coupon button, the country list and its confirmation
 				"LobbyStage/mainController/btnOption: UIButton -> MainController.OnOptionBtnPressed",
 				"LobbyStage/optionController: OptionController, inactive",
 				"LobbyStage/optionController/fade: TweenAlpha",
@@ -740,7 +740,7 @@ namespace UnityPlayer
 				"LobbyStage/optionController/countrySelectConfirm: CountrySelectBhv, inactive",
 				"LobbyStage/optionController/countrySelectConfirm/btnCountryOk: UIButton -> CountrySelectBhv.OnCountrySelectPressed",
 				"LobbyStage/optionController/countrySelectConfirm/btnCountryCancel: UIButton -> CountrySelectBhv.OnCountryCancelPressed",
-				// sound (G1), account link / log out / delete (B19), transfer code (B20)
+				// sound, account link / log out / delete, transfer code
 				"LobbyStage/optionController/bgmSlider: UISlider -> OptionController.OnBGMSliderChange",
 				"LobbyStage/optionController/fxSlider: UISlider -> OptionController.OnFXSliderChange",
 				"LobbyStage/optionController/bgmToggle: UIToggle, UIToggle.startsActive=true -> OptionController.OnToggleChange",
@@ -763,7 +763,7 @@ namespace UnityPlayer
 				"LobbyStage/optionController/objLoginSelect/btnFBLogin: UIButton -> OptionController.OnFBLoginPress",
 				"LobbyStage/optionController/objLoginSelect/btnAppleLogin: UIButton -> OptionController.OnAppleLoginPressed",
 				"LobbyStage/optionController/objLoginSelect/btnLoginSelectCancel: UIButton -> OptionController.OnLoginSelectCanceled",
-				// web pages (B21)
+				// web pages
 				"LobbyStage/optionController/btnCS: UIButton -> OptionController.OnCSBtnPressed",
 				"LobbyStage/optionController/btnPrivacy: UIButton -> OptionController.OnPrivacyPressed",
 				"LobbyStage/optionController/btnUseTerms: UIButton -> OptionController.OnUseTermsPressed",
@@ -771,12 +771,12 @@ namespace UnityPlayer
 				"LobbyStage/optionController/btnOpening: UIButton -> OptionController.OpeningBtnPressed",
 				"LobbyStage/mainController/btnNotice: UIButton -> MainController.OnNoticePressed",
 				"LobbyStage/mainController/btnCommunity: UIButton -> MainController.OnCommunityPressed",
-				// lobby chat (B22): the ticker and the chat button; the windows are prefabs (OutgameUI/chat_window, chnlmove_window)
+				// lobby chat: the ticker and the chat button; the windows are prefabs (OutgameUI/chat_window, chnlmove_window)
 				"LobbyStage/mainController/btnChat: UIButton -> LobbyStage.OnChatButtonPressed",
 				"LobbyStage/chatLobbyController: ChatLobbyController, UIButton -> ChatLobbyController.OnMsgLinkClick",
 				"LobbyStage/chatLobbyController/lbMsg: UILabel",
 				"LobbyStage/chatLobbyController/twPos: TweenPosition",
-				// royal-seal boxes (B23)
+				// royal-seal boxes
 				"LobbyStage/mainController/btnRoyalSeal: UIButton -> MainController.OnRoyalSealPressed",
 				"LobbyStage/royalSealController: RoyalSealController, inactive",
 				"LobbyStage/royalSealController/fadeRoyalSeal: TweenAlpha",
@@ -807,7 +807,7 @@ namespace UnityPlayer
 				"LobbyStage/royalSealController/rsResultView/objResult: inactive",
 				"LobbyStage/royalSealController/rsResultView/objResult/lbResult: UILabel",
 				"LobbyStage/royalSealController/rsResultView/btnResultClose: UIButton -> RoyalSealController.OnResultCloseBtnPressed",
-				// cross-promotion codes (B24)
+				// cross-promotion codes
 				"LobbyStage/mainController/btnSpecial: UIButton -> MainController.OnSpecialBtnPressed",
 				"LobbyStage/promoEvent: PromotionEvent, inactive",
 				"LobbyStage/promoEvent/btnPromoClose: UIButton -> PromotionEvent.Close",
@@ -833,7 +833,7 @@ namespace UnityPlayer
 				"LobbyStage/promoEvent/nameObj/inputName: UIInput -> InputNameBhv.SubmitName",
 				"LobbyStage/promoEvent/nameObj/input: @LobbyStage/promoEvent/nameObj/inputName",
 				"LobbyStage/promoEvent/nameObj/inputName/label: UILabel",
-				// exchanging fragments for special cards (B25)
+				// exchanging fragments for special cards
 				"LobbyStage/mainController/btnExchange: UIButton -> MainController.OnExchangeBtnPressed",
 				"LobbyStage/exchangeController: ExchangeController, inactive",
 				"LobbyStage/exchangeController/btnExchangeBack: UIButton -> ExchangeController.OnBackButtonPressed",
@@ -904,7 +904,7 @@ namespace UnityPlayer
 				"LobbyStage/exchangeController/confirmPopup/lbAmount: UILabel",
 				"LobbyStage/exchangeController/confirmPopup/btnExchangeOk: UIButton -> ExchangeConfirmPopup.OnExchangePressed",
 				"LobbyStage/exchangeController/confirmPopup/btnExchangeCancel: UIButton -> ExchangeConfirmPopup.OnCancelPressed",
-				// weekly dungeon (B26): day tabs (group 1), league tabs (group 2), the day's map, reward and cost
+				// weekly dungeon: day tabs (group 1), league tabs (group 2), the day's map, reward and cost
 				"LobbyStage/mainController/btnWeeklyDungeon: UIButton -> MainController.OnWeeklyDungeonPressed",
 				"LobbyStage/weeklyDungeonController: WeeklyDungeonController, TweenPosition, inactive -> WeeklyDungeonController.OnTweenFinished",
 				"LobbyStage/weeklyDungeonController/objRoof:",
@@ -975,7 +975,7 @@ namespace UnityPlayer
 				"LobbyStage/weeklyDungeonController/confirmPopup/taDlg: TweenAlpha",
 				"LobbyStage/weeklyDungeonController/confirmPopup/btnWeeklyRestartOk: UIButton -> WeeklyDungeonPopup.OnStartPressed",
 				"LobbyStage/weeklyDungeonController/confirmPopup/btnWeeklyRestartClose: UIButton -> WeeklyDungeonPopup.OnClosePressed",
-				// collection book (B28): tabs, grades, the rows of each list (templates), the detail popups
+				// collection book: tabs, grades, the rows of each list (templates), the detail popups
 				"LobbyStage/mainController/btnCollection: UIButton -> MainController.OnCollectionBtnPressed",
 				"LobbyStage/collectionController: CollectionController, TweenPosition, inactive -> CollectionController.OnTweenFinished",
 				"LobbyStage/collectionController/objRoof:",
@@ -1120,7 +1120,7 @@ namespace UnityPlayer
 				"LobbyStage/collectionController/lordList/lordDragPanel/TemplatePrefab: @LobbyStage/collectionController/templates/lordRow",
 				"LobbyStage/collectionController/genList/genDragPanel/TemplatePrefab: @LobbyStage/collectionController/templates/genRow",
 				"LobbyStage/collectionController/socketList/socketDragPanel/TemplatePrefab: @LobbyStage/collectionController/templates/socketRow",
-				// level-up congratulation and level rewards (B27)
+				// level-up congratulation and level rewards
 				"LobbyStage/mainController/btnLevelUp: UIButton -> MainController.OnLevelUpBtnPressed",
 				"LobbyStage/currLevelupController: CurrLevelUpController, inactive",
 				"LobbyStage/currLevelupController/lbTitle: UILabel",
@@ -1537,7 +1537,7 @@ namespace UnityPlayer
 				"LobbyStage/jeayaController/popup/btnStart: UIButton -> JeayaPopup.OnStartPressed",
 				"LobbyStage/jeayaController/popup/btnCancel: UIButton -> JeayaPopup.OnCancel",
 				"UxManager: UxManager",
-				// the lobby guidance (E21): messages of xml/ux_table's rows, the tutorial dialog and its skip question
+				// the lobby guidance: messages of xml/ux_table's rows, the tutorial dialog and its skip question
 				"lobbyTutorialMsg: LobbyTutorialMsgBhv",
 				"lobbyTutorialMsg/texPortraits: UISprite",
 				"lobbyTutorialMsg/texPortraits: UISprite",
@@ -1562,12 +1562,12 @@ namespace UnityPlayer
 			{
 				"GameStage: GameStage, GameStage.mapInfo=None",
 				"GameStage/objSimulator: SimulatorBhv, inactive",
-				// the forgiven lord's choice (E15): take the forgiveness, or go bankrupt all the same
+				// the forgiven lord's choice: take the forgiveness, or go bankrupt all the same
 				"ForgiveDenyPopup: ForgiveDenyPopup",
 				"ForgiveDenyPopup/btnDeny: Button -> ForgiveDenyPopup.OnDenyPressed",
 				"ForgiveDenyPopup/btnBankrupt: Button -> ForgiveDenyPopup.OnCancelPressed",
 				"UIController: UIController",
-				// the first-turn card choice (E2): five cards to tap, and the two-player first-turn result
+				// the first-turn card choice: five cards to tap, and the two-player first-turn result
 				"UIController/cardPoolablePrefab: CardBehaviour, inactive",
 				"UIController/cardPoolablePrefab/lbNames: UILabel",
 				"UIController/cardPoolablePrefab/lbNames: UILabel",
@@ -1635,7 +1635,7 @@ namespace UnityPlayer
 				"UIController/firstTurn2/objCardCrashs:",
 				"UIController/firstTurn2/names: UILabel",
 				"UIController/firstTurn2/names: UILabel",
-				// the battle result (E7), shown when a battle between cards is played
+				// the battle result, shown when a battle between cards is played
 				"CardBattleResult: CardBattleResult",
 				"CardBattleResult/goBattle: inactive",
 				"CardBattleResult/goBattle/attack: Animation",
@@ -1673,7 +1673,7 @@ namespace UnityPlayer
 				"AudioPlayer: AudioPlayer",
 				"AudioPlayer/channelPrefab: AudioSource, ReplicaTransform",
 				"ZoneInfoSelector: ZoneInfoSelector, BoxCollider",
-				// a zone looked at (E18): its window, with the card on it and the button recommending it to the team
+				// a zone looked at: its window, with the card on it and the button recommending it to the team
 				"ZoneInfoSelector/zoneInfoWindow: ZoneInfoWindowBhv, inactive",
 				"ZoneInfoSelector/zoneInfoWindow/info:",
 				"ZoneInfoSelector/zoneInfoWindow/info/lbZoneName: UILabel",
@@ -1720,7 +1720,7 @@ namespace UnityPlayer
 				"LeftBottom:",
 				"RightTop:",
 				"RightBottom:",
-				// in-game chat (E17): the phrase and emote selector and its button
+				// in-game chat: the phrase and emote selector and its button
 				"Bottom/btnChatSelect: UIButton -> ChatSelectBhv.OnChatClicked",
 				"Bottom/chatSelect: ChatSelectBhv, inactive",
 				"Bottom/chatSelect/btnChatClose: UIButton -> ChatSelectBhv.OnChatSelectClose",

@@ -21,7 +21,7 @@ public class AccountTests
 	[Fact]
 	public void LinkingAGuestFailsAsTheSignInServicesAreNotReachedAndDeletingIsHidden()
 	{
-		var (player, server) = Play.Run("b19_account.txt",
+		var (player, server) = Play.Run("account.txt",
 			Options + "\nshow\nclick objConnAccount\nclick btnConnOk\nclick btnGoogleLogin\nwait 0.3\nshow\nclick objConnAccount\nclick btnConnOk\nclick btnAppleLogin\nwait 0.3\nshow",
 			Play.ReturningPhone);
 		var shows = Play.Shows(player);
@@ -40,7 +40,7 @@ public class AccountTests
 	public void ALinkedAccountLogsOutBackToTheTitleWhichSignsInAFreshGuest()
 	{
 		string google = Play.ReturningPhone.Replace("LastAccountType\ti\t98", "LastAccountType\ti\t2").Replace("guest-1001", "VSG_g1001");
-		var (player, _) = Play.Run("b19_account.txt", Options + "\nshow\nclick objLogout\nclick btnLogoutOk\nwait 3", google);
+		var (player, _) = Play.Run("account.txt", Options + "\nshow\nclick objLogout\nclick btnLogoutOk\nwait 3", google);
 		Assert.Contains("    main\n      objLogout\n", player);
 		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "AccountName created", "[UniWebView] Load https://game.example/notice/?");
 	}
@@ -48,7 +48,7 @@ public class AccountTests
 	[Fact]
 	public void ATransferCodeRegisteredInTheOptionsSignsInAnotherPhoneAtTheTitle()
 	{
-		var (player, server) = Play.Run("b20_transfer.txt",
+		var (player, server) = Play.Run("transfer_register.txt",
 			Options + "\nclick goTransfer\nclick btnTransferConfirmOk\ntype inputTransferRegPwd1 pw1234\ntype inputTransferRegPwd2 pw9999\nclick buttonTransferReg\nshow\ntype inputTransferRegPwd2 pw1234\nclick buttonTransferReg\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		// different passwords: nothing is sent, the form stays
@@ -58,7 +58,7 @@ public class AccountTests
 		string code = Regex.Match(player, "inputTransferGetCode input=\"(\\w+)\"").Groups[1].Value;
 		Assert.Equal("K7Q2M9XA", code);
 
-		var (other, server2) = Play.Run("b20_transfer.txt",
+		var (other, server2) = Play.Run("transfer_register.txt",
 			"wait 6\nclick btnTransfer\ntype inputTransferCode " + code.ToLowerInvariant() + "\ntype inputTransferPwd pw1234\nclick buttonStart\nwait 2",
 			Play.ReturningPhone.Replace("guest-1001", "guest-2002"));
 		Play.InOrder(server2, "recv CA_TRANSFER_AUTH_REQ", Play.Hex("guest-2002") + "-08-00-" + Play.Hex(code) + "-06-00-" + Play.Hex("pw1234"), "send AC_VALIDATE_AUTH_RES");
@@ -70,7 +70,7 @@ public class AccountTests
 	{
 		string google = Play.ReturningPhone.Replace("LastAccountType\ti\t98", "LastAccountType\ti\t2").Replace("guest-1001", "VSG_g1001");
 		const string close = "\nwaitfor goFrame\nclick goFrame/Close";
-		var (player, _) = Play.Run("b19_account.txt", "waitfor toggleNotice\nshow\nclick toggleNotice\nclick goFrame/Close\nwaitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2\nclick btnOption\nwait 0.5"
+		var (player, _) = Play.Run("account.txt", "waitfor toggleNotice\nshow\nclick toggleNotice\nclick goFrame/Close\nwaitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2\nclick btnOption\nwait 0.5"
 			+ "\nclick btnCS\nwaitfor goFrame\nshow\nclick goFrame/Close\nclick btnPrivacy" + close + "\nclick btnUseTerms" + close + "\nclick btnOptionCommunity" + close
 			+ "\nclick btnOptionClose\nclick btnNotice\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow\nclick btnOption\nwait 0.5\nclick objLogout\nclick btnLogoutOk\nwait 3",
 			google + "LastNoticeDate\ts\t2026-01-01\n");
@@ -99,7 +99,7 @@ public class AccountTests
 	[Fact]
 	public void LobbyChatShowsTheTickerSendsChecksMovesChannelFiltersByCountryAndFollowsLinks()
 	{
-		var (player, server) = Play.Run("b22_chat.txt", Play.ToLobby +
+		var (player, server) = Play.Run("lobby_chat.txt", Play.ToLobby +
 			"\nwait 1\nclick chatLobbyController\nshow\nclick confirmNormalPopup/cancelBtn[0]\nclick btnChat\nwait 0.3\nshow\nclick item index:0/lbName\ntype inputSendChat good game\ntype inputSendChat you are an idiot\ntype inputSendChat this message is far too long to send\nwait 0.5\nshow" +
 			"\nclick countryToggle\nwait 0.3\nshow\nclick item index:1/lbMsg[0]\nclick btnMoveChannel\ntype inputMoveChannel 1000\nshow\ntype inputMoveChannel 77\nwait 0.5\nshow",
 			Play.ReturningPhone);
@@ -141,7 +141,7 @@ public class AccountTests
 	[Fact]
 	public void ARoyalSealBoxNeedsEnoughSealsAndShowsWhatCameOut()
 	{
-		var (player, server) = Play.Run("b23_royal_seal.txt",
+		var (player, server) = Play.Run("royal_seal.txt",
 			Play.ToLobby + "\nclick btnRoyalSeal\nwait 0.5\nshow\nclick btnBox3\nclick btnBox2\nwait 0.5\nshow\nclick btnResultClose\nshow\nclick btnRoyalSealHelp\nshow\nkey Escape\nwait 0.2\nshow", Play.ReturningPhone);
 		Assert.Contains("currentRSLabel label=\"X2\"\n    btnRoyalSealBack\n    rsItemView\n      btnBox1\n      btnBox2\n      btnBox3\n        impossibles\n      btnBox4\n        impossibles", player);
 		// box 3 needs 3 seals: refused; box 2 is asked for by its index
@@ -163,7 +163,7 @@ public class AccountTests
 		string actions = Play.ToLobby + "\nclick btnSpecial\nwait 0.3\nshow";
 		foreach (var code in new[] { "P0", "P1", "P3", "P4", "P10", "OK" })
 			actions += "\ntype inputCode " + code + "\nwait 0.4\nshow\nclick btnCompleteOk\nclick btnSpecial";
-		var (player, server) = Play.Run("b24_promotion.txt", actions + "\nwait 0.5\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("promotion.txt", actions + "\nwait 0.5\nshow", Play.ReturningPhone);
 		Assert.Contains("  promoEvent\n    btnPromoClose\n    inputObj\n      inputCode\n", player);
 		Play.InOrder(player,
 			"desc3 label=\"Check the code and enter it again.\"",
@@ -180,7 +180,7 @@ public class AccountTests
 	[Fact]
 	public void FragmentsExchangeForASpecialCardOnlyWhenThereAreEnough()
 	{
-		var (player, server) = Play.Run("b25_exchange.txt",
+		var (player, server) = Play.Run("exchange.txt",
 			Play.ToLobby + "\nwait 0.5\nclick btnExchange\nwait 0.3\nclick gradeupSS/gradeupButton[0]\nclick gradeupS/gradeupButton[0]\nwait 0.2\nshow\nclick btnExchangeOk\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		string before = After(player, "  exchangeController\n");
@@ -198,7 +198,7 @@ public class AccountTests
 	[Fact]
 	public void TheWeeklyDungeonShowsTodaysMapAndRewardByLeagueAndStartsItsGame()
 	{
-		var (player, server) = Play.Run("b26_weekly_dungeon.txt",
+		var (player, server) = Play.Run("weekly_dungeon.txt",
 			Play.ToLobby + "\nwait 0.5\nclick btnWeeklyDungeon\nwait 1.2\nclick leagueKing\nwait 0.2\nshow\nclick btnWeeklyStart\nwait 3", Play.ReturningPhone);
 		int day = (int)DateTime.UtcNow.DayOfWeek;
 		string[] days = { "Sun", "Mon", "Tue", "Wed", "Thu", "Fri", "Sat" }, names = { "sunday", "monday", "tuesday", "wednesday", "thursday", "friday", "saturday" };
@@ -215,7 +215,7 @@ public class AccountTests
 	[Fact]
 	public void ALevelUpInTheLobbyCongratulatesThenShowsThisLevelsRewardThenTheNext()
 	{
-		var (player, _) = Play.Run("b27_level_up.txt",
+		var (player, _) = Play.Run("level_up.txt",
 			Play.ToLobby + "\nwait 0.5\nshow\nwait 2\nshow\nclick btnCurrLevelUpControllerClose\nwait 0.3\nshow", Play.ReturningPhone);
 		Assert.Contains("objControllers\n    Lord_levelUp(Clone)", player);
 		Play.InOrder(player, "currLevelupController\n    lbTitle label=\"Congratulations! You reached level 59.\"\n    sprItem\n      gold_3(Clone)\n    lbRewardName label=\"     5900 Coins\"\n    lbRewardDesc label=\"Deck cost +2\"",
@@ -226,7 +226,7 @@ public class AccountTests
 	[Fact]
 	public void TheCollectionBookListsEachTabByGradeWithOwnedCardsMarked()
 	{
-		var (player, _) = Play.Run("b19_account.txt",
+		var (player, _) = Play.Run("account.txt",
 			Play.ToLobby + "\nclick btnCollection\nwait 1.2\nclick btnA\nwait 0.3\nshow\nclick lordRow[1]\nwait 0.2\nshow\nkey Escape\nclick btnRight\nwait 0.3\nshow", Play.ReturningPhone);
 		string lords = After(player, "  collectionController\n");
 		// the lords of grade A: only the guest's own (Cao Cao, 22000100) is marked owned
@@ -247,7 +247,7 @@ public class AccountTests
 	public void TheSoundSlidersAndSwitchesStartFromTheSavedVolumesAndSetTheMusic()
 	{
 		string saved = Play.ReturningPhone + "bgm_volume\tf\t0.5\nFX Volume\tf\t0\n";
-		var (player, _) = Play.Run("b19_account.txt",
+		var (player, _) = Play.Run("account.txt",
 			Options + "\nshow\ntype bgmSlider 0\nwait 1.5\nshow\ntype bgmSlider 0.3\ntype fxSlider 0.8\nwait 1.5\nshow", saved);
 		var shows = Play.Shows(player);
 		Assert.Contains("bgmSlider slider=0.5\n    fxSlider slider=0\n    bgmToggle toggle=True\n    fxToggle toggle=False", shows[0]);
@@ -263,7 +263,7 @@ public class AccountTests
 	[Fact]
 	public void MusicFollowsTheScenesAndEffectsPlayAtTheEffectsVolume()
 	{
-		var (player, _) = Play.Run("e1_board.txt", GameTests.ToGame + "\nclick card1\nwait 2", Play.ReturningPhone + "FX Volume\tf\t0.4\n");
+		var (player, _) = Play.Run("board.txt", GameTests.ToGame + "\nclick card1\nwait 2", Play.ReturningPhone + "FX Volume\tf\t0.4\n");
 		Play.InOrder(player, "scene 1 \"title\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_title (loop)",
 			"scene 2 \"main_lobby\" loaded", "[AudioSource] BGMPlayer(s) plays bgm_lobby (loop)",
 			"[AudioSource] Channel (vsBtn) plays vsBtn at volume 0.4",

@@ -24,7 +24,7 @@ public class CardTests
 	[Fact]
 	public void TheCurrentDeckIsEditedAgainstTheMaxCostAndSaved()
 	{
-		var (player, server) = Run("c1_deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nclick saveBtn\nwait 0.5\nshow" +
+		var (player, server) = Run("deck.txt", Deck + "\nshow\nclick btnChangeGeneral\nwait 0.5\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nclick saveBtn\nwait 0.5\nshow" +
 			"\nclick notiPopup/btnOk\nclick thumbObjs/cardthumbnail[19]\nwait 0.3\nclick row[9]\nwait 0.3\nshow\nclick saveBtn\nwait 1" +
 			"\nclick btnChangeGeneral\nclick sortGradeBtn\nclick btnGradeSort\nkey Escape\nclick thumbObjs/cardthumbnail[0]\nwait 0.3\nshow");
 		string[] shows = Play.Shows(player);
@@ -54,7 +54,7 @@ public class CardTests
 	[Fact]
 	public void ASavedDeckIsAppliedUnlessIncompleteOrInTraining()
 	{
-		var (player, server) = Run("c1_deck.txt", Deck + "\nclick nextDeckButton\nwait 0.2\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow" +
+		var (player, server) = Run("deck.txt", Deck + "\nclick nextDeckButton\nwait 0.2\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow" +
 			"\nclick nextDeckButton\nwait 0.2\nclick deckApplyButton\nwait 0.3\nshow\nclick prevDeckButton\nwait 0.2\nclick prevDeckButton\nwait 0.2\nclick deckApplyButton\nwait 1.5\nshow");
 		string[] shows = Play.Shows(player);
 		Assert.Contains("deckNumber label=\"Deck 3/6\"", shows[0]);
@@ -116,7 +116,7 @@ public class CardTests
 	[Fact]
 	public void ASocketIsEquippedAndItsUnequipRefusedForWantOfCoin()
 	{
-		var (player, server) = Run("c3_socket.txt", Deck + "\nclick btnEquipSocket\nwait 0.5\nclick row[2]\nwait 0.3\nclick sourceCardSlot\nwait 0.3\nclick row[1]\nwait 0.3\nclick equipBtn\nwait 1\nshow" +
+		var (player, server) = Run("socket.txt", Deck + "\nclick btnEquipSocket\nwait 0.5\nclick row[2]\nwait 0.3\nclick sourceCardSlot\nwait 0.3\nclick row[1]\nwait 0.3\nclick equipBtn\nwait 1\nshow" +
 			"\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick unEquipBtn\nwait 0.3\nshow\nclick confirmPopup/applyBtn\nwait 1\nshow");
 		string[] shows = Play.Shows(player);
 		byte[] equip = Received(server, "CG_SocketEquipReq").Single();
@@ -134,7 +134,7 @@ public class CardTests
 	public void AtMostFourteenCardsAreSoldWithTheRefundPreviewed()
 	{
 		string fifteen = string.Concat(Enumerable.Repeat("\nclick row[0]\nwait 0.1", 15));
-		var (player, server) = Run("c4_sell.txt", Deck + "\nclick btnSellCards\nwait 0.5" + fifteen + "\nshow\nclick btnSell\nwait 1\nshow");
+		var (player, server) = Run("sell.txt", Deck + "\nclick btnSellCards\nwait 0.5" + fifteen + "\nshow\nclick btnSell\nwait 1\nshow");
 		string[] shows = Play.Shows(player);
 		// one of the 15 spare generals stays in the list; the 14 slots show theirs (general-card slots) and the refunds' sum
 		Assert.Contains("cardCount label=\"[FFDB71]1[-]\"", shows[0]);
@@ -148,7 +148,7 @@ public class CardTests
 	[Fact]
 	public void AGeneralLevelsUpWithMaterialsAtTheirPrice()
 	{
-		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nshow" +
+		var (player, server) = Run("card_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nshow" +
 			"\nclick upgradeView/applyBtn\nwait 2\nshow");
 		string[] shows = Play.Shows(player);
 		// Captain Li, B Lv2 with 40 of 100 EXP; two Lv0 C materials give 10 EXP each at 200 coin each
@@ -166,7 +166,7 @@ public class CardTests
 	[Fact]
 	public void ALevelUpShortOfCoinOffersTheShop()
 	{
-		var (player, _) = Run("c5_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3" +
+		var (player, _) = Run("card_levelup.txt", Upgrade + "\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3" +
 			"\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nclick row[0]\nwait 0.2\nclick upgradeView/applyBtn\nwait 0.5\nshow\nclick confirmPopup/applyBtn\nwait 1.5\nshow");
 		string[] shows = Play.Shows(player);
 		// three materials for an S general cost 3 x 2,000 of the 5,000 coin
@@ -178,7 +178,7 @@ public class CardTests
 	[Fact]
 	public void ALordAndASocketLevelUp()
 	{
-		var (player, server) = Run("c5_levelup.txt", Upgrade + "\nclick subTabs[1]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[2]\nwait 0.3\nshow" +
+		var (player, server) = Run("card_levelup.txt", Upgrade + "\nclick subTabs[1]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[2]\nwait 0.3\nshow" +
 			"\nclick upgradeView/applyBtn\nwait 9\nclick subTabs[2]\nwait 0.3\nclick targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick sourceCardSlot[0]\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick upgradeView/applyBtn\nwait 2\nshow");
 		string[] shows = Play.Shows(player);
 		// a lord reaches its max level 1 with one lord material (500 coin)
@@ -199,7 +199,7 @@ public class CardTests
 	[Fact]
 	public void AGeneralWithAGradeUpCardAndALordGradeUpToTheNextGrade()
 	{
-		var (player, server) = Run("c6_gradeup.txt", Upgrade + "\nclick upgradeTabs/toggle[2]\nwait 0.5\nclick genGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick genGradeUpView/sourceCardSlot\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nshow" +
+		var (player, server) = Run("gradeup.txt", Upgrade + "\nclick upgradeTabs/toggle[2]\nwait 0.5\nclick genGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick genGradeUpView/sourceCardSlot\nwait 0.3\nshow\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genGradeUpView/applyBtn\nwait 5\nshow\nclick subTabs[1]\nwait 0.3\nclick lordGradeUpView/targetCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nclick lordGradeUpView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow\nclick lordGradeUpView/applyBtn\nwait 5\nshow");
 		string[] shows = Play.Shows(player);
 		// the sources: the S grade-up card (item 180) and the same general 151
@@ -219,7 +219,7 @@ public class CardTests
 	[Fact]
 	public void TwoMaxLevelGeneralsOfAGradeMakeANewCard_AndACompositeCardStandsForTheSecond()
 	{
-		var (player, server) = Run("c7_composite.txt", Upgrade + "\nclick upgradeTabs/toggle[1]\nwait 0.5\nclick genCompositeView/targetCardSlot\nwait 0.3\nshow\nclick row[1]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
+		var (player, server) = Run("composite.txt", Upgrade + "\nclick upgradeTabs/toggle[1]\nwait 0.5\nclick genCompositeView/targetCardSlot\nwait 0.3\nshow\nclick row[1]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow" +
 			"\nclick genCompositeView/applyBtn\nwait 6\nshow\nclick genCompositeView/targetCardSlot\nwait 0.3\nclick row[3]\nwait 0.3\nclick genCompositeView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3\nshow");
 		string[] shows = Play.Shows(player);
 		// the max-level generals below SSS: the S, the two Bs and a C
@@ -236,7 +236,7 @@ public class CardTests
 	[Fact]
 	public void ASocketIsExtractedFromAGeneralAndItsLevelsShown()
 	{
-		var (player, server) = Run("c8_extract.txt", Upgrade + "\nclick upgradeTabs/toggle[3]\nwait 0.5\nclick socketExtractView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3" +
+		var (player, server) = Run("extract.txt", Upgrade + "\nclick upgradeTabs/toggle[3]\nwait 0.5\nclick socketExtractView/sourceCardSlot\nwait 0.3\nclick row[0]\nwait 0.3" +
 			"\nclick socketExtractView/applyBtn\nwait 3\nclick socketExtractView/resultCardSlot\nwait 0.5\nshow");
 		string[] shows = Play.Shows(player);
 		Assert.Equal(151, BitConverter.ToInt64(Received(server, "CG_SocketExtractReq").Single(), 0));
@@ -248,7 +248,7 @@ public class CardTests
 	[Fact]
 	public void ATrainingRunsIsCollectedAndAnotherStarts()
 	{
-		var (player, server) = Run("c9_training.txt", "\nclick btnTraining\nwait 1\nshow\nwait 7\nclick slot1/slotObj/btnSlot\nwait 7\nshow" +
+		var (player, server) = Run("training.txt", "\nclick btnTraining\nwait 1\nshow\nwait 7\nclick slot1/slotObj/btnSlot\nwait 7\nshow" +
 			"\nclick slot1/slotObj/btnSlot\nwait 0.3\nclick row[6]\nwait 0.5\nclick slot1/slotObj/btnTrain\nwait 0.3\nshow\nclick trainingTypes[1]\nwait 0.3\nshow\nclick btnConfirm\nwait 1\nshow");
 		string[] shows = Play.Shows(player);
 		// slot 1 trains general 125 for a few more seconds; slot 2 waits for 6 more days of attendance
@@ -272,7 +272,7 @@ public class CardTests
 	[Fact]
 	public void StoryStagesShowTheirMarksAndOneStarts()
 	{
-		var (player, server) = Run("c10_story.txt", "\nclick btnJeaya\nwait 3\nshow\nclick items[2]\nwait 0.5\nshow\nclick btnStart\nwait 1");
+		var (player, server) = Run("story.txt", "\nclick btnJeaya\nwait 3\nshow\nclick items[2]\nwait 0.5\nshow\nclick btnStart\nwait 1");
 		string[] shows = Play.Shows(player);
 		// 901 cleared, 902 played (the next one's open effect goes on 903), 904 and 905 locked
 		Assert.Contains("    items\n      clearObj\n      sprTitle sprite=\n    items\n      clearEff\n      sprTitle sprite=\n    items\n      openEff\n      sprTitle sprite=\n" +

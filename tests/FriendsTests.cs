@@ -11,7 +11,7 @@ public class FriendsTests
 	[Fact]
 	public void TheFriendsTabListsFriendsAndSendsGiftsTakesRoyalSealsAndDeletes()
 	{
-		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nshow\nclick btnSortName\nclick btnSortName\nwait 0.2\nshow\nclick btnSortVisit\nwait 0.2\nshow\nclick giftBtn\nclick sendAllButton\nclick royalSealBtn\nwait 0.5\nshow" +
+		var (player, server) = Play.Run("friends.txt", ToFriends + "\nshow\nclick btnSortName\nclick btnSortName\nwait 0.2\nshow\nclick btnSortVisit\nwait 0.2\nshow\nclick giftBtn\nclick sendAllButton\nclick royalSealBtn\nwait 0.5\nshow" +
 			"\nclick deleteBtn[1]\nwait 0.2\nshow\nclick btnDeleteOk\nwait 0.5\nshow\nclick deleteBtn\nclick btnDeleteOk\nwait 0.5\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "tabFriends\n      tabs toggle=True", "rsCountLabel label=\"1\"", "nickname label=\"Alice\"", "leagueDesc label=\"King League\"",
 			"nickname label=\"Bob\"", "leagueDesc label=\"Lord League\"", "friendCount label=\"2\"", "fpLabel label=\"12\"",
@@ -34,7 +34,7 @@ public class FriendsTests
 	public void FindingPlayersAndSendingRequestsShowsEachAnswer()
 	{
 		string add = "\nwait 0.3\nshow";
-		var (player, server) = Play.Run("b11_friends.txt", ToRequests + "\nshow\ntype searchInput Frank\nclick btnSearch\nwait 0.3\nclick addFreidnBtn" + add +
+		var (player, server) = Play.Run("friends.txt", ToRequests + "\nshow\ntype searchInput Frank\nclick btnSearch\nwait 0.3\nclick addFreidnBtn" + add +
 			"\ntype searchInput Nobody\nclick btnSearch" + add + "\nclick btnRefresh\nwait 0.3\nclick addFreidnBtn" + add + "\nclick addFreidnBtn[1]" + add,
 			Play.ReturningPhone);
 		Play.InOrder(player, "recommand(Clone)", "nickname label=\"Erin\"", "recommand(Clone)", "nickname label=\"Hugo\"",
@@ -51,7 +51,7 @@ public class FriendsTests
 	[Fact]
 	public void ReceivedRequestsShowOnTheBadgeAndAreAcceptedOrRejected()
 	{
-		var (player, server) = Play.Run("b11_friends.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick btnFriend\nwait 1.5\nclick tabRequests/tabs\nwait 0.5" +
+		var (player, server) = Play.Run("friends.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick btnFriend\nwait 1.5\nclick tabRequests/tabs\nwait 0.5" +
 			"\nclick btnAccept\nwait 0.3\nclick btnAccept\nwait 0.3\nshow\nclick btnReject[1]\nwait 0.3\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "goFriendBadge\n    acceptFriendCount label=\"3\"",
 			"lbMsg label=\"That player has the most friends they can have.\"", "nickname label=\"Dave\"", "nickname label=\"Gina\"",
@@ -67,7 +67,7 @@ public class FriendsTests
 	[Fact]
 	public void AFriendsDeckShowsTheLordTwentyCardsLeagueAndCountry()
 	{
-		var (player, server) = Play.Run("b11_friends.txt", ToFriends + "\nclick friendCardBtn\nwait 0.5\nshow\nclick addFriendBtn\nclick btnBattleFriend\nwait 0.3",
+		var (player, server) = Play.Run("friends.txt", ToFriends + "\nclick friendCardBtn\nwait 0.5\nshow\nclick addFriendBtn\nclick btnBattleFriend\nwait 0.3",
 			Play.ReturningPhone);
 		Play.InOrder(player, "friendDeckPopup\n    countryLoader\n      sprFlag sprite=US", "creatureSprite sprite=10000101",
 			"userName label=\"Alice\"", "leagueLabel label=\"King League\"", "objLordDock\n      LordCard(Clone)", "sprCreature sprite=22000100",
@@ -84,7 +84,7 @@ public class FriendsTests
 	[Fact]
 	public void LeaderboardsByLeagueAndPageTheFriendsBoardRewardTiersAndTheClaim()
 	{
-		var (player, server) = Play.Run("b15_leaderboard.txt", Play.ToLobby + "\nclick btnLeaderBoard\nwait 2\nshow\nclick deckBtn\nwait 0.3\nclick btnDeckClose\nclick tabGetReward/tabs\nwait 0.2\nshow" +
+		var (player, server) = Play.Run("leaderboard.txt", Play.ToLobby + "\nclick btnLeaderBoard\nwait 2\nshow\nclick deckBtn\nwait 0.3\nclick btnDeckClose\nclick tabGetReward/tabs\nwait 0.2\nshow" +
 			"\nclick getRewardBtn\nwait 0.5\nclick tabFriend/tabs\nwait 0.8\nshow\nclick tabLord/tabs\nwait 0.8\nshow\nclick tabKing/tabs\nwait 0.8\nshow" +
 			"\nclick btnRankBack\nwait 1.5\nclick btnGameCenter\nwait 0.2\nshow\nclick btnLeaderboard\nwait 0.2\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "tabLord\n      tabs toggle=True", "nickname label=\"Kang\"", "nickname label=\"Moon\"",
@@ -123,7 +123,7 @@ public class FriendsTests
 	public void OptionSwitchesStartFromPlayerPrefsAndTheNotificationOneGoesToTheServer()
 	{
 		// a guest's phone where notifications were switched off before: the switch turns them back on; the guest's id is copied
-		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nshow\nclick btnNotification\nclick btnRecommend\nclick btnGameTip\nwait 0.2\nshow\nclick btnCopyId\nwait 0.3"
+		var (player, server) = Play.Run("options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nshow\nclick btnNotification\nclick btnRecommend\nclick btnGameTip\nwait 0.2\nshow\nclick btnCopyId\nwait 0.3"
 			+ "\nclick Korean\nshow\nclick btnOptionClose\nwait 0.5\nkey Escape\nwait 0.3\nshow",
 			Play.ReturningPhone + "isGuest\ts\ttrue\nNotificationYN\ti\t0\n");
 		// the check marks: first as the phone kept them, then switched
@@ -141,7 +141,7 @@ public class FriendsTests
 	[Fact]
 	public void ACouponShorterThan16IsRefusedAndAGoodOneShowsTheServersMessage()
 	{
-		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick couponObj\nwait 0.2" +
+		var (player, server) = Play.Run("options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick couponObj\nwait 0.2" +
 			"\ntype code1/inputCoupon ABCD\ntype code2/inputCoupon EFGH\nclick btnUseCoupon\nwait 0.3\nshow\nclick OK" +
 			"\ntype code3/inputCoupon JKLM\ntype code4/inputCoupon NPQR\nclick btnUseCoupon\nwait 0.5\nshow\nclick OK\nclick btnUseCoupon\nwait 0.5\nshow",
 			Play.ReturningPhone);
@@ -154,7 +154,7 @@ public class FriendsTests
 	[Fact]
 	public void ThePickedCountryIsSentAndTheFlagFollowsTheServer()
 	{
-		var (player, server) = Play.Run("b16_options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick btnCountry\nwait 0.2\nshow" +
+		var (player, server) = Play.Run("options.txt", Play.ToLobby + "\nclick btnOption\nwait 0.5\nclick btnCountry\nwait 0.2\nshow" +
 			"\nclick countryRow[2]\nwait 0.2\nshow\nclick btnCountryOk\nwait 0.5\nclick btnOptionClose\nwait 0.3\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "lbCountry label=\"GU\"", "lbCountry label=\"KR\"", "lbCountry label=\"JP\"",
 			"countrySelectConfirm\n      btnCountryOk\n      btnCountryCancel\n      lbCountry label=\"JP\"",
@@ -165,7 +165,7 @@ public class FriendsTests
 	[Fact]
 	public void DuringTheInviteEventTheInviteTabOpensFirstAndSharesTheInviteLink()
 	{
-		var (player, _) = Play.Run("b11_invite.txt", Play.ToLobby + "\nwait 1\nclick btnFriend\nwait 1.5\nshow\nclick btnInvite\nwait 0.2", Play.ReturningPhone);
+		var (player, _) = Play.Run("friends_invite.txt", Play.ToLobby + "\nwait 1\nclick btnFriend\nwait 1.5\nshow\nclick btnInvite\nwait 0.2", Play.ReturningPhone);
 		Play.InOrder(player, "tabInvite\n      tabs toggle=True", "inviteFriendView\n      btnInvite\n      inviteCount label=\"Friends invited: 0\"",
 			"[Activity] ShareText Guest1001 invites you to play! https://game.example/sns/invite.php?player_id=guest-1001");
 	}

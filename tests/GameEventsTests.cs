@@ -8,11 +8,11 @@ using static GameEvents;
 
 static class GameEvents
 {
-	// from the lobby to the local player's first roll of a 2-player game (e1_board.txt: GameTests' ToFirstTurn, then the dice held)
+	// from the lobby to the local player's first roll of a 2-player game (board.txt: GameTests' ToFirstTurn, then the dice held)
 	public const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
 	public const string Roll = "\npress rollDiceButton\nwait 0.5\nrelease rollDiceButton";
 	public const string FirstRoll = ToGame + "\nclick card1\nwait 5" + Roll;
-	// the occupation of zone 7 played out as in e4_occupy.txt, round 2's dice up, rolled
+	// the occupation of zone 7 played out as in occupy.txt, round 2's dice up, rolled
 	public const string SecondRoll = FirstRoll + "\nwait 4\nclick handCard1\nwait 8" + Roll;
 
 	// Each `show`, as the player printed it
@@ -25,7 +25,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void AGameFinishedWhileAwayShowsItsResultInTheLobbyUntilClosed()
 	{
-		var (player, server) = Play.Run("f3_last_play.txt", Play.ToLobby + "\nshow\nclick btnExit\nwait 0.3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("last_play.txt", Play.ToLobby + "\nshow\nclick btnExit\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Equal(2, shows.Count);
 		Play.InOrder(shows[0], "HUD\n  last_play_popup(Clone)\n", "sprResult sprite=result_win", "lbRp label=\"1,250\"", "lbMoney label=\"30,000\"",
@@ -38,7 +38,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void TheLobbyGuidanceLocksTheMatchLeadsToTheDeckAndCanBeSkipped()
 	{
-		var (player, server) = Play.Run("e21_lobby_guidance.txt", Play.ToLobby + "\nshow\nclick objDlg\nwait 1.2\nshow\nclick btnDeck\nwait 0.5\nshow\nclick confirmRedPopup/applyBtn\nwait 0.5\nshow",
+		var (player, server) = Play.Run("lobby_guidance.txt", Play.ToLobby + "\nshow\nclick objDlg\nwait 1.2\nshow\nclick btnDeck\nwait 0.5\nshow\nclick confirmRedPopup/applyBtn\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Equal(4, shows.Count);
@@ -63,7 +63,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void ANewCharactersFirstMatchIsTheTutorialWhoseMessagesHighlightAndResume()
 	{
-		var (player, server) = Play.Run("e21_tutorial.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
+		var (player, server) = Play.Run("tutorial.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
 			+ "\nclick btnNickOk\nwait 9\nshow\nclick NewTutorialMsg(Clone)\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-01-00-85-03", server);
@@ -79,7 +79,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void APlayerWhoHasPlayedTheTutorialMapCanLeaveItForTheLobby()
 	{
-		var (player, server) = Play.Run("e21_tutorial_exit.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
+		var (player, server) = Play.Run("tutorial_exit.txt", "wait 6\nclick btnStart\nwaitfor btnOh\nclick btnOh\nwait 0.5\nclick btnSelectLord\nwait 0.3\ntype inputName NewGuest"
 			+ "\nclick btnNickOk\nwaitfor NewTutorialMsg(Clone)/objExitButton\nclick NewTutorialMsg(Clone)/objExitButton\nwait 0.3\nshow\nclick btnExitYes\nwaitfor mainController\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("tutorialLabel label=\"My lord, welcome to the land! First, pick a general: the stronger one moves first.\"\n      objSelective\n    objExitButton\n    objExitPopup\n      btnExitYes", shows[0]);
@@ -94,7 +94,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void AChatLinkWatchesTheGameWithItsHandsAndTheObserversChat()
 	{
-		var (player, server) = Play.Run("e19_observe.txt", Play.ToLobby + "\nwait 1\nclick chatLobbyController\nwait 0.5\nshow\nclick btnOk\nclick chatLobbyController\nwait 5\nshow"
+		var (player, server) = Play.Run("observe.txt", Play.ToLobby + "\nwait 1\nclick chatLobbyController\nwait 0.5\nshow\nclick btnOk\nclick chatLobbyController\nwait 5\nshow"
 			+ "\ntype inputChat go Lee go\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("lbMsg label=\"The game you wanted to watch is over.\"", shows[0]);
@@ -112,7 +112,7 @@ public class GameEventsLobbyTests
 	[Fact]
 	public void SigningInDuringARunningGameRejoinsItAsItStands()
 	{
-		var (player, server) = Play.Run("e20_rejoin.txt", "wait 6\nclick btnStart\nwait 8\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("rejoin.txt", "wait 6\nclick btnStart\nwait 8\nshow", Play.ReturningPhone);
 		Play.InOrder(server, "send GC_INTRUDE_GAME_NOTI", "recv CG_IntrudeGameReq", "send GC_SYNC_GAME_NOTI");
 		Assert.DoesNotContain("main_lobby", player);
 		string board = Shows(player).Last();
@@ -132,7 +132,7 @@ public class GameEventsBoardTests
 	[Fact]
 	public void TheArenaFightsTheCardsAndTheWinnerPicksARewardZone()
 	{
-		var (player, server) = Play.Run("e12_arena.txt", SecondRoll + "\nwait 4\nshow\nclick handCard1\nwaitfor cardPos3\nshow\nwait 8\nshow\ntap zone07\nwait 1\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("arena.txt", SecondRoll + "\nwait 4\nshow\nclick handCard1\nwaitfor cardPos3\nshow\nwait 8\nshow\ntap zone07\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "nameObj label=\"Arena\"\n    zone15", "EventArena(Clone)");
 		Assert.Contains("title label=\"Choose a general for the arena\"", shows[0]);
@@ -148,7 +148,7 @@ public class GameEventsBoardTests
 	[Fact]
 	public void TheAltarAsksForAWindAndTheChosenWindBlows()
 	{
-		var (player, server) = Play.Run("e13_altar.txt", FirstRoll + "\nwait 3\nshow\nclick btnNorthWest\nwait 1\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("altar.txt", FirstRoll + "\nwait 3\nshow\nclick btnNorthWest\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "nameObj label=\"Altar\"\n    zone09", "AltarChoice_popup(Clone)", "lbSouthEast label=\"South-east wind\"", "lbNorthWest label=\"North-west wind\"", "objCurrentSouthEast");
 		Assert.DoesNotContain("windNorthWest", shows[0]);
@@ -161,7 +161,7 @@ public class GameEventsBoardTests
 	[Fact]
 	public void AStakedGeneralIsTradedForARecruit()
 	{
-		var (player, server) = Play.Run("e14_gamble.txt", FirstRoll + "\nwait 4\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("gamble.txt", FirstRoll + "\nwait 4\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "title label=\"Choose a general to stake\"", "handCard1\n      objCardDock\n        cardPoolablePrefab(Clone)\n          lbNames label=\"Soldier 2\"",
 			"GambleMessage(Clone)", "lbGamble label=\"Stake a general: you may recruit a better one, or lose him.\"");
@@ -174,7 +174,7 @@ public class GameEventsBoardTests
 	[Fact]
 	public void APhraseAndAnEmoteShowInThePlayersBubbles()
 	{
-		var (player, server) = Play.Run("e17_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 1.5\nshow"
+		var (player, server) = Play.Run("game_chat.txt", ToGame + "\nclick card1\nwait 5\nclick btnChatSelect\nwait 0.3\nshow\nclick chatHello\nwait 1.5\nshow"
 			+ "\nclick btnChatSelect\nclick chatLuck\nclick btnChatSelect\nclick chatSmile\nwait 0.5", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "chatSelect", "chatHello\n      textLabel label=\"Greetings!\"", "chatLuck\n      textLabel label=\"Good luck!\"", "chatSmile\n      emoticonSpr sprite=emo_smile");
@@ -189,7 +189,7 @@ public class GameEventsBoardTests
 	[Fact]
 	public void AZoneIsInspectedAndRecommendedAndALordCardPeeked()
 	{
-		var (player, server) = Play.Run("e18_zone_info.txt", FirstRoll + "\nwait 3\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow\nclick btnRecommend\nwait 0.3"
+		var (player, server) = Play.Run("zone_info.txt", FirstRoll + "\nwait 3\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow\nclick btnRecommend\nwait 0.3"
 			+ "\nclick PlayerInfoLeftTop(Clone)/btnPlayerInfo\nwait 0.3\nshow\nwait 1.5\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "zoneInfoWindow\n    info\n      lbZoneName label=\"Hanzhong\"", "sprNation sprite=nation_oh", "lbPlayerName label=\"None\"", "lbPriceBuy label=\"7万\"", "btnRecommend");
@@ -205,8 +205,8 @@ public class GameEventsBoardTests
 	[Fact]
 	public async Task TheBoardsNewsShowMissionsAbilityHonourCoinMapFortressSupportSocketsAndTakeTheQuest()
 	{
-		var fortress = Task.Run(() => Play.Run("e23_fortress_sockets.txt", FirstRoll + "\nwaitfor Zone_support(Clone)\nshow", Play.ReturningPhone));
-		var (player, server) = Play.Run("e23_board_notices.txt", FirstRoll + "\nwaitfor honor_trail(Clone)\nshow\nwaitfor lvEffObj(Clone)\nshow\nwait 1.5", Play.ReturningPhone);
+		var fortress = Task.Run(() => Play.Run("fortress_sockets.txt", FirstRoll + "\nwaitfor Zone_support(Clone)\nshow", Play.ReturningPhone));
+		var (player, server) = Play.Run("board_notices.txt", FirstRoll + "\nwaitfor honor_trail(Clone)\nshow\nwaitfor lvEffObj(Clone)\nshow\nwait 1.5", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(player, "[Notice] Mission: hold a zone of Wu before round 5!", "BGMPlayer(s) plays bgm_coinmap", "[Notice] Mission cleared!");
 		Assert.Contains("Ability_DiceControl_R(Clone)", shows[0]);
@@ -237,9 +237,9 @@ public class GameEventsEndTests
 	[Fact]
 	public async Task ALordShortOfMoneySellsZonesOrGoesBankruptAndIsPunishedOrForgiven()
 	{
-		var sell = Task.Run(() => Play.Run("e15_sell_zones.txt", SecondRoll + "\nwait 4\nshow\ntap zone07\nwait 0.3\nshow\ntap zone07\nwait 0.3\nclick btnAuto\nwait 0.3\nshow\nclick btnComplete\nwait 1\nshow", Play.ReturningPhone));
-		var punish = Task.Run(() => Play.Run("e15_forgive.txt", SecondRoll + "\nwait 7\nshow\nclick killButton\nwait 2\nshow", Play.ReturningPhone));
-		var forgiven = Task.Run(() => Play.Run("e15_forgiven.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 1.5\nshow\nclick btnDeny\nwait 1.5\nshow", Play.ReturningPhone));
+		var sell = Task.Run(() => Play.Run("sell_zones.txt", SecondRoll + "\nwait 4\nshow\ntap zone07\nwait 0.3\nshow\ntap zone07\nwait 0.3\nclick btnAuto\nwait 0.3\nshow\nclick btnComplete\nwait 1\nshow", Play.ReturningPhone));
+		var punish = Task.Run(() => Play.Run("forgive.txt", SecondRoll + "\nwait 7\nshow\nclick killButton\nwait 2\nshow", Play.ReturningPhone));
+		var forgiven = Task.Run(() => Play.Run("forgiven.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 1.5\nshow\nclick btnDeny\nwait 1.5\nshow", Play.ReturningPhone));
 
 		var (player, server) = await sell;
 		var shows = Shows(player);
@@ -273,7 +273,7 @@ public class GameEventsEndTests
 	[Fact]
 	public void AMonopolyIsAnnouncedAndTheOwnerStops()
 	{
-		var (player, server) = Play.Run("e16_gostop.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nshow\nclick stopButton\nwait 1\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("gostop.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nshow\nclick stopButton\nwait 1\nshow", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("monopolyWei", shows[0]);
 		Assert.Contains("msg label=\"[000000]Guest1001[-] holds all of Wei: a monopoly!\"", shows[0]);
@@ -286,9 +286,9 @@ public class GameEventsEndTests
 	[Fact]
 	public async Task GivingUpAWeeklyDungeonOrBeingPutOutLeavesForTheLobby()
 	{
-		var giveUp = Task.Run(() => Play.Run("e22_give_up.txt", "wait 6\nclick btnStart\nwait 8\nshow\nclick btn_lobby\nwait 0.3\nshow\nclick btnNo\nwait 0.3\nshow"
+		var giveUp = Task.Run(() => Play.Run("give_up.txt", "wait 6\nclick btnStart\nwait 8\nshow\nclick btn_lobby\nwait 0.3\nshow\nclick btnNo\nwait 0.3\nshow"
 			+ "\nclick btn_lobby\nclick btnYes\nwait 2\nshow", Play.ReturningPhone));
-		var forced = Task.Run(() => Play.Run("e22_forced_leave.txt", FirstRoll + "\nwait 1.5\nshow", Play.ReturningPhone));
+		var forced = Task.Run(() => Play.Run("forced_leave.txt", FirstRoll + "\nwait 1.5\nshow", Play.ReturningPhone));
 
 		var (player, server) = await giveUp;
 		var shows = Shows(player);
@@ -308,8 +308,8 @@ public class GameEventsEndTests
 	[Fact]
 	public async Task TheResultShowsTheWinTheBonusBoxTheRanksAndLeadsBackToTheLobby()
 	{
-		var lost = Task.Run(() => Play.Run("f1_lost.txt", SecondRoll + "\nwaitfor result_window(Clone)\nwait 0.5\nshow", Play.ReturningPhone));
-		var (player, server) = Play.Run("f1_result.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nshow\nclick box2\nwait 1\nshow"
+		var lost = Task.Run(() => Play.Run("lost.txt", SecondRoll + "\nwaitfor result_window(Clone)\nwait 0.5\nshow", Play.ReturningPhone));
+		var (player, server) = Play.Run("result.txt", SecondRoll + "\nwait 4\nclick handCard1\nwait 1\nclick stopButton\nwait 7\nshow\nclick box2\nwait 1\nshow"
 			+ "\nclick btnClose\nwait 3\nshow\nclick rankitem(Clone)/btnFriendInfo\nwait 0.3\nshow\nclick addFriendBtn\nwait 0.3\nclick btnLobby\nwait 2", Play.ReturningPhone);
 		var shows = Shows(player);
 		Play.InOrder(shows[0], "result_window(Clone)", "resultWin sprite=result_win", "result_bonus_window(Clone)", "lbTitle label=\"Pick a box\"");
@@ -338,7 +338,7 @@ public class GameEventsEndTests
 	[Fact]
 	public void ABankruptLordLeavesWithHisOwnResult()
 	{
-		var (player, server) = Play.Run("f2_bankrupt_result.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 2\nshow\nclick btn_lobby\nwait 0.5\nshow\nclick btnLobby\nwait 2", Play.ReturningPhone);
+		var (player, server) = Play.Run("bankrupt_result.txt", SecondRoll + "\nwait 4\nclick btnBankrupt\nwait 2\nshow\nclick btn_lobby\nwait 0.5\nshow\nclick btnLobby\nwait 2", Play.ReturningPhone);
 		var shows = Shows(player);
 		Assert.Contains("btn_lobby\n      lbLobby label=\"Lobby\"", shows[0]);
 		// he is the bankrupt one: Rival takes all he had

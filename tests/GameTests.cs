@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A two-player game from the match (d2_match_to_game.txt) through its first turns, and the rules they rest on.
+// A two-player game from the match (match_to_game.txt) through its first turns, and the rules they rest on.
 public class GameTests
 {
-	// from the lobby: a public 2-player match on Unification, which the server starts at once (as in d2_match_to_game.txt)
+	// from the lobby: a public 2-player match on Unification, which the server starts at once (as in match_to_game.txt)
 	internal const string ToGame = Play.ToLobby + "\nclick btnMatch\nwait 3.5\nclick btnLeagueLord\nclick btnUnification\nclick mode2P/playModes\nclick btnGameStart\nwait 9";
 	// the first-turn card tapped, the first-turn result played out: the dice button is up
 	internal const string ToFirstTurn = ToGame + "\nclick card1\nwait 5";
@@ -15,7 +15,7 @@ public class GameTests
 	[Fact]
 	public void TheMatchLoadsTheBoardWithPiecesPanelsAndLordCards()
 	{
-		var (player, server) = Play.Run("e1_board.txt", ToGame + "\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("board.txt", ToGame + "\nshow", Play.ReturningPhone);
 		Assert.Contains("recv CG_START_MAP_LOAD_RES", server);
 		Assert.Contains("scene 3 \"game_stage\" loaded", player);
 		string board = Play.Shows(player).Last();
@@ -33,7 +33,7 @@ public class GameTests
 	[Fact]
 	public void TheFirstTurnCardDecidesWhoStartsAndLeavesAHandOfFour()
 	{
-		var (player, server) = Play.Run("e1_board.txt", ToGame + "\nshow\nclick card1\nwait 2\nshow\nwait 3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("board.txt", ToGame + "\nshow\nclick card1\nwait 2\nshow\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("card1\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 1\"", shows[0]);
 		Assert.Contains("card5\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 5\"", shows[0]);
@@ -51,7 +51,7 @@ public class GameTests
 	[Fact]
 	public void HoldingTheDiceMovesDoublesPassesStartAndAutoPlays()
 	{
-		var (player, server) = Play.Run("e3_turn.txt", ToFirstTurn + Roll + "\nwait 1.3\nshow\nwait 3" + Roll + "\nwait 6\nshow\nclick objAuto\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("turn.txt", ToFirstTurn + Roll + "\nwait 1.3\nshow\nwait 3" + Roll + "\nwait 6\nshow\nclick objAuto\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("diceNum label=\"12\"", shows[0]);
 		Assert.Contains("doubleDlg", shows[0]);
@@ -67,7 +67,7 @@ public class GameTests
 	[Fact]
 	public void AHandCardOccupiesTheEmptyZone()
 	{
-		var (player, server) = Play.Run("e4_occupy.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick handCard1\nwait 8\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("occupy.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick handCard1\nwait 8\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("title label=\"Choose a general to occupy this zone\"", shows[0]);
 		Assert.Contains("recv CG_OCCUPY_ZONE_REQ (1177), 14 bytes: 07-00-00-00-02-00-00-00", server);
@@ -83,7 +83,7 @@ public class GameTests
 	[Fact]
 	public void TheZoneOfferedAloneIsTakenWithTheOccupyButton()
 	{
-		var (player, server) = Play.Run("e4_occupy_only.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick btnOccupy\nwait 3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("occupy_only.txt", ToFirstTurn + Roll + "\nwait 4\nshow\nclick btnOccupy\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "CardDecks_occupy(Clone)", "lbCity label=\"Chenliu\"", "objOccupyOnlyZone\n      lbMoneyOnlyZone label=\"7P\"\n      btnOccupy\n      btnPass");
 		Assert.Contains("recv CG_OCCUPY_ONLY_ZONE_REQ (1176)", server);
@@ -97,7 +97,7 @@ public class GameTests
 	[Fact]
 	public void LandingOnTheRivalsZonePaysItsToll()
 	{
-		var (player, server) = Play.Run("e6_toll.txt", ToRound2 + Roll + "\nwait 6\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("toll.txt", ToRound2 + Roll + "\nwait 6\nshow", Play.ReturningPhone);
 		string shown = Play.Shows(player).Last();
 		Assert.Contains("send GC_CHANGE_MONEY_NOTI (1048), 19 bytes: int:1 int:1910000 int:60000 bool:true", server);
 		Assert.Contains("nameLabel label=\"Guest1001\"\n    assetLabel label=\"Assets  197万\"\n    goldLabel label=\"191P\"", shown);
@@ -110,7 +110,7 @@ public class GameTests
 	[Fact]
 	public void FightingForTheZoneBattlesWithAHandCard()
 	{
-		var (player, server) = Play.Run("e7_battle.txt", ToRound2 + Roll + "\nwait 6\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("battle.txt", ToRound2 + Roll + "\nwait 6\nshow\nclick occupyButton\nwait 3\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "descLabel label=\"Fight for Chengdu?\"", "remainLabel label=\"179万 left after buying\"");
 		Assert.Contains("[AudioSource] Channel (audioClip) plays audioClip", player);
@@ -129,7 +129,7 @@ public class GameBattleTests
 	[Fact]
 	public void TheRivalsAttackIsMetWithADefenceCardAndHeld()
 	{
-		var (player, server) = Play.Run("e7_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 1\nshow\nwait 5\nshow\nclick handCard1\nwait 3\nshow\nwait 5\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 1\nshow\nwait 5\nshow\nclick handCard1\nwait 3\nshow\nwait 5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("Report_window(Clone)\n    descLabel label=\"[000000]Rival[-] attacks Chenliu!\"", shows[0]);
 		Assert.Contains("CardDecks_defense(Clone)\n    lbCityName label=\"Chenliu\"", shows[1]);
@@ -144,7 +144,7 @@ public class GameBattleTests
 	[Fact]
 	public void ASuddenAttackTakesTheZoneTappedWithCardsWeighedByItsRace()
 	{
-		var (player, server) = Play.Run("e7_sudden.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\ntap zone11\nwait 3\nshow\nclick handCard2\nwait 10\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("sudden.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\ntap zone11\nwait 3\nshow\nclick handCard2\nwait 10\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose an enemy zone to attack by surprise\"\n    titleLabel label=\"Sudden attack\"", shows[0]);
 		Assert.Contains("recv CG_SELECT_SUDDENATTACK_REQ (1183), 10 bytes: 0B-00-00-00", server);
@@ -160,7 +160,7 @@ public class GameBattleTests
 	[Fact]
 	public void ATribeZoneIsFoughtForAndTaken()
 	{
-		var (player, server) = Play.Run("e7_tribe.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 6\nclick occupyButton\nwait 3\nshow\nclick handCard3\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("tribe.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 6\nclick occupyButton\nwait 3\nshow\nclick handCard3\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("Tribe(Clone)", shows[0]);
 		Assert.Contains("tribe_troops_rb(Clone)\n    zone08", shows[0]);
@@ -174,7 +174,7 @@ public class GameBattleTests
 	[Fact]
 	public void AnOwnedZoneIsBuiltUpByTheChosenSteps()
 	{
-		var (player, server) = Play.Run("e5_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("zone_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick level3\nwait 0.3\nshow\nclick btnComplete\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("cityName label=\"Chenliu\"", shows[0]);
 		Assert.Contains("necessaryAmt label=\"35万\"", shows[0]);
@@ -195,7 +195,7 @@ public class GameBattleTests
 	[Fact]
 	public void TheZonesCardIsSwappedForAHandCard()
 	{
-		var (player, server) = Play.Run("e5_swap.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("swap.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("CardDecks_zone(Clone)\n    objCardDock\n      cardPoolablePrefab(Clone)\n        lbNames label=\"Soldier 2\"", shows[0]);
 		Assert.Contains("title label=\"Choose a general to put on this zone\"", shows[0]);
@@ -209,7 +209,7 @@ public class GameBattleTests
 	[Fact]
 	public void TheStartZoneLevelsUpTheZoneTapped()
 	{
-		var (player, server) = Play.Run("e5_start_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\ntap zone07\nwait 3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("start_levelup.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4" + GameTests.Roll + "\nwait 5\nshow\ntap zone07\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose one of your zones to build up\"\n    titleLabel label=\"Level up\"", shows[0]);
 		Assert.Contains("sprRace sprite=nation_wei\n      objRegion\n      objHighLight", shows[0]);
@@ -225,7 +225,7 @@ public class GameZoneEventTests
 	[Fact]
 	public void TheRestZoneOffersOnlyTheChoicesThePlayerCanTake()
 	{
-		var (player, server) = Play.Run("e10_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\nclick btnSelect3\nwait 0.5\nclick btnSelect1\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\nclick btnSelect3\nwait 0.5\nclick btnSelect1\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("RestZoneChoice_popup(Clone)\n    btnSelect1\n    btnSelect2\n    btnSelect3", shows[0]);
 		Assert.DoesNotContain("recv CG_SELECT_RESTZONE_REQ (1182), 10 bytes: 02-00-00-00", server);
@@ -237,7 +237,7 @@ public class GameZoneEventTests
 	[Fact]
 	public void TheTollFreeEquipmentSpellIsUsedOnYes()
 	{
-		var (player, server) = Play.Run("e9_equip.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("equip.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("titleLabel label=\"Toll-free\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Toll-free Pass\"", shows[0]);
@@ -250,7 +250,7 @@ public class GameZoneEventTests
 	[Fact]
 	public void TheSpellShieldBlocksTheRivalsSpellOnYes()
 	{
-		var (player, server) = Play.Run("e9_equip_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 8\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("equip_defence.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick handCard1\nwait 8\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("titleLabel label=\"Spell Shield\"\n      descLabel label=\"Block the Plague cast on Chenliu?\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Spell Shield\"", shows[0]);
@@ -264,7 +264,7 @@ public class GameZoneEventTests
 	[Fact]
 	public void TheEscapePassLeavesTheRestZoneOnYes()
 	{
-		var (player, server) = Play.Run("e9_equip_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick btnSelect1\nwait 5\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("equip_rest.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nclick btnSelect1\nwait 5\nshow\nclick btnYes\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("titleLabel label=\"Escape\"\n      descLabel label=\"Use it and leave the rest zone now?\"", shows[0]);
 		Assert.Contains("equipSpellName label=\"Escape Pass\"", shows[0]);
@@ -279,7 +279,7 @@ public class GameZoneEventTests
 	[Fact]
 	public void ThePortalTakesThePlayerToTheZoneHeTaps()
 	{
-		var (player, server) = Play.Run("e11_portal.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("portal.txt", GameTests.ToFirstTurn + GameTests.Roll + "\nwait 4\nshow\ntap zone14\nwait 0.5\ntap zone16\nwait 3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("ZoneSelector(Clone)\n    descLabel label=\"Choose the zone the portal leads to\"\n    titleLabel label=\"Portal\"", shows[0]);
 		Assert.DoesNotContain("recv CG_USE_PORTAL_REQ (1109), 10 bytes: 0E-00-00-00", server);
@@ -294,7 +294,7 @@ public class GameSpellTests
 	[Fact]
 	public void ASpellDrawnOnTheSpellZoneStrikesTheZoneTapped()
 	{
-		var (player, server) = Play.Run("e8_spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow"
+		var (player, server) = Play.Run("spell.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 3\nshow\nwait 4\nshow\ntap zone11\nwait 2\nshow"
 			+ "\ntap zone11\npress ZoneInfoSelector\nwait 0.3\nshow\nwait 2.5\ntap zone07\npress ZoneInfoSelector\nwait 0.3\nshow\nwait 2.5\ntap zone12\npress ZoneInfoSelector\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("nameLabel label=\"Plague\"", shows[0]);
@@ -318,7 +318,7 @@ public class GameSpellTests
 	[Fact]
 	public void ADrawnEquipmentSpellReplacesTheOneHeldOnGet()
 	{
-		var (player, server) = Play.Run("e8_spell_replace.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnGet\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("spell_replace.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 4\nshow\nclick btnGet\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("Spell_Open(Clone)", shows[0]);
 		Assert.Contains("nameLabel label=\"Spell Shield\"", shows[0]);
@@ -335,7 +335,7 @@ public class GameSpellTests
 	[Fact]
 	public void ASpellOnAPlayerIsCastOnTheRivalTapped()
 	{
-		var (player, server) = Play.Run("e8_spell_player.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\nclick btn_chr\nwait 2\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("spell_player.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\nclick btn_chr\nwait 2\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.DoesNotContain("Spell_Open(Clone)", shows[0]);
 		Assert.Contains("SpellUserSelectDlg(Clone)\n    titleLabel label=\"Beauty\"\n    descLabel label=\"Choose a rival to charm\"", shows[0]);
@@ -349,7 +349,7 @@ public class GameSpellTests
 	[Fact]
 	public void ASpellOnAZoneAndACardSwapsTheZonesGeneralForTheCardTapped()
 	{
-		var (player, server) = Play.Run("e8_spell_card.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\ntap zone07\nwait 1\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("spell_card.txt", GameTests.ToRound2 + GameTests.Roll + "\nwait 7\nshow\ntap zone07\nwait 1\nshow\nclick handCard1\nwait 4\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose one of your zones\"\n    titleLabel label=\"Exchange\"", shows[0]);
 		Assert.Contains("CardChangeSelector(Clone)\n    descLabel label=\"Choose the general to put on it\"", shows[1]);

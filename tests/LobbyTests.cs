@@ -7,7 +7,7 @@ public class LobbyTests
 	[Fact]
 	public void TheLobbyShowsTheAccountRefillsADuePeachAndTheBackKeyClosesThenAsksToQuit()
 	{
-		var (player, server) = Play.Run("b1_lobby.txt", Play.ToLobby + "\nwait 1\nshow\nwait 5\nshow\nclick btnLavaDice\nwait 0.3\nshow"
+		var (player, server) = Play.Run("lobby.txt", Play.ToLobby + "\nwait 1\nshow\nwait 5\nshow\nclick btnLavaDice\nwait 0.3\nshow"
 			+ "\nclick btnGoldPlus\nwait 1\nshow\nclick btnShopBack\nwait 1\nclick btnPeachPlus\nwait 1\nshow\nclick btnShopBack\nwait 1"
 			+ "\nclick btnMail\nwait 0.3\nkey Escape\nwait 0.3\nshow\nkey Escape\nwait 0.3\nshow\nclick btnQuit\nwait 0.5", Play.ReturningPhone);
 		var shows = Play.Shows(player);
@@ -34,7 +34,7 @@ public class LobbyTests
 	[Fact]
 	public void TheServersNoticesShowAndItsRestrictionPopupTakesTheBackKey()
 	{
-		var (player, _) = Play.Run("b2_notices.txt", Play.ToLobby + "\nwait 1\nshow\nkey Escape\nwait 0.3\nshow\nclick btnMail\nwait 0.3\nkey Escape\nwait 1.6\nshow",
+		var (player, _) = Play.Run("notices.txt", Play.ToLobby + "\nwait 1\nshow\nkey Escape\nwait 0.3\nshow\nclick btnMail\nwait 0.3\nkey Escape\nwait 1.6\nshow",
 			Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("lbMsg label=\"Your account is restricted for 3 day(s) because of abusive chat: no chat.\"", shows[0]);
@@ -48,7 +48,7 @@ public class LobbyTests
 	[Fact]
 	public void TheMailboxTakesAllThenOneAndShowsWhenFriendshipIsFull()
 	{
-		var (player, server) = Play.Run("b3_mail.txt", Play.ToLobby + "\nclick btnMail\nwait 0.3\nshow\nclick btnGetAll\nwait 0.5\nshow"
+		var (player, server) = Play.Run("mail.txt", Play.ToLobby + "\nclick btnMail\nwait 0.3\nshow\nclick btnGetAll\nwait 0.5\nshow"
 			+ "\nclick mail/btnAccept[1]\nwait 0.5\nshow\nclick mail/btnAccept[0]\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Equal(4, Play.Count(shows[0], "remainTimeLabel label=\""));
@@ -70,7 +70,7 @@ public class LobbyTests
 	[Fact]
 	public void MissionsShowTheirProgressAndAClaimReloadsThem()
 	{
-		var (player, server) = Play.Run("b4_missions.txt", Play.ToLobby + "\nclick btnMission\nwait 0.5\nshow\nclick mission/btnGetReward[0]\nwait 0.5\nshow"
+		var (player, server) = Play.Run("missions.txt", Play.ToLobby + "\nclick btnMission\nwait 0.5\nshow\nclick mission/btnGetReward[0]\nwait 0.5\nshow"
 			+ "\nclick getRewardBtn\nwait 0.5\nshow\nclick tabs[1]\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("rewardLabel label=\"500\"\n          descLabel label=\"Play 3 games\"\n          countLabel label=\"( 3 / 3 )\"", shows[0]);
@@ -90,7 +90,7 @@ public class LobbyTests
 	[Fact]
 	public void TheOpenEventThenTheAttendancePagesOpenOnEntryAndCloseOnATap()
 	{
-		var (player, _) = Play.Run("b5_events.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick open_event_mission(Clone)\nwait 0.3\nshow"
+		var (player, _) = Play.Run("events.txt", Play.ToLobby + "\nwait 0.5\nshow\nclick open_event_mission(Clone)\nwait 0.3\nshow"
 			+ "\nclick event_attend(Clone)\nwait 0.3\nshow\nclick event_attend7(Clone)\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("open_event_mission(Clone)\n      objWinLbDock\n        lb_win(Clone) label=\"4\"\n      objAttendLbDock\n        lb_attend(Clone) label=\"3\"", shows[0]);
@@ -108,7 +108,7 @@ public class LobbyTests
 	[Fact]
 	public void TheAttendancePageOpensOncePerServerDay()
 	{
-		var (player, _) = Play.Run("b5_events.txt", Play.ToLobby + "\nwait 0.5\nclick open_event_mission(Clone)\nwait 1\nshow",
+		var (player, _) = Play.Run("events.txt", Play.ToLobby + "\nwait 0.5\nclick open_event_mission(Clone)\nwait 1\nshow",
 			Play.ReturningPhone + "AttendPageOpenedDate\ts\t" + new DateTime(2026, 12, 10).ToShortDateString() + "\n");
 		var shows = Play.Shows(player);
 		Assert.DoesNotContain("open_event_mission", shows[0]);

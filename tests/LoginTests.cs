@@ -66,7 +66,7 @@ public class LoginServerTests
 	[Fact]
 	public void ATransferCodeSignsTheAccountInThroughTheAuthServer()
 	{
-		var (player, server) = Play.Run("a5_transfer.txt",
+		var (player, server) = Play.Run("transfer_sign_in.txt",
 			"wait 6\nclick btnTransfer\nwait 0.3\nshow\ntype inputTransferCode ab12cd\ntype inputTransferPwd secret\nclick buttonStart\nwait 2\nshow", Play.ReturningPhone);
 		Assert.Contains("goTransfer\n    inputTransferCode", player);
 		// CA_TransferAuthReq: account name, the code (upper case), the password, the account type
@@ -111,7 +111,7 @@ public class LoginServerTests
 	[Fact]
 	public void ADroppedAccountIsToldSoAndIsNotLoaded()
 	{
-		var (player, server) = Play.Run("a6_account_drop.txt", "wait 6\nclick btnStart\nwait 1\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("account_drop.txt", "wait 6\nclick btnStart\nwait 1\nshow", Play.ReturningPhone);
 		Assert.Contains("lbMsg label=\"Your account has been deleted.\"", player);
 		Assert.Contains("int:EN.GErrorCode.E_DUPLICATE_ACCOUNT", server);
 		Assert.DoesNotContain("recv CG_GetUserInfoReq", server);
@@ -158,7 +158,7 @@ public class ConnectionTests
 	[Fact]
 	public void TheHeartbeatGoesOnWhicheverConnectionIsOpen()
 	{
-		var (_, server) = Play.Run("g5_auth_heartbeat.txt", "wait 6\nclick btnStart\nwait 2.5", Play.ReturningPhone);
+		var (_, server) = Play.Run("auth_heartbeat.txt", "wait 6\nclick btnStart\nwait 2.5", Play.ReturningPhone);
 		Assert.True(Play.Count(server, "[auth] recv CA_HEARTBEAT_REQ") >= 2, server);
 		Assert.DoesNotContain("[game]", server.Replace("[game] listening", ""));
 
@@ -170,7 +170,7 @@ public class ConnectionTests
 	[Fact]
 	public void WhenTheGameServerDropsTheGameSignsInAgain()
 	{
-		var (player, server) = Play.Run("g6_connection_loss.txt", Play.ToLobby + "\nwait 2\nshow\nwait 10", Play.ReturningPhone);
+		var (player, server) = Play.Run("connection_loss.txt", Play.ToLobby + "\nwait 2\nshow\nwait 10", Play.ReturningPhone);
 		Play.InOrder(server, "[game] closing the connection", "[auth] client connected", "[auth] recv CA_VALIDATE_AUTH_REQ",
 			"[game] recv CG_CHECK_AUTH_REQ", "send GC_MOVE_LOGIN_USER_NOTI");
 		Assert.Equal(2, Play.Count(server, "[game] recv CG_CHECK_AUTH_REQ"));
@@ -190,7 +190,7 @@ public class ConnectionTests
 	[Fact]
 	public void AForcedLogoutSendsThePlayerBackToTheTitleToSignInAgain()
 	{
-		var (player, server) = Play.Run("g6_forced_logout.txt", "wait 6\nclick btnStart\nwait 3\nshow\nclick btnStart\nwait 1.5", Play.ReturningPhone);
+		var (player, server) = Play.Run("forced_logout.txt", "wait 6\nclick btnStart\nwait 3\nshow\nclick btnStart\nwait 1.5", Play.ReturningPhone);
 		Play.InOrder(player, "scene 2 \"main_lobby\" loaded", "scene 1 \"title\" loaded", "npaLogin\n      btnStart", "OnConnect AuthServer");
 		Play.InOrder(server, "send GC_FORCE_LOGOUT_NOTI", "[game] client closed the connection", "[auth] client connected", "[game] recv CG_CHECK_AUTH_REQ");
 		Assert.Equal(2, Play.Count(server, "send GC_MOVE_LOGIN_USER_NOTI"));
@@ -199,7 +199,7 @@ public class ConnectionTests
 	[Fact]
 	public void APhonePutAwayDuringAGameLetsGoAndRejoinsTheGameWhenBack()
 	{
-		var (player, server) = Play.Run("g6_game_pause.txt", GameTests.ToGame + "\nclick card1\nwait 3\npause\nwait 1\nresume\nwait 10\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("game_pause.txt", GameTests.ToGame + "\nclick card1\nwait 3\npause\nwait 1\nresume\nwait 10\nshow", Play.ReturningPhone);
 		Play.InOrder(server, "recv CG_GET_FIRST_TURN_REQ", "[game] client closed the connection", "[auth] client connected",
 			"send GC_INTRUDE_GAME_NOTI", "recv CG_IntrudeGameReq", "send GC_SYNC_GAME_NOTI");
 		Assert.Contains("roundLabel label=\"2\"", Play.Shows(player).Last());
@@ -208,7 +208,7 @@ public class ConnectionTests
 	[Fact]
 	public void TheLobbyFollowsTheAccountStateTheServerSends()
 	{
-		var (player, _) = Play.Run("g8_state_sync.txt", "wait 6\nclick btnStart\nwait 1\nshow\nwait 2\nshow", Play.ReturningPhone);
+		var (player, _) = Play.Run("state_sync.txt", "wait 6\nclick btnStart\nwait 1\nshow\nwait 2\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "moneyAmount label=\"5,000\"", "cashAmount label=\"20\"", "friendshipAmount label=\"0\"",
 			"moneyAmount label=\"7,500\"", "cashAmount label=\"35\"", "friendshipAmount label=\"12\"");
 	}

@@ -17,7 +17,7 @@ public class MatchTests : MatchPlay
 	[Fact]
 	public void TheMatchWindowGatesLeaguesByLevelAndLeagueAndSendsTheChosenMapAndMode()
 	{
-		var (player, server) = Play.Run("d1_match_window.txt", ToMatch + "\nshow\nclick btnLeagueKing\nshow\nclick btnWarnClose1\nclick btnLeagueLord" +
+		var (player, server) = Play.Run("match_window.txt", ToMatch + "\nshow\nclick btnLeagueKing\nshow\nclick btnWarnClose1\nclick btnLeagueLord" +
 			"\nclick btnRedWall\nwait 0.2\nshow\nclick btnUnification\nwait 0.2\nshow\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Equal(4, shows.Length);
@@ -37,7 +37,7 @@ public class MatchTests : MatchPlay
 	[Fact]
 	public void AKingLeaguePlayerIsKeptToTheirLeagueAndMayPlayTheRedWall()
 	{
-		var (player, server) = Play.Run("d1_king_league.txt", ToMatch + "\nclick btnLeagueLord\nshow\nclick btnWarnClose2\nclick btnLeagueEmperor\nshow" +
+		var (player, server) = Play.Run("king_league.txt", ToMatch + "\nclick btnLeagueLord\nshow\nclick btnWarnClose2\nclick btnLeagueEmperor\nshow" +
 			"\nclick btnWarnClose1\nclick btnLeagueKing\nwait 0.2\nshow\nclick btnRedWall\nclick mode3P/playModes\nclick btnGameStart\nwait 0.5", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("objLeagueWarn2\n      lbLeagueWarn2 label=\"You can only play in your own league.\"", shows[0]);
@@ -52,7 +52,7 @@ public class MatchTests : MatchPlay
 	[Fact]
 	public void WithNoPeachTheMatchButtonOffersTheShop()
 	{
-		var (player, server) = Play.Run("d1_no_peach.txt", Play.ToLobby + "\nclick btnMatch\nwait 0.5\nshow\nclick cancelBtn\nwait 1.5\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("no_peach.txt", Play.ToLobby + "\nclick btnMatch\nwait 0.5\nshow\nclick cancelBtn\nwait 1.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "confirmNormalPopup", "descLabel label=\"You have no peach left to play a match.\"", "lbApply label=\"OK\"", "lbCancel label=\"Shop\"");
 		Assert.DoesNotContain("matchController", shows[0]);
@@ -63,14 +63,14 @@ public class MatchTests : MatchPlay
 	[Fact]
 	public void APublicMatchFillsTheWaitingRoomCountsDownAndLoadsTheGameStage()
 	{
-		var (player, server) = Play.Run("d2_match_to_game.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 2\nshow\nwait 6\nshow",
+		var (player, server) = Play.Run("match_to_game.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 2\nshow\nwait 6\nshow",
 			Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "singleMatch\n      objDlg\n        desc label=\"The match is starting!\"", "userName label=\"Guest1001\"", "userName label=\"Rival\"",
 			"count sprite=result_no");
 		Assert.Contains("UnityPlayer: scene 3 \"game_stage\" loaded", player);
 		Assert.Contains("\nGameStage\n", shows[1]);
-		// the team coins, hidden in a 2-player room, still take their owners (as in d7_team_coin.txt)
+		// the team coins, hidden in a 2-player room, still take their owners (as in team_coin.txt)
 		Assert.DoesNotContain("NullReferenceException", player);
 		Play.InOrder(server, "recv CG_JOIN_GAME_REQ (1040), 12 bytes: 00-00-02-00-66-00", "send GC_START_MAPLOAD_REQ", "recv CG_START_MAP_LOAD_RES (1188)");
 	}
@@ -78,7 +78,7 @@ public class MatchTests : MatchPlay
 	[Fact]
 	public void AHostWaitingAloneStartsWithAIAfterTheWait()
 	{
-		var (player, server) = Play.Run("d2_start_with_ai.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 1\nshow\nwait 21.5\nshow\nwait 6",
+		var (player, server) = Play.Run("start_with_ai.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 1\nshow\nwait 21.5\nshow\nwait 6",
 			Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "desc label=\"Looking for players...\"", "userName label=\"Guest1001\"", "slotBG sprite=search_lord", "cancelBtn");
@@ -94,7 +94,7 @@ public class MatchTests : MatchPlay
 	[Fact]
 	public void NoTicketCancelAndNoPlayerEndTheWait()
 	{
-		var (player, server) = Play.Run("d2_match_errors.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow\nclick btnOk" +
+		var (player, server) = Play.Run("match_errors.txt", ToStartDock + "\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow\nclick btnOk" +
 			"\nclick btnGameStart\nwait 0.5\nshow\nclick btnStartWithAI\nclick cancelBtn\nwait 0.5\nshow\nclick mode2P/playModes\nclick btnGameStart\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Assert.Contains("lbMsg label=\"You have no peach left to play a match.\"", shows[0]);
@@ -154,7 +154,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void AFriendRoomInvitesSwitchesModeStartsAndGoesBackToSolo()
 	{
-		var (player, server) = Play.Run("d3_friend_room.txt", ToStartDock + "\nclick withFriend/playWiths\nwait 0.5\nshow" +
+		var (player, server) = Play.Run("friend_room.txt", ToStartDock + "\nclick withFriend/playWiths\nwait 0.5\nshow" +
 			"\nclick slot2/roomFriendList/objInvite/btnInvite\nwait 0.3\nclick btnSendInvite\nwait 0.3\nclick applyBtn\nwait 0.5\nshow" +
 			"\nclick btnCloseInvite\nwait 3.2\nclick freeForAll/friendModes\nwait 0.3\nclick btnGameStart\nwait 0.3\nshow" +
 			"\nclick team/friendModes\nwait 3.3\nclick btnGameStart\nwait 0.5\nshow\nclick cancelBtn\nwait 0.5\nshow", Play.ReturningPhone);
@@ -181,7 +181,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void ADeclinedInvitationTellsTheServer()
 	{
-		var (player, server) = Play.Run("d4_invite.txt", Play.ToLobby + "\nshow\nclick btnInviteCancel\nwait 0.5\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("match_invite.txt", Play.ToLobby + "\nshow\nclick btnInviteCancel\nwait 0.5\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "matchInvitePopup\n    lbTitle label=\"Friend2002 invites you to a match.\"", "btnInviteOk", "btnInviteCancel");
 		Assert.DoesNotContain("matchInvitePopup", shows[1]);
@@ -192,7 +192,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void AnAcceptedInvitationSignsInAgainAndEntersTheRoom()
 	{
-		var (player, server) = Play.Run("d4_invite.txt", Play.ToLobby + "\nclick btnInviteOk\nwait 6\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("match_invite.txt", Play.ToLobby + "\nclick btnInviteOk\nwait 6\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "matchController", "roomView", "slot1\n          roomFriendList\n", "lbName label=\"Friend2002\"", "slot2\n          roomFriendList\n",
 			"lbName label=\"Guest1001\"");
@@ -206,7 +206,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void AChallengeFromAFriendsDeckOpensTheMapChoiceAndPlaysTheDuel()
 	{
-		var (player, server) = Play.Run("d5_challenge.txt", Play.ToLobby + "\nclick btnFriend\nwait 1.5\nclick friendCardBtn\nwait 1\nclick fightFriendBtn\nwait 0.3\nshow" +
+		var (player, server) = Play.Run("challenge.txt", Play.ToLobby + "\nclick btnFriend\nwait 1.5\nclick friendCardBtn\nwait 1\nclick fightFriendBtn\nwait 0.3\nshow" +
 			"\nclick applyBtn\nwait 3.5\nshow\nclick btnLeagueLord\nclick btnUnification\nwait 7", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "descLabel label=\"Challenge this player to a 1:1 match?\"", "friendDeckPopup", "userName label=\"Alice\"");
@@ -219,7 +219,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void ARevengeLinkInTheChatPlaysTheRevengeAgainstItsSender()
 	{
-		var (player, server) = Play.Run("d5_revenge.txt", Play.ToLobby + "\nwait 0.5\nclick chatLobbyController\nwait 0.3\nshow\nclick applyBtn\nwait 3.5" +
+		var (player, server) = Play.Run("revenge.txt", Play.ToLobby + "\nwait 0.5\nclick chatLobbyController\nwait 0.3\nshow\nclick applyBtn\nwait 3.5" +
 			"\nclick btnLeagueLord\nclick btnUnification\nwait 1", Play.ReturningPhone);
 		Play.InOrder(Play.Shows(player)[0], "descLabel label=\"Take your revenge in a 1:1 match?\"", "lbApply label=\"Revenge\"",
 			"chatLobbyController\n    lbMsg label=\"[201812]Kim : I won! Take your revenge\"");
@@ -230,7 +230,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void AFriendsCardIsTakenThenCoolsDownAndASpellCardIsBoughtOnceThereIsCoin()
 	{
-		var (player, server) = Play.Run("d6_loadout.txt", ToStartDock + "\nclick friendCardDock\nwait 0.5\nshow\nclick objSelectBtn\nwait 0.3\nshow" +
+		var (player, server) = Play.Run("loadout.txt", ToStartDock + "\nclick friendCardDock\nwait 0.5\nshow\nclick objSelectBtn\nwait 0.3\nshow" +
 			"\nclick btnUseFriendCard\nwait 0.5\nshow\nclick friendCardDock\nwait 0.5\nshow\nclick btnCloseFriendCard\nclick itemCardDock\nclick btnBuyItemCard\nwait 0.5\nshow" +
 			"\nclick itemCardDock\nclick btnBuyItemCard\nwait 0.5\nshow",
 			Play.ReturningPhone);
@@ -252,7 +252,7 @@ public class MatchFriendTests : MatchPlay
 	[Fact]
 	public void TeamCoinsShowTheirOwnerAndAPartnersCoinBarsMine()
 	{
-		var (player, server) = Play.Run("d7_team_coin.txt", ToStartDock + "\nclick btnGameStart\nwait 0.5\nshow\nclick coin12/teamCoin\nwait 0.3\nshow" +
+		var (player, server) = Play.Run("team_coin.txt", ToStartDock + "\nclick btnGameStart\nwait 0.5\nshow\nclick coin12/teamCoin\nwait 0.3\nshow" +
 			"\nclick coin12/teamCoin\nwait 0.3\nshow\nclick coin12/teamCoin\nwait 0.3\nshow", Play.ReturningPhone);
 		var shows = Play.Shows(player);
 		Play.InOrder(shows[0], "coin12\n      teamCoin label=\"\"", "coin15\n      teamCoin label=\"\"");

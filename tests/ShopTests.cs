@@ -13,7 +13,7 @@ public class ShopTests
 	[Fact]
 	public void TheShopShowsItsTabsFromTheTableWithTheStorePrices()
 	{
-		var (player, server) = Play.Run("b6_shop.txt", ToShop + "\nshow\nclick cardpackLineup\nclick shopController/topView/btnCashPlus\nshow\nclick terms\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("shop.txt", ToShop + "\nshow\nclick cardpackLineup\nclick shopController/topView/btnCashPlus\nshow\nclick terms\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow", Play.ReturningPhone);
 		Play.InOrder(player, "tabGacha\n      tabs toggle=True", "titleLabel label=\"Card Pack\"", "priceLabel label=\"1,000\"",
 			"titleLabel label=\"10-Card Pack\"", "titleLabel label=\"Daily Free Pack\"", "priceLabel label=\"Free\"",
 			"titleLabel label=\"100 Gold\"", "priceLabel label=\"KRW 1,100\"", "priceLabel label=\"KRW 5,500\"");
@@ -32,7 +32,7 @@ public class ShopTests
 	public void BuyingWithGameCurrencyChecksTheBalanceAndShowsEachAnswer()
 	{
 		string buyFirst = "\nclick shopItem\nclick btnBuy\nwait 0.3\nshow";
-		var (player, server) = Play.Run("b6_shop.txt",
+		var (player, server) = Play.Run("shop.txt",
 			ToShop + "\nclick tabGold/tabs" + buyFirst + buyFirst + buyFirst + "\nclick shopItem(Clone)\nclick btnBuy\nwait 0.3\nshow",
 			Play.ReturningPhone);
 		Play.InOrder(player, "lbMsg label=\"Purchase complete.\"", "lbMsg label=\"This item is not on sale.\"",
@@ -45,7 +45,7 @@ public class ShopTests
 	[Fact]
 	public void ARealMoneyItemAndRestoreGoThroughTheStoreWhichLeavesThemUnpaid()
 	{
-		var (player, server) = Play.Run("b6_shop.txt",
+		var (player, server) = Play.Run("shop.txt",
 			ToShop + "\nclick tabCash/tabs\nclick shopItem\nwait 0.2\nshow\nclick btnBuy\nwait 0.5\nclick btnRestore\nwait 0.5\nshow",
 			Play.ReturningPhone);
 		Play.InOrder(player, "confirmView\n        titleLabel label=\"100 Gold\"\n        priceLabel label=\"KRW 1,100\"",
@@ -57,7 +57,7 @@ public class ShopTests
 	[Fact]
 	public void CardPacksOpenByDragAndShowTheirCardsByGradeAndLevel_OneMoreBuysAgain_AResultIsShared_ASelectPackOpensAsTheChosenNation()
 	{
-		var (player, server) = Play.Run("b9_cardpack.txt",
+		var (player, server) = Play.Run("cardpack.txt",
 			ToShop + "\nclick shopItem\nclick btnBuy\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nshow\nclick oneMoreTimeBtn\nwait 0.5\ndrag box 0 30\nwait 2.5\nshow\nclick nextBtn\nwait 2.5\nshow" +
 			"\nclick goShareButton\nclick closeBtn\nwait 0.5\nshow\ndrag box 0 30\nwait 1\nclick closeBtn\nclick shopItem[4]\nclick btnBuy\nwaitfor btnWei\nclick btnWei\nshow\ndrag box 0 30\nwait 1\nshow\nclick closeBtn\nwait 0.5\nshow",
 			Play.ReturningPhone);
@@ -76,7 +76,7 @@ public class ShopTests
 	[Fact]
 	public void TheTutorialPackHasNoCloseButtonAndPutsItsCardIntoTheDeck()
 	{
-		var (player, server) = Play.Run("b9_tutorial_pack.txt", Play.ToLobby + "\nwaitfor box\ndrag box 0 30\nwait 1\nshow\nclick objUseDeckApply\nwait 0.5\nshow", Play.ReturningPhone);
+		var (player, server) = Play.Run("tutorial_pack.txt", Play.ToLobby + "\nwaitfor box\ndrag box 0 30\nwait 1\nshow\nclick objUseDeckApply\nwait 0.5\nshow", Play.ReturningPhone);
 		string[] shows = Play.Shows(player);
 		Assert.Matches("lbNames label=\"General Ma\"(\n .*)*?objUseDeckApply", shows[0]);
 		Assert.DoesNotContain("closeBtn", shows[0]);
@@ -88,7 +88,7 @@ public class ShopTests
 	[Fact]
 	public void ANicknameChangeIsCheckedPricedSentAndShownOnTheProfile()
 	{
-		var (player, server) = Play.Run("b10_nickname.txt",
+		var (player, server) = Play.Run("nickname.txt",
 			ToShop + "\nclick tabEtc/tabs\nclick shopItem\nwait 0.3\nclick btnNickOk\nshow\nclick btnNickBack" +
 			"\ntype inputName AVeryLongNickname1\nclick btnNickOk\nshow\nclick btnNickBack" +
 			"\ntype inputName Hero77\nclick btnNickOk\nshow\nclick btnNickConfirm\nwait 0.4\nshow\nclick btnNickBack\nclick btnNickOk\nclick btnNickConfirm\nwait 0.4\nclick btnShopBack\nwait 1\nshow",
@@ -101,7 +101,7 @@ public class ShopTests
 	[Fact]
 	public void PlacementsAreRequestedAndHaveNoContent()
 	{
-		var (player, server) = Play.Run("g7_offers.txt", ToShop + "\nclick tabGold/tabs\nclick shopItem\nclick btnBuy\nwait 0.5", Play.ReturningPhone);
+		var (player, server) = Play.Run("offers.txt", ToShop + "\nclick tabGold/tabs\nclick shopItem\nclick btnBuy\nwait 0.5", Play.ReturningPhone);
 		Play.InOrder(player, "[Tapjoy] RequestContent EnterLobby", "HandleOnPlacementRequestFailure(EnterLobby",
 			"[Tapjoy] RequestContent EnterShop", "[Tapjoy] RequestContent AfterPurchaseOffer", "HandleOnPlacementRequestFailure(AfterPurchaseOffer");
 		Assert.DoesNotContain("ShowContent", player);

@@ -48,8 +48,8 @@ public class FriendInviteView : MonoBehaviour
         int count = AccountSystem.User.KakaoFriendsCount;
 
         dragPanel.Init(count, delegate(UIListItem item, int index) {
-            FriendInviteItem udoc = item.Target.GetComponent<FriendInviteItem>();
-            udoc.SetInfo(true, index);
+            FriendInviteItem inviteItem = item.Target.GetComponent<FriendInviteItem>();
+            inviteItem.SetInfo(true, index);
             }
         );
 
@@ -67,8 +67,8 @@ public class FriendInviteView : MonoBehaviour
         int count = AccountSystem.User.GameFriendsCount;
 
         dragPanel.Init(count, delegate(UIListItem item, int index) {
-            FriendInviteItem udoc = item.Target.GetComponent<FriendInviteItem>();
-            udoc.SetInfo(false, index);
+            FriendInviteItem inviteItem = item.Target.GetComponent<FriendInviteItem>();
+            inviteItem.SetInfo(false, index);
         }
         );
 

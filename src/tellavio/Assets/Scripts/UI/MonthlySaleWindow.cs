@@ -160,9 +160,9 @@ public class MonthlySaleWindow : SceneSingleton<MonthlySaleWindow>, ILobbyModal
 	
 	public void OnBuyConfirm()
 	{
-		CG_BuyMonthlySalesReq nsg = new CG_BuyMonthlySalesReq();
-		nsg.monthlyEvent = _lastBuyEvent;
-		nsg.SendPacket();
+		CG_BuyMonthlySalesReq req = new CG_BuyMonthlySalesReq();
+		req.monthlyEvent = _lastBuyEvent;
+		req.SendPacket();
 
 		if (_lastBuyIndex == 1)
 			++nLimit1;

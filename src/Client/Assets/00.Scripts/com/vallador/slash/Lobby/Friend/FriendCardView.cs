@@ -19,8 +19,8 @@ public class FriendCardView : MonoBehaviour
 		
 		dragPanel.Init(count, (UIListItem item, int index)=>{
 			
-			FriendCardItem ipb = item.Target.GetComponent<FriendCardItem>();
-			ipb.SetInfo(index);
+			FriendCardItem cardItem = item.Target.GetComponent<FriendCardItem>();
+			cardItem.SetInfo(index);
 		});
 		
 		if ( count == 0 )

@@ -90,17 +90,17 @@ public class UpgradeTopView : MonoBehaviour
 		{
 			this.accumtime += Time.deltaTime;
 			float ticketRemainTime = AppSingleton<AccountSystem>.Instance.GetTicketRemainTime();
-			int num = Mathf.FloorToInt(ticketRemainTime / 60f);
-			int num2 = Mathf.RoundToInt(ticketRemainTime % 60f);
-			if (num < 0)
+			int min = Mathf.FloorToInt(ticketRemainTime / 60f);
+			int sec = Mathf.RoundToInt(ticketRemainTime % 60f);
+			if (min < 0)
 			{
-				num = 0;
+				min = 0;
 			}
-			if (num2 < 0)
+			if (sec < 0)
 			{
-				num2 = 0;
+				sec = 0;
 			}
-			this.remainPeach.text = string.Format("{0:D2}:{1:D2}", num, num2);
+			this.remainPeach.text = string.Format("{0:D2}:{1:D2}", min, sec);
 			if (ticketRemainTime < 0f && this.peachCount < 5 && !AppSingleton<AccountSystem>.Instance.ticketReqSent)
 			{
 				this.accumtime = 0f;

@@ -57,7 +57,6 @@ public class Scenario
 
 	void Read(string path)
 	{
-		Scenario scenario = this;
 		List<Send> block = null;
 		int lineNo = 0;
 		foreach (string line in File.ReadAllLines(path))
@@ -75,22 +74,22 @@ public class Scenario
 						break;
 					case "connect":
 						block = new List<Send>();
-						scenario.mOnConnect[words[1]] = block;
+						mOnConnect[words[1]] = block;
 						break;
 					case "on":
 						ushort id = OnId(words[1]);
 						block = new List<Send>();
-						if (!scenario.mOnPacket.ContainsKey(id))
-							scenario.mOnPacket[id] = new List<List<Send>>();
-						scenario.mOnPacket[id].Add(block);
-						scenario.mOnNames[id] = words[1];
+						if (!mOnPacket.ContainsKey(id))
+							mOnPacket[id] = new List<List<Send>>();
+						mOnPacket[id].Add(block);
+						mOnNames[id] = words[1];
 						break;
 					case "close":
-						block.Add(new Send { Owner = scenario, Name = "close", Close = true, Text = "" });
+						block.Add(new Send { Owner = this, Name = "close", Close = true, Text = "" });
 						break;
 					case "send":
 						Send send = new Send();
-						send.Owner = scenario;
+						send.Owner = this;
 						send.Name = words[1];
 						send.Id = EnumId(words[1]);
 						for (int i = 2; i < words.Count; i++)

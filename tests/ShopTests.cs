@@ -122,7 +122,7 @@ public class ShopTests
 		IAPManager iap = AppSingleton<IAPManager>.Instance;
 		List<PurchaseDataEntry> kept = AppSingleton<AccountSystem>.Instance.GetPurchases();
 		int before = kept.Count;
-		var key = new GC_IAPPurchaseKeyRes { nGReturnCode = (int)EN.GErrorCode.RETURN_SUCCESS, nShopIdx = 1302, szPayload = "payload-1302" };
+		var key = new GC_IAPPurchaseKeyRes { nGReturnCode = GReturnCode.SUCCESS, nShopIdx = 1302, szPayload = "payload-1302" };
 
 		iap.OnPacket(key);
 		Assert.Equal(before, kept.Count);
@@ -150,7 +150,7 @@ public class ShopTests
 		Assert.Same(kept[0], iap.LastEntry);
 
 		iap.LastEntry = entry;
-		iap.OnPacket(new GC_IAPReceiptSubmitRes { nGReturnCode = (int)EN.GErrorCode.RETURN_SUCCESS });
+		iap.OnPacket(new GC_IAPReceiptSubmitRes { nGReturnCode = GReturnCode.SUCCESS });
 		Assert.DoesNotContain(entry, kept);
 		Assert.DoesNotContain("payload-1302", PlayerPrefs.GetString("Purchases"));
 	}

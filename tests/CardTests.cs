@@ -66,7 +66,7 @@ public class CardTests
 		Assert.Equal(2, saves.Count);
 		Assert.Equal(1, BitConverter.ToUInt16(saves[0], 0));
 		Assert.Equal(Enumerable.Range(101, 20).Select(i => (long)i).OrderBy(u => u), Uids(saves[0], 2).OrderBy(u => u));
-		Assert.Equal(10000, BitConverter.ToUInt16(saves[1], 0));
+		Assert.Equal(ItemInfo.SLOT_LORD, BitConverter.ToUInt16(saves[1], 0));
 		Assert.Equal(new[] { 1L }, Uids(saves[1], 2));
 		Assert.Contains("deckNumber label=\"Deck 1/6\"", shows[2]);
 	}
@@ -306,7 +306,7 @@ public class CardRuleTests
 	{
 		Assert.Equal(new[] { 1, 2, 4, 6, 8, 10 }, new[] { enCardGrade.C, enCardGrade.B, enCardGrade.A, enCardGrade.S, enCardGrade.SS, enCardGrade.SSS }.Select(GameDefine.GetCardCost));
 		var user = new User();
-		user.SetInventory(new List<InventoryItem> { Item(1, ItemInfo.SLOT_LORD, 22000100, 1), Item(2, 1, 10000101), Item(3, 2, 13000101), Item(4, 0, 12000101), Item(5, 1000, 10000102) });
+		user.SetInventory(new List<InventoryItem> { Item(1, ItemInfo.SLOT_LORD, 22000100, 1), Item(2, ItemInfo.SLOT_DECK1, 10000101), Item(3, ItemInfo.SLOT_DECK1_STARTING, 13000101), Item(4, 0, 12000101), Item(5, ItemInfo.SLOT_TRAIN1, 10000102) });
 		// the deck holds slots 1 and 2 (C + S); the lord takes 10 off
 		Assert.Equal(7, user.GetDeckBaseCardCost());
 		Assert.Equal(-3, user.GetDeckCardCost());
@@ -318,18 +318,18 @@ public class CardRuleTests
 	[Fact]
 	public void TrainingPriceAndExpGoByGradeAndTypeHundreds()
 	{
-		Assert.Equal(100, TrainingTable.GetPrice(enCardGrade.C, 100));
-		Assert.Equal(20, TrainingTable.GetExp(enCardGrade.C, 100));
-		Assert.Equal(1200, TrainingTable.GetPrice(enCardGrade.S, 300));
-		Assert.Equal(240, TrainingTable.GetExp(enCardGrade.S, 300));
+		Assert.Equal(100, TrainingTable.GetPrice(enCardGrade.C, ItemInfo.TRAIN_TYPE1));
+		Assert.Equal(20, TrainingTable.GetExp(enCardGrade.C, ItemInfo.TRAIN_TYPE1));
+		Assert.Equal(1200, TrainingTable.GetPrice(enCardGrade.S, ItemInfo.TRAIN_TYPE3));
+		Assert.Equal(240, TrainingTable.GetExp(enCardGrade.S, ItemInfo.TRAIN_TYPE3));
 		// a type with an extra reward (x01) prices as its hundred; an unknown one is free and gives nothing
-		Assert.Equal(TrainingTable.GetPrice(enCardGrade.B, 200), TrainingTable.GetPrice(enCardGrade.B, 201));
+		Assert.Equal(TrainingTable.GetPrice(enCardGrade.B, ItemInfo.TRAIN_TYPE2), TrainingTable.GetPrice(enCardGrade.B, 201));
 		Assert.Equal(0, TrainingTable.GetPrice(enCardGrade.C, 900));
-		Assert.Equal(0, TrainingTable.GetExp(enCardGrade.SSS, 100));
+		Assert.Equal(0, TrainingTable.GetExp(enCardGrade.SSS, ItemInfo.TRAIN_TYPE1));
 		// progress: none at the start, half way, done once the end has passed
-		Assert.Equal(0, ItemInfo.TrainRemainRate(100, DateTime.UtcNow.AddSeconds(ItemInfo.TRAIN_DURATION1 + 5)));
-		Assert.InRange(ItemInfo.TrainRemainRate(200, DateTime.UtcNow.AddSeconds(ItemInfo.TRAIN_DURATION2 / 2)), 49, 51);
-		Assert.Equal(100, ItemInfo.TrainRemainRate(400, DateTime.UtcNow.AddSeconds(-1)));
+		Assert.Equal(0, ItemInfo.TrainRemainRate(ItemInfo.TRAIN_TYPE1, DateTime.UtcNow.AddSeconds(ItemInfo.TRAIN_DURATION1 + 5)));
+		Assert.InRange(ItemInfo.TrainRemainRate(ItemInfo.TRAIN_TYPE2, DateTime.UtcNow.AddSeconds(ItemInfo.TRAIN_DURATION2 / 2)), 49, 51);
+		Assert.Equal(100, ItemInfo.TrainRemainRate(ItemInfo.TRAIN_TYPE4, DateTime.UtcNow.AddSeconds(-1)));
 	}
 
 	[Fact]
@@ -347,7 +347,7 @@ public class CardRuleTests
 		Assert.Equal(200, CardTable.GetCardLevup(general).LevUpCoin);
 		Assert.Equal(1, CardTable.GetCardLevup(Item(1, 0, 11000101, 4)).isMax);
 		Assert.Equal(new[] { 0, 1 }, SocketTable.GetSocketLevupList(Item(1, 0, 50000102)).Select(l => l.level));
-		Assert.Equal(300, SocketTable.GetSocketLevup(Item(1, 5, 50000101)).unequip);
+		Assert.Equal(300, SocketTable.GetSocketLevup(Item(1, ItemInfo.SLOT_SOCKETED, 50000101)).unequip);
 	}
 
 	[Fact]

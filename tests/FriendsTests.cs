@@ -189,9 +189,9 @@ public class FriendsTests
 		Assert.InRange(friend.GetLastVisit().TotalHours, 23.9, 24.1);
 	}
 
-	static NxPacket Received(ushort id, Action<NxPacket> write)
+	static NxPacket Received(GCProtocol id, Action<NxPacket> write)
 	{
-		var packet = new NxPacket(id);
+		var packet = new NxPacket((ushort)id);
 		write(packet);
 		return new NxPacket(packet.ToArray());
 	}
@@ -207,25 +207,25 @@ public class FriendsTests
 	public void AnAnswerToAFriendRequestOrACouponCarriesItsFriendOrItemOnlyWhenItSucceeds()
 	{
 		var accepted = new GC_AcceptGameFriendsRes();
-		accepted.FromStream(Received(1457, p => { p.Write(1); p.Write(1); WriteFriend(p, 3001, "Carol"); }));
+		accepted.FromStream(Received(GCProtocol.GC_ACCEPT_GAME_FRIEND_RES, p => { p.Write(1); p.Write(1); WriteFriend(p, 3001, "Carol"); }));
 		var carol = Assert.Single(accepted.FriendsList);
 		Assert.Equal((3001L, "Carol", 3, 10000101, (ushort)2), (carol.nCharacterIdx, carol.szCharacterName, carol.nLeague, carol.rentCard.nItemId, carol.rentCard.nItemLev));
 		Assert.Equal(new DateTime(2026, 11, 30), carol.SendGiftDate);
 
 		var refused = new GC_AcceptGameFriendsRes();
-		refused.FromStream(Received(1457, p => { p.Write(17003); p.Write(1); WriteFriend(p, 3002, "Dave"); }));
+		refused.FromStream(Received(GCProtocol.GC_ACCEPT_GAME_FRIEND_RES, p => { p.Write(17003); p.Write(1); WriteFriend(p, 3002, "Dave"); }));
 		Assert.Equal(17003, refused.nGReturnCode);
 		Assert.Empty(refused.FriendsList);
 
 		var found = new GC_FindGameFriendsRes();
-		found.FromStream(Received(1467, p => { p.Write(17001); p.Write(4003L); p.Write("Frank"); }));
+		found.FromStream(Received(GCProtocol.GC_FIND_GAME_FRIEND_RES, p => { p.Write(17001); p.Write(4003L); p.Write("Frank"); }));
 		Assert.Null(found.character.szCharacterName);
 
 		var used = new GC_UseCouponRes();
-		used.FromStream(Received(1623, p => { p.Write(1); p.Write("oui_coupon_result_ok"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); p.Write((ushort)1); p.Write(0.0); }));
+		used.FromStream(Received(GCProtocol.GC_USE_COUPON_RES, p => { p.Write(1); p.Write("oui_coupon_result_ok"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); p.Write((ushort)1); p.Write(0.0); }));
 		Assert.Equal(("oui_coupon_result_ok", 10000101, (ushort)1), (used.szMsg, used.item.nItemId, used.item.nQuantity));
 		var usedBefore = new GC_UseCouponRes();
-		usedBefore.FromStream(Received(1623, p => { p.Write(2); p.Write("oui_coupon_result_used"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); }));
+		usedBefore.FromStream(Received(GCProtocol.GC_USE_COUPON_RES, p => { p.Write(2); p.Write("oui_coupon_result_used"); p.Write(5001L); p.Write((ushort)0); p.Write(10000101); }));
 		Assert.Equal(("oui_coupon_result_used", 0), (usedBefore.szMsg, usedBefore.item.nItemId));
 	}
 }

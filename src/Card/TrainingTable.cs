@@ -51,14 +51,14 @@ public class TrainingTable : MonoBehaviour
     private static bool AddTrainCSV(BetterList<string> columns)
     {
         int i = 0;
-        string strType = columns[i++];
         string grade = columns[i++];
+        string strType = columns[i++];
+        int price = Convert.ToInt32(columns[i++]);
         int exp = Convert.ToInt32(columns[i++]);
-        int coin = Convert.ToInt32(columns[i++]);
 
-        string strId = string.Format("{0}{1}", strType, grade);
-        mTrainingPrice.Add(strId, exp);
-        mTrainingGetExp.Add(strId, coin);
+        string strId = string.Format("{0}{1}", grade, strType);
+        mTrainingPrice.Add(strId, price);
+        mTrainingGetExp.Add(strId, exp);
         return true;
     }
 }

@@ -117,13 +117,10 @@ public class ZoneInfoSelector : MonoBehaviour {
 			return;
 		
         ZoneInfo zoneInfo = GameContext.gameStage.GetRestZoneInfo();
-		if (zoneInfo != null)
-		{
-            zoneInfo.Add3DEffectInstantly("game/touch_select", enZoneEffectPos.SelectPos);
-		}
-
 		if (zoneInfo == null)
 			return;
+
+		zoneInfo.Add3DEffectInstantly("game/touch_select", enZoneEffectPos.SelectPos);
 
 		zoneInfoWindow.zoneId = zoneInfo.mZoneId;
 		zoneInfoWindow.Open();
@@ -145,7 +142,7 @@ public class ZoneInfoSelector : MonoBehaviour {
         ZoneInfo zoneInfo = GameContext.gameStage.GetZoneInfo(zoneId);
 		if (zoneInfo != null)
 		{
-            zoneInfo.Add3DEffectInstantly("game/touch_select", enZoneEffectPos.SelectPos);
+		zoneInfo.Add3DEffectInstantly("game/touch_select", enZoneEffectPos.SelectPos);
 		}
 
 		zoneInfoWindow.zoneId = zoneId;

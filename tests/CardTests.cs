@@ -351,6 +351,14 @@ public class CardRuleTests
 	}
 
 	[Fact]
+	public void ASocketOfTheAmbushImmunityAddsItsValueToStrength()
+	{
+		var socket = new SocketCard(50000103, 1);
+		Assert.Equal(2, socket.AddST);
+		Assert.Equal(0, socket.AddHP);
+	}
+
+	[Fact]
 	public void AGeneralGradesUpToTheSamePortraitOneGradeHigher()
 	{
 		Assert.Equal(14000101, CardTable.GetGradeUpCard(CardTable.Get(13000101)));

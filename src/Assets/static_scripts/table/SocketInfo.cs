@@ -111,6 +111,8 @@ public class SocketCard{
 					return mInfo.socketOptionValues[mLv];
 				case enSocketOptionType.ADD_STHP:
 					return mInfo.socketOptionValues[mLv];
+				case enSocketOptionType.IMMUNE_AMBUSH_ADD_ST:
+					return mInfo.socketOptionValues[mLv];
 			}
 			return 0;
 		}
@@ -130,8 +132,6 @@ public class SocketCard{
 				case enSocketOptionType.ADD_ST_DEC_HP:
 					return -mInfo.socketOptionValues[mLv];
 				case enSocketOptionType.ADD_STHP:
-					return mInfo.socketOptionValues[mLv];
-				case enSocketOptionType.IMMUNE_AMBUSH_ADD_ST:
 					return mInfo.socketOptionValues[mLv];
 			}
 			return 0;

@@ -73,7 +73,7 @@ public class AccountTests
 		var (player, _) = Play.Run("account.txt", "waitfor toggleNotice\nshow\nclick toggleNotice\nclick goFrame/Close\nwaitfor btnStart\nclick btnStart\nwaitfor mainController\nwait 2\nclick btnOption\nwait 0.5"
 			+ "\nclick btnCS\nwaitfor goFrame\nshow\nclick goFrame/Close\nclick btnPrivacy" + close + "\nclick btnUseTerms" + close + "\nclick btnOptionCommunity" + close
 			+ "\nclick btnOptionClose\nclick btnNotice\nwaitfor goFrame\nkey Escape\nwait 0.3\nshow\nclick btnOption\nwait 0.5\nclick objLogout\nclick btnLogoutOk\nwait 3",
-			google + "LastNoticeDate\ts\t2026-01-01\n");
+			google + "LastNoticeDate\ts\t2026-01-01\n", locale: "zh_TW");
 		var shows = Play.Shows(player);
 		// the notice of the day loads at the title: its frame with "not today", ticked
 		Play.InOrder(player, "scene 1 \"title\" loaded", "[UniWebView] Load https://game.example/notice/?", "[UniWebView] Reload https://game.example/notice/?");
@@ -94,6 +94,10 @@ public class AccountTests
 		string title = After(lobby, "scene 1 \"title\" loaded");
 		Assert.Contains("AccountName created", title);
 		Assert.DoesNotContain("[UniWebView] Load", title);
+		// nor at the next start, the phone since set to Japanese
+		var (next, _) = Play.Run("account.txt", "waitfor btnStart\nwait 0.5", Play.Prefs, locale: "ja_JP");
+		Assert.DoesNotContain("Exception", next);
+		Assert.DoesNotContain("[UniWebView] Load", next);
 	}
 
 	[Fact]

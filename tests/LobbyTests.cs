@@ -108,8 +108,11 @@ public class LobbyTests
 	[Fact]
 	public void TheAttendancePageOpensOncePerServerDay()
 	{
-		var (player, _) = Play.Run("events.txt", Play.ToLobby + "\nwait 0.5\nclick open_event_mission(Clone)\nwait 1\nshow",
-			Play.ReturningPhone + "AttendPageOpenedDate\ts\t" + new DateTime(2026, 12, 10).ToShortDateString() + "\n");
+		const string actions = Play.ToLobby + "\nwait 0.5\nclick open_event_mission(Clone)\nwait 1\nshow";
+		var (first, _) = Play.Run("events.txt", actions, Play.ReturningPhone, locale: "en_US");
+		Assert.Contains("event_attend", Play.Shows(first)[0]);
+		// the same server day, the phone since set to British English (day first)
+		var (player, _) = Play.Run("events.txt", actions, Play.Prefs, locale: "en_GB");
 		var shows = Play.Shows(player);
 		Assert.DoesNotContain("open_event_mission", shows[0]);
 		Assert.DoesNotContain("event_attend", shows[0]);

@@ -25,8 +25,11 @@ static class Play
 
 	static string Here([CallerFilePath] string path = "") => path;
 
-	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand; SETTINGS, more `Key = value` lines of the phone's settings. Returns the player's output, then the server's.</summary>
-	public static (string player, string server) Run(string scenario, string actions, string prefs = null, string settings = null)
+	/// <summary>The phone's PlayerPrefs lines after this thread's last Run.</summary>
+	[ThreadStatic] public static string Prefs;
+
+	/// <summary>Plays ACTIONS (the player's input lines) against SCENARIO (a file of stubs/GameServer/scenarios, or null for no server); PREFS, if given, are the phone's PlayerPrefs lines beforehand; SETTINGS, more `Key = value` lines of the phone's settings; LOCALE, the phone's locale (e.g. ko_KR). Returns the player's output, then the server's.</summary>
+	public static (string player, string server) Run(string scenario, string actions, string prefs = null, string settings = null, string locale = null)
 	{
 		string home = Directory.CreateTempSubdirectory("play").FullName;
 		File.WriteAllText(Path.Combine(home, "prefs"), prefs ?? "");
@@ -43,11 +46,12 @@ static class Play
 		}
 		try
 		{
-			Process player = Start("UnityPlayer.dll", "", home);
+			Process player = Start("UnityPlayer.dll", "", home, locale);
 			player.StandardInput.Write(actions + "\nquit\n");
 			player.StandardInput.Close();
 			string output = player.StandardOutput.ReadToEnd();
 			player.WaitForExit();
+			Prefs = File.ReadAllText(Path.Combine(home, "prefs"));
 			server?.Kill();
 			return (output, serverOut?.Result ?? "");
 		}
@@ -82,7 +86,7 @@ static class Play
 	/// <summary>What each `show` printed, in turn: its listing, then what the player printed before the next.</summary>
 	public static string[] Shows(string player) => player.Split("UnityPlayer: show\n")[1..];
 
-	static Process Start(string dll, string args, string home)
+	static Process Start(string dll, string args, string home, string locale = null)
 	{
 		var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, dll)}\" {args}")
 		{
@@ -94,6 +98,7 @@ static class Play
 		info.Environment["UNITY_PERSISTENT_DATA"] = Path.Combine(home, "persistent");
 		info.Environment["UNITY_SETTINGS"] = Path.Combine(home, "settings");
 		info.Environment["UNITY_RANDOM_SEED"] = "1";
+		if (locale != null) info.Environment["LC_ALL"] = locale + ".UTF-8";
 		return Process.Start(info);
 	}
 

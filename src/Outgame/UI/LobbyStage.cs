@@ -249,7 +249,7 @@ public class LobbyStage : MonoBehaviour {
 					moveToAttendPage = false;
 				} else {
 					// when not same, move now and store time
-					PlayerPrefs.SetString ("AttendPageOpenedDate", currentServerTime.ToShortDateString ());
+					PlayerPrefs.SetString ("AttendPageOpenedDate", currentServerTime.ToString ("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
 				}
 				// existing user not participating
 				if (AccountSystem.User.Win < 100 && AccountSystem.User.EventAttendReward < 7) {

@@ -472,7 +472,7 @@ public class CanvasViewPopup : Singleton<CanvasViewPopup>
 		if (toggleNotice.isOn)
 		{
 			_dateLastNoticeChecked = System.DateTime.UtcNow;
-			PlayerPrefs.SetString ("LastNoticeDate", _dateLastNoticeChecked.ToString());
+			PlayerPrefs.SetString ("LastNoticeDate", _dateLastNoticeChecked.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
 		}
 		else
 		{
